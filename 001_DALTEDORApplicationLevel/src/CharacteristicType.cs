@@ -1,0 +1,7 @@
+namespace DALTEDOR.ApplicationLevel
+{
+    public enum CharacteristicType
+    {
+        Materials, Properties, Node, Elements, Linked, Loads
+    }
+}

@@ -1,0 +1,7 @@
+namespace DALTEDOR.ApplicationLevel
+{
+    public interface IGlobalId
+    {
+        int GlobalId { get; set; }
+    }
+}

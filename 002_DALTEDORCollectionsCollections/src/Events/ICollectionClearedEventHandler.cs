@@ -1,0 +1,9 @@
+using System;
+
+namespace DALTEDOR.Collections.Collections.Events
+{
+    /// <summary>
+    /// Delegate defines collection cleared event
+    /// </summary>
+    public delegate void CollectionClearedEventHandler();
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace DALTEDOR.Collections.Collections.Events
+{
+    /// <summary>
+    /// Delegate defines entities renumbered event
+    /// </summary>
+    public delegate void EntitiesRenumberedEventHandler();
+}

@@ -1,0 +1,17 @@
+namespace Common
+{
+    /// <summary>
+    /// Kind of filter offered in a column header.
+    /// </summary>
+    public enum ColumnHeaderFilterType
+    {
+        None = 0,
+        Text = 1,
+        Numeric = 2,
+        Enum = 3,
+        /// <summary>
+        /// Numeric filter that does not accept negative values.
+        /// </summary>
+        UnsignedNumeric = 4,
+    }
+}

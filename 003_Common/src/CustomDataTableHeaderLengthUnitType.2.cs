@@ -1,0 +1,17 @@
+namespace Common
+{
+    /// <summary>
+    /// Ways to size a table column header.
+    /// </summary>
+    public enum CustomDataTableHeaderLengthUnitType
+    {
+        Auto = 0,
+        Pixel = 1,
+        SizeToCells = 2,
+        SizeToHeader = 3,
+        /// <summary>
+        /// Takes a proportional share of the remaining width.
+        /// </summary>
+        Star = 4,
+    }
+}

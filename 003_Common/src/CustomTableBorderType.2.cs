@@ -1,0 +1,18 @@
+namespace Common
+{
+    /// <summary>
+    /// Which side of a table cell gets a border.
+    /// </summary>
+    public enum CustomTableBorderType
+    {
+        None = 0,
+        Left = 1,
+        Top = 2,
+        Right = 3,
+        Bottom = 4,
+        /// <summary>
+        /// All four sides.
+        /// </summary>
+        Full = 5,
+    }
+}

@@ -1,0 +1,15 @@
+namespace Common
+{
+    /// <summary>
+    /// Horizontal alignment of a cell value.
+    /// </summary>
+    public enum ValueAlign
+    {
+        /// <summary>
+        /// Default value, 0.
+        /// </summary>
+        Left = 0,
+        Center = 1,
+        Right = 2,
+    }
+}

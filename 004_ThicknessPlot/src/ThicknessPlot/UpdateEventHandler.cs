@@ -1,0 +1,7 @@
+namespace ThicknessPlot
+{
+    /// <summary>
+    /// The sender passed is the subject whose title changed.
+    /// </summary>
+    public delegate void UpdateEventHandler(ITitledSubject sender);
+}

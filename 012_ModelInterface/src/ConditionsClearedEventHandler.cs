@@ -1,0 +1,9 @@
+using ModelInterface.Selection;
+
+namespace ModelInterface
+{
+    /// <summary>
+    /// Raised when all conditions are cleared.
+    /// </summary>
+    public delegate void ConditionsClearedEventHandler();
+}

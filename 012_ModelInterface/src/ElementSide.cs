@@ -1,0 +1,11 @@
+namespace ModelInterface
+{
+    /// <summary>
+    /// Side of a plate element.
+    /// </summary>
+    public enum ElementSide
+    {
+        Top = 0,
+        Bottom = 1
+    }
+}

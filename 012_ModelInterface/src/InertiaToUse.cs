@@ -1,0 +1,9 @@
+namespace ModelInterface
+{
+  public enum InertiaToUse
+  {
+    None=-1,
+    Iyy=0,
+    Izz=1
+  }
+}

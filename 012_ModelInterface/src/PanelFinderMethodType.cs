@@ -1,0 +1,8 @@
+namespace ModelInterface
+{
+	public enum PanelFinderMethodType
+	{
+		FlatSections,
+		CurvedSections
+	}
+}

@@ -1,0 +1,8 @@
+namespace ModelInterface
+{
+	public enum PlotCriteriaStyle
+	{
+		Continuous,
+		CriteriaLevel
+	}
+}

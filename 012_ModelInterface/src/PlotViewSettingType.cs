@@ -1,0 +1,9 @@
+namespace ModelInterface
+{
+	public enum PlotViewSettingType
+	{
+		CurrentSettings,
+		CurrentSettingsDaltedorLegend,
+		ViewId
+	}
+}

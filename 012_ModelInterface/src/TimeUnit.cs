@@ -1,0 +1,8 @@
+namespace ModelInterface
+{
+	public enum TimeUnit
+	{
+		None=-1,
+		Second=0
+	}
+}

@@ -1,0 +1,4 @@
+namespace ModelInterface
+{
+	public delegate void TypeChangedEventHandler();
+}

@@ -1,0 +1,8 @@
+namespace ModelInterface
+{
+	public enum UnitTimeType
+	{
+		Second=0,
+		Millisecond=1
+	}
+}

@@ -1,0 +1,8 @@
+namespace ModelInterface
+{
+	public enum ViewSettingsType
+	{
+		Local,
+		Global
+	}
+}
