@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace femap {
     /// <summary>IElem interface</summary>
-    [ComImport(), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("1E6C26FE-F16A-11D4-9450-001083FFF11C"), TypeIdentifier()]
+    [ComImport(), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("1E6C26FE-F16A-11D4-9450-001083FFF11C")]
     public interface IElem {
         #region Properties
         /// <summary>
@@ -102,7 +102,7 @@ namespace femap {
 
 
     /// <summary>IGlobalPly interface</summary>
-    [ComImport(), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeIdentifier(), Guid("A09ECE66-9245-409B-9321-A2476AE7D4E7")]
+    [ComImport(), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("A09ECE66-9245-409B-9321-A2476AE7D4E7")]
     public interface IGlobalPly {
         #region Properties
         [DispId(10000)]
@@ -130,7 +130,7 @@ namespace femap {
 
 
     /// <summary>ILayup interface</summary>
-    [ComImport(), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeIdentifier(), Guid("EDB333C3-3711-47A5-A628-33B4B8768F88")]
+    [ComImport(), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("EDB333C3-3711-47A5-A628-33B4B8768F88")]
     public interface ILayup {
         #region Properties
         [DispId(10000)]

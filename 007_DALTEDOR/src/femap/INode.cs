@@ -10,7 +10,6 @@ namespace femap
 	/// DispId, so a DispId must match the host's number and must not be renumbered.
 	/// </summary>
 	[Guid("43752AF6-E669-11D4-9441-001083FFF11C")]
-	[TypeIdentifier]
 	[ComImport]
 	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface INode

@@ -9,7 +9,6 @@ namespace femap
 	/// The main output object.
 	/// </summary>
 	[Guid("F7E2A8A0-0820-11D5-9468-001083FFF11C")]
-	[TypeIdentifier]
 	[ComImport]
 	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface IOutput

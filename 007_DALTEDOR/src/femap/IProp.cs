@@ -9,7 +9,6 @@ namespace femap
 	/// The main property object.
 	/// </summary>
 	[Guid("7110873A-F096-11D4-944F-001083FFF11C")]
-	[TypeIdentifier]
 	[ComImport]
 	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface IProp

@@ -8,7 +8,7 @@ namespace femap
     /// Late-bound IDispatch interface resolved against the host's type library by the GUID, so the
     /// GUID and every DispId must match the host exactly or calls fail at run time.
     /// </summary>
-    [ComImport, Guid("037BFA00-F86C-11D4-9458-001083FFF11C"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeIdentifier]
+    [ComImport, Guid("037BFA00-F86C-11D4-9458-001083FFF11C"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IView
     {
         [DispId(0x2710)]

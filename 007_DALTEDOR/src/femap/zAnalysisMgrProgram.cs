@@ -6,7 +6,6 @@ namespace femap
     /// The values must equal the host's numeric codes; they match the same names in
     /// zAnalysisProgram.
     /// </summary>
-    [TypeIdentifier("08f336b3-e668-11d4-9441-001083fff11c", "femap.zAnalysisMgrProgram")]
     public enum zAnalysisMgrProgram
     {
         FAM_UNKNOWN,

@@ -6,7 +6,6 @@ namespace femap
     /// Codes come from the host type library, so the numbers must stay as they are; names are
     /// listed alphabetically, not by value.
     /// </summary>
-    [TypeIdentifier("08f336b3-e668-11d4-9441-001083fff11c", "femap.zAnalysisProgram")]
     public enum zAnalysisProgram
     {
         FAP_AP_SATOOLKIT = 0x20,
