@@ -1,4 +1,5 @@
 using System.Windows;
+using DALTEDOR.ApplicationLevel.Properties;
 
 namespace DALTEDOR.ApplicationLevel
 {

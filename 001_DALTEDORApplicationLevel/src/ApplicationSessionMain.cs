@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using DALTEDOR.SharedResources;
+using SharedResources;
 using System.Windows.Forms;
-using DALTEDOR.SharedResources.Message;
+using SharedResources.Message;
 using System.Drawing;
-using DALTEDOR.Jobs.Enums;
+using Jobs.Enums;
 using Common;
-using Lang.Intrf;
-using DALTEDOR.Common.Converter;
+using Common.Converter;
 using System.Windows.Media;
 using ModelInterface;
 using System.Windows.Interop;
@@ -167,17 +166,17 @@ namespace DALTEDOR.ApplicationLevel
 		public string EducationalUniversityName { get; set; } = "";
 		public string EducationalLicenseExpirationDate { get; set; } = "";
 
-		public AppName ApplicationType { get; set; } = AppName.ASSESSOR_ASHX;
+		public AppName ApplicationType { get; set; } = AppName.Femap;
 
 		/// <summary>
-		/// Counts as demo on a FREE licence, on a FLOATING licence whose seat was not obtained, or
-		/// on a SINGLE licence without the dongle. Other licence types count as demo only in these
+		/// Counts as demo on a Demo licence, on a Floating licence whose seat was not obtained, or
+		/// on a Dongle licence without the dongle. Other licence types count as demo only in these
 		/// cases.
 		/// </summary>
 		public bool IsDemoLicence => 
-			LicenseType == LicenseType.FREE ||
-			(LicenseType == LicenseType.FLOATING && !LicenseFloatingObtained) ||
-			(LicenseType == LicenseType.SINGLE && !LicenseDongleObtained);
+			LicenseType == LicenseType.Demo ||
+			(LicenseType == LicenseType.Floating && !LicenseFloatingObtained) ||
+			(LicenseType == LicenseType.Dongle && !LicenseDongleObtained);
 
 		/// <summary>
 		/// The getter scales the stored value by 1000 and rounds it. For example, a stored 1.25
@@ -273,12 +272,12 @@ namespace DALTEDOR.ApplicationLevel
 			{
 				switch (LicenseType)
 				{
-					case LicenseType.EDUCATIONAL:
+					case LicenseType.Educational:
 						educational = " " + SharedResources.Properties.Resources.Educational;
 
 						break;
 
-					case LicenseType.TRIAL:
+					case LicenseType.Trial:
 						educational = " " + SharedResources.Properties.Resources.Trial;
 
 						break;
@@ -630,7 +629,7 @@ namespace DALTEDOR.ApplicationLevel
 		{
 			get
 			{
-				return LicenseType == LicenseType.FREE || LicenseType == LicenseType.EDUCATIONAL;
+				return LicenseType == LicenseType.Demo || LicenseType == LicenseType.Educational;
 			}
 		}
 

@@ -108,6 +108,10 @@ namespace DALTEDOR.ApplicationLevel
         {
             try
             {
+                lock (_lock)
+                {
+                    File.AppendAllText(ApplicationSession.GetInstance().LogFilePath, text);
+                }
             }
             catch (Exception)
             {

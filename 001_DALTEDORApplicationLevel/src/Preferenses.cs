@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Security.Cryptography;
+using DALTEDOR.ApplicationLevel.Properties;
 
 namespace DALTEDOR.ApplicationLevel
 {

@@ -43,8 +43,7 @@ namespace DALTEDOR.ApplicationLevel
         {
             if (item == null) return false;
             if (!Contains(item)) return false;
-            _recentProject.Remove(item.Item1);
-            _stringImages.Remove(item.Item2);
+            RemoveAt(IndexOf(item));
             return true;
         }
 

@@ -18,13 +18,14 @@ public class FixedCollectionId<T> : CollectionId<T> where T:IEntityId
     }
 
     /// <summary>
-    /// Only validates the argument; the lookup array is not sized here.
+    /// Sizes the lookup array as maximum+1, so ids 1 to maximumId can be added.
     /// </summary>
     public FixedCollectionId(int maximumId) 
     {
         if (maximumId <= 0)
             throw new ArgumentOutOfRangeException("maximumId", "Maximum Id must be greater than zero");
-
+        this.EntitiesMaximumId = maximumId;
+        EntitiesByIds = new T[maximumId + 1];
     }
     public FixedCollectionId(IList<T> entities) : base(entities)
     {

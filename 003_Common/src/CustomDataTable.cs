@@ -485,7 +485,7 @@ public class CustomDataTable : IDisposable
         }
         predicate = (Func<DataGridViewCell, bool>) (cell => !emptyColumns.Contains(cell.ColumnIndex) && cell.ColumnIndex != 0);
         break;
-      case CategoryResultType.Deformation:
+      case CategoryResultType.Displacement:
         // This reads the last row without a count check, so an empty grid throws here.
         int rowIndex = dataGridView.Rows[dataGridView.Rows.Count - 1].Index;
         predicate = (Func<DataGridViewCell, bool>) (cell => cell.ColumnIndex != 0 && cell.RowIndex != rowIndex);
@@ -592,11 +592,11 @@ public class CustomDataTable : IDisposable
       foreach (DataGridViewColumn column in (BaseCollection) dataGridView.Columns)
       {
         double doubleValue;
-        List<e<int, double>> list = ((IEnumerable<DataGridViewCell>) dataGridViewCellArray).Where<DataGridViewCell>((Func<DataGridViewCell, bool>) (cell => cell.ColumnIndex == column.Index)).Where<DataGridViewCell>((Func<DataGridViewCell, bool>) (cell => cell.Value != null)).Where<DataGridViewCell>((Func<DataGridViewCell, bool>) (cell => double.TryParse(Convert.ToString(cell.Value.ToString()), out doubleValue))).Select<DataGridViewCell, e<int, double>>((Func<DataGridViewCell, e<int, double>>) (cell => new e<int, double>(cell.RowIndex, double.Parse(Convert.ToString(cell.Value.ToString()))))).ToList<e<int, double>>();
+        List<(int RowIndex, double DoubleValue)> list = ((IEnumerable<DataGridViewCell>) dataGridViewCellArray).Where<DataGridViewCell>((Func<DataGridViewCell, bool>) (cell => cell.ColumnIndex == column.Index)).Where<DataGridViewCell>((Func<DataGridViewCell, bool>) (cell => cell.Value != null)).Where<DataGridViewCell>((Func<DataGridViewCell, bool>) (cell => double.TryParse(Convert.ToString(cell.Value.ToString()), out doubleValue))).Select<DataGridViewCell, (int RowIndex, double DoubleValue)>((Func<DataGridViewCell, (int RowIndex, double DoubleValue)>) (cell => (cell.RowIndex, double.Parse(Convert.ToString(cell.Value.ToString()))))).ToList<(int RowIndex, double DoubleValue)>();
         if (list.Count > 0)
         {
-          e<int, double> eMax = list.MaxBy<e<int, double>, double>((Func<e<int, double>, double>) (cell => cell.DoubleValue));
-          e<int, double> eMin = list.MinBy<e<int, double>, double>((Func<e<int, double>, double>) (cell => cell.DoubleValue));
+          (int RowIndex, double DoubleValue) eMax = list.MaxBy<(int RowIndex, double DoubleValue), double>((Func<(int RowIndex, double DoubleValue), double>) (cell => cell.DoubleValue)).First();
+          (int RowIndex, double DoubleValue) eMin = list.MinBy<(int RowIndex, double DoubleValue), double>((Func<(int RowIndex, double DoubleValue), double>) (cell => cell.DoubleValue)).First();
           // The maximum is painted before the minimum, so a column with only one distinct value
           // ends up with the minimum colour.
           dataGridView[column.Index, eMax.RowIndex].Style.BackColor = maxValues;
@@ -673,7 +673,7 @@ public class CustomDataTable : IDisposable
       ShowRowHeader = false
     };
     for (int index = 0; index < this.Rows.Count; ++index)
-      customDataTable.ColumnsHeaders[index + 1].Value = (object) this.Rows[index][1].ValueString;
+      customDataTable.ColumnsHeaders[index + 1].Value = this.Rows[index][1].ValueString;
     for (int index1 = 0; index1 < this.ColumnCount; ++index1)
     {
       customDataTable.AddRow();
@@ -684,7 +684,7 @@ public class CustomDataTable : IDisposable
       for (int index2 = 0; index2 < this.Rows.Count; ++index2)
         customDataTable.Rows[index1][index2 + 1] = this.Rows[index2][index1].Clone();
     }
-    customDataTable.ColumnsHeaders[0].Value = (object) firstColumnHeaderText;
+    customDataTable.ColumnsHeaders[0].Value = firstColumnHeaderText;
     return customDataTable;
   }
 

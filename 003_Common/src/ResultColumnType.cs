@@ -1,12 +1,16 @@
 namespace Common
 {
     /// <summary>
-    /// Cell types use these values. -1 is also used for cells with no matching type.
+    /// Kind of value held in a result cell. Cell types use these values. -1 is also used for cells
+    /// with no matching type.
     /// </summary>
     public enum ResultColumnType
     {
-        IntegerNumber,
-        RealNumber,
-        Text
+        RealNumber = 0,
+        IntegerNumber = 1,
+        /// <summary>
+        /// Non-numeric content.
+        /// </summary>
+        Text = 2,
     }
 }

@@ -1,12 +1,15 @@
 namespace Common
 {
     /// <summary>
-    /// Cells default to Right, and text cells to Left.
+    /// Horizontal alignment of a cell value. Cells default to Right, and text cells to Left.
     /// </summary>
     public enum ValueAlign
     {
-        Left,
-        Center,
-        Right
+        /// <summary>
+        /// Default value, 0.
+        /// </summary>
+        Left = 0,
+        Center = 1,
+        Right = 2,
     }
 }

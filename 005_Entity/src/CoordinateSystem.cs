@@ -12,7 +12,7 @@ namespace Entity
     public class CoordinateSystem : EntityIdTitle, ICoordinateSystem
     {
         public override EntityType EntityType { get { return EntityType.CoordinateSystem; } }
-        public override string EntityTypeDescription { get { return Properties.Resources.Csys; } }
+        public override string EntityTypeDescription { get { return SharedResources.Properties.Resources.Csys; } }
         public string Type { get; set; }
 
         public double AngleX { get; set; }

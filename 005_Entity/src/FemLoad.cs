@@ -23,11 +23,11 @@ namespace Entity
 
         protected static string[] InfoTitles
         {
-            get { return new[] { Properties.Resources.Prop, Properties.Resources.Report_Value }; }
+            get { return new[] { SharedResources.Properties.Resources.Prop, SharedResources.Properties.Resources.Report_Value }; }
         }
 
         public override EntityType EntityType { get { return EntityType.FemLoad; } }
-        public override string EntityTypeDescription { get { return Properties.Resources.FemLoad; } }
+        public override string EntityTypeDescription { get { return SharedResources.Properties.Resources.FemLoad; } }
 
         public FemLoad(int id, string title, string description = "")
             : base(id)
@@ -61,7 +61,7 @@ namespace Entity
 
         public virtual DaltedorFemLoadType Type
         {
-            get { return DaltedorFemLoadType.DefaultModelLoad; }
+            get { return DaltedorFemLoadType.None; }
         }
 
         public virtual bool IsPressureLoad { get { return false; } }
@@ -71,7 +71,7 @@ namespace Entity
         /// </summary>
         public bool Editable
         {
-            get { return Type > DaltedorFemLoadType.NXSet; }
+            get { return Type > DaltedorFemLoadType.NxSet; }
         }
 
         public virtual int CreateLoadAnsys()

@@ -10,7 +10,7 @@ namespace Entity
     /// </summary>
     public class FemLoadNxSet:FemLoad
     {
-        public override DaltedorFemLoadType Type { get { return DaltedorFemLoadType.NXSet; } }
+        public override DaltedorFemLoadType Type { get { return DaltedorFemLoadType.NxSet; } }
         public FemLoadNxSet(int id, string title, string description = "")
             : base(id, title, description)
         {

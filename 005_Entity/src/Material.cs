@@ -5,6 +5,7 @@ using ModelInterface.Entity_Comparer;
 using ModelInterface.Material;
 using ModelInterface.Node;
 using DALTEDOR.Collections.Collections.Entity;
+using DALTEDOR.Collections.Enums;
 using SharedResources;
 using System;
 using System.Collections.Generic;

@@ -104,9 +104,9 @@ namespace Entity
 
         public string GetCoordinateDescription()
         {
-            var x = CategorySettings.GetNum(X, ResultGroup.Displacement);
-            var y = CategorySettings.GetNum(Y, ResultGroup.Displacement);
-            var z = CategorySettings.GetNum(Z, ResultGroup.Displacement);
+            var x = CategorySettings.GetNum(X, ResultGroup.Displacements);
+            var y = CategorySettings.GetNum(Y, ResultGroup.Displacements);
+            var z = CategorySettings.GetNum(Z, ResultGroup.Displacements);
             return $"[{x}; {y}; {z}]";
         }
 

@@ -9,7 +9,6 @@ using DALTEDOR.FEMInterface;
 using DALTEDOR.FEMInterface.Enums;
 using ModelInterface;
 using Common;
-using DALTEDOR.FEMInterface.Tools;
 
 namespace FemapAPI2020
 {
@@ -345,141 +344,141 @@ public override Dictionary<int, OutputVector> AllOutputVectors { get; } = new Di
     { 7, new OutputVector(7, "R2 Rotation", CategoryResultType.Displacement, OutputVectorGroup.Displacement)},
     { 8, new OutputVector(8, "R3 Rotation", CategoryResultType.Displacement, OutputVectorGroup.Displacement)},
 
-    { 41, new OutputVector(41, "Total Applied Force", CategoryResultType.Applied, OutputVectorGroup.Force)},
-    { 42, new OutputVector(42, "T1 Applied Force", CategoryResultType.Applied, OutputVectorGroup.Force)},
-    { 43, new OutputVector(43, "T2 Applied Force", CategoryResultType.Applied, OutputVectorGroup.Force)},
-    { 44, new OutputVector(44, "T3 Applied Force", CategoryResultType.Applied, OutputVectorGroup.Force)},
-    { 45, new OutputVector(45, "Total Applied Moment", CategoryResultType.Applied, OutputVectorGroup.Force)},
-    { 46, new OutputVector(46, "R1 Applied Moment", CategoryResultType.Applied, OutputVectorGroup.Force)},
-    { 47, new OutputVector(47, "R2 Applied Moment", CategoryResultType.Applied, OutputVectorGroup.Force)},
-    { 48, new OutputVector(48, "R3 Applied Moment", CategoryResultType.Applied, OutputVectorGroup.Force)},
+    { 41, new OutputVector(41, "Total Applied Force", CategoryResultType.Applied, OutputVectorGroup.AppliedLoad)},
+    { 42, new OutputVector(42, "T1 Applied Force", CategoryResultType.Applied, OutputVectorGroup.AppliedLoad)},
+    { 43, new OutputVector(43, "T2 Applied Force", CategoryResultType.Applied, OutputVectorGroup.AppliedLoad)},
+    { 44, new OutputVector(44, "T3 Applied Force", CategoryResultType.Applied, OutputVectorGroup.AppliedLoad)},
+    { 45, new OutputVector(45, "Total Applied Moment", CategoryResultType.Applied, OutputVectorGroup.AppliedLoad)},
+    { 46, new OutputVector(46, "R1 Applied Moment", CategoryResultType.Applied, OutputVectorGroup.AppliedLoad)},
+    { 47, new OutputVector(47, "R2 Applied Moment", CategoryResultType.Applied, OutputVectorGroup.AppliedLoad)},
+    { 48, new OutputVector(48, "R3 Applied Moment", CategoryResultType.Applied, OutputVectorGroup.AppliedLoad)},
 
-    { 51, new OutputVector(51, "Total Constraint Force", CategoryResultType.Constraint, OutputVectorGroup.Constraint)},
-    { 52, new OutputVector(52, "T1 Constraint Force", CategoryResultType.Constraint, OutputVectorGroup.Constraint)},
-    { 53, new OutputVector(53, "T2 Constraint Force", CategoryResultType.Constraint, OutputVectorGroup.Constraint)},
-    { 54, new OutputVector(54, "T3 Constraint Force", CategoryResultType.Constraint, OutputVectorGroup.Constraint)},
-    { 55, new OutputVector(55, "Total Constraint Moment", CategoryResultType.Constraint, OutputVectorGroup.Constraint)},
-    { 56, new OutputVector(56, "R1 Constraint Moment", CategoryResultType.Constraint, OutputVectorGroup.Constraint)},
-    { 57, new OutputVector(57, "R2 Constraint Moment", CategoryResultType.Constraint, OutputVectorGroup.Constraint)},
-    { 58, new OutputVector(58, "R3 Constraint Moment", CategoryResultType.Constraint, OutputVectorGroup.Constraint)},
+    { 51, new OutputVector(51, "Total Constraint Force", CategoryResultType.Reactions, OutputVectorGroup.ReactionForce)},
+    { 52, new OutputVector(52, "T1 Constraint Force", CategoryResultType.Reactions, OutputVectorGroup.ReactionForce)},
+    { 53, new OutputVector(53, "T2 Constraint Force", CategoryResultType.Reactions, OutputVectorGroup.ReactionForce)},
+    { 54, new OutputVector(54, "T3 Constraint Force", CategoryResultType.Reactions, OutputVectorGroup.ReactionForce)},
+    { 55, new OutputVector(55, "Total Constraint Moment", CategoryResultType.Reactions, OutputVectorGroup.ReactionForce)},
+    { 56, new OutputVector(56, "R1 Constraint Moment", CategoryResultType.Reactions, OutputVectorGroup.ReactionForce)},
+    { 57, new OutputVector(57, "R2 Constraint Moment", CategoryResultType.Reactions, OutputVectorGroup.ReactionForce)},
+    { 58, new OutputVector(58, "R3 Constraint Moment", CategoryResultType.Reactions, OutputVectorGroup.ReactionForce)},
 
-    { 151, new OutputVector(151, "Total MultiPoint Force", CategoryResultType.MultiPoint, OutputVectorGroup.MultiPoint)},
-    { 152, new OutputVector(152, "T1 MultiPoint Force", CategoryResultType.MultiPoint, OutputVectorGroup.MultiPoint)},
-    { 153, new OutputVector(153, "T2 MultiPoint Force", CategoryResultType.MultiPoint, OutputVectorGroup.MultiPoint)},
-    { 154, new OutputVector(154, "T3 MultiPoint Force", CategoryResultType.MultiPoint, OutputVectorGroup.MultiPoint)},
-    { 155, new OutputVector(155, "Total MultiPoint Moment", CategoryResultType.MultiPoint, OutputVectorGroup.MultiPoint)},
-    { 156, new OutputVector(156, "R1 MultiPoint Moment", CategoryResultType.MultiPoint, OutputVectorGroup.MultiPoint)},
-    { 157, new OutputVector(157, "R2 MultiPoint Moment", CategoryResultType.MultiPoint, OutputVectorGroup.MultiPoint)},
-    { 158, new OutputVector(158, "R3 MultiPoint Moment", CategoryResultType.MultiPoint, OutputVectorGroup.MultiPoint)},
+    { 151, new OutputVector(151, "Total MultiPoint Force", CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces)},
+    { 152, new OutputVector(152, "T1 MultiPoint Force", CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces)},
+    { 153, new OutputVector(153, "T2 MultiPoint Force", CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces)},
+    { 154, new OutputVector(154, "T3 MultiPoint Force", CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces)},
+    { 155, new OutputVector(155, "Total MultiPoint Moment", CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces)},
+    { 156, new OutputVector(156, "R1 MultiPoint Moment", CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces)},
+    { 157, new OutputVector(157, "R2 MultiPoint Moment", CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces)},
+    { 158, new OutputVector(158, "R3 MultiPoint Moment", CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces)},
 
-    { 161, new OutputVector(161, "Total Summed GPForce", CategoryResultType.RestrainedGPForce, OutputVectorGroup.GridPoint)},
-    { 162, new OutputVector(162, "T1 Summed GPForce", CategoryResultType.RestrainedGPForce, OutputVectorGroup.GridPoint)},
-    { 163, new OutputVector(163, "T2 Summed GPForce", CategoryResultType.RestrainedGPForce, OutputVectorGroup.GridPoint)},
-    { 164, new OutputVector(164, "T3 Summed GPForce", CategoryResultType.RestrainedGPForce, OutputVectorGroup.GridPoint)},
-    { 165, new OutputVector(165, "Total Summed GPMoment", CategoryResultType.RestrainedGPForce, OutputVectorGroup.GridPoint)},
-    { 166, new OutputVector(166, "R1 Summed GPMoment", CategoryResultType.RestrainedGPForce, OutputVectorGroup.GridPoint)},
-    { 167, new OutputVector(167, "R2 Summed GPMoment", CategoryResultType.RestrainedGPForce, OutputVectorGroup.GridPoint)},
-    { 168, new OutputVector(168, "R3 Summed GPMoment", CategoryResultType.RestrainedGPForce, OutputVectorGroup.GridPoint)},
+    { 161, new OutputVector(161, "Total Summed GPForce", CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 162, new OutputVector(162, "T1 Summed GPForce", CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 163, new OutputVector(163, "T2 Summed GPForce", CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 164, new OutputVector(164, "T3 Summed GPForce", CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 165, new OutputVector(165, "Total Summed GPMoment", CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 166, new OutputVector(166, "R1 Summed GPMoment", CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 167, new OutputVector(167, "R2 Summed GPMoment", CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 168, new OutputVector(168, "R3 Summed GPMoment", CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance)},
 
-    { 171, new OutputVector(171, "Total Applied GPForce", CategoryResultType.AppliedGPForce, OutputVectorGroup.GridPoint)},
-    { 172, new OutputVector(172, "T1 Applied GPForce", CategoryResultType.AppliedGPForce, OutputVectorGroup.GridPoint)},
-    { 173, new OutputVector(173, "T2 Applied GPForce", CategoryResultType.AppliedGPForce, OutputVectorGroup.GridPoint)},
-    { 174, new OutputVector(174, "T3 Applied GPForce", CategoryResultType.AppliedGPForce, OutputVectorGroup.GridPoint)},
-    { 175, new OutputVector(175, "Total Applied GPMoment", CategoryResultType.AppliedGPForce, OutputVectorGroup.GridPoint)},
-    { 176, new OutputVector(176, "R1 Applied GPMoment", CategoryResultType.AppliedGPForce, OutputVectorGroup.GridPoint)},
-    { 177, new OutputVector(177, "R2 Applied GPMoment", CategoryResultType.AppliedGPForce, OutputVectorGroup.GridPoint)},
-    { 178, new OutputVector(178, "R3 Applied GPMoment", CategoryResultType.AppliedGPForce, OutputVectorGroup.GridPoint)},
+    { 171, new OutputVector(171, "Total Applied GPForce", CategoryResultType.AppliedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 172, new OutputVector(172, "T1 Applied GPForce", CategoryResultType.AppliedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 173, new OutputVector(173, "T2 Applied GPForce", CategoryResultType.AppliedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 174, new OutputVector(174, "T3 Applied GPForce", CategoryResultType.AppliedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 175, new OutputVector(175, "Total Applied GPMoment", CategoryResultType.AppliedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 176, new OutputVector(176, "R1 Applied GPMoment", CategoryResultType.AppliedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 177, new OutputVector(177, "R2 Applied GPMoment", CategoryResultType.AppliedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 178, new OutputVector(178, "R3 Applied GPMoment", CategoryResultType.AppliedGPForce, OutputVectorGroup.NodalForceBalance)},
 
-    { 181, new OutputVector(181, "Total Constraint GPForce", CategoryResultType.AppliedGPForce, OutputVectorGroup.GridPoint)},
-    { 182, new OutputVector(182, "T1 Constraint GPForce", CategoryResultType.ConstraintGPForce, OutputVectorGroup.GridPoint)},
-    { 183, new OutputVector(183, "T2 Constraint GPForce", CategoryResultType.ConstraintGPForce, OutputVectorGroup.GridPoint)},
-    { 184, new OutputVector(184, "T3 Constraint GPForce", CategoryResultType.ConstraintGPForce, OutputVectorGroup.GridPoint)},
-    { 185, new OutputVector(185, "Total Constraint GPMoment", CategoryResultType.ConstraintGPForce, OutputVectorGroup.GridPoint)},
-    { 186, new OutputVector(186, "R1 Constraint GPMoment", CategoryResultType.ConstraintGPForce, OutputVectorGroup.GridPoint)},
-    { 187, new OutputVector(187, "R2 Constraint GPMoment", CategoryResultType.ConstraintGPForce, OutputVectorGroup.GridPoint)},
-    { 188, new OutputVector(188, "R3 Constraint GPMoment", CategoryResultType.ConstraintGPForce, OutputVectorGroup.GridPoint)},
+    { 181, new OutputVector(181, "Total Constraint GPForce", CategoryResultType.AppliedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 182, new OutputVector(182, "T1 Constraint GPForce", CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 183, new OutputVector(183, "T2 Constraint GPForce", CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 184, new OutputVector(184, "T3 Constraint GPForce", CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 185, new OutputVector(185, "Total Constraint GPMoment", CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 186, new OutputVector(186, "R1 Constraint GPMoment", CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 187, new OutputVector(187, "R2 Constraint GPMoment", CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 188, new OutputVector(188, "R3 Constraint GPMoment", CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance)},
 
-    { 3014, new OutputVector(3014, "Beam EndA Plane1 Moment", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3015, new OutputVector(3015, "Beam EndA Plane2 Moment", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3016, new OutputVector(3016, "Beam EndB Plane1 Moment", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3017, new OutputVector(3017, "Beam EndB Plane2 Moment", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3018, new OutputVector(3018, "Beam EndA Pl1 Shear Force", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3019, new OutputVector(3019, "Beam EndA Pl2 Shear Force", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3020, new OutputVector(3020, "Beam EndB Pl1 Shear Force", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3021, new OutputVector(3021, "Beam EndB Pl2 Shear Force", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3022, new OutputVector(3022, "Beam EndA Axial Force", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3023, new OutputVector(3023, "Beam EndB Axial Force", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3024, new OutputVector(3024, "Beam EndA Torque", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3025, new OutputVector(3025, "Beam EndB Torque", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3026, new OutputVector(3026, "Beam EndA Warping Torque", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3027, new OutputVector(3027, "Beam EndB Warping Torque", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3036, new OutputVector(3036, "Rod Axial Force", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
-    { 3038, new OutputVector(3038, "Rod Torque Force", CategoryResultType.BeamForce, OutputVectorGroup.ElementForce)},
+    { 3014, new OutputVector(3014, "Beam EndA Plane1 Moment", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3015, new OutputVector(3015, "Beam EndA Plane2 Moment", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3016, new OutputVector(3016, "Beam EndB Plane1 Moment", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3017, new OutputVector(3017, "Beam EndB Plane2 Moment", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3018, new OutputVector(3018, "Beam EndA Pl1 Shear Force", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3019, new OutputVector(3019, "Beam EndA Pl2 Shear Force", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3020, new OutputVector(3020, "Beam EndB Pl1 Shear Force", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3021, new OutputVector(3021, "Beam EndB Pl2 Shear Force", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3022, new OutputVector(3022, "Beam EndA Axial Force", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3023, new OutputVector(3023, "Beam EndB Axial Force", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3024, new OutputVector(3024, "Beam EndA Torque", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3025, new OutputVector(3025, "Beam EndB Torque", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3026, new OutputVector(3026, "Beam EndA Warping Torque", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3027, new OutputVector(3027, "Beam EndB Warping Torque", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3036, new OutputVector(3036, "Rod Axial Force", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
+    { 3038, new OutputVector(3038, "Rod Torque Force", CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce)},
 
-    { 3139, new OutputVector(3139, "Beam EndA Pt1 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3140, new OutputVector(3140, "Beam EndA Pt2 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3141, new OutputVector(3141, "Beam EndA Pt3 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3142, new OutputVector(3142, "Beam EndA Pt4 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3151, new OutputVector(3151, "Beam EndB Pt1 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3152, new OutputVector(3152, "Beam EndB Pt2 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3153, new OutputVector(3153, "Beam EndB Pt3 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3154, new OutputVector(3154, "Beam EndB Pt4 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3164, new OutputVector(3164, "Beam EndA Max Comb Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3165, new OutputVector(3165, "Beam EndA Min Comb Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3166, new OutputVector(3166, "Beam EndB Max Comb Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3167, new OutputVector(3167, "Beam EndB Min Comb Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3168, new OutputVector(3168, "Beam Tension M.S.", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3169, new OutputVector(3169, "Beam Compression M.S.", CategoryResultType.Stress, OutputVectorGroup.Stress)},
+    { 3139, new OutputVector(3139, "Beam EndA Pt1 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3140, new OutputVector(3140, "Beam EndA Pt2 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3141, new OutputVector(3141, "Beam EndA Pt3 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3142, new OutputVector(3142, "Beam EndA Pt4 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3151, new OutputVector(3151, "Beam EndB Pt1 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3152, new OutputVector(3152, "Beam EndB Pt2 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3153, new OutputVector(3153, "Beam EndB Pt3 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3154, new OutputVector(3154, "Beam EndB Pt4 Comb Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3164, new OutputVector(3164, "Beam EndA Max Comb Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3165, new OutputVector(3165, "Beam EndA Min Comb Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3166, new OutputVector(3166, "Beam EndB Max Comb Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3167, new OutputVector(3167, "Beam EndB Min Comb Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3168, new OutputVector(3168, "Beam Tension M.S.", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3169, new OutputVector(3169, "Beam Compression M.S.", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
 
-    { 3183, new OutputVector(3183, "Rod Axial Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3184, new OutputVector(3184, "Rod Axial Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3185, new OutputVector(3185, "Rod Axial Stress M.S.", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3186, new OutputVector(3186, "Rod Torsional Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 3187, new OutputVector(3187, "Rod Torsional Stress M.S.", CategoryResultType.Stress, OutputVectorGroup.Stress)},
+    { 3183, new OutputVector(3183, "Rod Axial Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3184, new OutputVector(3184, "Rod Axial Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3185, new OutputVector(3185, "Rod Axial Stress M.S.", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3186, new OutputVector(3186, "Rod Torsional Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 3187, new OutputVector(3187, "Rod Torsional Stress M.S.", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
 
-    { 3435, new OutputVector(3435, "Rod Axial Strain M.S.", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3436, new OutputVector(3436, "Rod Torsional Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3437, new OutputVector(3437, "Rod Torsional Strain M.S.", CategoryResultType.Strain, OutputVectorGroup.Strain)},
+    { 3435, new OutputVector(3435, "Rod Axial Strain M.S.", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3436, new OutputVector(3436, "Rod Torsional Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3437, new OutputVector(3437, "Rod Torsional Strain M.S.", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
 
-    { 3438, new OutputVector(3438, "Beam EndA Pt1 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3439, new OutputVector(3439, "Beam EndA Pt2 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3440, new OutputVector(3440, "Beam EndA Pt3 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3441, new OutputVector(3441, "Beam EndA Pt4 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3442, new OutputVector(3442, "Beam EndB Pt1 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3443, new OutputVector(3443, "Beam EndB Pt2 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3444, new OutputVector(3444, "Beam EndB Pt3 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3445, new OutputVector(3445, "Beam EndB Pt4 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3446, new OutputVector(3446, "Beam EndA Max Comb Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3447, new OutputVector(3447, "Beam EndA Min Comb Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3448, new OutputVector(3448, "Beam EndB Max Comb Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3449, new OutputVector(3449, "Beam EndB Min Comb Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3450, new OutputVector(3450, "Beam Strain Tension M.S.", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 3451, new OutputVector(3451, "Beam Strain Compress M.S.", CategoryResultType.Strain, OutputVectorGroup.Strain)},
+    { 3438, new OutputVector(3438, "Beam EndA Pt1 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3439, new OutputVector(3439, "Beam EndA Pt2 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3440, new OutputVector(3440, "Beam EndA Pt3 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3441, new OutputVector(3441, "Beam EndA Pt4 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3442, new OutputVector(3442, "Beam EndB Pt1 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3443, new OutputVector(3443, "Beam EndB Pt2 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3444, new OutputVector(3444, "Beam EndB Pt3 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3445, new OutputVector(3445, "Beam EndB Pt4 Comb Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3446, new OutputVector(3446, "Beam EndA Max Comb Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3447, new OutputVector(3447, "Beam EndA Min Comb Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3448, new OutputVector(3448, "Beam EndB Max Comb Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3449, new OutputVector(3449, "Beam EndB Min Comb Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3450, new OutputVector(3450, "Beam Strain Tension M.S.", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 3451, new OutputVector(3451, "Beam Strain Compress M.S.", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
 
     { 6043, new OutputVector(6043, "Plate Top Fiber", CategoryResultType.None, OutputVectorGroup.None)},
     { 6044, new OutputVector(6044, "Plate Bottom Fiber", CategoryResultType.None, OutputVectorGroup.None)},
 
-    { 7020, new OutputVector(7020, "Plate Top X Normal Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 7021, new OutputVector(7021, "Plate Top Y Normal Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 7023, new OutputVector(7023, "Plate Top XY Shear Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 7026, new OutputVector(7026, "Plate Top MajorPrn Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 7027, new OutputVector(7027, "Plate Top MinorPrn Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 7029, new OutputVector(7029, "Plate Top PrnStress Angle", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 7030, new OutputVector(7030, "Plate Top Mean Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 7031, new OutputVector(7031, "Plate Top MaxShear Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 7033, new OutputVector(7033, "Plate Top VonMises Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
+    { 7020, new OutputVector(7020, "Plate Top X Normal Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 7021, new OutputVector(7021, "Plate Top Y Normal Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 7023, new OutputVector(7023, "Plate Top XY Shear Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 7026, new OutputVector(7026, "Plate Top MajorPrn Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 7027, new OutputVector(7027, "Plate Top MinorPrn Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 7029, new OutputVector(7029, "Plate Top PrnStress Angle", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 7030, new OutputVector(7030, "Plate Top Mean Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 7031, new OutputVector(7031, "Plate Top MaxShear Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 7033, new OutputVector(7033, "Plate Top VonMises Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
 
-    { 7065, new OutputVector(7065, "Plate Top X Normal Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 7066, new OutputVector(7066, "Plate Top Y Normal Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 7068, new OutputVector(7068, "Plate Top XY Shear Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 7071, new OutputVector(7071, "Plate Top MajorPrn Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 7072, new OutputVector(7072, "Plate Top MinorPrn Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 7074, new OutputVector(7074, "Plate Top PrnStrain Angle", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 7075, new OutputVector(7075, "Plate Top Mean Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 7076, new OutputVector(7076, "Plate Top MaxShear Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 7077, new OutputVector(7077, "Plate Top VonMises Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 7088, new OutputVector(7088, "Plate Bot Plastic Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 7089, new OutputVector(7089, "Plate Bot Creep Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
+    { 7065, new OutputVector(7065, "Plate Top X Normal Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 7066, new OutputVector(7066, "Plate Top Y Normal Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 7068, new OutputVector(7068, "Plate Top XY Shear Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 7071, new OutputVector(7071, "Plate Top MajorPrn Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 7072, new OutputVector(7072, "Plate Top MinorPrn Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 7074, new OutputVector(7074, "Plate Top PrnStrain Angle", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 7075, new OutputVector(7075, "Plate Top Mean Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 7076, new OutputVector(7076, "Plate Top MaxShear Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 7077, new OutputVector(7077, "Plate Top VonMises Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 7088, new OutputVector(7088, "Plate Bot Plastic Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 7089, new OutputVector(7089, "Plate Bot Creep Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
 
     { 7130, new OutputVector(7130, "Nonlinear Plate Top X Normal Strain", CategoryResultType.Strain, OutputVectorGroup.NonlinearStrain)},
     { 7131, new OutputVector(7131, "Nonlinear Plate Top Y Normal Strain", CategoryResultType.Strain, OutputVectorGroup.NonlinearStrain)},
@@ -502,36 +501,36 @@ public override Dictionary<int, OutputVector> AllOutputVectors { get; } = new Di
     { 7155, new OutputVector(7155, "Nonlinear Plate Top Plastic Strain", CategoryResultType.Strain, OutputVectorGroup.NonlinearStrain)},
     { 7156, new OutputVector(7156, "Nonlinear Plate Top Creep Strain", CategoryResultType.Strain, OutputVectorGroup.NonlinearStrain)},
 
-    { 8006, new OutputVector(8006, "Plate X Membrane Force", CategoryResultType.ShellCenterElementForce, OutputVectorGroup.ElementForce)},
-    { 8007, new OutputVector(8007, "Plate Y Membrane Force", CategoryResultType.ShellCenterElementForce, OutputVectorGroup.ElementForce)},
-    { 8008, new OutputVector(8008, "Plate XY Membrane Force", CategoryResultType.ShellCenterElementForce, OutputVectorGroup.ElementForce)},
-    { 8011, new OutputVector(8011, "Plate X Bending Moment", CategoryResultType.ShellCenterElementForce, OutputVectorGroup.ElementForce)},
-    { 8012, new OutputVector(8012, "Plate Y Bending Moment", CategoryResultType.ShellCenterElementForce, OutputVectorGroup.ElementForce)},
-    { 8013, new OutputVector(8013, "Plate XY Bending Moment", CategoryResultType.ShellCenterElementForce, OutputVectorGroup.ElementForce)},
-    { 8014, new OutputVector(8014, "Plate X TransShear Force", CategoryResultType.ShellCenterElementForce, OutputVectorGroup.ElementForce)},
-    { 8015, new OutputVector(8015, "Plate Y TransShear Force", CategoryResultType.ShellCenterElementForce, OutputVectorGroup.ElementForce)},
+    { 8006, new OutputVector(8006, "Plate X Membrane Force", CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce)},
+    { 8007, new OutputVector(8007, "Plate Y Membrane Force", CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce)},
+    { 8008, new OutputVector(8008, "Plate XY Membrane Force", CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce)},
+    { 8011, new OutputVector(8011, "Plate X Bending Moment", CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce)},
+    { 8012, new OutputVector(8012, "Plate Y Bending Moment", CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce)},
+    { 8013, new OutputVector(8013, "Plate XY Bending Moment", CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce)},
+    { 8014, new OutputVector(8014, "Plate X TransShear Force", CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce)},
+    { 8015, new OutputVector(8015, "Plate Y TransShear Force", CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce)},
 
-    { 9020, new OutputVector(9020, "Plate Bot X Normal Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 9021, new OutputVector(9021, "Plate Bot Y Normal Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 9023, new OutputVector(9023, "Plate Bot XY Shear Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 9026, new OutputVector(9026, "Plate Bot MajorPrn Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 9027, new OutputVector(9027, "Plate Bot MinorPrn Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 9029, new OutputVector(9029, "Plate Bot PrnStress Angle", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 9030, new OutputVector(9030, "Plate Bot Mean Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 9031, new OutputVector(9031, "Plate Bot MaxShear Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 9033, new OutputVector(9033, "Plate Bot VonMises Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
+    { 9020, new OutputVector(9020, "Plate Bot X Normal Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 9021, new OutputVector(9021, "Plate Bot Y Normal Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 9023, new OutputVector(9023, "Plate Bot XY Shear Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 9026, new OutputVector(9026, "Plate Bot MajorPrn Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 9027, new OutputVector(9027, "Plate Bot MinorPrn Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 9029, new OutputVector(9029, "Plate Bot PrnStress Angle", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 9030, new OutputVector(9030, "Plate Bot Mean Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 9031, new OutputVector(9031, "Plate Bot MaxShear Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 9033, new OutputVector(9033, "Plate Bot VonMises Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
 
-    { 9065, new OutputVector(9065, "Plate Bot X Normal Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 9066, new OutputVector(9066, "Plate Bot Y Normal Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 9068, new OutputVector(9068, "Plate Bot XY Shear Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 9071, new OutputVector(9071, "Plate Bot MajorPrn Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 9072, new OutputVector(9072, "Plate Bot MinorPrn Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 9074, new OutputVector(9074, "Plate Bot PrnStrain Angle", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 9075, new OutputVector(9075, "Plate Bot Mean Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 9076, new OutputVector(9076, "Plate Bot MaxShear Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 9077, new OutputVector(9077, "Plate Bot VonMises Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 9088, new OutputVector(9088, "Plate Bot Plastic Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 9089, new OutputVector(9089, "Plate Bot Creep Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
+    { 9065, new OutputVector(9065, "Plate Bot X Normal Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 9066, new OutputVector(9066, "Plate Bot Y Normal Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 9068, new OutputVector(9068, "Plate Bot XY Shear Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 9071, new OutputVector(9071, "Plate Bot MajorPrn Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 9072, new OutputVector(9072, "Plate Bot MinorPrn Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 9074, new OutputVector(9074, "Plate Bot PrnStrain Angle", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 9075, new OutputVector(9075, "Plate Bot Mean Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 9076, new OutputVector(9076, "Plate Bot MaxShear Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 9077, new OutputVector(9077, "Plate Bot VonMises Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 9088, new OutputVector(9088, "Plate Bot Plastic Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 9089, new OutputVector(9089, "Plate Bot Creep Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
 
     { 9130, new OutputVector(9130, "Nonlinear Plate Bot X Normal Strain", CategoryResultType.Strain, OutputVectorGroup.NonlinearStrain)},
     { 9131, new OutputVector(9131, "Nonlinear Plate Bot Y Normal Strain", CategoryResultType.Strain, OutputVectorGroup.NonlinearStrain)},
@@ -554,31 +553,31 @@ public override Dictionary<int, OutputVector> AllOutputVectors { get; } = new Di
     { 9155, new OutputVector(9155, "Nonlinear Plate Bot Plastic Strain", CategoryResultType.Strain, OutputVectorGroup.NonlinearStrain)},
     { 9156, new OutputVector(9156, "Nonlinear Plate Bot Creep Strain", CategoryResultType.Strain, OutputVectorGroup.NonlinearStrain)},
 
-    { 60010, new OutputVector(60010, "Solid X Normal Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 60011, new OutputVector(60011, "Solid Y Normal Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 60012, new OutputVector(60012, "Solid Z Normal Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 60013, new OutputVector(60013, "Solid XY Shear Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 60014, new OutputVector(60014, "Solid YZ Shear Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 60015, new OutputVector(60015, "Solid ZX Shear Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 60016, new OutputVector(60016, "Solid Max Prin Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 60017, new OutputVector(60017, "Solid Min Prin Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 60018, new OutputVector(60018, "Solid Int Prin Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 60028, new OutputVector(60028, "Solid Max Shear Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 60029, new OutputVector(60029, "Solid Mean Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
-    { 60031, new OutputVector(60031, "Solid Von Mises Stress", CategoryResultType.Stress, OutputVectorGroup.Stress)},
+    { 60010, new OutputVector(60010, "Solid X Normal Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 60011, new OutputVector(60011, "Solid Y Normal Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 60012, new OutputVector(60012, "Solid Z Normal Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 60013, new OutputVector(60013, "Solid XY Shear Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 60014, new OutputVector(60014, "Solid YZ Shear Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 60015, new OutputVector(60015, "Solid ZX Shear Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 60016, new OutputVector(60016, "Solid Max Prin Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 60017, new OutputVector(60017, "Solid Min Prin Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 60018, new OutputVector(60018, "Solid Int Prin Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 60028, new OutputVector(60028, "Solid Max Shear Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 60029, new OutputVector(60029, "Solid Mean Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
+    { 60031, new OutputVector(60031, "Solid Von Mises Stress", CategoryResultType.Stress, OutputVectorGroup.ElementStress)},
 
-    { 60050, new OutputVector(60050, "Solid X Normal Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 60051, new OutputVector(60051, "Solid Y Normal Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 60052, new OutputVector(60052, "Solid Z Normal Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 60053, new OutputVector(60053, "Solid XY Shear Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 60054, new OutputVector(60054, "Solid YZ Shear Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 60055, new OutputVector(60055, "Solid ZX Shear Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 60056, new OutputVector(60056, "Solid Max Prin Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 60057, new OutputVector(60057, "Solid Min Prin Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 60058, new OutputVector(60058, "Solid Int Prin Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 60059, new OutputVector(60059, "Solid Max Shear Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 60060, new OutputVector(60060, "Solid Mean Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
-    { 60061, new OutputVector(60061, "Solid Von Mises Strain", CategoryResultType.Strain, OutputVectorGroup.Strain)},
+    { 60050, new OutputVector(60050, "Solid X Normal Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 60051, new OutputVector(60051, "Solid Y Normal Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 60052, new OutputVector(60052, "Solid Z Normal Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 60053, new OutputVector(60053, "Solid XY Shear Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 60054, new OutputVector(60054, "Solid YZ Shear Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 60055, new OutputVector(60055, "Solid ZX Shear Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 60056, new OutputVector(60056, "Solid Max Prin Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 60057, new OutputVector(60057, "Solid Min Prin Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 60058, new OutputVector(60058, "Solid Int Prin Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 60059, new OutputVector(60059, "Solid Max Shear Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 60060, new OutputVector(60060, "Solid Mean Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
+    { 60061, new OutputVector(60061, "Solid Von Mises Strain", CategoryResultType.Strain, OutputVectorGroup.ElementStrain)},
 
     { 60160, new OutputVector(60160, "Nonlinear Solid X Normal Stress", CategoryResultType.Stress, OutputVectorGroup.NonlinearStress)},
     { 60161, new OutputVector(60161, "Nonlinear Solid Y Normal Stress", CategoryResultType.Stress, OutputVectorGroup.NonlinearStress)},
@@ -608,15 +607,15 @@ public override Dictionary<int, OutputVector> AllOutputVectors { get; } = new Di
     { 60184, new OutputVector(60184, "Nonlinear Solid Plastic Strain", CategoryResultType.Strain, OutputVectorGroup.NonlinearStrain)},
     { 60185, new OutputVector(60185, "Nonlinear Solid Creep Strain", CategoryResultType.Strain, OutputVectorGroup.NonlinearStrain)},
 
-    { 80000, new OutputVector(80000, "Strain Energy", CategoryResultType.Energies, OutputVectorGroup.Energies)},
-    { 80001, new OutputVector(80001, "Strain Energy Percent", CategoryResultType.Energies, OutputVectorGroup.Energies)},
-    { 80002, new OutputVector(80002, "Strain Energy Density", CategoryResultType.Energies, OutputVectorGroup.Energies)}
+    { 80000, new OutputVector(80000, "Strain Energy", CategoryResultType.StrainEnergy, OutputVectorGroup.ElementStrainEnergy)},
+    { 80001, new OutputVector(80001, "Strain Energy Percent", CategoryResultType.StrainEnergy, OutputVectorGroup.ElementStrainEnergy)},
+    { 80002, new OutputVector(80002, "Strain Energy Density", CategoryResultType.StrainEnergy, OutputVectorGroup.ElementStrainEnergy)}
 };
 
 public FemapResultProcessorV20()
 {
-    // Attaches to an already running Femap instance through COM; this throws if none is running.
-    _femap = (model)Interaction.GetObject(null, "femap.model");
+    // Attaches to the Femap instance registered under "femap.model".
+    _femap = (model)DALTEDOR.FemapAPI.FemapManager.GetFemapModel();
 }
 
 public bool IsVectorExist(int outputSetId, int outputVectorId)
@@ -1006,7 +1005,7 @@ public bool GetPlateStress(int outputSetId, CategoryResultType category, ref int
         return false;
 
     // Any method other than Centroid reads corner results.
-    return plateStressMethod == StressReadingMethod.Centroid ? 
+    return plateStressMethod == StressReadingMethod.CentoidResults ? 
         ReadCentroidPlateResults(category, outputSetId, out ids, out values) : 
         ReadCornerPlateResults(category, outputSetId, out ids, out values,topologies);
 }
@@ -1054,7 +1053,7 @@ public bool GetSolidStress(int outputSetId, CategoryResultType category, ref Lis
     if (category != CategoryResultType.Stress && category != CategoryResultType.Strain)
         return false;
 
-    return solidStressMethod == StressReadingMethod.Corner
+    return solidStressMethod == StressReadingMethod.CornerResults
         ? ReadSolidStressCorner(category, outputSetId, ids, ref values)
         : ReadSolidStressCentroid(category, outputSetId, ids, ref values);
 }
@@ -1120,7 +1119,7 @@ public bool GetGridPointForces(int outputSetId, ref int[] ids, ref double[][,] v
 public bool IsEmptyPlot(int outputSetId, int vectorId, int[] ids, PlotLimit limitType, double minimum, double maximum,bool absolute)
 {
     // With no limit nothing is hidden, so the plot is never empty.
-    if (limitType == PlotLimit.NoLimit)
+    if (limitType == PlotLimit.None)
         return false;
 
     MeshType meshType = GetOutputVectorMeshType(outputSetId, vectorId);
@@ -1133,7 +1132,7 @@ public bool IsEmptyPlot(int outputSetId, int vectorId, int[] ids, PlotLimit limi
     // gives empty.
     switch (limitType)
     {
-        case PlotLimit.Min:
+        case PlotLimit.BelowMin:
             if(absolute)
             {
                 // With absolute set, the limits are compared against magnitudes, e.g. -5 passes a
@@ -1147,7 +1146,7 @@ public bool IsEmptyPlot(int outputSetId, int vectorId, int[] ids, PlotLimit limi
                     return false;
             }
             break;
-        case PlotLimit.Max:
+        case PlotLimit.AboveMax:
             if (absolute)
             {
                 if (values.Any(t => Math.Abs(t) >= maximum))
@@ -1159,7 +1158,7 @@ public bool IsEmptyPlot(int outputSetId, int vectorId, int[] ids, PlotLimit limi
                     return false;
             }
             break;
-        case PlotLimit.MinMax:
+        case PlotLimit.Between:
             if (absolute)
             {
                 if (values.Any(t => Math.Abs(t) >= minimum && Math.Abs(t) <= maximum))
@@ -1171,7 +1170,7 @@ public bool IsEmptyPlot(int outputSetId, int vectorId, int[] ids, PlotLimit limi
                     return false;
             }
             break;
-        case PlotLimit.MinMaxInverse:
+        case PlotLimit.Outside:
             if (absolute)
             {
                 if (values.Any(t => Math.Abs(t) <= minimum && Math.Abs(t) >= maximum))
@@ -1249,7 +1248,7 @@ public bool CreateNodalVector(int outputSetId, int vectorId, string vectorName, 
 
     // For these directions the vector columns use vectorId and the next three ids, so those ids
     // must be free for this output set.
-    if (forceDirection == ForceDirection.Magnitude || forceDirection == ForceDirection.Positive)
+    if (forceDirection == ForceDirection.Force || forceDirection == ForceDirection.Moment)
     {
         // With vectorId 500 the component ids are 501, 502 and 503.
         int vector2 = vectorId + 1;

@@ -3,7 +3,6 @@ using ModelInterface;
 using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.FEMInterface;
 using DALTEDOR.FEMInterface.Enums;
-using DALTEDOR.FEMInterface.Vectors;
 
 using System.Collections.Generic;
 

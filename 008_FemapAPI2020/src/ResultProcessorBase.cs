@@ -1,12 +1,10 @@
 using Common;
 using femap;
-using FemapAPI2020.ModelLoader;
 using ModelInterface;
 using Microsoft.VisualBasic;
 using DALTEDOR.ApplicationLevel;
 using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.FEMInterface.Enums;
-using DALTEDOR.FEMInterface.Vectors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,27 +24,26 @@ namespace FemapAPI2020
         /// <summary>
         /// Eight vector ids per nodal category, with the same layout in every row: three ids, the
         /// lowest id, then the next three and the fourth lowest. For example, 42, 43, 44, 41 for
-        /// displacement.
+        /// applied force.
         /// </summary>
         protected static readonly Dictionary<CategoryResultType, int[]> NodalVectorsIds =
             new Dictionary<CategoryResultType, int[]>
             {
-                {CategoryResultType.DisplacementComponents, new[]{42, 43, 44, 41, 46, 47, 48, 45}},
-                {CategoryResultType.EigenvectorTranslation, new[]{52, 53, 54, 51, 56, 57, 58, 55}},
-                {CategoryResultType.ReactionForces, new[]{2, 3, 4, 1, 6, 7, 8, 5}},
-                {CategoryResultType.ApplFrcsTranslation, new[]{152, 153, 154, 151, 156, 157, 158, 155}},
-                {CategoryResultType.ApplFrcsSpcfdDspls, new[]{172, 173, 174, 171, 176, 177, 178, 175}},
-                {CategoryResultType.ApplFrcsSpcfdForce, new[]{182, 183, 184, 181, 186, 187, 188, 185}},
-                {CategoryResultType.ApplFrcsRotation, new[]{162, 163, 164, 161, 166, 167, 168, 165}}
+                {CategoryResultType.Applied, new[]{42, 43, 44, 41, 46, 47, 48, 45}},
+                {CategoryResultType.Reactions, new[]{52, 53, 54, 51, 56, 57, 58, 55}},
+                {CategoryResultType.Displacement, new[]{2, 3, 4, 1, 6, 7, 8, 5}},
+                {CategoryResultType.MultiPointForce, new[]{152, 153, 154, 151, 156, 157, 158, 155}},
+                {CategoryResultType.AppliedGPForce, new[]{172, 173, 174, 171, 176, 177, 178, 175}},
+                {CategoryResultType.ReactionGPForce, new[]{182, 183, 184, 181, 186, 187, 188, 185}},
+                {CategoryResultType.SummedGPForce, new[]{162, 163, 164, 161, 166, 167, 168, 165}}
             };
 
         protected static readonly int[] StrainEnergyVectorsIds = new[] {80000, 80001, 80002};
 
         public ResultProcessorBase()
         {
-            // Attaches to an already running instance through COM, so construction fails when none
-            // is running.
-            _femap = (model)Interaction.GetObject(null, "femap.model");
+            // Attaches to the Femap instance registered under "femap.model".
+            _femap = (model)DALTEDOR.FemapAPI.FemapManager.GetFemapModel();
         }
 
         /// <summary>
@@ -57,31 +54,27 @@ namespace FemapAPI2020
         {
             switch (category)
             {
-                case CategoryResultType.DisplacementComponents:
-                case CategoryResultType.EigenvectorTranslation:
-                case CategoryResultType.ReactionForces:
-                case CategoryResultType.ApplFrcsTranslation:
-                case CategoryResultType.ApplFrcsSpcfdDspls:
-                case CategoryResultType.ApplFrcsRotation:
-                case CategoryResultType.ApplFrcsSpcfdForce:
-                    return MeshType.Nodal;
-                case CategoryResultType.Phi:
-                case CategoryResultType.StressComponents:
-                case CategoryResultType.StrainComponents:
-                case CategoryResultType.SurfaceForcesX:
-                case CategoryResultType.SurfaceForcesY:
-                case CategoryResultType.SurfaceForcesXY:
-                case CategoryResultType.SurfaceForcesMaxMin:
-                case CategoryResultType.SurfaceMoments:
-                case CategoryResultType.ElemMbrOrBeamMxMinMax:
-                case CategoryResultType.ElemMbrYMaxOrMinXYMax:
-                case CategoryResultType.ElemShearResultant:
-                case CategoryResultType.ElemMoment:
-                    return MeshType.Elemental;
-                case CategoryResultType.ElemStress:
-                    return MeshType.Elemental;
-                case CategoryResultType.ElemMbrAxialForces:
-                case CategoryResultType.ElemStrainEnergy:
+                case CategoryResultType.Applied:
+                case CategoryResultType.Reactions:
+                case CategoryResultType.Displacement:
+                case CategoryResultType.MultiPointForce:
+                case CategoryResultType.AppliedGPForce:
+                case CategoryResultType.SummedGPForce:
+                case CategoryResultType.ReactionGPForce:
+                    return MeshType.Node;
+                case CategoryResultType.PrincipalStress:
+                case CategoryResultType.Stress:
+                case CategoryResultType.Strain:
+                case CategoryResultType.PlaneElementForces:
+                case CategoryResultType.GlobalPlateStresses:
+                case CategoryResultType.MidplaneStresses:
+                case CategoryResultType.MaterialDirectionStresses:
+                case CategoryResultType.WeldStresses:
+                case CategoryResultType.PrincipalStrain:
+                case CategoryResultType.HotSpotStresses:
+                    return MeshType.Element;
+                case CategoryResultType.LineElementForce:
+                case CategoryResultType.StrainEnergy:
                 default:
                     return (MeshType)(-1);
             }
@@ -262,14 +255,14 @@ namespace FemapAPI2020
         public IList<KeyValuePair<int, OutputVector>> GetNodalOutputVectors()
         {
             return AllOutputVectors
-                .Where(v => GetCategoryEntityType(v.Value.Category) == MeshType.Nodal)
+                .Where(v => GetCategoryEntityType(v.Value.Category) == MeshType.Node)
                 .ToList();
         }
 
         public IList<KeyValuePair<int, OutputVector>> GetElementalOutputVectors()
         {
             return AllOutputVectors
-                .Where(v => GetCategoryEntityType(v.Value.Category) == MeshType.Elemental)
+                .Where(v => GetCategoryEntityType(v.Value.Category) == MeshType.Element)
                 .ToList();
         }
 

@@ -71,19 +71,19 @@ namespace DALTEDOR.FEMInterface
             switch(Type)
             {
                 case "Rectangular":
-                    return ShapeType.RectangularTube;
+                    return ShapeType.RectangularTubeSection;
                 case "Circular":
-                    return ShapeType.CircularTube;
+                    return ShapeType.CircularTubeSection;
                 case "Disk":
-                    return ShapeType.CircularBar;
+                    return ShapeType.CircularBarSection;
                 case "FlatBar":
-                    return ShapeType.RectangularBar;
+                    return ShapeType.RectangularBarSection;
                 case "I":
-                    return ShapeType.ISection;
+                    return ShapeType.Ishape;
                 case "T":
-                    return ShapeType.TSection;
+                    return ShapeType.Tshape;
                 case "L":
-                    return ShapeType.LSection;
+                    return ShapeType.AngleSection;
                 case "Channel":
                     return ShapeType.ChannelSection;
                 default:
@@ -95,19 +95,19 @@ namespace DALTEDOR.FEMInterface
             switch (Type)
             {
                 case "Rectangular":
-                    return ShapeType.Box;
+                    return ShapeType.NastranBoxSection;
                 case "Circular":
-                    return ShapeType.Tube;
+                    return ShapeType.NastranTubeSection;
                 case "Disk":
-                    return ShapeType.Rod;
+                    return ShapeType.NastranRodSection;
                 case "FlatBar":
-                    return ShapeType.BarItem;
+                    return ShapeType.NastranBarSection;
                 case "I":
-                    return ShapeType.I;
+                    return ShapeType.NastranISection;
                 case "T":
-                    return ShapeType.T;
+                    return ShapeType.NastranTSection;
                 case "L":
-                    return ShapeType.L;
+                    return ShapeType.NastranLSection;
                 case "Channel":
                     return ShapeType.ChannelSection;
                 default:
@@ -123,38 +123,38 @@ namespace DALTEDOR.FEMInterface
         {
             switch (ShapeType)
             {
-                case ShapeType.ISection:
+                case ShapeType.Ishape:
                     return GetIShapeDimensions();
-                case ShapeType.TSection:
+                case ShapeType.Tshape:
                     return GetTShapeDimensions();
-                case ShapeType.LSection:
+                case ShapeType.AngleSection:
                     return GetLShapeDimensions();
                 case ShapeType.ChannelSection:
                     return GetChannelShapeDimensions();
-                case ShapeType.RectangularTube:
+                case ShapeType.RectangularTubeSection:
                     return GetRectangularTubeShapeDimensions();
-                case ShapeType.RectangularBar:
+                case ShapeType.RectangularBarSection:
                     return GetRectangularBarShapeDimensions();
-                case ShapeType.CircularBar:
+                case ShapeType.CircularBarSection:
                     return GetCircularBarShapeDimensions();
-                case ShapeType.CircularTube:
+                case ShapeType.CircularTubeSection:
                     return GetCircularTubeShapeDimensions();
 
-                case ShapeType.I:
+                case ShapeType.NastranISection:
                     return GetNastranIShapeDimensions();
-                case ShapeType.T:
+                case ShapeType.NastranTSection:
                     return GetNastranTShapeDimensions();
-                case ShapeType.L:
+                case ShapeType.NastranLSection:
                     return GetNastranLShapeDimensions();
-                case ShapeType.Channel:
+                case ShapeType.NastranChanSection:
                     return GetNastranChannelShapeDimensions();
-                case ShapeType.Box:
+                case ShapeType.NastranBoxSection:
                     return GetNastranBoxShapeDimensions();
-                case ShapeType.BarItem:
+                case ShapeType.NastranBarSection:
                     return GetNastranBarShapeDimensions();
-                case ShapeType.Rod:
+                case ShapeType.NastranRodSection:
                     return GetNastranRodShapeDimensions();
-                case ShapeType.Tube:
+                case ShapeType.NastranTubeSection:
                     return GetNastranTubeShapeDimensions();
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -169,38 +169,38 @@ namespace DALTEDOR.FEMInterface
         {
             switch (ShapeType)
             {
-                case ShapeType.ISection:
+                case ShapeType.Ishape:
                     return GetIShapeArea();
-                case ShapeType.TSection:
+                case ShapeType.Tshape:
                     return GetTShapeArea();
-                case ShapeType.LSection:
+                case ShapeType.AngleSection:
                     return GetLShapeArea();
                 case ShapeType.ChannelSection:
                     return GetChannelShapeArea();
-                case ShapeType.RectangularTube:
+                case ShapeType.RectangularTubeSection:
                     return GetRectangularTubeShapeArea();
-                case ShapeType.RectangularBar:
+                case ShapeType.RectangularBarSection:
                     return GetRectangularBarShapeArea();
-                case ShapeType.CircularBar:
+                case ShapeType.CircularBarSection:
                     return GetCircularBarShapeArea();
-                case ShapeType.CircularTube:
+                case ShapeType.CircularTubeSection:
                     return GetCircularTubeShapeArea();
 
-                case ShapeType.I:
+                case ShapeType.NastranISection:
                     return GetNastranIShapeArea();
-                case ShapeType.T:
+                case ShapeType.NastranTSection:
                     return GetNastranTShapeArea();
-                case ShapeType.L:
+                case ShapeType.NastranLSection:
                     return GetNastranLShapeArea();
-                case ShapeType.Channel:
+                case ShapeType.NastranChanSection:
                     return GetNastranChannelShapeArea();
-                case ShapeType.Box:
+                case ShapeType.NastranBoxSection:
                     return GetNastranRectangularTubeShapeArea();
-                case ShapeType.BarItem:
+                case ShapeType.NastranBarSection:
                     return GetNastranRectangularBarShapeArea();
-                case ShapeType.Rod:
+                case ShapeType.NastranRodSection:
                     return GetNastranCircularBarShapeArea();
-                case ShapeType.Tube:
+                case ShapeType.NastranTubeSection:
                     return GetNastranCircularTubeShapeArea();
                 default:
                     throw new ArgumentOutOfRangeException();

@@ -2,7 +2,6 @@ namespace DALTEDOR.FEMInterface
 {
     using System;
     using System.Collections.Generic;
-    using System.Collections.Generic.Synchronized;
     using System.Drawing;
     using Common;
     using Common.Enums;
@@ -35,6 +34,8 @@ namespace DALTEDOR.FEMInterface
         /// </summary>
         ICollectionIdTitle<IProperty> GetProperties(ICollectionId<IMaterial> materials);
 
+        IProperty GetProperty(int id, ICollectionId<IMaterial> materials);
+
         ICollectionId<INode> GetNodes();
 
         /// <summary>
@@ -50,6 +51,8 @@ namespace DALTEDOR.FEMInterface
         ICollectionIdTitle<IConstraint> GetConstraints();
 
         List<ICoordinateSystem> GetCoordinateSystems();
+
+        ICoordinateSystem GetCoordinateSystem(int id);
 
         IRigidElement GetRigidElementByElementId(int id);
 
@@ -278,6 +281,8 @@ namespace DALTEDOR.FEMInterface
         List<ConstraintDefinition> GetConstraintDefitions(IConstraint constraintSetId);
 
         List<IFemLoadDefinition> GetFemLoadDefinitions(IFemLoad femLoadId);
+
+        List<IFemLoadDefinition> GetFemLoadDefinitions(IFemLoad femLoad, ICollectionId<ICoordinateSystem> coordinateSystems);
 
         /// <summary>
         /// Only the node ids; GetConstraintNodesAndDofs also returns the degrees of freedom for
@@ -650,6 +655,8 @@ namespace DALTEDOR.FEMInterface
         /// arrowColors hold one. Two arrows need 6, 6, 2 and 2 entries.
         /// </summary>
         void DrawArrows(double[] xyz, double[] dxyz, double[] lengths, ArrowColor[] arrowColors);
+
+        void DrawLines(double[] xyz, double[] dxyz, FemColor[] colors);
 
         /// <summary>
         /// The draw quad.

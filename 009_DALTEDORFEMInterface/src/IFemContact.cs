@@ -16,5 +16,13 @@ namespace DALTEDOR.FEMInterface
         ICollectionIdTitle<IFemConnectionProperties> GetConnectionProperties();
 
         ICollectionIdTitle<IFemConnectionRegion> GetConnectionRegions();
+
+        IFemConnectionProperties GetConnectionProperty(int id);
+
+        IFemConnectionRegion GetConnectionRegion(int id);
+
+        IFemConnector GetConnector(int id,
+            ICollectionIdTitle<IFemConnectionProperties> connectionPropertiesCollection,
+            ICollectionIdTitle<IFemConnectionRegion> connectionRegionsCollection);
     }
 }

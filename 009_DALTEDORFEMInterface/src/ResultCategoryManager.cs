@@ -13,16 +13,16 @@ namespace DALTEDOR.FEMInterface
 	{
 		/// <summary>
 		/// Most categories come from shared resource strings. VonNStresses, Composite and
-		/// MidPlaneVectors use the enum's own description instead. ExtremeOutputVector and Max use
+		/// MidPlaneVectors use the enum's own description instead. OutputExtreme and OutputVector use
 		/// Report_ strings rather than ResultCategory_ ones.
 		/// </summary>
 		public static string GetName(CategoryResultType category)
 		{
 			switch (category)
 			{
-				case CategoryResultType.AppliedForces:
+				case CategoryResultType.Applied:
 					return SharedResources.Properties.Resources.ResultCategory_AppliedForces;
-				case CategoryResultType.ReactionForces:
+				case CategoryResultType.Reactions:
 					return SharedResources.Properties.Resources.ResultCategory_ReactionForces;
 				case CategoryResultType.Displacement:
 					return SharedResources.Properties.Resources.ResultCategory_Displacement;
@@ -44,27 +44,27 @@ namespace DALTEDOR.FEMInterface
 					return SharedResources.Properties.Resources.ResultCategory_StrainEnergy;
 				case CategoryResultType.LineElementForce:
 					return SharedResources.Properties.Resources.ResultCategory_LineElementForce;
-				case CategoryResultType.PlaneElementForce:
+				case CategoryResultType.PlaneElementForces:
 					return SharedResources.Properties.Resources.ResultCategory_PlaneElementForce;
 				case CategoryResultType.WeldStresses:
 					return SharedResources.Properties.Resources.ResultCategory_WeldStresses;
 				case CategoryResultType.VonNStresses:
 					return CategoryResultType.VonNStresses.GetDescription();
-				case CategoryResultType.MidPlaneStresses:
+				case CategoryResultType.MidplaneStresses:
 					return SharedResources.Properties.Resources.ResultCategory_MidPlaneStresses;
 				case CategoryResultType.GlobalPlateStresses:
 					return SharedResources.Properties.Resources.ResultCategory_GlobalPlateStresses;
-				case CategoryResultType.ExtremeOutputVector:
+				case CategoryResultType.OutputExtreme:
 					return SharedResources.Properties.Resources.Report_ExtremeOutputVector;
 				case CategoryResultType.Composite:
 					return CategoryResultType.Composite.GetDescription();
 				case CategoryResultType.MidPlaneVectors:
 					return CategoryResultType.MidPlaneVectors.GetDescription();
-                case CategoryResultType.Max:
+                case CategoryResultType.OutputVector:
                     return SharedResources.Properties.Resources.Report_OutputVector;
-                // Unknown, and any value without a case, falls through and returns an empty string
+                // None, and any value without a case, falls through and returns an empty string
                 // rather than throwing.
-                case CategoryResultType.Unknown:
+                case CategoryResultType.None:
 					break;
 			}
 			return "";

@@ -12,7 +12,7 @@ namespace DALTEDOR.FEMInterface
 	{
         /// <summary>
         /// Returns null for a null image. When UseWhiteSquare is set, it returns a cropped copy.
-        /// For free, community and education licences, it writes the notice onto the image it was
+        /// For demo (free) and educational licences, it writes the notice onto the image it was
         /// given. Any other licence gets the image back unchanged.
         /// </summary>
         public static Bitmap? AddNonCommercialMessage(Bitmap? image, bool isGoverninpeakFinderPlot = false)
@@ -40,9 +40,8 @@ namespace DALTEDOR.FEMInterface
                     return source.Clone(cropRect, source.PixelFormat);
                 }
 
-                if (licenseType != LicenseType.Free &&
-                    licenseType != LicenseType.CommunityEdition &&
-                    licenseType != LicenseType.EducationEdition)
+                if (licenseType != LicenseType.Demo &&
+                    licenseType != LicenseType.Educational)
                     return image;
 				
 				var textFont = new Font("Verdana", 18, FontStyle.Bold, GraphicsUnit.Pixel);

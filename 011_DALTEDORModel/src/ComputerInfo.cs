@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using Microsoft.VisualBasic.Devices;
 using DALTEDOR.ApplicationLevel;
-using DALTEDOR.LicenseCrypting;
+using Common.Converter;
 
 namespace DALTEDOR.Model
 {

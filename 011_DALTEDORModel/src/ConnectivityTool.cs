@@ -26,7 +26,7 @@ namespace DALTEDOR.Model
                 try
                 {
                     _groups.Clear();
-                    DefineLoadFacesWithOneNode(_selection.GetEntitiesIDs(ModelInterface.MeshType.Face).ToList());
+                    DefineLoadFacesWithOneNode(_selection.GetEntitiesIDs(ModelInterface.MeshType.Element).ToList());
 
                     return _groups;
                 }

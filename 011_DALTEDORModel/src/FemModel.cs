@@ -24,8 +24,6 @@ using ModelInterface.Shape;
 using ModelInterface.Property;
 using ModelInterface.Selection;
 using ModelInterface.Node;
-using ModelInterface.ResultComponents;
-using ModelInterface.IO;
 using ModelInterface.Model;
 using ModelInterface.Geometry;
 using ModelInterface.View;
@@ -88,6 +86,8 @@ namespace DALTEDOR.Model {
 
         public ICollectionIdTitle<ITankLoadAcceleration> HydroloadAccelerations { get; private set; } =
             new CollectionIdTitleList<ITankLoadAcceleration>();
+
+        public IMesh Mesh => this;
 
         public ICollectionId<INode> Nodes { get; private set; } = new FixedCollectionId<INode>();
         public ICollectionIdTitle<Group> Groups { get; private set; } = new CollectionIdTitle<Group>();
@@ -169,7 +169,7 @@ namespace DALTEDOR.Model {
         /// </summary>
         public bool IsElementForPlot(int elementId) {
             var element = this.Elements.GetById(elementId);
-            return element.Type != FemPropertyType.RIGID && element.Type != FemPropertyType.MASS
+            return element.Type != FemPropertyType.Rigid && element.Type != FemPropertyType.Mass
                                                             && element.Type != FemPropertyType.CYBAR && element.Type!= FemPropertyType.CREEP;
         }
 
@@ -537,7 +537,7 @@ namespace DALTEDOR.Model {
 
         public bool ContainsOnlyLineElements() {
             return this.Elements.All(e =>
-                e.DaltedorTopology != DaltedorElementTopology.Plane && e.DaltedorTopology != DaltedorElementTopology.Solid);
+                e.DaltedorTopology != DaltedorElementTopology.Plane && e.DaltedorTopology != DaltedorElementTopology.Volume);
         }
 
         public bool ContainsLineElements() {
@@ -547,7 +547,7 @@ namespace DALTEDOR.Model {
         public bool ContainsPlaneElements() { return this.Elements.Any(e => e.DaltedorTopology == DaltedorElementTopology.Plane); }
 
         public bool ContainsSolidElements() {
-            return this.Elements.Any(e => e.DaltedorTopology == DaltedorElementTopology.Solid);
+            return this.Elements.Any(e => e.DaltedorTopology == DaltedorElementTopology.Volume);
         }
 
         public bool ContainsBeamReleases() {
@@ -861,18 +861,18 @@ namespace DALTEDOR.Model {
         public List<int> GetElementsCutByCoordinates(IRecognitionTools recognitionTools, List<int> elementsOriginal, double[] xyzMin,
             double[] xyzMax) {
             var secondFilter = new ConditionCoordinates(this);
-            secondFilter.Operations[0] = ComparisonOperation.MoreOrEqual;
-            secondFilter.Operations[1] = ComparisonOperation.LessOrEqual;
+            secondFilter.Operations[0] = ComparisonOperation.MoreEqual;
+            secondFilter.Operations[1] = ComparisonOperation.LessEqual;
             secondFilter.OperationValues[0] = xyzMin[0];
             secondFilter.OperationValues[1] = xyzMax[0];
 
-            secondFilter.Operations[2] = ComparisonOperation.MoreOrEqual;
-            secondFilter.Operations[3] = ComparisonOperation.LessOrEqual;
+            secondFilter.Operations[2] = ComparisonOperation.MoreEqual;
+            secondFilter.Operations[3] = ComparisonOperation.LessEqual;
             secondFilter.OperationValues[2] = xyzMin[1];
             secondFilter.OperationValues[3] = xyzMax[1];
 
-            secondFilter.Operations[4] = ComparisonOperation.MoreOrEqual;
-            secondFilter.Operations[5] = ComparisonOperation.LessOrEqual;
+            secondFilter.Operations[4] = ComparisonOperation.MoreEqual;
+            secondFilter.Operations[5] = ComparisonOperation.LessEqual;
             secondFilter.OperationValues[4] = xyzMin[2];
             secondFilter.OperationValues[5] = xyzMax[2];
 
@@ -967,8 +967,8 @@ namespace DALTEDOR.Model {
                 // Principal-stress categories accept every element of the result type. Other
                 // categories also require the element to report stress in the given direction.
                 if (elem.ResultType() == resultType) {
-                    if (category == CategoryResultType.MaximumPrincipalNodal ||
-                        category == CategoryResultType.MaximumPrincipalTop || category == CategoryResultType.MaximumPrincipalBottom)
+                    if (category == CategoryResultType.PrincipalStress ||
+                        category == CategoryResultType.PrincipalStress || category == CategoryResultType.PrincipalStress)
                         elementsListToFix.Add(elem.Id);
                     else {
                         if (elem.IsStressAvaible(direction)) elementsListToFix.Add(elem.Id);
@@ -980,7 +980,7 @@ namespace DALTEDOR.Model {
         }
 
         public int[] GetMassAndRigidElementIds() {
-            return Elements.Where(elem => elem.Type == FemPropertyType.MASS || elem.Type == FemPropertyType.RIGID)
+            return Elements.Where(elem => elem.Type == FemPropertyType.Mass || elem.Type == FemPropertyType.Rigid)
                 .Select(elem => elem.Id).ToArray();
         }
 
@@ -1024,7 +1024,7 @@ namespace DALTEDOR.Model {
 
             if (prop != null) {
                 var oldProp = Properties.GetById(id);
-                oldProp.Edit(prop);
+                oldProp.Edit((IEntityId)prop);
             }
         }
 
@@ -1083,7 +1083,7 @@ namespace DALTEDOR.Model {
             foreach (var material in materials) {
                 var oldMat = Materials.GetById(material.Id);
                 if (oldMat != null)
-                    oldMat.Edit(material);
+                    oldMat.Edit((CommonInterfaces.IEditable)material);
                 else
                     Materials.Add(material);
             }
@@ -1166,7 +1166,7 @@ namespace DALTEDOR.Model {
                         oldShapeB = shapedProp.ShapeBMapped?.Clone();
                     }
 
-                    oldProp.Edit(property);
+                    oldProp.Edit((IEntityId)property);
                     if (oldProp is IShapedProperty shapedPropertyUpdated) {
 
                         if (oldShapeA != null) {
@@ -1269,7 +1269,7 @@ namespace DALTEDOR.Model {
         /// </summary>
         private static bool IsGeneralShapeShouldBeReplaced(IProperty prop, IProperty oldProp) {
             if (!(prop is IShapedProperty property) || !(oldProp is IShapedProperty oldShapedProperty)) return false;
-            return oldShapedProperty.ShapeA is FemShapeGeneral && property.ShapeA.Type == ShapeType.Station;
+            return oldShapedProperty.ShapeA is FemShapeGeneral && property.ShapeA.Type == ShapeType.SectionUnknown;
         }
 
         /// <summary>

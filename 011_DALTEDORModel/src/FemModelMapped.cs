@@ -5,7 +5,6 @@ using System.Linq;
 using Common;
 using Entity;
 using Entity.Elements;
-using Entity.Model.ElementColor;
 using Entity.Props;
 using Entity.Shapes;
 using Microsoft.VisualBasic;
@@ -15,7 +14,6 @@ using ModelInterface.Beam_Member_Finders;
 using ModelInterface.ConnectionFinders;
 using ModelInterface.ConnectionFinders.Braces;
 using ModelInterface.ConnectionFinders.Connections;
-using ModelInterface.ConnectionFinders.Points;
 using ModelInterface.Elements;
 using ModelInterface.Enums;
 using ModelInterface.Joint_Finder;
@@ -58,7 +56,7 @@ namespace DALTEDOR.Model
 		/// Keyed by node coordinates, so a node can be found again after renumbering. The first
 		/// node seen at a location wins; later nodes at the same location are not added.
 		/// </summary>
-		public Dictionary<Location, INode> NodeIdObjectMapXyz = new Dictionary<Location, INode>();
+		public Dictionary<ILocation, INode> NodeIdObjectMapXyz = new Dictionary<ILocation, INode>();
 
 		public Dictionary<int, IElement> ElementIdObjectMap = new Dictionary<int, IElement>();
 
@@ -364,7 +362,7 @@ namespace DALTEDOR.Model
 					}
 				}
 
-				Location centre = new Location(model.GetNodesAverageCoordinate(element.GetCornerNodesIds()));
+				Location centre = new Location(model.GetNodesAverageCoordinate(element.GetCornerNodesIds(), MeshType.Node));
 				IElement mappedElementCentre = ElementIdObjectMapCenter.ContainsKey(centre)
 					? ElementIdObjectMapCenter[centre]
 					: null;
@@ -417,7 +415,7 @@ namespace DALTEDOR.Model
 			{
 				if (mappedElement.Topology == originalElement.Topology)
 				{
-					if (mappedElement.Topology == ElementTopology.PointMass || mappedElement.Topology == ElementTopology.ConvectionHeatTransfer)
+					if (mappedElement.Topology == ElementTopology.Point || mappedElement.Topology == ElementTopology.ConvectionHeatTransfer)
 						return true;
 					if (mappedElement.Nodes.Count == 0 && originalElement.Nodes.Count == 0)
 						return true;
@@ -607,7 +605,7 @@ namespace DALTEDOR.Model
 				double x = binaryReader.ReadDouble();
 				double y = binaryReader.ReadDouble();
 				double z = binaryReader.ReadDouble();
-				Node node = new Node(id, x, y, z);
+				Node node = new Node(id, x, y, z, i);
 				// Dictionary.Add throws on a duplicate id, which aborts the whole load into the
 				// catch block.
 				NodeIdObjectMap.Add(id, node);
@@ -620,7 +618,7 @@ namespace DALTEDOR.Model
 		{
 			foreach (INode n in nodes)
 			{
-				var node = new Node(n.Id, n.X, n.Y, n.Z);
+				var node = new Node(n.Id, n.X, n.Y, n.Z, n.Index);
 				NodeIdObjectMap.Add(n.Id, node);
 				if (!NodeIdObjectMapXyz.ContainsKey(node.Location))
 					NodeIdObjectMapXyz.Add(node.Location, node);
@@ -763,13 +761,13 @@ namespace DALTEDOR.Model
 			IElement element;
 			if (mappedProperty is IShapedProperty)
 			{
-				element = new FemShapeElement(id, 0, topology, mappedProperty, 0, 0, 0, null, nodes);
+				element = new FemShapeElement(id, 0, topology, mappedProperty, 0, 0, 0, null, nodes, new int[12], new double[6]);
 			}
 			else if (mappedProperty is ILineProperty)
 			{
 				element = new FemLineElement(id, 0, topology, mappedProperty, nodes);
 			}
-			else if (mappedProperty is IPlateProperty || mappedProperty?.DaltedorTopology == 2)
+			else if (mappedProperty is IPlateProperty || mappedProperty?.DaltedorTopology == DaltedorElementTopology.Volume)
 			{
 				// Face elements use the class that matches the host application.
 				element = DALTEDOR.FEM.Context.Get().AppType == AppName.Ansys ? new FemFaceElementAnsys(id, 0, topology, mappedProperty, nodes) : (IElement)new FemFaceElementFemap(id, 0, topology, mappedProperty, nodes);
@@ -982,7 +980,7 @@ namespace DALTEDOR.Model
 								}
 							}
 
-							if (newJoint != null && newJoint.GetSingleType() != JointType.NONE)
+							if (newJoint != null && newJoint.GetSingleType() != ElementJointType.None)
 							{
 								rebuildedNodesId.Add(node);
 								_changedJoints.Add(node.Id);
@@ -1474,7 +1472,7 @@ namespace DALTEDOR.Model
 		{
 			if (currentMember.SubMembers.Count != newMember.SubMembers.Count)
 			{
-				conflict = BeamMemberConflictIssue.PartsCountDoesNotMatch;
+				conflict = BeamMemberConflictIssue.SubmembersCountChanged;
 				return true;
 			}
 			
@@ -1487,7 +1485,7 @@ namespace DALTEDOR.Model
 				if ((!(currentSubStart.Equals(newSubStart) || currentSubStart.Equals(newSubEnd)))
 				    || (!(currentSubEnd.Equals(newSubStart) || currentSubEnd.Equals(newSubEnd))))
 				{
-					conflict = BeamMemberConflictIssue.PartsDoesNotMatch;
+					conflict = BeamMemberConflictIssue.SubmembersLengthChanged;
 					return true;
 				}
 			}
@@ -1511,7 +1509,7 @@ namespace DALTEDOR.Model
 				return;
 			_weldFinder = newWeldFinder;
 			// The last argument turns on legacy behaviour for files below version 2100.
-			newWeldFinder.FindWeldsCallBack(recognitionTools.Model, null, false, ApplicationSession.GetInstance().FileVersion < 2100.0);
+			newWeldFinder.FindWeldsCallBack(recognitionTools.Model, null, false, ApplicationSession.GetInstance().FileVersion < 2100.0, RecogntionPreRemoveAction.RemoveAll);
 
 			HashSet<int> weldIdsRemove = new HashSet<int>();
 			Dictionary<int, IWeld> weldsFound = new Dictionary<int, IWeld>();
@@ -1538,12 +1536,12 @@ namespace DALTEDOR.Model
 				}
 				else if (oldWeld.WeldParts.Count > newWeldLocal.WeldParts.Count)
 				{
-					ConflictWelds.Add(new Tuple<List<IWeld>, WeldConflictIssue, List<IWeld>>(new List<IWeld>{oldWeld}, WeldConflictIssue.WeldPartsGreater, new List<IWeld>{newWeldLocal}));
+					ConflictWelds.Add(new Tuple<List<IWeld>, WeldConflictIssue, List<IWeld>>(new List<IWeld>{oldWeld}, WeldConflictIssue.WeldPartsCountIncrease, new List<IWeld>{newWeldLocal}));
 					newWeldsReplaced.Add(newWeldLocal.Id);
 				}
 				else if (oldWeld.WeldParts.Count < newWeldLocal.WeldParts.Count)
 				{
-					ConflictWelds.Add(new Tuple<List<IWeld>, WeldConflictIssue, List<IWeld>>(new List<IWeld>{oldWeld}, WeldConflictIssue.WeldPartsLess, new List<IWeld>{newWeldLocal}));
+					ConflictWelds.Add(new Tuple<List<IWeld>, WeldConflictIssue, List<IWeld>>(new List<IWeld>{oldWeld}, WeldConflictIssue.WeldPartsCountDecrease, new List<IWeld>{newWeldLocal}));
 					newWeldsReplaced.Add(newWeldLocal.Id);
 				}
 			}

@@ -25,10 +25,22 @@ namespace DALTEDOR.Model
                 }
 
                 // MailWriter and MailMessage.Send are internal to System.Net, so they are reached
-                // by reflection; a framework without these members makes GetType or GetMethod
-                // return null and the call then fails.
+                // by reflection.
                 var assembly = typeof(SmtpClient).Assembly;
                 var mailWriterType = assembly.GetType("System.Net.Mail.MailWriter");
+                if (mailWriterType == null)
+                {
+                    // Mono has no MailWriter: the message is written by SmtpClient into a pickup
+                    // folder and copied from there.
+                    var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                    Directory.CreateDirectory(folder);
+                    new SmtpClient { DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory, PickupDirectoryLocation = folder }.Send(message);
+                    var written = Directory.GetFiles(folder)[0];
+                    var bytes = System.IO.File.ReadAllBytes(written);
+                    file.Write(bytes, 0, bytes.Length);
+                    Directory.Delete(folder, true);
+                    return;
+                }
 
                 var mailWriterContructor =
                     mailWriterType.GetConstructor(

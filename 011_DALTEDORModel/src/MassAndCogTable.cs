@@ -32,7 +32,7 @@ namespace DALTEDOR.Model
 
         public ISelectionRule LimitingSelection { get; set; }
 
-        public override EntityType EntityType => EntityType.MassAndCogTable;
+        public override EntityType EntityType => EntityType.MassAndCog;
 
         public MassAndCogTable(int id, string title, string description = "") : base(id, title, description) { }
 
@@ -57,25 +57,25 @@ namespace DALTEDOR.Model
             tab.ColumnsHeaders[0].Value = Resources.Report_Selection;
             tab.ColumnsHeaders[0].Width = 20;
             tab.ColumnsHeaders[0].Type = ResultColumnType.Text;
-            tab.ColumnsHeaders[0].Align = ValueAlign.ValueAlignLeft;
+            tab.ColumnsHeaders[0].Align = ValueAlign.Left;
             tab.ColumnsHeaders[1].Value = Resources.Report_ElementCount;
             tab.ColumnsHeaders[1].Width = 10;
-            tab.ColumnsHeaders[1].Type = ResultColumnType.Integer;
+            tab.ColumnsHeaders[1].Type = ResultColumnType.IntegerNumber;
             tab.ColumnsHeaders[2].Value = Resources.Report_COGX;
             tab.ColumnsHeaders[2].Width = 10;
-            tab.ColumnsHeaders[2].Type = ResultColumnType.Double;
+            tab.ColumnsHeaders[2].Type = ResultColumnType.RealNumber;
             tab.ColumnsHeaders[3].Value = Resources.Report_COGY;
             tab.ColumnsHeaders[3].Width = 10;
-            tab.ColumnsHeaders[3].Type = ResultColumnType.Double;
+            tab.ColumnsHeaders[3].Type = ResultColumnType.RealNumber;
             tab.ColumnsHeaders[4].Value = Resources.Report_COGZ;
             tab.ColumnsHeaders[4].Width = 10;
-            tab.ColumnsHeaders[4].Type = ResultColumnType.Double;
+            tab.ColumnsHeaders[4].Type = ResultColumnType.RealNumber;
             tab.ColumnsHeaders[5].Value = Resources.Report_Mass;
             tab.ColumnsHeaders[5].Width = 10;
-            tab.ColumnsHeaders[5].Type = ResultColumnType.Double;
+            tab.ColumnsHeaders[5].Type = ResultColumnType.RealNumber;
 
-            Func<double, string> convertDouble = (d) => { return CategorySettings.GetNum(d, ResultGroup.Nothing); };
-            Func<double, double> convertDouble2 = (s) => CategorySettings.GetDisplayNum(s, ResultGroup.Nothing);
+            Func<double, string> convertDouble = (d) => { return CategorySettings.GetNum(d, ResultGroup.None); };
+            Func<double, double> convertDouble2 = (s) => CategorySettings.GetDisplayNum(s, ResultGroup.None);
 
             // Every selection is taken to belong to the model of the first one.
             var structuralModel = Selections[0].StructuralModel;
@@ -91,7 +91,7 @@ namespace DALTEDOR.Model
                 var massCog = Context.Get().FemApplication().CalculateMassAndCog(limitedSet);
                 tab.AddRow();
                 var newSel = new SelectionRule(structuralModel, MeshType.Element);
-                newSel.AddCondition(new ConditionObject(structuralModel.Model, ConditionOperation.Add, sels[i].Items(MeshType.Element)), true);
+                newSel.AddCondition(new ConditionObject(structuralModel.Model, ConditionOperation.Add, sels[i].Items(MeshType.Element), ConditionObjectType.Elements), true);
                 // The header cell holds a fresh selection of this row's elements, apart from the
                 // source selection.
                 tab.Rows[i].HeaderCell.Value = newSel;
@@ -141,7 +141,7 @@ namespace DALTEDOR.Model
         {
             // Only the selections are written; the limiting selection and the title are not part
             // of this stream.
-            _selections.WriteConditions(binaryWriter);
+            binaryWriter.WriteConditions(_selections);
             return true;
         }
 

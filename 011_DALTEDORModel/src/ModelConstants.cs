@@ -35,7 +35,7 @@ namespace DALTEDOR.Model
         /// Order is Max then Min. ExtremeLoadGroupNames follows the same order, so the same index
         /// can be used for both arrays.
         /// </summary>
-        public static readonly string[] ExtremeNames = { SharedResources.Properties.Resources.Max, SharedResources.Properties.Resources.Min };
+        public static readonly string[] ExtremeNames = { SharedResources.Properties.Resources.Plot_Max, SharedResources.Properties.Resources.Plot_Min };
         public static readonly string[] ExtremeLoadGroupNames = { SharedResources.Properties.Resources.MaxLoad, SharedResources.Properties.Resources.MinLoad };
 
         //nodal directions constants
@@ -54,11 +54,11 @@ namespace DALTEDOR.Model
         /// </summary>
         private static readonly Dictionary<CategoryResultType, string[]> ResultDirectionNames = new Dictionary<CategoryResultType, string[]> 
         {
-            [CategoryResultType.Reactionforce] = new[]
+            [CategoryResultType.Reactions] = new[]
             {
                 "Rx", "Ry", "Rz", "Mx", "My", "Mz", "UxUyUz", "RxRyRz", "UxUyUzRxRyRz"
             },
-            [CategoryResultType.Displacements] = new[]
+            [CategoryResultType.Displacement] = new[]
             {
                 "Ux", "Uy", "Uz", "Rx", "Ry", "Rz", "UxUyUz", "RxRyRz", "UxUyUzRxRyRz"
             },
@@ -140,15 +140,15 @@ namespace DALTEDOR.Model
         /// </summary>
         private static readonly Dictionary<CategoryResultType, UnitsType[]> ResultDirectionUnitTypes = new Dictionary<CategoryResultType, UnitsType[]>
         {
-            [CategoryResultType.Reactionforce] = new[]
+            [CategoryResultType.Reactions] = new[]
             {
                 UnitsType.Force,UnitsType.Force,UnitsType.Force,UnitsType.Moment,UnitsType.Moment,UnitsType.Moment,
-                UnitsType.Scalar,UnitsType.Scalar,UnitsType.Scalar,
+                UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless,
             },
-            [CategoryResultType.Displacements] = new[]
+            [CategoryResultType.Displacement] = new[]
             {
-                UnitsType.Displacement,UnitsType.Displacement,UnitsType.Displacement,UnitsType.Rotaton,UnitsType.Rotaton,UnitsType.Rotaton,
-                UnitsType.Scalar,UnitsType.Scalar,UnitsType.Scalar
+                UnitsType.Length,UnitsType.Length,UnitsType.Length,UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless,
+                UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless
             },
             [CategoryResultType.Stressplanelayered] = new[]
             {
@@ -172,8 +172,8 @@ namespace DALTEDOR.Model
             },
             [CategoryResultType.Strainelement] = new[]
             {
-                UnitsType.Strain,UnitsType.Strain,UnitsType.Strain,UnitsType.Strain,UnitsType.Strain,
-                UnitsType.Strain,UnitsType.Strain,UnitsType.Strain,UnitsType.Strain,UnitsType.Strain,UnitsType.Strain,UnitsType.Strain
+                UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless,
+                UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless
             },
             [CategoryResultType.StressPlaneElementalNodal] = new[]
             {
@@ -208,14 +208,14 @@ namespace DALTEDOR.Model
             {
                 UnitsType.Force,UnitsType.Force,UnitsType.Force,UnitsType.Moment,UnitsType.Moment,UnitsType.Moment,UnitsType.Force,UnitsType.Force
             },
-            [CategoryResultType.RepresentationalLine] = new[] { UnitsType.Scalar },
+            [CategoryResultType.RepresentationalLine] = new[] { UnitsType.Dimensionless },
             [CategoryResultType.Coordinates] = new[]
             {
-                UnitsType.Scalar,UnitsType.Scalar,UnitsType.Scalar,
+                UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless,
             },
             [CategoryResultType.Mass] = new[]
             {
-                UnitsType.Scalar
+                UnitsType.Dimensionless
             }
         };
         /// <summary>
@@ -225,13 +225,13 @@ namespace DALTEDOR.Model
         /// </summary>
         private static readonly Dictionary<CategoryResultType, ResultGroup[]> ResultDirectionResultGroupTypes = new Dictionary<CategoryResultType, ResultGroup[]>
         {
-            [CategoryResultType.Reactionforce] = new[]
+            [CategoryResultType.Reactions] = new[]
             {
                 ResultGroup.Forces,ResultGroup.Forces,ResultGroup.Forces,
                 ResultGroup.Forces,ResultGroup.Forces,ResultGroup.Forces,
                 ResultGroup.Scientific, ResultGroup.Scientific, ResultGroup.Scientific
             },
-            [CategoryResultType.Displacements] = new[]
+            [CategoryResultType.Displacement] = new[]
             {
                 ResultGroup.Displacements,ResultGroup.Displacements,ResultGroup.Displacements,
                 ResultGroup.Displacements,ResultGroup.Displacements,ResultGroup.Displacements,
@@ -313,11 +313,11 @@ namespace DALTEDOR.Model
 
         private static readonly Dictionary<CategoryResultType, string[]> ResultDirectionNamesFemap = new Dictionary<CategoryResultType, string[]>
         {
-            [CategoryResultType.Reactionforce] = new[]
+            [CategoryResultType.Reactions] = new[]
             {
                 "UX", "UY", "UZ", "RX", "RY", "RZ","UxUyUz", "RxRyRz", "UxUyUzRxRyRz"
             },
-            [CategoryResultType.Displacements] = new[]
+            [CategoryResultType.Displacement] = new[]
             {
                 "UX", "UY", "UZ", "RX", "RY", "RZ", "UxUyUz", "RxRyRz", "UxUyUzRxRyRz"
             }
@@ -328,16 +328,16 @@ namespace DALTEDOR.Model
         /// </summary>
         private static readonly Dictionary<CategoryResultType, UnitsType[]> ResultDirectionUnitTypesFemap = new Dictionary<CategoryResultType, UnitsType[]>
         {
-            [CategoryResultType.Reactionforce] = new[]
+            [CategoryResultType.Reactions] = new[]
             {
                 UnitsType.Force,UnitsType.Force,UnitsType.Force,UnitsType.Moment,UnitsType.Moment,UnitsType.Moment,
-                UnitsType.Scalar,UnitsType.Scalar,UnitsType.Scalar,
+                UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless,
 
             },
-            [CategoryResultType.Displacements] = new[]
+            [CategoryResultType.Displacement] = new[]
             {
-                UnitsType.Displacement,UnitsType.Displacement,UnitsType.Displacement,UnitsType.Rotaton,UnitsType.Rotaton,UnitsType.Rotaton,
-                UnitsType.Scalar,UnitsType.Scalar,UnitsType.Scalar,
+                UnitsType.Length,UnitsType.Length,UnitsType.Length,UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless,
+                UnitsType.Dimensionless,UnitsType.Dimensionless,UnitsType.Dimensionless,
             }
         };
         /// <summary>
@@ -347,13 +347,13 @@ namespace DALTEDOR.Model
         /// </summary>
         private static readonly Dictionary<CategoryResultType, ModelInterface.ResultGroup[]> ResultDirectionResultGroupTypesFemap = new Dictionary<CategoryResultType, ModelInterface.ResultGroup[]>
         {
-            [CategoryResultType.Reactionforce] = new[]
+            [CategoryResultType.Reactions] = new[]
             {
                 ModelInterface.ResultGroup.Forces,ModelInterface.ResultGroup.Forces,ModelInterface.ResultGroup.Forces,
                 ModelInterface.ResultGroup.Forces,ModelInterface.ResultGroup.Forces,ModelInterface.ResultGroup.Forces,
                 ModelInterface.ResultGroup.Scientific, ModelInterface.ResultGroup.Scientific, ModelInterface.ResultGroup.Scientific
             },
-            [CategoryResultType.Displacements] = new[]
+            [CategoryResultType.Displacement] = new[]
             {
                 ModelInterface.ResultGroup.Displacements,ModelInterface.ResultGroup.Displacements,ModelInterface.ResultGroup.Displacements,
                 ModelInterface.ResultGroup.Displacements,ModelInterface.ResultGroup.Displacements,ModelInterface.ResultGroup.Displacements,
@@ -369,12 +369,12 @@ namespace DALTEDOR.Model
         /// </summary>
         private static readonly Dictionary<CategoryResultType, ResultGroup[]> ResultGroupsByCategory = new Dictionary<CategoryResultType, ResultGroup[]>
         {
-            [CategoryResultType.Reactionforce] = new[]
+            [CategoryResultType.Reactions] = new[]
             {
                 ResultGroup.Forces,
                 ResultGroup.Scientific 
             },
-            [CategoryResultType.Displacements] = new[]
+            [CategoryResultType.Displacement] = new[]
             {
                 ResultGroup.Displacements,
                 ResultGroup.Scientific 
@@ -466,8 +466,8 @@ namespace DALTEDOR.Model
             [CategoryResultType.Mass] = new[]
             {
                 ResultGroup.None,
-                ResultGroup.BarAxialThickness,
-                ResultGroup.BarBendWarp,
+                ResultGroup.Dimensions3,
+                ResultGroup.Dimensions6,
                 ResultGroup.BarTorsionThickness,
                 ResultGroup.PlaneMembranBending,
                 ResultGroup.PlaneMembranCoupling,
@@ -567,13 +567,13 @@ namespace DALTEDOR.Model
                     return SharedResources.Properties.Resources.Report_Mass;
                 case ResultGroup.None:
                     return SharedResources.Properties.Resources.PF_None;
-                case ResultGroup.Section:
+                case ResultGroup.Area:
                     return SharedResources.Properties.Resources.Prop_Area;
                 case ResultGroup.MomentOfInertia:
                     return SharedResources.Properties.Resources.MomentOfInertia;
-                case ResultGroup.BarAxialThickness:
+                case ResultGroup.Dimensions3:
                     return SharedResources.Properties.Resources.ResultGroup_Dimensions3;
-                case ResultGroup.BarBendWarp:
+                case ResultGroup.Dimensions6:
                     return SharedResources.Properties.Resources.ResultGroup_Dimensions6;
                 default:
                     return "";
@@ -645,8 +645,8 @@ namespace DALTEDOR.Model
                 case CategoryResultType.Stresselement:
                 case CategoryResultType.Forceelement:
                 case CategoryResultType.Forcenodal:
-                case CategoryResultType.Displacements:
-                case CategoryResultType.Reactionforce:
+                case CategoryResultType.Displacement:
+                case CategoryResultType.Reactions:
                 case CategoryResultType.Strainelement:
                 case CategoryResultType.Rois2dmapstress:
                     return ModelMethods.GetPointDescription(pointIndex);
@@ -681,9 +681,9 @@ namespace DALTEDOR.Model
                 case CategoryResultType.Stresselement:
                 case CategoryResultType.Forcenodal:
                 case CategoryResultType.Forceelement:
-                case CategoryResultType.Displacements:
+                case CategoryResultType.Displacement:
 
-                case CategoryResultType.Reactionforce:
+                case CategoryResultType.Reactions:
                 case CategoryResultType.Strainelement:
                 case CategoryResultType.Rois2dmapstress:
                     return 11;

@@ -8,6 +8,29 @@ namespace DALTEDOR.Model
     public static class ModelMethods
     {
         /// <summary>
+        /// Name of the "none" property, the group that groups nothing.
+        /// </summary>
+        public static string PropertyNone => Resources.PF_None;
+
+        /// <summary>
+        /// Positions along a bar at which its forces are given: end A and end B.
+        /// </summary>
+        public static readonly string[] PossibleBarForcesPositions = { Resources.EndA, Resources.EndB };
+
+        /// <summary>
+        /// Faces of a plate at which its results are given: top and bottom.
+        /// </summary>
+        public static readonly string[] PlaneElementPoints = { Resources.Top, Resources.Bottom };
+
+        /// <summary>
+        /// Name of the Femap result category that stands for the given one.
+        /// </summary>
+        public static string FemapEquivalentResultTypeToString(Common.CategoryResultType category)
+        {
+            return Common.EnumExtention.GetDescription(category);
+        }
+
+        /// <summary>
         /// Uses a lookup array sized maxIdFromIds1+1, so every ID in ids1 must be between 0 and
         /// that maximum. IDs in ids2 past the array are skipped. Duplicates in ids2 are kept. For
         /// example, ids1 {2,5}, max 5, ids2 {5,9,2} gives [5,2].

@@ -1,40 +1,23 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ApplicationLevel;
-using BusinessLogic;
-using Collections;
-using Collections.Collections;
+using DALTEDOR.ApplicationLevel;
+using DALTEDOR.Collections.Collections;
 using Common;
-using Common.Messenger;
-using ContractResources.Env;
 using Entity;
-using Entity.ResultComponents;
-using FEM;
+using DALTEDOR.FEM;
 using ModelInterface;
-using ModelInterface.Analysis;
-using ModelInterface.CLoad;
-using ModelInterface.DLoad;
 using ModelInterface.Elements;
-using ModelInterface.Entity;
 using ModelInterface.Material;
 using ModelInterface.Node;
 using ModelInterface.Property;
-using ModelInterface.Section;
 using ModelInterface.Selection;
-using SharedResources.Enums;
 using SharedResources.Message;
 using ModelInterface.Constraint;
 using DALTEDOR.Collections.Collections.Entity;
 using ModelInterface.Fem_Load;
 using Entity.Props;
-using DALTEDOR.Collections.Collections;
-using DALTEDOR.FEM;
-using DALTEDOR.FEM.Extensions;
-using DALTEDOR.Modeler.Extensions;
 using DALTEDOR.Model.Selection;
-using DALTEDOR.Frame_Manipulations.Extensions;
-using SharedResources.Extensions;
 
 namespace DALTEDOR.Model
 {
@@ -127,7 +110,7 @@ namespace DALTEDOR.Model
             const int count = 100;
             for (int i = 0; i < count; i++)
             {
-                Constraints.Add(new Entity.Constraint.Constraint(i+1, "Test " + i, ""));
+                Constraints.Add(new global::Entity.Constraint.Constraint(i+1, "Test " + i, ""));
             }
         }
 
@@ -183,7 +166,7 @@ namespace DALTEDOR.Model
             // One material per distinct material id, with all seven property values zero.
             var uniqueMaterialsId = elementVirtualList.Select(s => s.MaterialId).GroupBy(id => id).Select(g => g.First()).ToArray();
             var prop = new double[7];
-            var listMaterials = uniqueMaterialsId.Select((t, i) => new Entity.Material(t, $"VirtualMaterial - {i}", prop)).ToList();
+            var listMaterials = uniqueMaterialsId.Select((t, i) => new global::Entity.Material(t, $"VirtualMaterial - {i}", prop)).ToList();
             Materials.AddRange(listMaterials.Cast<IMaterial>().ToList());
             SharedResources.Message.Msg.DefaultMessage(SharedResources.Message.Msg.Format(SharedResources.Properties.Resources.MaterialsWereRead, Materials.Count.ToString()), false);
         }
@@ -210,7 +193,7 @@ namespace DALTEDOR.Model
                 // Properties are added before this, so null only results when the id is absent
                 // from the property list.
                 var prop = Properties.FirstOrDefault(p => p.Id == elementVirtualList[i].PropertyId);
-                var fel = new Entity.Elements.FemElement(elementVirtualList[i].Id, nofel, elementVirtualList[i].Topology, prop, GetElementNodes(elementVirtualList[i].NodesId.ToArray(), Nodes));
+                var fel = new global::Entity.Elements.FemElement(elementVirtualList[i].Id, nofel, elementVirtualList[i].Topology, prop, GetElementNodes(elementVirtualList[i].NodesId.ToArray(), Nodes));
                 listElements.Add(fel);
                 nofel++;
             }

@@ -60,29 +60,29 @@ namespace DALTEDOR.Model
 		{
 			switch (category)
 			{
-				case CategoryResultType.CATEGORY_BASIC:
-				case CategoryResultType.CATEGORY_BASIC_RESULT:
-				case CategoryResultType.CATEGORY_STRESS:
-				case CategoryResultType.CATEGORY_LINEARIZED_STRESS:
-				case CategoryResultType.CATEGORY_STRESS_NODAL:
-				case CategoryResultType.CATEGORY_PRINCIPAL_STRESS:
-				case CategoryResultType.CATEGORY_MAXIMUM_SHEAR_STRESS:
-				case CategoryResultType.CATEGORY_TRESCA_STRESS:
-				case CategoryResultType.CATEGORY_VON_MISES_STRESS:
+				case CategoryResultType.Basic:
+				case CategoryResultType.BasicResult:
+				case CategoryResultType.Stress:
+				case CategoryResultType.LinearizedStress:
+				case CategoryResultType.Stressnodal:
+				case CategoryResultType.PrincipalStress:
+				case CategoryResultType.MaximumShearStress:
+				case CategoryResultType.TrescaStress:
+				case CategoryResultType.VonNStresses:
 					return ResultGroup.Stress;
-				case CategoryResultType.CATEGORY_STRAIN:
+				case CategoryResultType.Strain:
 					return ResultGroup.Strain;
-				case CategoryResultType.CATEGORY_CRITERIA:
-				case CategoryResultType.CATEGORY_SIGMA_ALL:
-				case CategoryResultType.CATEGORY_PREDEFINED_FAILURE:
+				case CategoryResultType.Criteria:
+				case CategoryResultType.SigmaAll:
+				case CategoryResultType.PredefinedFailure:
 					return ResultGroup.FailureCriteria;
-				case CategoryResultType.CATEGORY_STRESS_CLASSIFIED:
-				case CategoryResultType.CATEGORY_LIN_STRESS_MEMBRANE:
-				case CategoryResultType.CATEGORY_LIN_STRESS_BENDING:
-				case CategoryResultType.CATEGORY_LIN_STRESS_MEMBRANE_BENDING:
-				case CategoryResultType.CATEGORY_STRESS_MEMBRANE:
-				case CategoryResultType.CATEGORY_STRESS_BENDING:
-				case CategoryResultType.CATEGORY_STRESS_PEAK:
+				case CategoryResultType.StressClassified:
+				case CategoryResultType.LinStressMembrane:
+				case CategoryResultType.LinStressBending:
+				case CategoryResultType.LinStressMembraneBending:
+				case CategoryResultType.StressMembrane:
+				case CategoryResultType.StressBending:
+				case CategoryResultType.StressPeak:
 					return ResultGroup.StressLinearized;
 				// Any category not listed, including new ones, falls into Unknown.
 				default:

@@ -3,7 +3,7 @@ using System.Globalization;
 using Common;
 using Entity;
 using Entity.View;
-using FemapAPI;
+using DALTEDOR.FemapAPI;
 using DALTEDOR.Model.Selection;
 using ModelInterface;
 using ModelInterface.Elements;
@@ -32,7 +32,7 @@ namespace DALTEDOR.Model
         /// </summary>
         private const int FontStartId = 7;
 
-        public override Collections.Enums.EntityType EntityType => Collections.Enums.EntityType.MPropertyThicknessPlot;
+        public override Collections.Enums.EntityType EntityType => Collections.Enums.EntityType.ThicknessPlot;
         public override string EntityTypeDescription => Resources.Menu_ThicknessPlots;
         private readonly IModel _model;
         public ISelectionRule Selection { get; set; }
@@ -57,7 +57,7 @@ namespace DALTEDOR.Model
             // The tolerance argument is kept as Angle, the largest normal deviation allowed within
             // a group.
             Angle = tolerance;
-            Selection = new SelectionRule(model, recognitionTools, MeshType.Element2D);
+            Selection = new SelectionRule(model, recognitionTools, MeshType.Element);
             UseNumberFormat = useNumberFormat;
         }
 
@@ -169,7 +169,7 @@ namespace DALTEDOR.Model
             /// </summary>
             private bool IsPointInsideOfElement(Vector point, IElement elem)
             {
-                if (elem.DaltedorTopology != DaltedorElementTopology.Face4)
+                if (elem.DaltedorTopology != DaltedorElementTopology.Plane)
                 {
                     return false;
                 }
@@ -313,7 +313,7 @@ namespace DALTEDOR.Model
             try
             {
                 var propertyGroups = new List<CPropertyElementsGroup>();
-                var ids = selection.GetEntitiesIDs(MeshType.Element2D);
+                var ids = selection.GetEntitiesIDs(MeshType.Element);
 
                 for (var i = 0; i <= ids.Count() - 1; i++)
                 {
@@ -323,7 +323,7 @@ namespace DALTEDOR.Model
 
                         // Elements with no normal, and elements that are not Face4, are skipped
                         // and never labelled.
-                        if (normal == null || !(elem.DaltedorTopology == DaltedorElementTopology.Face4))
+                        if (normal == null || !(elem.DaltedorTopology == DaltedorElementTopology.Plane))
                         {
                             continue;
                         }
@@ -366,7 +366,7 @@ namespace DALTEDOR.Model
         {
             // Element IDs are re-read from the selection on every call. Preview later uses them to
             // apply the view and show the elements.
-            _elemIDs = Selection.GetEntitiesIDs(MeshType.Element2D);
+            _elemIDs = Selection.GetEntitiesIDs(MeshType.Element);
 
             if (_elemIDs.Count() == 0)
             {
@@ -391,9 +391,9 @@ namespace DALTEDOR.Model
         {
             switch (coordinatePlane)
             {
-                case (CoordinatePlane.XY):
+                case (CoordinatePlane.Xy):
                     return new double[] { 0, 0, 0 };
-                case (CoordinatePlane.YZ):
+                case (CoordinatePlane.Yz):
                     return new double[] { -90, 0, -90 };
                 default:
                     return new double[] { -90, 0, 0 };
@@ -418,9 +418,9 @@ namespace DALTEDOR.Model
             var loadedView = GetView();
             // The view is applied before the texts are put, so the labels land in the refreshed
             // view.
-            DALTEDOR.FEM.Context.Get().FemApplication().ApplyView(loadedView, ResultGroup.Object, _elemIDs, false);
+            DALTEDOR.FEM.Context.Get().FemApplication().ApplyView(loadedView, ResultGroup.General, _elemIDs);
             var previewOptions = new PreviewOptions { PopupFemApp = !reportMode, FromReport = reportMode };
-            DALTEDOR.FEM.Context.Get().FemApplication().PreviewEntities(MeshType.Element2D, _elemIDs, previewOptions);
+            DALTEDOR.FEM.Context.Get().FemApplication().PreviewEntities(MeshType.Element, _elemIDs, previewOptions);
 
             _texts.Clear();
             var colors = new List<int>();
@@ -440,7 +440,7 @@ namespace DALTEDOR.Model
                         }
                         else
                         {
-                            var stringText = global::Entity.Settings.CategorySettings.ConvertAndFixIfZero(t1, ResultGroup.Force, false);
+                            var stringText = global::Entity.Settings.CategorySettings.ConvertAndFixIfZero(t1, ResultGroup.Forces, false);
                             _texts.Add(stringText);
                         }
                         break;
@@ -458,7 +458,7 @@ namespace DALTEDOR.Model
                         }
                         else
                         {
-                            var stringText = global::Entity.Settings.CategorySettings.ConvertAndFixIfZero(t1, ResultGroup.Force, false);
+                            var stringText = global::Entity.Settings.CategorySettings.ConvertAndFixIfZero(t1, ResultGroup.Forces, false);
                             _texts.Add(Model.Properties.GetById(group.PropertyId).IdTitle + Environment.NewLine + stringText);
                         }
                         break;
@@ -469,7 +469,7 @@ namespace DALTEDOR.Model
                         }
                         else
                         {
-                            var stringText = global::Entity.Settings.CategorySettings.ConvertAndFixIfZero(t1, ResultGroup.Force, false);
+                            var stringText = global::Entity.Settings.CategorySettings.ConvertAndFixIfZero(t1, ResultGroup.Forces, false);
                             _texts.Add(stringText);
                         }
                         break;
@@ -495,7 +495,7 @@ namespace DALTEDOR.Model
             {
                 // A copy of the view, so that forcing colour-by-2D-property does not change the
                 // stored View.
-                var loadedView = new FemapView(femapView, View.Id) { ElementColor = ElementColorMode.From2DProperties };
+                var loadedView = new FemapView(femapView, View.Id) { ElementColor = ElementColorMode.Properties };
                 return loadedView;
             }
             return View;

@@ -21,6 +21,16 @@ namespace ModelInterface
         /// Ansys application
         /// </summary>
         [Description("Ansys")]
-        Ansys = 3
+        Ansys = 3,
+        [Description("Genie")]
+        Genie = 4,
+        [Description("Ansa")]
+        Ansa = 5,
+        [Description("FEMSYS")]
+        FEMSYS = 6,
+        [Description("3DDEC")]
+        N3Ddec = 7,
+        [Description("C3DD")]
+        C3DD = 8
     }
 }

@@ -20,6 +20,9 @@ namespace ModelInterface
 		Wave = 15,
 		AnsysForce = 16,
 		AnsysMassForce = 17,
-		Last = 17
+		Last = 17,
+		// Loads only other hosts report, outside the range up to Last.
+		Temperature = 18,
+		PersonalLoad = 19
 	}
 }

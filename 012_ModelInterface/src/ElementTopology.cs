@@ -111,6 +111,11 @@ namespace ModelInterface
         /// <summary>
         /// Spider.
         /// </summary>
-        Spider = 20
+        Spider = 20,
+
+        /// <summary>
+        /// Convection heat transfer (reported by other hosts).
+        /// </summary>
+        ConvectionHeatTransfer = 21
     }
 }

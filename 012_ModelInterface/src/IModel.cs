@@ -1,19 +1,14 @@
 using Common;
 using Entity.Groups;
-using ModelInterface.Analysis;
 using ModelInterface.Component;
 using ModelInterface.Constraint;
-using ModelInterface.Element;
 using ModelInterface.Elements;
-using ModelInterface.Elements.Line;
 using ModelInterface.Fem_Load;
 using ModelInterface.Geometry;
 using ModelInterface.Material;
 using ModelInterface.Model;
 using ModelInterface.Property;
-using ModelInterface.TransformationRule;
 using ModelInterface.View;
-using ModelInterface.Weld_Line;
 using DALTEDOR.Collections.Collections;
 using DALTEDOR.Entities.Items;
 using System.Collections.Generic;
@@ -27,6 +22,10 @@ namespace ModelInterface
     /// </summary>
     public interface IModel : IBoundaryCondition, IMesh
     {
+        /// <summary>
+        /// The model's own mesh (the model itself).
+        /// </summary>
+        IMesh Mesh { get; }
         ISettings ProjectSettings { get; }
         ICollectionIdTitle<Group> Groups { get; }
         ICollectionIdTitle<IFemapGeometryEntity> Geometry { get; }

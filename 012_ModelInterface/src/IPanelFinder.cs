@@ -1,5 +1,4 @@
 using ModelInterface.Elements;
-using ModelInterface.Elements.Line;
 using ModelInterface.Fem_Load;
 using ModelInterface.Geometry;
 using ModelInterface.Material;
@@ -336,12 +335,7 @@ namespace ModelInterface
 
         double Length { get; set; }
 
-        /// <summary>
-        /// Start and end node ids must be set before CalculateGirderParameters can work out Length
-        /// from them.
-        /// </summary>
         void CalculateFirstLastNodeId(IModel model);
-        void CalculateGirderParameters(IModel model);
 
         void CorrectTitle(IModel model);
 

@@ -116,20 +116,6 @@ namespace ModelInterface
         public MeshType NewType { get; set; }
     }
 
-    public delegate void CountChangedEventHandler(object sender, CountChangedEventArgs e);
-
-    public delegate void ConditionAddedEventHandler(object sender, ConditionAddedEventArgs e);
-
-    public delegate void ConditionEditedEventHandler(object sender, ConditionEditedEventArgs e);
-
-    public delegate void ConditionRemovedEventHandler(object sender, ConditionRemovedEventArgs e);
-
-    public delegate void ConditionInsertedEventHandler(object sender, ConditionInsertedEventArgs e);
-
-    public delegate void ConditionsClearedEventHandler(object sender, ConditionsClearedEventArgs e);
-
-    public delegate void TypeChangedEventHandler(object sender, TypeChangedEventArgs e);
-
     /// <summary>
     ///     A ISelectionRule encapsulates a rule for selecting/deselecting nodes, elements, properties, materials, components,
     ///     etc

@@ -35,7 +35,7 @@ namespace ModelInterface
             BinaryReader binaryReader = null;
             try
             {
-                memoryStream = StringConverter.CreateReader(ref binaryReader, source);
+                memoryStream = StringConverter.CreateReader(out binaryReader, source);
                 memoryStream.Seek(0, SeekOrigin.Begin);
                 int totalCount = binaryReader.ReadInt32();
                 var totalList = new List<PanelEdge>();

@@ -17,7 +17,7 @@ namespace ModelInterface
     {
         public PlotLabelType LabelType { get; set; }
         public LimitFilter LabelFilter { get; set; } = new LimitFilter();
-        public FemFontSize FontSize { get; set; } = FemFontSize.Small;
+        public FemFontSize FontSize { get; set; } = FemFontSize.Pt8;
 
         public bool IncludeSectionsX { get; set; }
         public bool IncludeSectionsY { get; set; }

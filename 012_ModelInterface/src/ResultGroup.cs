@@ -28,6 +28,31 @@ namespace ModelInterface
     [Description("Number")] Number,
     [Description("Moments")] Moments,
     [Description("Deflection")] Deflection,
-		Last = 18
+		Last = 18,
+		// Groups of the other hosts' results, after Last.
+		[Description("Coordinate")] Coordinate,
+		[Description("Position")] Position,
+		[Description("Bar Torsion Thickness")] BarTorsionThickness,
+		[Description("Plane Membrane Bending")] PlaneMembranBending,
+		[Description("Plane Membrane Coupling")] PlaneMembranCoupling,
+		[Description("Plane Shear")] PlaneShear,
+		[Description("Plane Mass")] PlaneMass,
+		[Description("Unknown")] Unknown,
+		[Description("Linearized Stress")] StressLinearized,
+		[Description("Failure Criteria")] FailureCriteria,
+		[Description("Linearized Bending Stress")] StressLinBending,
+		[Description("Linearized Membrane Stress")] StressLinMembrane,
+		[Description("Linearized Membrane and Bending Stress")] StressLinMemAndBen,
+		[Description("Membrane Stress")] StressMembrane,
+		[Description("Bending Stress")] StressBending,
+		[Description("Peak Stress +")] StressPeakPlus,
+		[Description("Peak Stress -")] StressPeakMinus,
+		[Description("Peak Stress +/-")] StressPeakPlusMinus,
+		[Description("Radial In Transverse Shear Linear Stress")] StressRadialInTransShLin,
+		[Description("Radial In Transverse Shear Nonlinear Stress")] StressRadialInTransShNL,
+		[Description("Radial Out Transverse Shear Linear Stress")] StressRadialOutTransShLin,
+		[Description("Radial Out Transverse Shear Nonlinear Stress")] StressRadialOutTransShNL,
+		[Description("User Defined Stress")] StressUserDefined,
+		[Description("Weld Stress")] StressWelds
 	}
 }

@@ -194,7 +194,7 @@ namespace SharedResources
         /// <summary>
         /// Rounds in place and returns the same array, not a copy.
         /// </summary>
-        public static double[] Round(this double[] sourceArray, int digits)
+        public static double[] Round(this double[] sourceArray, int digits = 6)
         {
             for (int i = 0; i < sourceArray.Length; i++)
                 sourceArray[i] = Math.Round(sourceArray[i], digits);

@@ -1,3 +1,5 @@
+using System;
+
 namespace Common.Geometry
 {
     public static class SurfaceMethods

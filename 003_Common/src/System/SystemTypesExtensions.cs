@@ -87,7 +87,7 @@ namespace System
             return result;
         }
 
-        public static double Round(this double value, int digits)
+        public static double Round(this double value, int digits = 6)
         {
             return Math.Round(value, digits);
         }

@@ -1,3 +1,4 @@
+using System;
 using Common;
 using ModelInterface;
 using DALTEDOR.Collections.Collections;
@@ -15,7 +16,7 @@ namespace Entities
     /// </summary>
     public class ThicknessEntity : IEntityIdTitle, IGetElementsFromModel
     {
-        public EntityType EntityType => EntityType.Thickness;
+        public EntityType EntityType => EntityType.ThicknessPlot;
         public int Id { get; set; }
         public string Title { get; set; }
         /// <summary>

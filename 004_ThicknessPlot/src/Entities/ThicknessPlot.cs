@@ -128,7 +128,7 @@ namespace Entities
 
                     // Checked after GetNormal, so non-shell face elements are still asked for a
                     // normal.
-                    if (elem.DaltedorTopology != DaltedorElementTopology.Shell) continue;//not a shell element
+                    if (elem.DaltedorTopology != DaltedorElementTopology.Plane) continue;//not a shell element
 
                     // Only groups with the same property, a shared outer edge and a near-parallel
                     // normal at that edge qualify.
@@ -181,9 +181,9 @@ namespace Entities
         {
             switch (coordinatePlane)
             {
-                case CoordinatePlane.XY:
+                case CoordinatePlane.Xy:
                     return new double[3];
-                case CoordinatePlane.YZ:
+                case CoordinatePlane.Yz:
                     return new double[]{ -90, 0, 0 };
                 default:
                     return new double[] { -90, 0, -90 };
@@ -201,13 +201,13 @@ namespace Entities
             if (peGroups == null) return false;
 
             // Recreates the group under the same title and keeps its new id.
-            _plotGroupId = FemApplication.PutGroup("ThicknessPlot", MeshType.Element3D, _elemIDs);
+            _plotGroupId = FemApplication.PutGroup("ThicknessPlot", MeshType.Element, _elemIDs);
             PreviewOptions previewOptions = new PreviewOptions
             {
                 PopupFemApp = !reportMode,
                 FromReport = reportMode
             };
-            Context.Get().FemApplication().PreviewEntities(MeshType.Element3D, _elemIDs, previewOptions);
+            Context.Get().FemApplication().PreviewEntities(MeshType.Element, _elemIDs, previewOptions);
 
             _texts.Clear();
             var colors = new List<int>();
@@ -414,7 +414,7 @@ namespace Entities
             /// </summary>
             private bool IsPointInsideOfElement(Vector point, IElement elem)
             {
-                if (elem.DaltedorTopology != DaltedorElementTopology.Shell)
+                if (elem.DaltedorTopology != DaltedorElementTopology.Plane)
                 {
                     return false;
                 }

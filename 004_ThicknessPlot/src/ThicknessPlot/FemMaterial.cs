@@ -1,6 +1,5 @@
 using ModelInterface;
 using System.Linq;
-using ModelInterface.Result.Enum;
 
 namespace ThicknessPlot
 {

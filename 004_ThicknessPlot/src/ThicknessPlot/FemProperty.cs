@@ -1,9 +1,7 @@
-using ModelInterface.Property.Model;
 using ModelInterface.Property;
 using System;
 using System.IO;
 using System.Linq;
-using ModelInterface.Result.Enum;
 
 namespace ThicknessPlot
 {
@@ -60,7 +58,7 @@ namespace ThicknessPlot
 
         public virtual int StressResultCount => 0;
 
-        public virtual FemPropertyType Type => FemPropertyType.Unknown;
+        public virtual FemPropertyType Type => FemPropertyType.None;
 
         public virtual bool HasMaterial => true;
 
@@ -156,12 +154,12 @@ namespace ThicknessPlot
         {
             switch (type)
             {
-                case ElementType.Plate:
-                case ElementType.PlanarWall2NodeB:
-                case ElementType.PlanarWall:
-                case ElementType.ThinSolid:
-                case ElementType.ThickSolid6Node:
-                case ElementType.ThickSolid10Node:
+                case ElementType.LPlate:
+                case ElementType.PPlate:
+                case ElementType.LPlaneStrain:
+                case ElementType.LLaminate:
+                case ElementType.LSolid:
+                case ElementType.PSolid:
                     this.DaltedorTopology = DaltedorElementTopology.Plane;
                     break;
                 default:

@@ -1,5 +1,4 @@
 using System.Linq;
-using Entity = DALTEDOR.Model.Entity;
 using DALTEDOR.FEMInterface;
 using DALTEDOR.Collections.Collections;
 

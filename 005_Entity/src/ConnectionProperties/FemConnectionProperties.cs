@@ -80,6 +80,7 @@ namespace Entity.ConnectionProperties
         [Description("NEi Nastran")]
         NeiNastran = 8,
         [Description("MARC")]
-        Marc = 9
+        Marc = 9,
+        OptionsTiedNF = 10
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using ModelInterface.Model;
 using ModelInterface.Unit_System;
-using DALTEDOR.Collections.ForComparison;
 using System.Collections.Generic;
 using ModelInterface;
 
@@ -28,8 +27,8 @@ namespace Entity.ConnectionRegion
         /// every other case gets Geometrical.
         /// </summary>
         public MeshType MeshType => Type == RegionType.Rotor || Type == RegionType.Bolt ||
-               (Type == RegionType.Contact && (OutputType == ConnectionOutputType.Lowest ||
-               OutputType == ConnectionOutputType.LowestWithWeld)) ? MeshType.Component: MeshType.Geometrical;
+               (Type == RegionType.Contact && (OutputType == ConnectionOutputType.Node ||
+               OutputType == ConnectionOutputType.Element)) ? MeshType.Element: MeshType.Node;
 
         public bool Rigid { get; set; }
 

@@ -51,15 +51,15 @@ namespace Entity.Elements
 
         // These property types are the ones that carry an orientation axis. Every other type,
         // including a missing property, gives false.
-        return Property.Type == FemPropertyType.Solid || Property.Type == FemPropertyType.Explicit ||
-               Property.Type == FemPropertyType.Unknown4 || Property.Type == FemPropertyType.Unknown3;
+        return Property.Type == FemPropertyType.Solid || Property.Type == FemPropertyType.Beam ||
+               Property.Type == FemPropertyType.CurvedBeam || Property.Type == FemPropertyType.Bar;
       }
     }
 
     /// <summary>
     ///   Changed Internally by FEM Property
     /// </summary>
-    public DaltedorElementTopology DaltedorTopology => Property?.DaltedorTopology ?? DaltedorElementTopology.Unknown;
+    public DaltedorElementTopology DaltedorTopology => Property?.DaltedorTopology ?? DaltedorElementTopology.None;
 
 
     public int ConvertStressDirectionToIndex(StressDirection direction)
@@ -95,29 +95,29 @@ namespace Entity.Elements
     public ResultElementType ResultType()
     {
       if (Property == null)
-        return ResultElementType.Unknown;
+        return (ResultElementType)(-1);
       // Property types not listed here give Unknown.
       switch (Property.Type)
       {
-        case FemPropertyType.Explicit:
-        case FemPropertyType.Unknown3:
-        case FemPropertyType.Unknown4:
-          return ResultElementType.Element;
+        case FemPropertyType.Beam:
+        case FemPropertyType.Bar:
+        case FemPropertyType.CurvedBeam:
+          return ResultElementType.Beam;
         case FemPropertyType.Plate:
-        case FemPropertyType.Stringer:
+        case FemPropertyType.ShearPanel:
         case FemPropertyType.Laminate:
-        case FemPropertyType.PlateComposite:
-          return ResultElementType.Shell;
+        case FemPropertyType.Membrane:
+          return ResultElementType.Plate;
         case FemPropertyType.Rod:
-          return ResultElementType.Line;
+          return ResultElementType.RodTube;
         case FemPropertyType.Solid:
           return ResultElementType.Solid;
-        case FemPropertyType.Bush:
-        case FemPropertyType.Bush1D:
-          return ResultElementType.With6x6Stress;
+        case FemPropertyType.SpringDamper:
+        case FemPropertyType.DofSpring:
+          return ResultElementType.Bar;
       }
 
-      return ResultElementType.Unknown;
+      return (ResultElementType)(-1);
     }
 
     /// <summary>
@@ -127,7 +127,7 @@ namespace Entity.Elements
 
     public int StressResultCount => Property?.StressResultCount ?? 0;
 
-    public FemPropertyType Type => Property?.Type ?? FemPropertyType.Unknown;
+    public FemPropertyType Type => Property?.Type ?? FemPropertyType.None;
 
     public bool IsLineElement => Property is ILineProperty;
 
@@ -282,12 +282,12 @@ namespace Entity.Elements
         // property is not a line property.
         return (Property as ILineProperty)?.Area ?? 0;
       }
-      if (DaltedorTopology == DaltedorElementTopology.Plate)
+      if (DaltedorTopology == DaltedorElementTopology.Plane)
       {
         // These topologies are treated as three-cornered, so only the first three nodes give the
         // area. Heron's formula is used, so sides 3, 4 and 5 give s = 6 and an area of
         // sqrt(6*3*2*1) = 6.
-        if (Topology == ElementTopology.CPthinQuad4 || Topology == ElementTopology.CPthinQuad8)
+        if (Topology == ElementTopology.TriPlate || Topology == ElementTopology.TriPlate6)
           return CalculateTriangleArea(Nodes[0].Xyz, Nodes[1].Xyz, Nodes[2].Xyz);
         return CalculatePolygon4(Nodes[0].Xyz, Nodes[1].Xyz, Nodes[2].Xyz, Nodes[3].Xyz);
       }
@@ -315,14 +315,14 @@ namespace Entity.Elements
     {
       if (NodesIDs.All(id => id != node1Id) || NodesIDs.All(id => id != node2Id))
         return false;
-      if (Topology == ElementTopology.CPthinQuad4)
+      if (Topology == ElementTopology.TriPlate)
       {
         // For this topology, any two nodes of the element count as neighbours.
         return true;
       }
 
       // Uses every node in the ring here, not only the corner count.
-      if (Topology == ElementTopology.LinQuad4)
+      if (Topology == ElementTopology.QuadPlate)
       {
         var count = (Nodes.Count);
         return AreNodesNeighboursInternal(node1Id, node2Id, count);
@@ -404,10 +404,10 @@ namespace Entity.Elements
       var cornerIndex = GetCornerNodeIndexInElement(nodeId);
       switch (Topology)
       {
-        case ElementTopology.SolidShell16:
-        case ElementTopology.TRIA7:
-        case ElementTopology.LinQuad4R4:
-        case ElementTopology.LinQuad8R4:
+        case ElementTopology.TriPlate:
+        case ElementTopology.TriPlate6:
+        case ElementTopology.QuadPlate:
+        case ElementTopology.QuadPlate8:
           // Corner indexes 0 to 2 map straight to points of interest, but from corner 3 on they
           // shift by one because point 3 sits mid-edge. For example, corner 3 maps to point 4. A
           // node that is not a corner gives -1, which stays -1.
@@ -451,22 +451,22 @@ namespace Entity.Elements
     public List<double[]> GetPlateNodesCoordinates()
     {
       var coordinates = new List<double[]>();
-      if (DaltedorTopology == DaltedorElementTopology.Plate)
+      if (DaltedorTopology == DaltedorElementTopology.Plane)
       {
         var currentTopology = Topology;
         int numberOfCornerNodes = 0;
         switch (currentTopology)
         {
-          case ElementTopology.CPthinQuad4: 
-          case ElementTopology.CPthinQuad8: 
+          case ElementTopology.TriPlate: 
+          case ElementTopology.TriPlate6: 
           {
             // Matches the three-corner handling in CalculateArea. Any other plate topology gives
             // an empty list.
             numberOfCornerNodes = 3;
             break;
           }
-          case ElementTopology.LinQuad4:
-          case ElementTopology.LinQuad8:
+          case ElementTopology.QuadPlate:
+          case ElementTopology.QuadPlate8:
           {
             numberOfCornerNodes = 4;
             break;
@@ -503,7 +503,7 @@ namespace Entity.Elements
     {
       // The topology, property and nodes given here are placeholders that Edit overwrites straight
       // away.
-      var clone = new FemElement(Id, Index, ElementTopology.LinQuad12, null, new INode[0]);
+      var clone = new FemElement(Id, Index, ElementTopology.QuadPlate8, null, new INode[0]);
       clone.Edit(this);
       return clone;
     }

@@ -81,24 +81,24 @@ namespace Entity.Elements
                 {
                     // Point elements report 2 corner nodes. Unlisted topologies report 0, which
                     // makes FacePlateNodes return three nodes even for quads.
-                    case ElementTopology.POINTELEMENT:
+                    case ElementTopology.Point:
                         return 2;
-                    case ElementTopology.TriShape3:
-                    case ElementTopology.TriShape6:
+                    case ElementTopology.TriPlate:
+                    case ElementTopology.TriPlate6:
                         return 3;
-                    case ElementTopology.QuadShape4:
-                    case ElementTopology.QuadShape8:
-                    case ElementTopology.TetraShape10:
-                    case ElementTopology.TetraShape4:
+                    case ElementTopology.QuadPlate:
+                    case ElementTopology.QuadPlate8:
+                    case ElementTopology.Tetra10:
+                    case ElementTopology.Tetra4:
                         return 4;
-                    case ElementTopology.Wedge15:
-                    case ElementTopology.WedgeShape6:
+                    case ElementTopology.Weld15:
+                    case ElementTopology.Weld:
                         return 6;
-                    case ElementTopology.BrickShape20:
-                    case ElementTopology.BrickShape8:
+                    case ElementTopology.Brick20:
+                    case ElementTopology.Brick:
                         return 8;
-                    case ElementTopology.Pyramide13:
-                    case ElementTopology.PyramidShape5:
+                    case ElementTopology.Piramid13:
+                    case ElementTopology.Piramid5:
                         return 5;
                     default:
                         return 0;
@@ -127,22 +127,22 @@ namespace Entity.Elements
         {
             switch (DaltedorTopology)
             {
-                case DaltedorElementTopology.Plate:
+                case DaltedorElementTopology.Plane:
                     return FacePlateNodes(faceId);
-                case DaltedorElementTopology.Solid:
+                case DaltedorElementTopology.Volume:
                     switch (Topology)
                     {
-                        case ElementTopology.TetraShape10:
-                        case ElementTopology.TetraShape4:
+                        case ElementTopology.Tetra10:
+                        case ElementTopology.Tetra4:
                             return FaceTetraNodes(faceId);
-                        case ElementTopology.Wedge15:
-                        case ElementTopology.WedgeShape6:
+                        case ElementTopology.Weld15:
+                        case ElementTopology.Weld:
                             return FaceWedgeNodes(faceId);
-                        case ElementTopology.BrickShape20:
-                        case ElementTopology.BrickShape8:
+                        case ElementTopology.Brick20:
+                        case ElementTopology.Brick:
                             return FaceBrickNodes(faceId);
-                        case ElementTopology.Pyramide13:
-                        case ElementTopology.PyramidShape5:
+                        case ElementTopology.Piramid13:
+                        case ElementTopology.Piramid5:
                             return FacePiramidNodes(faceId);
                     }
                     break;
@@ -184,22 +184,22 @@ namespace Entity.Elements
                 {
                     // Plates have two faces, top and bottom, whatever their node count. Topologies
                     // without a case here give 0 faces, so face loops do nothing.
-                    case DaltedorElementTopology.Plate:
+                    case DaltedorElementTopology.Plane:
                         return 2;
-                    case DaltedorElementTopology.Solid:
+                    case DaltedorElementTopology.Volume:
                         switch (Topology)
                         {
-                            case ElementTopology.BrickShape8:
-                            case ElementTopology.BrickShape20:
+                            case ElementTopology.Brick:
+                            case ElementTopology.Brick20:
                                 return 6;
-                            case ElementTopology.Wedge15:
-                            case ElementTopology.WedgeShape6:
+                            case ElementTopology.Weld15:
+                            case ElementTopology.Weld:
                                 return 5;
-                            case ElementTopology.TetraShape4:
-                            case ElementTopology.TetraShape10:
+                            case ElementTopology.Tetra4:
+                            case ElementTopology.Tetra10:
                                 return 4;
-                            case ElementTopology.Pyramide13:
-                            case ElementTopology.PyramidShape5:
+                            case ElementTopology.Piramid13:
+                            case ElementTopology.Piramid5:
                                 return 5;
                         }
                         break;
@@ -258,9 +258,9 @@ namespace Entity.Elements
 
             switch (DaltedorTopology)
             {
-                case DaltedorElementTopology.Plate:
+                case DaltedorElementTopology.Plane:
                     return FreeFacePlate(faceId, elemsInNode);
-                case DaltedorElementTopology.Solid:
+                case DaltedorElementTopology.Volume:
                     return FreeSolidFace(faceId, elemsInNode);
             }
             return false;
@@ -276,9 +276,9 @@ namespace Entity.Elements
         {
             switch (DaltedorTopology)
             {
-                case DaltedorElementTopology.Plate:
+                case DaltedorElementTopology.Plane:
                     return FreeFacePlateFilter(faceId, elemsInNode, elementsFilter);
-                case DaltedorElementTopology.Solid:
+                case DaltedorElementTopology.Volume:
                     return FreeSolidFaceFilter(faceId, elemsInNode, elementsFilter);
             }
             return false;
@@ -477,9 +477,9 @@ namespace Entity.Elements
         {
             switch (DaltedorTopology)
             {
-                case DaltedorElementTopology.Plate:
+                case DaltedorElementTopology.Plane:
                     return FaceNormalPlate(faceId).ToArray();
-                case DaltedorElementTopology.Solid:
+                case DaltedorElementTopology.Volume:
                     return FaceNormalSolid(faceId).ToArray();
             }
             return null;
@@ -550,11 +550,11 @@ namespace Entity.Elements
         {
             switch (DaltedorTopology)
             {
-                case DaltedorElementTopology.Plate:
+                case DaltedorElementTopology.Plane:
                     // Plates use face 2, which is the positive cross-product direction of nodes
                     // 0,1,2. Solids use face 1.
                     return FaceNormalPlate(2).ToArray();
-                case DaltedorElementTopology.Solid:
+                case DaltedorElementTopology.Volume:
                     return FaceNormalSolid(1).ToArray();
             }
             // Any topology other than Plate or Solid gets a zero vector here, whereas NormalToFace
@@ -568,8 +568,8 @@ namespace Entity.Elements
 
             switch (DaltedorTopology)
             {
-                case DaltedorElementTopology.Plate:
-                case DaltedorElementTopology.Solid:
+                case DaltedorElementTopology.Plane:
+                case DaltedorElementTopology.Volume:
                     // Three-node elements give a single normal. For more nodes, all four triangles
                     // from the first four nodes are used, so a warped quad can yield up to four
                     // distinct normals.
@@ -641,8 +641,8 @@ namespace Entity.Elements
         {
             switch (Topology)
             {
-                case ElementTopology.Pyramide13:
-                case ElementTopology.PyramidShape5:
+                case ElementTopology.Piramid13:
+                case ElementTopology.Piramid5:
                     {
                         // For pyramids the vector runs from the centroid of face 1 to node 4, the
                         // node outside that face. It is not normalized.
@@ -651,16 +651,16 @@ namespace Entity.Elements
                         var locationBottom = Nodes[4].Location;
                         return (locationBottom - center).Xyz;
                     }
-                case ElementTopology.BrickShape20:
-                case ElementTopology.BrickShape8:
+                case ElementTopology.Brick20:
+                case ElementTopology.Brick:
                     // Bricks use the edge from node 0 to node 4, and wedges the edge from node 0
                     // to node 3. These vectors carry the element's size and are not unit vectors.
                     return (Nodes[4].Location - Nodes[0].Location).Xyz;
-                case ElementTopology.Wedge15:
-                case ElementTopology.WedgeShape6:
+                case ElementTopology.Weld15:
+                case ElementTopology.Weld:
                     return (Nodes[3].Location - Nodes[0].Location).Xyz;
-                case ElementTopology.TetraShape10:
-                case ElementTopology.TetraShape4:
+                case ElementTopology.Tetra10:
+                case ElementTopology.Tetra4:
                     {
                         // For tetrahedra the vector runs from the centroid of face 1 to node 3.
                         var facenodes = FaceNodes(1);
@@ -700,7 +700,7 @@ namespace Entity.Elements
             var xAxis = new double[3];
             try
             {
-                if (Topology == ElementTopology.QuadShape4 || Topology == ElementTopology.QuadShape8)
+                if (Topology == ElementTopology.QuadPlate || Topology == ElementTopology.QuadPlate8)
                 {
                     double[] pt1 = null;
 
@@ -838,7 +838,7 @@ namespace Entity.Elements
             // double.MaxValue marks that there is no angle: solids, no orientation data, or a
             // coordinate system without an X vector. Callers must check for this value before
             // using the result.
-            if (MaterialOrientation == null || DaltedorTopology == DaltedorElementTopology.Solid)
+            if (MaterialOrientation == null || DaltedorTopology == DaltedorElementTopology.Volume)
             {
                 angle = double.MaxValue;
             }

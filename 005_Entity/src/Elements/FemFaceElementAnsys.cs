@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using ModelInterface;
 using ModelInterface.Elements;
 using ModelInterface.Node;
 using ModelInterface.Property;
@@ -21,7 +22,7 @@ public class FemFaceElementAnsys : FemFaceElement
     {
         // Placeholder topology, property and empty node list; Edit then copies the real state from
         // this element.
-        var newElement = new FemFaceElementAnsys(Id, Index, ElementTopology.Ansys20TetraElement, null, new INode[]{});
+        var newElement = new FemFaceElementAnsys(Id, Index, ElementTopology.Tetra10, null, new INode[]{});
         newElement.Edit(this);
         return newElement;
     }

@@ -34,7 +34,7 @@ namespace Entity.Elements
         /// </summary>
         public override IEntityId Clone()
         {
-            var fem = new FemFaceElementFemap(Id, Index, ElementTopology.HexaNodes8, null, new INode[0]);
+            var fem = new FemFaceElementFemap(Id, Index, ElementTopology.Brick, null, new INode[0]);
             fem.Edit(this);
             return fem;
         }
@@ -269,8 +269,8 @@ namespace Entity.Elements
         {
             switch (Topology)
             {
-                case ElementTopology.HexaNodes20:
-                case ElementTopology.HexaNodes8:
+                case ElementTopology.Brick20:
+                case ElementTopology.Brick:
                     {
                         // Three directions between midpoints of opposite node pairs; the third
                         // becomes the normal, the first gives the in-plane x, and the second only
@@ -287,8 +287,8 @@ namespace Entity.Elements
 
                         return GetNearestCoordinateSystem(v1, v2, v3);
                     }
-                case ElementTopology.WedgeNodes15:
-                case ElementTopology.WedgeNodes6:
+                case ElementTopology.Weld15:
+                case ElementTopology.Weld:
                     {
                         // Face numbers here go through FaceNodes, which dispatches on topology to
                         // the face methods above.
@@ -312,8 +312,8 @@ namespace Entity.Elements
                         var v4 = new Vector(Vector.GetVectorOfTwoPoints(center13, center36), true).ProjectOnSurface(v3);
                         return GetNearestCoordinateSystem(v, v4, v3);
                     }
-                case ElementTopology.PyramidNodes13:
-                case ElementTopology.PyramidNodes5:
+                case ElementTopology.Piramid13:
+                case ElementTopology.Piramid5:
                     {
                         // Face ids up to 6 are requested although the pyramid method only knows 1
                         // to 5; any other id yields an empty list, and GetCenter of an empty list
@@ -330,8 +330,8 @@ namespace Entity.Elements
 
                         return GetNearestCoordinateSystem(v1, v2, v3);
                     }
-                case ElementTopology.TetraNodes10:
-                case ElementTopology.TetraNodes4:
+                case ElementTopology.Tetra10:
+                case ElementTopology.Tetra4:
                 default:
                     {
                         return new ElementCoordinateSystem(new double[] { 1.0, 0.0, 0.0 }, new double[] { 0.0, 1.0, 0.0 }, new double[] { 0.0, 0.0, 1.0 });

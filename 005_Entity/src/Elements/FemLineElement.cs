@@ -6,7 +6,6 @@ using ModelInterface.Model;
 using ModelInterface.Property;
 using DALTEDOR.ApplicationLevel;
 using ModelInterface;
-using ModelInterface.Iterator;
 
 namespace Entity.Elements
 {
@@ -52,7 +51,7 @@ namespace Entity.Elements
         /// </summary>
         public override DALTEDOR.Collections.Collections.Entity.IEntityId Clone()
         {
-            var cloned = new FemLineElement(Id, Index, ElementTopology.Point1, null, new ModelInterface.Node.INode[0]);
+            var cloned = new FemLineElement(Id, Index, ElementTopology.Point, null, new ModelInterface.Node.INode[0]);
             cloned.Edit(this);
             return cloned;
         }

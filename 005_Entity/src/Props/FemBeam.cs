@@ -71,22 +71,22 @@ namespace Entity.Props
         /// </summary>
         private readonly static ResultGroup[] BeamFieldsResultGroups = new[]
             {
-                ResultGroup.CrossSections,
-                ResultGroup.GlobalMomentOfInertia,
-                 ResultGroup.GlobalMomentOfInertia,
-                  ResultGroup.GlobalMomentOfInertia,
-                  ResultGroup.GlobalMomentOfInertia,
-                 ResultGroup.CrossSections,
-                 ResultGroup.CrossSections,
-                 ResultGroup.ResultGroup_Mass,
+                ResultGroup.Area,
+                ResultGroup.MomentOfInertia,
+                 ResultGroup.MomentOfInertia,
+                  ResultGroup.MomentOfInertia,
+                  ResultGroup.MomentOfInertia,
+                 ResultGroup.Area,
+                 ResultGroup.Area,
+                 ResultGroup.Mass,
                  ResultGroup.Dimensions,
-                ResultGroup.PointOfInterestCoordinates, 
+                ResultGroup.Length, 
            
                  // reference line offset
-                 ResultGroup.Position,// Neutral Axis Offset Y of Beginning of Beam
-                 ResultGroup.Position, // Neutral Axis Offset Z of Beginning of Beam
-                 ResultGroup.Position,// Neutral Axis Offset Y of End of Beam
-                 ResultGroup.Position, // Neutral Axis Offset Z of End of Beam
+                 ResultGroup.Length,// Neutral Axis Offset Y of Beginning of Beam
+                 ResultGroup.Length, // Neutral Axis Offset Z of Beginning of Beam
+                 ResultGroup.Length,// Neutral Axis Offset Y of End of Beam
+                 ResultGroup.Length, // Neutral Axis Offset Z of End of Beam
             };
         protected override ResultGroup[] FieldsResultGroups
         {
@@ -97,19 +97,19 @@ namespace Entity.Props
         }
         private static readonly UnitsType[] BeamFieldsUnits = new[]
         {
-                UnitsType.LengthSmall, // Area
-                UnitsType.MassMomentOfInertiaAboutAnAssociatePointInPlane, // Moment of Inertia XX
-                  UnitsType.MassMomentOfInertiaAboutAnAssociatePointInPlane, // Moment of Inertia YY
-                   UnitsType.MassMomentOfInertiaAboutAnAssociatePointInPlane,  //Moment of Inertia XY
-                   UnitsType.MassMomentOfInertiaAboutAnAssociatePointInPlane,  //Torsion Constant
-                  UnitsType.LengthSmall,  UnitsType.LengthSmall, // Area Shear in Y, Z
+                UnitsType.Length, // Area
+                UnitsType.MomentOfInertiaMass, // Moment of Inertia XX
+                  UnitsType.MomentOfInertiaMass, // Moment of Inertia YY
+                   UnitsType.MomentOfInertiaMass,  //Moment of Inertia XY
+                   UnitsType.MomentOfInertiaMass,  //Torsion Constant
+                  UnitsType.Length,  UnitsType.Length, // Area Shear in Y, Z
                   UnitsType.Mass,
-                  UnitsType.Dimensional,
-                  UnitsType.Coordinates,
-                  UnitsType.Dimensional,
-                  UnitsType.Dimensional,
-                  UnitsType.Dimensional, 
-                  UnitsType.Dimensional, 
+                  UnitsType.Length,
+                  UnitsType.Length,
+                  UnitsType.Length,
+                  UnitsType.Length,
+                  UnitsType.Length, 
+                  UnitsType.Length, 
         };
         protected override UnitsType[] FieldsUnitsType 
         { 
@@ -129,9 +129,9 @@ namespace Entity.Props
         {
             get
             {
-                if (base.EntityType == EntityType.Entity__ConicalProp)
+                if (base.EntityType == EntityType.Bar)
                 {
-                    return EntityType.Entity__BeamConicalProp;
+                    return EntityType.Beam;
                 }
                 return base.EntityType;
             }

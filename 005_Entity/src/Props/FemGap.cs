@@ -1,5 +1,4 @@
 using System;
-using Entity.CsysFolder;
 using Entity.Settings;
 using CommonInterfaces;
 using ModelInterface;
@@ -25,7 +24,7 @@ namespace Entity.Props
         }
 
         public override FemPropertyType Type => FemPropertyType.Gap;
-        public override EntityType EntityType => EntityType.FemGap;
+        public override EntityType EntityType => EntityType.Gap;
         public override string EntityTypeDescription => Resources.Prop_Gap;
 
         private static readonly string[] ValueNames =
@@ -35,7 +34,7 @@ namespace Entity.Props
             "Max Penetration", "Max Abjustment Ratio", "Min Penetration Ratio", "Orientation Csys"
         };
 
-        public override PropertyDimension Dimension => PropertyDimension._1D;
+        public override PropertyDimension Dimension => PropertyDimension.OneD;
 
         public override string GetFieldName(int index)
         {

@@ -20,11 +20,11 @@ namespace Entity.Props
         private static readonly ResultGroup[] LaminateFieldsResultGroups =
         {
             ResultGroup.None, ResultGroup.Mass, ResultGroup.None,
-            ResultGroup.None, ResultGroup.StiffnessPerLengthSquared, ResultGroup.None
+            ResultGroup.None, ResultGroup.Scientific, ResultGroup.None
         };
 
         private static readonly UnitsType[] LaminateFieldsUnits =
-            {UnitsType.Length, UnitsType.ForcePerLength, UnitsType.None, UnitsType.None, UnitsType.None, UnitsType.None};
+            {UnitsType.Length, UnitsType.Force, UnitsType.Dimensionless, UnitsType.Dimensionless, UnitsType.Dimensionless, UnitsType.Dimensionless};
 
         private static readonly string[] LaminateValuesNames =
         {
@@ -40,7 +40,7 @@ namespace Entity.Props
 
         protected override UnitsType[] FieldsUnitsType => LaminateFieldsUnits;
 
-        public override PropertyDimension Dimension => PropertyDimension._2D;
+        public override PropertyDimension Dimension => PropertyDimension.TwoD;
 
         public double BottomFiber
         {
@@ -80,7 +80,7 @@ namespace Entity.Props
 
         public override string EntityTypeDescription => Resources.Prop_Laminate;
         public override FemPropertyType Type => FemPropertyType.Laminate;
-        public override EntityType EntityType => EntityType.FemLaminate;
+        public override EntityType EntityType => EntityType.Laminate;
 
         public override string GetFieldName(int index)
         {

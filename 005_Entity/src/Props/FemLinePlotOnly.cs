@@ -12,10 +12,10 @@ namespace Entity.Props
     public class FemLinePlotOnly : FemProperty
     {
         public override string EntityTypeDescription => Resources.Prop_LinePlotOnly;
-        public override FemPropertyType Type => FemPropertyType.LinePlot;
-        public override EntityType EntityType => EntityType.FemLinePlot;
+        public override FemPropertyType Type => FemPropertyType.LinePlotOnly;
+        public override EntityType EntityType => EntityType.LinePlotOnly;
 
-        public override PropertyDimension Dimension => PropertyDimension._1D;
+        public override PropertyDimension Dimension => PropertyDimension.OneD;
 
         public FemLinePlotOnly(int id, string title, string description = "") : base(id, title, description)
         {

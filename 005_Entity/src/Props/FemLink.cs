@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using Entity.CsysFolder;
 using Entity.Settings;
 using CommonInterfaces;
 using ModelInterface;
@@ -29,9 +28,9 @@ namespace Entity.Props
             _fieldsResultGroups = Fields.Select(f => ResultGroup.None).ToArray();
         }
 
-        public override PropertyDimension Dimension => PropertyDimension._1D;
+        public override PropertyDimension Dimension => PropertyDimension.OneD;
         public override FemPropertyType Type => FemPropertyType.Link;
-        public override EntityType EntityType => EntityType.FemLink;
+        public override EntityType EntityType => EntityType.Link;
         public override string EntityTypeDescription => Resources.Prop_Link;
 
         private string[] _fieldsNames = new string[0];

@@ -19,9 +19,9 @@ namespace Entity.Props
         /// </summary>
         private static readonly ResultGroup[] MassFieldsResultGroups =
         {
-            ResultGroup.Mass, ResultGroup.Mass, ResultGroup.Mass, ResultGroup.MassMoment, ResultGroup.MassMoment,
-            ResultGroup.MassMoment, ResultGroup.MassMoment, ResultGroup.MassMoment,
-            ResultGroup.MassMoment, ResultGroup.Length, ResultGroup.Length, ResultGroup.Length, ResultGroup.Length
+            ResultGroup.Mass, ResultGroup.Mass, ResultGroup.Mass, ResultGroup.MomentOfInertia, ResultGroup.MomentOfInertia,
+            ResultGroup.MomentOfInertia, ResultGroup.MomentOfInertia, ResultGroup.MomentOfInertia,
+            ResultGroup.MomentOfInertia, ResultGroup.Length, ResultGroup.Length, ResultGroup.Length, ResultGroup.Length
         };
 
         private static readonly UnitsType[] MassFieldsUnits =
@@ -29,12 +29,12 @@ namespace Entity.Props
             UnitsType.Mass,
             UnitsType.Mass,
             UnitsType.Mass,
-            UnitsType.MassInertia,
-            UnitsType.MassInertia,
-            UnitsType.MassInertia,
-            UnitsType.MassInertia,
-            UnitsType.MassInertia,
-            UnitsType.MassInertia,
+            UnitsType.MomentOfInertiaMass,
+            UnitsType.MomentOfInertiaMass,
+            UnitsType.MomentOfInertiaMass,
+            UnitsType.MomentOfInertiaMass,
+            UnitsType.MomentOfInertiaMass,
+            UnitsType.MomentOfInertiaMass,
             UnitsType.Length,
             UnitsType.Length,
             UnitsType.Length,
@@ -155,7 +155,7 @@ namespace Entity.Props
 
         public override int StressResultCount => 0;
         public override FemPropertyType Type => FemPropertyType.Mass;
-        public override EntityType EntityType => EntityType.FemMass;
+        public override EntityType EntityType => EntityType.MassProp;
 
         /// <summary>
         /// Unlike the other overload, this constructor does not size Fields to 13 and leaves it as

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using CommonInterfaces;
-using Entity.CsysFolder;
 using Entity.Settings;
 using ModelInterface;
 using ModelInterface.Property;
@@ -23,7 +22,7 @@ namespace Entity.Props
         /// </summary>
         private static readonly ResultGroup[] MembraneFieldsResultGroups =
         {
-            ResultGroup.Length, ResultGroup.ForcePerLength
+            ResultGroup.Length, ResultGroup.Forces
         };
 
         private static readonly string[] MembraneValuesNames =
@@ -33,7 +32,7 @@ namespace Entity.Props
         };
 
 
-        private static readonly UnitsType[] MembraneFieldsUnits = { UnitsType.Length, UnitsType.ForcePerLength };
+        private static readonly UnitsType[] MembraneFieldsUnits = { UnitsType.Length, UnitsType.Force };
 
 
         public override string GetFieldName(int index)
@@ -41,7 +40,7 @@ namespace Entity.Props
             return index < MembraneValuesNames.Length ? MembraneValuesNames[index] : "";
         }
 
-        public override EntityType EntityType => EntityType.FemMembrane;
+        public override EntityType EntityType => EntityType.Membrane;
 
         public override FemPropertyType Type => FemPropertyType.Membrane;
 

@@ -14,15 +14,15 @@ public class FemPlanePlotOnly : FemProperty
 {
 	public override string EntityTypeDescription => Resources.Prop_PlanarPlotOnly;
 
-	public override FemPropertyType Type => FemPropertyType.Membrane_Plot;
+	public override FemPropertyType Type => FemPropertyType.PlanePlotOnly;
 
-	public override EntityType EntityType => EntityType.PropMembranePlot;
+	public override EntityType EntityType => EntityType.PlanePlotOnly;
 
 	/// <summary>
 	/// Forced to Plate because the base Dimension would report Solid for a class that is not a
 	/// plate property.
 	/// </summary>
-	public override PropertyDimension Dimension => PropertyDimension.Plate;
+	public override PropertyDimension Dimension => PropertyDimension.TwoD;
 
 	public FemPlanePlotOnly(
 		int id,

@@ -38,9 +38,9 @@ public class FemPlaneStrain : FemPlateBase, IPlateProperty
     /// Index order must match the Fields layout and PlaneStrainValuesNames; the bottom fiber shares
     /// the TopFiber result group.
     /// </summary>
-    private static readonly ResultGroup[] PlateStrainFieldsResultGroups = { ResultGroup.Thickness, ResultGroup.NonStructuralMass, ResultGroup.TopFiber, ResultGroup.TopFiber };
+    private static readonly ResultGroup[] PlateStrainFieldsResultGroups = { ResultGroup.Dimensions, ResultGroup.Mass, ResultGroup.Dimensions, ResultGroup.Dimensions };
 
-    private static readonly UnitsType[] PlateStrainFieldsUnits = { UnitsType.Thickness, UnitsType.AreaNonStructuralMass, UnitsType.Thickness, UnitsType.Thickness };
+    private static readonly UnitsType[] PlateStrainFieldsUnits = { UnitsType.Length, UnitsType.NonstructuralMassArea, UnitsType.Length, UnitsType.Length };
 
     /// <summary>
     /// Bottom fiber sits at index 3, after the top fiber at index 2, matching the names array
@@ -69,7 +69,7 @@ public class FemPlaneStrain : FemPlateBase, IPlateProperty
 
     public override string EntityTypeDescription => Resources.Prop_PlaneStrain;
 
-    public override EntityType EntityType => EntityType.PropPlaneStrain;
+    public override EntityType EntityType => EntityType.FemStrain;
 
     public override FemPropertyType Type => FemPropertyType.PlaneStrain;
 

@@ -20,16 +20,16 @@ public class FemPlate : FemPlateBase, IPlateProperty
 	/// </summary>
 	private static readonly ResultGroup[] PlateFieldsResultGroups =
 	{
-		ResultGroup.Thickness, ResultGroup.Thickness, ResultGroup.Thickness, ResultGroup.Thickness,
-		ResultGroup.NonStructuralMassArea, ResultGroup.TopFiber, ResultGroup.TopFiber, ResultGroup.BendStiffness,
-		ResultGroup.ShearMembraneThickness
+		ResultGroup.Dimensions, ResultGroup.Dimensions, ResultGroup.Dimensions, ResultGroup.Dimensions,
+		ResultGroup.Mass, ResultGroup.Dimensions, ResultGroup.Dimensions, ResultGroup.Scientific,
+		ResultGroup.Coefficient
 	};
 
 	private static readonly UnitsType[] PlateFieldsUnits =
 	{
-		UnitsType.Thickness, UnitsType.Thickness, UnitsType.Thickness, UnitsType.Thickness,
-		UnitsType.AreaNonStructuralMass, UnitsType.Thickness, UnitsType.Thickness, UnitsType.Inertia,
-		UnitsType.Scaler
+		UnitsType.Length, UnitsType.Length, UnitsType.Length, UnitsType.Length,
+		UnitsType.NonstructuralMassArea, UnitsType.Length, UnitsType.Length, UnitsType.MomentOfInertia,
+		UnitsType.Dimensionless
 	};
 
 	public override FemPropertyType Type => FemPropertyType.Plate;

@@ -28,9 +28,9 @@ public abstract class FemPlateBase : FemProperty
     /// </summary>
     private static readonly int[] PlateStressIndex = { 0, 1, -1, 2, -1, -1, 3 };
 
-    public override EntityType EntityType => EntityType.PropPlate;
+    public override EntityType EntityType => EntityType.Plate;
 
-    public override DaltedorElementTopology DaltedorTopology => DaltedorElementTopology.PlanarQuad;
+    public override DaltedorElementTopology DaltedorTopology => DaltedorElementTopology.Plane;
 
     public override int MaxPointOfInterest => 8;
 
@@ -38,11 +38,11 @@ public abstract class FemPlateBase : FemProperty
     {
         switch (topology)
         {
-            case ElementTopology.Triangle:
-            case ElementTopology.TrianglePositionsOnly:
+            case ElementTopology.TriPlate:
+            case ElementTopology.TriPlate6:
                 return 6;
-            case ElementTopology.Quad:
-            case ElementTopology.QuadPositionsOnly:
+            case ElementTopology.QuadPlate:
+            case ElementTopology.QuadPlate8:
                 return 8;
             default:
                 return 0;
@@ -74,7 +74,7 @@ public abstract class FemPlateBase : FemProperty
     public override bool IsPointOfInterestExist(ElementTopology topology, int point)
     {
         // With MaxPointCount at 8, points 7 and 3 are rejected for triangles.
-        if ((topology == ElementTopology.Triangle || topology == ElementTopology.TrianglePositionsOnly) &&
+        if ((topology == ElementTopology.TriPlate || topology == ElementTopology.TriPlate6) &&
             (point == MaxPointCount - 1 || point == MaxPointCount / 2 - 1))
         {
             return false;

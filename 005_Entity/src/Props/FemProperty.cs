@@ -116,7 +116,7 @@ public class FemProperty : EntityIdTitle, IProperty
 
 	public bool IsLineProperty => this is ILineProperty;
 
-	public override EntityType EntityType => EntityType.Property;
+	public override EntityType EntityType => EntityType.Prop;
 
 	public override string EntityTypeDescription => Resources.Prop;
 
@@ -156,7 +156,7 @@ public class FemProperty : EntityIdTitle, IProperty
 	public UnitsType GetFieldUnitType(int index)
 	{
 		// Fields without a unit entry are treated as scalar.
-		return (UnitsType)(index < FieldsUnitsType.Length ? (int)FieldsUnitsType[index] : (int)UnitsType.Scaler);
+		return (UnitsType)(index < FieldsUnitsType.Length ? (int)FieldsUnitsType[index] : (int)UnitsType.Dimensionless);
 	}
 
 	public virtual int FieldCount => Fields?.Length ?? 0;
@@ -167,15 +167,15 @@ public class FemProperty : EntityIdTitle, IProperty
 		{
 			if (IsLineProperty)
 			{
-				return PropertyDimension.Line;
+				return PropertyDimension.OneD;
 			}
 
 			if (this is IPlateProperty)
 			{
-				return PropertyDimension.Plate;
+				return PropertyDimension.TwoD;
 			}
 
-			return PropertyDimension.Solid;
+			return PropertyDimension.ThreeD;
 		}
 	}
 
@@ -217,9 +217,9 @@ public class FemProperty : EntityIdTitle, IProperty
 		return (StressDirection)(-1);
 	}
 
-	public virtual FemPropertyType Type { get; } = FemPropertyType.Undefined;
+	public virtual FemPropertyType Type { get; } = FemPropertyType.None;
 
-	public virtual DaltedorElementTopology DaltedorTopology { get; } = DaltedorElementTopology.Invalid;
+	public virtual DaltedorElementTopology DaltedorTopology { get; } = DaltedorElementTopology.None;
 
 	public FemProperty(int id, string title, string description = "")
 		: base(id, title, description)
@@ -271,35 +271,35 @@ public class FemProperty : EntityIdTitle, IProperty
 				return new FemAxisymmetric(id, "", "");
 			case FemPropertyType.AxisymmetricShell:
 				return new FemAxisymmetricShell(id, "", 0, "");
-			case FemPropertyType.Bending:
+			case FemPropertyType.BendingOnly:
 				return new FemBending(id, "", default, "");
-			case FemPropertyType.ConcentratedSpring:
+			case FemPropertyType.DofSpring:
 				return new FemDofSpring(id, "", new FemDofSpringParameters(), "");
 			case FemPropertyType.Gap:
 				return new FemGap(id, "", new FemGapParameters(), "");
 			case FemPropertyType.Laminate:
 				return new FemLaminate(id, "", default, "");
-			case FemPropertyType.Maxwell:
+			case FemPropertyType.SlideLine:
 				return new FemSlideLine(id, "", "");
-			case FemPropertyType.Plot:
+			case FemPropertyType.LinePlotOnly:
 				return new FemLinePlotOnly(id, "", "");
 			case FemPropertyType.Link:
 				return new FemLink(id, "", default, "");
 			case FemPropertyType.MassMatrix:
 				return new FemMassMatrix(id, "", new FemMatrixParameters(), "");
-			case FemPropertyType.Membrane_Plot:
+			case FemPropertyType.PlanePlotOnly:
 				return new FemPlanePlotOnly(id, "", "");
-			case FemPropertyType.NodalSystem:
+			case FemPropertyType.SpringDamper:
 				return new FemSpringDamper(id, "", new SpringDataParameters(), "");
-			case FemPropertyType.Orifice:
+			case FemPropertyType.WeldFastener:
 				return new FemWeldFastener(id, "", "");
-			case FemPropertyType.Shear:
+			case FemPropertyType.ShearPanel:
 				return new FemShear(id, "", default, "");
 			case FemPropertyType.PlaneStrain:
 				return new FemPlaneStrain(id, "", default, "");
 			case FemPropertyType.Rigid:
 				return new FemRigid(id, "", "");
-			case FemPropertyType.StiffnessMatrix:
+			case FemPropertyType.StiffenessMatrix:
 				return new FemStiffnessMatrix(id, "", new FemMatrixParameters(), "");
 		}
 

@@ -17,7 +17,7 @@ public class FemRigid : FemProperty
 
 	public override FemPropertyType Type => FemPropertyType.Rigid;
 
-	public override DaltedorElementTopology DaltedorTopology => DaltedorElementTopology.Linear;
+	public override DaltedorElementTopology DaltedorTopology => DaltedorElementTopology.Line;
 
 	/// <summary>
 	/// Read-only override, so a Material set through Edit is never returned by this property.

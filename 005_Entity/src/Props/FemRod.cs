@@ -1,6 +1,7 @@
 using System;
 using CommonInterfaces;
 using ModelInterface;
+using DALTEDOR.Collections.Collections.Entity;
 using ModelInterface.Property;
 using DALTEDOR.Collections.Enums;
 using SharedResources;
@@ -17,8 +18,8 @@ namespace Entity.Props
 	{
 		protected override ResultGroup[] FieldsResultGroups => RodFieldsResultGroups;
 		protected override UnitsType[] FieldsUnitsType => RodFieldsUnits;
-		public override EntityType EntityType => EntityType.PropRod;
-		public override string EntityTypeDescription => Properties.Resources.Prop_Rod;
+		public override EntityType EntityType => EntityType.Rod;
+		public override string EntityTypeDescription => SharedResources.Properties.Resources.Prop_Rod;
 		public override FemPropertyType Type => FemPropertyType.Rod;
 		/// <summary>
 		/// Indexed by StressDirection cast to int, so it must have one entry per direction; only
@@ -173,28 +174,28 @@ namespace Entity.Props
 
 		private static readonly ResultGroup[] RodFieldsResultGroups =
 		{
-			ResultGroup.CrossSectionArea,
-			ResultGroup.Stress3D,
-			ResultGroup.Time,
-			ResultGroup.Dimensionless,
-			ResultGroup.NonStructuralMass,
-			ResultGroup.Force,
-			ResultGroup.Force,
-			ResultGroup.Force,
-			ResultGroup.CrossSectionArea
+			ResultGroup.Area,
+			ResultGroup.Stress,
+			ResultGroup.General,
+			ResultGroup.Coefficient,
+			ResultGroup.Mass,
+			ResultGroup.Forces,
+			ResultGroup.Forces,
+			ResultGroup.Forces,
+			ResultGroup.Area
 		};
 
 		private static readonly UnitsType[] RodFieldsUnits =
 		{
-			UnitsType.Area,
-			UnitsType.NonstructuralStress,
-			UnitsType.UnitlessNastran,
+			UnitsType.Length2,
+			UnitsType.Stress,
 			UnitsType.Dimensionless,
-			UnitsType.MassPerArea_Usu,
-			UnitsType.Length_Short_Usu,
-			UnitsType.Length_Short_Usu,
-			UnitsType.Length_Short_Usu,
-			UnitsType.AreaMomentOfInertia
+			UnitsType.Dimensionless,
+			UnitsType.NonstructuralMassArea,
+			UnitsType.Length,
+			UnitsType.Length,
+			UnitsType.Length,
+			UnitsType.MomentOfInertia
 		};
 
 		private static readonly string[] RodValuesNames =

@@ -1,5 +1,6 @@
 using System;
 using ModelInterface;
+using DALTEDOR.Collections.Collections.Entity;
 using ModelInterface.Property;
 using DALTEDOR.Collections.Enums;
 
@@ -16,33 +17,33 @@ namespace Entity.Props
 		/// <summary>
 		/// Reported as a two-dimensional property, though EntityType is the shell one.
 		/// </summary>
-		public override PropertyDimension Dimension => ModelInterface.Property.PropertyDimension.Dimension2D;
+		public override PropertyDimension Dimension => ModelInterface.Property.PropertyDimension.TwoD;
 
 		protected override ResultGroup[] FieldsResultGroups => ShearFieldsResultGroups;
 		protected override UnitsType[] FieldsUnitsType => ShearFieldsUnits;
-		public override string EntityTypeDescription => Properties.Resources.Prop_Shear;
-		public override EntityType EntityType => EntityType.PropShellMain;
+		public override string EntityTypeDescription => SharedResources.Properties.Resources.Prop_Shear;
+		public override EntityType EntityType => EntityType.Shear;
 
 		public override string GetFieldName(int index)
 		{
 			return index < ShearValuesNames.Length ? ShearValuesNames[index] : "";
 		}
-		public override FemPropertyType Type => FemPropertyType.Shear;
+		public override FemPropertyType Type => FemPropertyType.ShearPanel;
 
 		private static readonly ResultGroup[] ShearFieldsResultGroups =
 		{
-			ResultGroup.Time,
-			ResultGroup.DensityPerArea,
-			ResultGroup.Dimensionless,
-			ResultGroup.Dimensionless,
-			ResultGroup.Dimensionless,
-			ResultGroup.Dimensionless
+			ResultGroup.General,
+			ResultGroup.Mass,
+			ResultGroup.Coefficient,
+			ResultGroup.Coefficient,
+			ResultGroup.Coefficient,
+			ResultGroup.Coefficient
 		};
 
 		private static readonly UnitsType[] ShearFieldsUnits =
 		{
-			UnitsType.UnitlessNastran,
-			UnitsType.SurfaceDensity,
+			UnitsType.Dimensionless,
+			UnitsType.NonstructuralMassArea,
 			UnitsType.Dimensionless,
 			UnitsType.Dimensionless,
 			UnitsType.Dimensionless,

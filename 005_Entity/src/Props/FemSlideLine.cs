@@ -1,4 +1,5 @@
 using ModelInterface;
+using DALTEDOR.Collections.Collections.Entity;
 using ModelInterface.Property;
 using SharedResources;
 
@@ -10,7 +11,7 @@ namespace Entity.Props
 	public class FemSlideLine : FemProperty
 	{
 		public override FemPropertyType Type => FemPropertyType.SlideLine;
-		public override string EntityTypeDescription => Properties.Resources.Prop_SlideLine;
+		public override string EntityTypeDescription => SharedResources.Properties.Resources.Prop_SlideLine;
 
 		public FemSlideLine(int id, string title, string description = "")
 			: base(id, title, description)

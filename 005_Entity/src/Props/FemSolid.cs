@@ -1,5 +1,6 @@
 using System;
 using ModelInterface;
+using DALTEDOR.Collections.Collections.Entity;
 using ModelInterface.Property;
 using DALTEDOR.Collections.Enums;
 
@@ -13,9 +14,9 @@ namespace Entity.Props
 	public class FemSolid : FemProperty
 	{
 		private const int SolidStressCount = 7;
-		public override PropertyDimension Dimension => PropertyDimension.Dimension3D;
-		public override EntityType EntityType => EntityType.PropSolid;
-		public override string EntityTypeDescription => Properties.Resources.Prop_Solid;
+		public override PropertyDimension Dimension => PropertyDimension.ThreeD;
+		public override EntityType EntityType => EntityType.Solid;
+		public override string EntityTypeDescription => SharedResources.Properties.Resources.Prop_Solid;
 		public override FemPropertyType Type => FemPropertyType.Solid;
 
 		private static readonly bool[] SolidAvailable = { true, true, true, true, true, true, true };
@@ -42,17 +43,13 @@ namespace Entity.Props
 		{
 			switch (topology)
 			{
-				case ElementTopology.MSCNastranHex20:
-				case ElementTopology.ModelImportHex20:
+				case ElementTopology.Brick20:
 					return 8;
-				case ElementTopology.MSCNastranPenta15:
-				case ElementTopology.ModelImportPenta15:
+				case ElementTopology.Weld15:
 					return 6;
-				case ElementTopology.MSCNastranTetra10:
-				case ElementTopology.ModelImportTetra10:
+				case ElementTopology.Tetra10:
 					return 4;
-				case ElementTopology.MSCNastranPyramid13:
-				case ElementTopology.ModelImportPyramid13:
+				case ElementTopology.Piramid13:
 					return 5;
 				default:
 					return 0;
@@ -75,7 +72,7 @@ namespace Entity.Props
 			return (StressDirection) SolidStressDirection[index];
 		}
 
-		public override DaltedorElementTopology DaltedorTopology => DaltedorElementTopology.Solid;
+		public override DaltedorElementTopology DaltedorTopology => DaltedorElementTopology.Volume;
 		
 
 		public FemSolid(int id, string title, string description = "")
@@ -86,8 +83,7 @@ namespace Entity.Props
 		{
 			switch (topology)
 			{
-				case ElementTopology.MSCNastranPenta15:
-				case ElementTopology.ModelImportPenta15:
+				case ElementTopology.Weld15:
 				{
 					// Pentas drop the last point of each half of the MaxPointCount corner range.
 					if (point == FemProperty.MaxPointCount - 1 | point == FemProperty.MaxPointCount / 2 - 1)
@@ -96,8 +92,7 @@ namespace Entity.Props
 					}
 					break;
 				}
-				case ElementTopology.MSCNastranTetra10:
-				case ElementTopology.ModelImportTetra10:
+				case ElementTopology.Tetra10:
 				{
 					// Tetras keep only the first three points of the second half and none after
 					// it.
@@ -107,8 +102,7 @@ namespace Entity.Props
 					}
 					break;
 				}
-				case ElementTopology.MSCNastranPyramid13:
-				case ElementTopology.ModelImportPyramid13:
+				case ElementTopology.Piramid13:
 				{
 					// Comparison is in floating point, so the first point of the second half still
 					// exists for a pyramid.

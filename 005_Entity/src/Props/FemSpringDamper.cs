@@ -2,6 +2,7 @@ using System;
 using CommonInterfaces;
 using Entity.Settings;
 using ModelInterface;
+using DALTEDOR.Collections.Collections.Entity;
 using ModelInterface.Property;
 using DALTEDOR.Collections.Enums;
 
@@ -17,17 +18,17 @@ namespace Entity.Props
 		/// </summary>
 		private SpringDataParameters _parameters;
 
-		public override EntityType EntityType => EntityType.PropSpringDamper;
+		public override EntityType EntityType => EntityType.SpringDamper;
 
 		public override FemPropertyType Type => FemPropertyType.SpringDamper;
 
-		public override string EntityTypeDescription => Properties.Resources.Prop_SpringDamper;
+		public override string EntityTypeDescription => SharedResources.Properties.Resources.Prop_SpringDamper;
 
 		public override int FieldCount => _parameters.Count;
-		private static readonly string[] SpringDamperValueNames = { Properties.Resources.Report_Type, "Axial/Torsional", "Stiffness", "Damping" };
+		private static readonly string[] SpringDamperValueNames = { SharedResources.Properties.Resources.Report_Type, "Axial/Torsional", "Stiffness", "Damping" };
 		
 		private static readonly string[] SpringDamperCbushValueNames = {
-			Properties.Resources.Report_Type,
+			SharedResources.Properties.Resources.Report_Type,
 			"DOF 1 Stiffness", "DOF 1 Damping", "DOF 1 Structural Damping",
 			"DOF 2 Stiffness", "DOF 2 Damping", "DOF 2 Structural Damping",
 			"DOF 3 Stiffness", "DOF 3 Damping", "DOF 3 Structural Damping",
@@ -60,7 +61,7 @@ namespace Entity.Props
 				case 0: return _parameters.Type == SpringDamperType.Cbush ? "CBUSH" : "NASTRAN CROD/CVISC";
 				case 1:
 					if (_parameters.Type == SpringDamperType.Cbush) return CategorySettings.ConvertAndFixIfZero(_parameters.CBashDofs[0, 0]);
-					return _parameters.Direction == SpringDampDirection.Axial ? "Axial" : "Torsional";
+					return _parameters.Direction == SpringDamperDirection.Axial ? "Axial" : "Torsional";
 				case 2:
 					if (_parameters.Type == SpringDamperType.Cbush) return CategorySettings.ConvertAndFixIfZero(_parameters.CBashDofs[0, 1]);
 					return CategorySettings.ConvertAndFixIfZero(_parameters.Stiffness);
@@ -97,7 +98,7 @@ namespace Entity.Props
 		}
 		
 
-		public override PropertyDimension Dimension => PropertyDimension.Dimension1D;
+		public override PropertyDimension Dimension => PropertyDimension.OneD;
 
 		public FemSpringDamper(int id, string title, SpringDataParameters parameters, string description = "")
 			: base(id, title, description)

@@ -2,6 +2,7 @@ using System;
 using CommonInterfaces;
 using Entity.Settings;
 using ModelInterface;
+using DALTEDOR.Collections.Collections.Entity;
 using ModelInterface.Property;
 using DALTEDOR.Collections.Enums;
 
@@ -11,8 +12,8 @@ namespace Entity.Props
 {
 	public class FemStiffnessMatrix : FemProperty, IEditable
 	{
-		public override FemPropertyType Type => FemPropertyType.StiffnessMatrix;
-		public override string EntityTypeDescription => Properties.Resources.Prop_StiffnessMatrix;
+		public override FemPropertyType Type => FemPropertyType.StiffenessMatrix;
+		public override string EntityTypeDescription => SharedResources.Properties.Resources.Prop_StiffnessMatrix;
 
 		public override int FieldCount => _parameters.Count;
 

@@ -29,10 +29,10 @@ public class FemTube : FemProperty, ILineProperty, INonStructuralMass
     /// The four per-field tables below share one order, matching Fields: 0 inner diameter, 1 outer
     /// diameter, 2 nonstructural mass, 3 pressure.
     /// </summary>
-    private readonly static ResultGroup[] TubeFieldsResultGroups = {ResultGroup.PropSize,
-        ResultGroup.PropSize, ResultGroup.PipeMass, ResultGroup.PipePressure};
+    private readonly static ResultGroup[] TubeFieldsResultGroups = {ResultGroup.Dimensions,
+        ResultGroup.Dimensions, ResultGroup.Mass, ResultGroup.Stress};
     
-    private readonly static UnitsType[] TubeFieldsUnits = {UnitsType.Length, UnitsType.Length, UnitsType.LineMass,
+    private readonly static UnitsType[] TubeFieldsUnits = {UnitsType.Length, UnitsType.Length, UnitsType.NonstructuralMassLength,
         UnitsType.Pressure};
     
     private readonly static string[] TubeValuesNames = {InnerDiameter, OuterDiameter, NonstructuralMassLength, PipePressure};
@@ -40,7 +40,7 @@ public class FemTube : FemProperty, ILineProperty, INonStructuralMass
     protected override ResultGroup[] FieldsResultGroups { get => TubeFieldsResultGroups; }
     protected override UnitsType[] FieldsUnitsType { get => TubeFieldsUnits; }
 
-    public override EntityType EntityType => EntityType.Propertys_TUBE;
+    public override EntityType EntityType => EntityType.Tube;
     public override string EntityTypeDescription => Resources.Prop_Tube;
     public override FemPropertyType Type => FemPropertyType.Tube;
     public override string GetFieldName(int index)
@@ -83,7 +83,7 @@ public class FemTube : FemProperty, ILineProperty, INonStructuralMass
         protected set => Fields[1] = value; }
     public double InternalPressure { get => Fields[3];
         protected set => Fields[3] = value; }
-    public override DaltedorElementTopology DaltedorTopology => DaltedorElementTopology.Rod;
+    public override DaltedorElementTopology DaltedorTopology => DaltedorElementTopology.Line;
 
     public FemTube(int id, string title, FemTubeParameters parameters, string description = "") : base(id, title, description)
     {

@@ -27,7 +27,7 @@ namespace Entity.Props
         {
             get
             {
-                return EntityType.Entity__ShellAxisymmetricProp;
+                return EntityType.AxisymmetricShell;
             }
         }
         /// <summary>
@@ -65,7 +65,7 @@ namespace Entity.Props
         /// </summary>
         private readonly static ResultGroup[] AxisymmetricShellFieldsResultGroups = new[]
             {
-                ResultGroup.Position 
+                ResultGroup.Length 
             };
 
         protected override ResultGroup[] FieldsResultGroups
@@ -77,7 +77,7 @@ namespace Entity.Props
         }
         private static readonly UnitsType[] AxisymmetricShellFieldsUnits = new[]
         {
-            UnitsType.Dimensional
+            UnitsType.Length
         };
         
         protected override UnitsType[] FieldsUnitsType
@@ -93,7 +93,7 @@ namespace Entity.Props
         {
             get
             {
-                return PropertyDimension.Plane;
+                return PropertyDimension.TwoD;
             }
 
         }
@@ -131,7 +131,7 @@ namespace Entity.Props
         {
             get
             {
-                return EntityType.Entity__AxisymmetricProp;
+                return EntityType.Axisymmetric;
             }
         }
         public override FemPropertyType Type
@@ -144,7 +144,7 @@ namespace Entity.Props
 
         public override PropertyDimension Dimension
         {
-            get { return PropertyDimension.Solid; }
+            get { return PropertyDimension.ThreeD; }
         }
 
 
@@ -230,16 +230,16 @@ namespace Entity.Props
         /// </summary>
         private readonly static ResultGroup[] BarFieldsResultGroups = new[]
             {
-                ResultGroup.CrossSections,//Area
-                ResultGroup.GlobalMomentOfInertia,//Moment of Inertia XX
-                 ResultGroup.GlobalMomentOfInertia,//Moment of Inertia YY
-                  ResultGroup.GlobalMomentOfInertia,//Moment of Inertia XY
-                  ResultGroup.GlobalMomentOfInertia,//Torsional Constant
-                 ResultGroup.CrossSections,//Shear Area in Y
-                 ResultGroup.CrossSections,//Shear Area in Z
+                ResultGroup.Area,//Area
+                ResultGroup.MomentOfInertia,//Moment of Inertia XX
+                 ResultGroup.MomentOfInertia,//Moment of Inertia YY
+                  ResultGroup.MomentOfInertia,//Moment of Inertia XY
+                  ResultGroup.MomentOfInertia,//Torsional Constant
+                 ResultGroup.Area,//Shear Area in Y
+                 ResultGroup.Area,//Shear Area in Z
                  ResultGroup.Mass,
                  ResultGroup.Dimensions,
-                 ResultGroup.PointOfInterestCoordinates,
+                 ResultGroup.Length,
                  ResultGroup.Dimensions,  ResultGroup.Dimensions,
            
             };
@@ -253,16 +253,16 @@ namespace Entity.Props
         }
         private static readonly UnitsType[] BarFieldsUnits = new[]
         {
-                UnitsType.LengthSmall,//  Area
-                UnitsType.MassMomentOfInertiaAboutAnAssociatePointInPlane,  //Moment of Inertia XX
-                 UnitsType.MassMomentOfInertiaAboutAnAssociatePointInPlane,  //Moment of Inertia YY
-                 UnitsType.MassMomentOfInertiaAboutAnAssociatePointInPlane,  //Moment of Inertia XY
-                 UnitsType.MassMomentOfInertiaAboutAnAssociatePointInPlane,  //Torsion Constant
-                 UnitsType.LengthSmall, UnitsType.LengthSmall,  // Area Shear in Y, Z
-                 UnitsType.MassMedium,
-                 UnitsType.Dimensional,
-                 UnitsType.Coordinates,
-                 UnitsType.Dimensional,  UnitsType.Dimensional,
+                UnitsType.Length,//  Area
+                UnitsType.MomentOfInertiaMass,  //Moment of Inertia XX
+                 UnitsType.MomentOfInertiaMass,  //Moment of Inertia YY
+                 UnitsType.MomentOfInertiaMass,  //Moment of Inertia XY
+                 UnitsType.MomentOfInertiaMass,  //Torsion Constant
+                 UnitsType.Length, UnitsType.Length,  // Area Shear in Y, Z
+                 UnitsType.Mass,
+                 UnitsType.Length,
+                 UnitsType.Length,
+                 UnitsType.Length,  UnitsType.Length,
         };
         
         protected override UnitsType[] FieldsUnitsType
@@ -279,9 +279,9 @@ namespace Entity.Props
             {
                 // A conical base type is reported as the bar-specific conical type, and every
                 // other type passes through.
-                if (base.EntityType == EntityType.Entity__ConicalProp)
+                if (base.EntityType == EntityType.Bar)
                 {
-                    return EntityType.Entity__BarConicalProp;
+                    return EntityType.Bar;
                 }
                 return base.EntityType;
             }

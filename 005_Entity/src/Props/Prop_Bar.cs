@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CommonInterfaces;
-using Entity.BeamHarness;
 using Entity.Settings;
 using Entity.Shapes;
 using ModelInterface;
@@ -47,67 +46,67 @@ namespace Entity.Props
                 // Shapes with no listed case fall through to the general or base entity type.
                 switch (ShapeA.Type)
                 {
-                    case ModelInterface.Shape.ShapeType.CIRCLE_TUBE_HOLLOW:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_CTUBE:
-                        return EntityType.ENT_FEM_PROP_SHAPE_CIRCLE_TUBE;
-                    case ModelInterface.Shape.ShapeType.CIRCLE_TUBE_RECTANGLE_HOLLOW:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_TUBE:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_TUBE1:
-                        return EntityType.ENT_FEM_PROP_SHAPE_RECT_TUBE;
-                    case ModelInterface.Shape.ShapeType.FLAT_BAR:
-                        return EntityType.ENT_FEM_PROP_SHAPE_FLAT_BAR;
-                    case ModelInterface.Shape.ShapeType.CIRCLE_BAR_HOLLOW:
-                        return EntityType.ENT_FEM_PROP_SHAPE_CIRCLE_BAR;
-                    case ModelInterface.Shape.ShapeType.PIPE_STD:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_PIPE:
-                        return EntityType.ENT_FEM_PROP_SHAPE_PIPE_STD;
-                    case ModelInterface.Shape.ShapeType.T_SECTION:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_T:
-                        return EntityType.ENT_FEM_PROP_SHAPE_TEE;
-                    case ModelInterface.Shape.ShapeType.I_BAR:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_I:
-                        return EntityType.ENT_FEM_PROP_SHAPE_I;
-                    case ModelInterface.Shape.ShapeType.I_TYPE:
-                        return EntityType.ENT_FEM_PROP_SHAPE_I_TYPE;
-                    case ModelInterface.Shape.ShapeType.CHANEL_BAR:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_CHAN:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_BOX1:
-                        return EntityType.ENT_FEM_PROP_SHAPE_CHANNEL;
-                    case ModelInterface.Shape.ShapeType.CHANEL_TYPE:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_CHAN1:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_BOX:
-                        return EntityType.ENT_FEM_PROP_SHAPE_CHANNEL_TYPE;
-                    case ModelInterface.Shape.ShapeType.ANGLE_BAR:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_ANGLE:
-                        return EntityType.ENT_FEM_PROP_SHAPE_ANGLE;
-                    case ModelInterface.Shape.ShapeType.Z_BAR:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_ZBAR:
-                        return EntityType.ENT_FEM_PROP_SHAPE_Z_BAR;
-                    case ModelInterface.Shape.ShapeType.Z_TYPE:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_ZBAR1:
-                        return EntityType.ENT_FEM_PROP_SHAPE_Z_TYPE;
-                    case ModelInterface.Shape.ShapeType.HAT_TYPE:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_HAT:
-                    case ModelInterface.Shape.ShapeType.NASTRAN_SHAPE_HAT1:
-                        return EntityType.ENT_FEM_PROP_SHAPE_HAT;
-                    case ModelInterface.Shape.ShapeType.CARDBOARD:
-                        return EntityType.ENT_FEM_PROP_SHAPE_CARDBOARD;
-                    case ModelInterface.Shape.ShapeType.CROSSCHANNEL:
-                        return EntityType.ENT_FEM_PROP_SHAPE_CROSSCHANNEL;
-                    case ModelInterface.Shape.ShapeType.HAT_BAR:
-                        return EntityType.ENT_FEM_PROP_SHAPE_HAT_BAR;
-                    case ModelInterface.Shape.ShapeType.Nastran:
-                        return EntityType.ENT_FEM_PROP_SHAPE_NASTRAN_GENERAL_SHAPE;
-                    case ModelInterface.Shape.ShapeType.PANEL_SECTION:
-                        return EntityType.ENT_FEM_PROP_SHAPE_CURVED_PANEL;
-                    case ModelInterface.Shape.ShapeType.Omega_Type:
-                        return EntityType.ENT_FEM_PROP_SHAPE_OMEGA;
+                    case ModelInterface.Shape.ShapeType.CircularTubeSection:
+                    case ModelInterface.Shape.ShapeType.NastranTubeSection:
+                        return EntityType.CircularTube;
+                    case ModelInterface.Shape.ShapeType.RectangularTubeSection:
+                    case ModelInterface.Shape.ShapeType.NastranBoxSection:
+                    case ModelInterface.Shape.ShapeType.NastranBox1Section:
+                        return EntityType.RectangularTube;
+                    case ModelInterface.Shape.ShapeType.RectangularBarSection:
+                    case ModelInterface.Shape.ShapeType.NastranBarSection:
+                        return EntityType.RectangularBar;
+                    case ModelInterface.Shape.ShapeType.CircularBarSection:
+                    case ModelInterface.Shape.ShapeType.NastranRodSection:
+                        return EntityType.Bar;
+                    case ModelInterface.Shape.ShapeType.TrapezoidalBarSection:
+                        return EntityType.TrapezoidalBar;
+                    case ModelInterface.Shape.ShapeType.TrapezoidalTubeSection:
+                        return EntityType.TrapezoidalTube;
+                    case ModelInterface.Shape.ShapeType.HexBarSection:
+                    case ModelInterface.Shape.ShapeType.NastranHexaSection:
+                        return EntityType.HexagonalBar;
+                    case ModelInterface.Shape.ShapeType.HexTubeSection:
+                        return EntityType.HexagonalTube;
+                    case ModelInterface.Shape.ShapeType.Tshape:
+                    case ModelInterface.Shape.ShapeType.NastranTSection:
+                        return EntityType.TShape;
+                    case ModelInterface.Shape.ShapeType.NastranT1Section:
+                        return EntityType.T1Shape;
+                    case ModelInterface.Shape.ShapeType.NastranT2Section:
+                        return EntityType.T2Shape;
+                    case ModelInterface.Shape.ShapeType.Ishape:
+                    case ModelInterface.Shape.ShapeType.NastranISection:
+                    case ModelInterface.Shape.ShapeType.NastranI1Section:
+                        return EntityType.IShape;
+                    case ModelInterface.Shape.ShapeType.ChannelSection:
+                    case ModelInterface.Shape.ShapeType.NastranChanSection:
+                    case ModelInterface.Shape.ShapeType.NastranChan1Section:
+                        return EntityType.CShape;
+                    case ModelInterface.Shape.ShapeType.NastranChan2Section:
+                        return EntityType.Chan2;
+                    case ModelInterface.Shape.ShapeType.AngleSection:
+                    case ModelInterface.Shape.ShapeType.NastranLSection:
+                        return EntityType.LShape;
+                    case ModelInterface.Shape.ShapeType.ZSection:
+                    case ModelInterface.Shape.ShapeType.NastranZSection:
+                        return EntityType.ZShape;
+                    case ModelInterface.Shape.ShapeType.HatSection:
+                    case ModelInterface.Shape.ShapeType.NastranHatSection:
+                    case ModelInterface.Shape.ShapeType.AnsysHatSection:
+                        return EntityType.Hat;
+                    case ModelInterface.Shape.ShapeType.NastranHat1Section:
+                        return EntityType.Hat1;
+                    case ModelInterface.Shape.ShapeType.NastranCrossSection:
+                        return EntityType.Cross;
+                    case ModelInterface.Shape.ShapeType.NastranHSection:
+                        return EntityType.HShape;
 
                     default:
                         // A FemShapeGeneral with an unlisted type is still reported as a
                         // general-shape property. Any other shape is reported as the plain beam
                         // base.
-                        return ShapeA is FemShapeGeneral ? EntityType.ENT_FEM_PROP_SHAPE_GENERAL : EntityType.FEM_BEAM_BASE;
+                        return ShapeA is FemShapeGeneral ? EntityType.GeneralShape : EntityType.Bar;
                 }
             }
         }
@@ -144,15 +143,15 @@ namespace Entity.Props
 
         public double Width => ShapeA?.Width ?? 0;
 
-        public override DaltedorElementTopology DaltedorTopology => DaltedorElementTopology.Invalid;
+        public override DaltedorElementTopology DaltedorTopology => DaltedorElementTopology.None;
 
         public override ModelInterface.Shape.MajorAxis GetVerticalAxis()
         {
             // In the width orientations the shape is turned, so Z becomes the vertical (major)
             // axis instead of Y.
-            if (YOrientation == OrientDirection.WIDTH || YOrientation == OrientDirection.WIDTH_REVERSE)
-                return ModelInterface.Shape.MajorAxis.MAJOR_Z;
-            return ModelInterface.Shape.MajorAxis.MAJOR_Y;
+            if (YOrientation == OrientDirection.Up || YOrientation == OrientDirection.Down)
+                return ModelInterface.Shape.MajorAxis.AxisZ;
+            return ModelInterface.Shape.MajorAxis.AxisY;
         }
 
         public ShapeYOrientation OrientationDirection
@@ -161,14 +160,14 @@ namespace Entity.Props
             {
                 switch (YOrientation)
                 {
-                    case OrientDirection.HEIGHT:
-                        return ShapeYOrientation.ORIENTATION_Y_HEIGHT;
-                    case OrientDirection.HEIGHT_REVERSE:
-                        return ShapeYOrientation.ORIENTATION_Y_HEIGHT_REVERSE;
-                    case OrientDirection.WIDTH:
-                        return ShapeYOrientation.ORIENTATION_Y_WIDTH;
-                    case OrientDirection.WIDTH_REVERSE:
-                        return ShapeYOrientation.ORIENTATION_Y_WIDTH_REVERSE;
+                    case OrientDirection.Right:
+                        return ShapeYOrientation.ShapeYOrientationRight;
+                    case OrientDirection.Left:
+                        return ShapeYOrientation.ShapeYOrientationLeft;
+                    case OrientDirection.Up:
+                        return ShapeYOrientation.ShapeYOrientationUp;
+                    case OrientDirection.Down:
+                        return ShapeYOrientation.ShapeYOrientationDown;
                 }
                 // An orientation outside the four listed values yields -1, which is not a named
                 // member of ShapeYOrientation.
@@ -186,11 +185,11 @@ namespace Entity.Props
                 // the height and width swap, and ZAxisSide mirrors this.
                 switch (YOrientation)
                 {
-                    case OrientDirection.HEIGHT:
-                    case OrientDirection.HEIGHT_REVERSE:
+                    case OrientDirection.Right:
+                    case OrientDirection.Left:
                         return ShapeA.Height;
-                    case OrientDirection.WIDTH:
-                    case OrientDirection.WIDTH_REVERSE:
+                    case OrientDirection.Up:
+                    case OrientDirection.Down:
                         return ShapeA.Width;
                 }
                 // An unlisted orientation gives 0 rather than either dimension.
@@ -206,11 +205,11 @@ namespace Entity.Props
                     return 0;
                 switch (YOrientation)
                 {
-                    case OrientDirection.HEIGHT:
-                    case OrientDirection.HEIGHT_REVERSE:
+                    case OrientDirection.Right:
+                    case OrientDirection.Left:
                         return ShapeA.Width;
-                    case OrientDirection.WIDTH:
-                    case OrientDirection.WIDTH_REVERSE:
+                    case OrientDirection.Up:
+                    case OrientDirection.Down:
                         return ShapeA.Height;
                 }
                 return 0;
@@ -347,7 +346,7 @@ namespace Entity.Props
                     // The type read here is the first value written by Save. When it is
                     // NastranShapeSingle, no mapped-shape block follows and the mapped shape is
                     // cleared.
-                    if (shapeType == ModelInterface.Shape.ShapeType.NastranShapeSingle)
+                    if (shapeType == ModelInterface.Shape.ShapeType.None)
                     {
                         ShapeAMapped = null;
                     }
@@ -378,7 +377,7 @@ namespace Entity.Props
                 if (shapeA == null) return true;
 
                 var shapeTypeB = (ModelInterface.Shape.ShapeType)binaryReader.ReadInt32();
-                if (shapeTypeB == ModelInterface.Shape.ShapeType.GENERAL) return true;
+                if (shapeTypeB == ModelInterface.Shape.ShapeType.SectionUnknown) return true;
                 // The new shape starts from the original's data, then reads its own fields and
                 // recalculates its global dimensions before replacing the original.
                 var newShape = FemShape.Create(shapeTypeB);
@@ -446,20 +445,20 @@ namespace Entity.Props
         /// </summary>
         private static readonly ResultGroup[] BendingFieldsResultGroups =
         {
-            ResultGroup.THICKNESSES,
-            ResultGroup.NON_STRUCT_MASS_AREA,
-            ResultGroup.LENGTH,
-            ResultGroup.LENGTH,
-            ResultGroup.BEND_LINE_STIFFNESS,
+            ResultGroup.Dimensions,
+            ResultGroup.Mass,
+            ResultGroup.Length,
+            ResultGroup.Length,
+            ResultGroup.Scientific,
         };
 
         private static readonly UnitsType[] BendingFieldsUnits =
         {
-            UnitsType.LENGTH,
-            UnitsType.SPECIFIC_MASS,
-            UnitsType.LENGTH,
-            UnitsType.LENGTH,
-            UnitsType.BENDING_STIFFNESS
+            UnitsType.Length,
+            UnitsType.Density,
+            UnitsType.Length,
+            UnitsType.Length,
+            UnitsType.Moment
         };
 
         protected override ResultGroup[] FieldsResultGroups => BendingFieldsResultGroups;
@@ -477,9 +476,9 @@ namespace Entity.Props
 
         public override string EntityTypeDescription => Resources.Prop_BendingOnly;
 
-        public override EntityType EntityType => EntityType.ENT_FEM_PROP_SHEAR_BENDING;
+        public override EntityType EntityType => EntityType.BendingOnly;
 
-        public override FemPropertyType Type => FemPropertyType.PROP_BENDING_ONLY;
+        public override FemPropertyType Type => FemPropertyType.BendingOnly;
 
         public override string GetFieldName(int index)
         {
@@ -578,9 +577,9 @@ namespace Entity.Props
 
     public class FemCurvedBeam : FemBeamBase, IEditable
     {
-        public override EntityType EntityType => EntityType.ENT_FEM_PROP_CURVED_BEAM;
+        public override EntityType EntityType => EntityType.CurvedBeam;
 
-        public override FemPropertyType Type => FemPropertyType.PROP_CURVED_BEAM;
+        public override FemPropertyType Type => FemPropertyType.CurvedBeam;
 
         public override string EntityTypeDescription => Resources.Prop_CurvedBeam;
 
@@ -617,34 +616,34 @@ namespace Entity.Props
 
         private static readonly ResultGroup[] BarFieldsResultGroups =
         {
-            ResultGroup.AREA,
-            ResultGroup.MOM_INERTIA,
-            ResultGroup.MOM_INERTIA,
-            ResultGroup.MOM_INERTIA,
-            ResultGroup.MOM_INERTIA,
-            ResultGroup.AREA,
-            ResultGroup.AREA,
-            ResultGroup.NON_STRUCT_MASS,
-            ResultGroup.LENGTH,
-            ResultGroup.DIMENSIONLESS_MULT_1000,
-            ResultGroup.LENGTH,
-            ResultGroup.LENGTH,
+            ResultGroup.Area,
+            ResultGroup.MomentOfInertia,
+            ResultGroup.MomentOfInertia,
+            ResultGroup.MomentOfInertia,
+            ResultGroup.MomentOfInertia,
+            ResultGroup.Area,
+            ResultGroup.Area,
+            ResultGroup.Mass,
+            ResultGroup.Length,
+            ResultGroup.Coefficient,
+            ResultGroup.Length,
+            ResultGroup.Length,
         };
 
         private static readonly UnitsType[] BarFieldsUnits =
         {
-            UnitsType.SQUARE,
-            UnitsType.MOMENT_OF_INERTIA,
-            UnitsType.MOMENT_OF_INERTIA,
-            UnitsType.MOMENT_OF_INERTIA,
-            UnitsType.MOMENT_OF_INERTIA,
-            UnitsType.SQUARE,
-            UnitsType.SQUARE,
-            UnitsType.LINEAR_MASS,
-            UnitsType.LENGTH,
-            UnitsType.DIMENSIONLESS,
-            UnitsType.LENGTH,
-            UnitsType.LENGTH,
+            UnitsType.Length2,
+            UnitsType.MomentOfInertia,
+            UnitsType.MomentOfInertia,
+            UnitsType.MomentOfInertia,
+            UnitsType.MomentOfInertia,
+            UnitsType.Length2,
+            UnitsType.Length2,
+            UnitsType.NonstructuralMassLength,
+            UnitsType.Length,
+            UnitsType.Dimensionless,
+            UnitsType.Length,
+            UnitsType.Length,
         };
 
         protected override ResultGroup[] FieldsResultGroups => BarFieldsResultGroups;
@@ -695,9 +694,9 @@ namespace Entity.Props
 
     public class FemCurvedTube: FemProperty, INonStructuralMass, ILineProperty
     {
-        public override EntityType EntityType => EntityType.ENT_FEM_PROP_CURVED_TUBE;
+        public override EntityType EntityType => EntityType.CurvedTube;
 
-        public override FemPropertyType Type => FemPropertyType.PROP_CURVED_TUBE;
+        public override FemPropertyType Type => FemPropertyType.CurvedTube;
 
         public override string EntityTypeDescription => Resources.Prop_CurvedTube;
 
@@ -707,18 +706,18 @@ namespace Entity.Props
         /// </summary>
         private static readonly ResultGroup[] CurvedTubeFieldsResultGroups =
         {
-            ResultGroup.THICKNESSES,
-            ResultGroup.THICKNESSES,
-            ResultGroup.NON_STRUCT_MASS,
-            ResultGroup.THICKNESSES,
+            ResultGroup.Dimensions,
+            ResultGroup.Dimensions,
+            ResultGroup.Mass,
+            ResultGroup.Dimensions,
         };
 
         private static readonly UnitsType[] CurvedTubeFieldsUnits =
         {
-            UnitsType.LENGTH,
-            UnitsType.LENGTH,
-            UnitsType.LINEAR_MASS,
-            UnitsType.LENGTH,
+            UnitsType.Length,
+            UnitsType.Length,
+            UnitsType.NonstructuralMassLength,
+            UnitsType.Length,
         };
 
         protected override ResultGroup[] FieldsResultGroups => CurvedTubeFieldsResultGroups;
@@ -824,9 +823,9 @@ namespace Entity.Props
 
     public class FemDofSpring : FemProperty, IEditable
     {
-        public override EntityType EntityType => EntityType.ENT_FEM_PROP_DOF_SPRING;
+        public override EntityType EntityType => EntityType.DofSpring;
 
-        public override FemPropertyType Type => FemPropertyType.PROP_DOF_SPRING;
+        public override FemPropertyType Type => FemPropertyType.DofSpring;
 
         public override string EntityTypeDescription => Resources.Prop_DOFSpring;
 
@@ -834,7 +833,7 @@ namespace Entity.Props
 
         public override int FieldCount => _parameters.Count;
 
-        public override PropertyDimension Dimension => PropertyDimension.Dimensions_3D;
+        public override PropertyDimension Dimension => PropertyDimension.ThreeD;
 
 
         /// <summary>
@@ -877,9 +876,9 @@ namespace Entity.Props
                 case 1: return _parameters.EndB.ToString();
                 // Stiffness, stiffness coefficient and damping are formatted through
                 // ConvertAndFixIfZero with no result group, so no unit conversion group applies.
-                case 2: return _parameters.Stiffness.ConvertAndFixIfZero(ResultGroup.NONE);
-                case 3: return _parameters.StiffnessCoefficient.ConvertAndFixIfZero(ResultGroup.NONE);
-                case 4: return _parameters.Damping.ConvertAndFixIfZero(ResultGroup.NONE);
+                case 2: return _parameters.Stiffness.ConvertAndFixIfZero(ResultGroup.None);
+                case 3: return _parameters.StiffnessCoefficient.ConvertAndFixIfZero(ResultGroup.None);
+                case 4: return _parameters.Damping.ConvertAndFixIfZero(ResultGroup.None);
                 case 5: return _parameters.StiffnessForceVsDisplacement.ToString();
                 case 6: return _parameters.StiffnessForceVsFrequency.ToString();
                 case 7: return _parameters.StiffnessDampingVsFrequency.ToString();

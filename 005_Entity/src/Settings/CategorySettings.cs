@@ -298,6 +298,14 @@ namespace Entity.Settings
             return GetNum((double)num, unit);
         }
 
+        /// <summary>
+        /// Formats a value that belongs to no result group: the General format, no unit conversion.
+        /// </summary>
+        public static string ConvertAndFixIfZero(double num)
+        {
+            return ConvertAndFixIfZero(num, ResultGroup.General, true);
+        }
+
         public static string ConvertAndFixIfZero(double num, ResultGroup category, bool isModelUnits = false)
         {
             if (!num.IsValue()) return num.ToString(CultureInfo.InvariantCulture);

@@ -163,6 +163,17 @@ namespace Entity.Settings
                 _sPower = "{0:" + new string('0', Digits4Power) + "}";
             }
         }
+        /// <summary>
+        /// Plain decimal format with the given digits after the decimal point.
+        /// </summary>
+        public NumberStringConverter(int digitsAfterDecimal) : this(digitsAfterDecimal, 1)
+        {
+        }
+
+        public NumberStringConverter(int digitsAfterDecimal, int digits4Power) : this(digitsAfterDecimal, digits4Power, false, 3, false)
+        {
+        }
+
         public NumberStringConverter(int digitsAfterDecimal, int digits4Power, bool fixedPower, int fixedPowerVal, bool scientific)
         {
             _digits4Power = digits4Power;

@@ -51,7 +51,7 @@ namespace Entity.Shapes
                 // Nastran sections always report Yp unless the model flag is set. The setter still
                 // stores the value, and it shows again once the flag is turned on.
                 if (IsNastranSection && !SetOrientationFromModelForNastranShapes)
-                    return OrientDirection.Yp;
+                    return OrientDirection.Right;
                 return _orientation;
             }
             set => _orientation = value;
@@ -62,7 +62,7 @@ namespace Entity.Shapes
         /// HatNastran1 counts as a Nastran section, so a value added inside that range becomes one
         /// too. Once SetOrientationFromModelForNastranShapes is set, this is false.
         /// </summary>
-        public bool IsNastranSection => Type >= ShapeType.RodNastran && Type <= ShapeType.HatNastran1 &&
+        public bool IsNastranSection => Type >= ShapeType.NastranRodSection && Type <= ShapeType.NastranHat1Section &&
                                         !SetOrientationFromModelForNastranShapes;
         public int Id { get; set; }
 
@@ -84,7 +84,7 @@ namespace Entity.Shapes
         /// </summary>
         protected int DimOffset => EndA ? 0 : 15;
 
-        public virtual DaltedorShapeType DaltedorSectionType => DaltedorShapeType.SHAPE_INVALID;
+        public virtual DaltedorShapeType DaltedorSectionType => DaltedorShapeType.None;
 
         public virtual SectionStiffenedType StiffenedType => throw new Exception("Please, define section type");
 
@@ -188,13 +188,13 @@ namespace Entity.Shapes
         {
             switch (yAxisOrientaion)
             {
-                case OrientDirection.Yn:
+                case OrientDirection.Left:
                     return Math.Abs(GetMinY() - NeutralAxisOffsetY);
-                case OrientDirection.Yp:
+                case OrientDirection.Right:
                     return Math.Abs(GetMaxY() - NeutralAxisOffsetY);
-                case OrientDirection.Zn:
+                case OrientDirection.Down:
                     return Math.Abs(GetMinZ() - NeutralAxisOffsetZ);
-                case OrientDirection.Zp:
+                case OrientDirection.Up:
                     return Math.Abs(GetMaxZ() - NeutralAxisOffsetZ);
                 default:
                     return 0;
@@ -209,13 +209,13 @@ namespace Entity.Shapes
         {
             switch (yAxisOrientaion)
             {
-                case OrientDirection.Yn:
+                case OrientDirection.Left:
                     return Math.Abs(GetMinZ() - NeutralAxisOffsetZ);
-                case OrientDirection.Yp:
+                case OrientDirection.Right:
                     return Math.Abs(GetMaxZ() - NeutralAxisOffsetZ);
-                case OrientDirection.Zn:
+                case OrientDirection.Down:
                     return Math.Abs(GetMinY() - NeutralAxisOffsetY);
-                case OrientDirection.Zp:
+                case OrientDirection.Up:
                     return Math.Abs(GetMaxY() - NeutralAxisOffsetY);
                 default:
                     return 0;
@@ -229,13 +229,13 @@ namespace Entity.Shapes
         {
             switch (yAxisOrientaion)
             {
-                case OrientDirection.Yp:
+                case OrientDirection.Right:
                     return Math.Abs(GetMinY() - NeutralAxisOffsetY);
-                case OrientDirection.Yn:
+                case OrientDirection.Left:
                     return Math.Abs(GetMaxY() - NeutralAxisOffsetY);
-                case OrientDirection.Zp:
+                case OrientDirection.Up:
                     return Math.Abs(GetMinZ() - NeutralAxisOffsetZ);
-                case OrientDirection.Zn:
+                case OrientDirection.Down:
                     return Math.Abs(GetMaxZ() - NeutralAxisOffsetZ);
                 default:
                     return 0;
@@ -250,13 +250,13 @@ namespace Entity.Shapes
         {
             switch (yAxisOrientaion)
             {
-                case OrientDirection.Yp:
+                case OrientDirection.Right:
                     return Math.Abs(GetMinZ() - NeutralAxisOffsetZ);
-                case OrientDirection.Yn:
+                case OrientDirection.Left:
                     return Math.Abs(GetMaxZ() - NeutralAxisOffsetZ);
-                case OrientDirection.Zp:
+                case OrientDirection.Up:
                     return Math.Abs(GetMinY() - NeutralAxisOffsetY);
-                case OrientDirection.Zn:
+                case OrientDirection.Down:
                     return Math.Abs(GetMaxY() - NeutralAxisOffsetY);
                 default:
                     return 0;
@@ -306,7 +306,7 @@ namespace Entity.Shapes
             return _pointOfInterest.Select(t => t.Z).Concat(new[] { throwAwayVariable }).Max();
         }
 
-        public static IShape CreateWithoutProperties(ShapeType type, double[] dims, bool endA)
+        public static IShape CreateWithoutProperties(ShapeType type, double[] dims, bool endA = true)
         {
             try
             {
@@ -317,51 +317,51 @@ namespace Entity.Shapes
 
                 switch (type)
                 {
-                    case ShapeType.Bar: param = new FemShapeRectangularBar(vpval, endA); break;
-                    case ShapeType.Tube: param = new FemShapeRectangularTube(vpval, endA); break;
-                    case ShapeType.TrapezoidalBar: param = new FemShapeTrapezoidalBar(vpval, endA); break;
-                    case ShapeType.TrapezoidalTube: param = new FemShapeTrapezoidalTube(vpval, endA); break;
-                    case ShapeType.CircularBar: param = new FemShapeCircularBar(vpval, endA); break;
-                    case ShapeType.CircularTube: param = new FemShapeCircularTube(vpval, endA); break;
-                    case ShapeType.HexBar: param = new FemShapeHexBar(vpval, endA); break;
-                    case ShapeType.HexTube: param = new FemShapeHexTube(vpval, endA); break;
-                    case ShapeType.I: param = new FemShapeI(vpval, endA); break;
-                    case ShapeType.Channel: param = new FemShapeChannel(vpval, endA); break;
-                    case ShapeType.Angle: param = new FemShapeAngle(vpval, endA); break;
-                    case ShapeType.Tsection: param = new FemShapeTsection(vpval, endA); break;
-                    case ShapeType.Z: param = new FemShapeZ(vpval, endA); break;
-                    case ShapeType.Hat: param = new FemShapeHat(vpval, endA); break;
-                    case ShapeType.RodNastran: param = new FemShapeNastranRod(vpval, endA); break;
-                    case ShapeType.TubeNastran: param = new FemShapeNastranTube(vpval, endA); break;
-                    case ShapeType.ILNastran: param = new FemShapeNastranL(vpval, endA); break;
-                    case ShapeType.INastran: param = new FemShapeNastranI(vpval, endA); break;
-                    case ShapeType.ChanNastran: param = new FemShapeNastranChan(vpval, endA); break;
-                    case ShapeType.TNastran: param = new FemShapeNastranT(vpval, endA); break;
-                    case ShapeType.BoxNastran: param = new FemShapeNastranBox(vpval, endA); break;
-                    case ShapeType.BarNastran: param = new FemShapeNastranBar(vpval, endA); break;
-                    case ShapeType.Cross: param = new FemShapeNastranCross(vpval, endA); break;
-                    case ShapeType.H: param = new FemShapeNastranH(vpval, endA); break;
-                    case ShapeType.T1: param = new FemShapeNastranT1(vpval, endA); break;
-                    case ShapeType.I1: param = new FemShapeNastranI1(vpval, endA); break;
-                    case ShapeType.Chan1: param = new FemShapeNastranChan1(vpval, endA); break;
-                    case ShapeType.Z1: param = new FemShapeNastranZ(vpval, endA); break;
-                    case ShapeType.Chan2: param = new FemShapeNastranChan2(vpval, endA); break;
-                    case ShapeType.T2: param = new FemShapeNastranT2(vpval, endA); break;
-                    case ShapeType.Box1: param = new FemShapeNastranBox1(vpval, endA); break;
-                    case ShapeType.Hexa: param = new FemShapeNastranHexa(vpval, endA); break;
-                    case ShapeType.Hat1: param = new FemShapeNastranHat(vpval, endA); break;
-                    case ShapeType.HatNastran1: param = new FemShapeNastranHat1(vpval, endA); break;
-                    case ShapeType.BoxWithRectangularStiffeners:
-                    case ShapeType.BoxWithRail:
-                    case ShapeType.BoxWithTrapezoidalStiffeners:
-                    case ShapeType.BoxWithStiffenerOnBottom:
-                    case ShapeType.BoxWithPartOfStiffenerOnBottom:
-                    case ShapeType.BoxWithKpartsAndTowers:
-                    case ShapeType.BoxWithTowers4StiffenersAtBottom:
-                    case ShapeType.BoxWithTowers9StiffenersAtBottom:
+                    case ShapeType.RectangularBarSection: param = new FemShapeRectangularBar(vpval, endA); break;
+                    case ShapeType.RectangularTubeSection: param = new FemShapeRectangularTube(vpval, endA); break;
+                    case ShapeType.TrapezoidalBarSection: param = new FemShapeTrapezoidalBar(vpval, endA); break;
+                    case ShapeType.TrapezoidalTubeSection: param = new FemShapeTrapezoidalTube(vpval, endA); break;
+                    case ShapeType.CircularBarSection: param = new FemShapeCircularBar(vpval, endA); break;
+                    case ShapeType.CircularTubeSection: param = new FemShapeCircularTube(vpval, endA); break;
+                    case ShapeType.HexBarSection: param = new FemShapeHexBar(vpval, endA); break;
+                    case ShapeType.HexTubeSection: param = new FemShapeHexTube(vpval, endA); break;
+                    case ShapeType.Ishape: param = new FemShapeI(vpval, endA); break;
+                    case ShapeType.ChannelSection: param = new FemShapeChannel(vpval, endA); break;
+                    case ShapeType.AngleSection: param = new FemShapeAngle(vpval, endA); break;
+                    case ShapeType.Tshape: param = new FemShapeTsection(vpval, endA); break;
+                    case ShapeType.ZSection: param = new FemShapeZ(vpval, endA); break;
+                    case ShapeType.HatSection: param = new FemShapeHat(vpval, endA); break;
+                    case ShapeType.NastranRodSection: param = new FemShapeNastranRod(vpval, endA); break;
+                    case ShapeType.NastranTubeSection: param = new FemShapeNastranTube(vpval, endA); break;
+                    case ShapeType.NastranLSection: param = new FemShapeNastranL(vpval, endA); break;
+                    case ShapeType.NastranISection: param = new FemShapeNastranI(vpval, endA); break;
+                    case ShapeType.NastranChanSection: param = new FemShapeNastranChan(vpval, endA); break;
+                    case ShapeType.NastranTSection: param = new FemShapeNastranT(vpval, endA); break;
+                    case ShapeType.NastranBoxSection: param = new FemShapeNastranBox(vpval, endA); break;
+                    case ShapeType.NastranBarSection: param = new FemShapeNastranBar(vpval, endA); break;
+                    case ShapeType.NastranCrossSection: param = new FemShapeNastranCross(vpval, endA); break;
+                    case ShapeType.NastranHSection: param = new FemShapeNastranH(vpval, endA); break;
+                    case ShapeType.NastranT1Section: param = new FemShapeNastranT1(vpval, endA); break;
+                    case ShapeType.NastranI1Section: param = new FemShapeNastranI1(vpval, endA); break;
+                    case ShapeType.NastranChan1Section: param = new FemShapeNastranChan1(vpval, endA); break;
+                    case ShapeType.NastranZSection: param = new FemShapeNastranZ(vpval, endA); break;
+                    case ShapeType.NastranChan2Section: param = new FemShapeNastranChan2(vpval, endA); break;
+                    case ShapeType.NastranT2Section: param = new FemShapeNastranT2(vpval, endA); break;
+                    case ShapeType.NastranBox1Section: param = new FemShapeNastranBox1(vpval, endA); break;
+                    case ShapeType.NastranHexaSection: param = new FemShapeNastranHexa(vpval, endA); break;
+                    case ShapeType.NastranHatSection: param = new FemShapeNastranHat(vpval, endA); break;
+                    case ShapeType.NastranHat1Section: param = new FemShapeNastranHat1(vpval, endA); break;
+                    case ShapeType.DaltedorBoxWithHookStiffeners:
+                    case ShapeType.DaltedorBoxWith2Rails:
+                    case ShapeType.DaltedorBoxWithStiffeners:
+                    case ShapeType.DaltedorBoxAngleStiffeners:
+                    case ShapeType.DaltedorBoxPartAngleStiffeners:
+                    case ShapeType.DaltedorBoxWithStiffenersWithTowers:
+                    case ShapeType.BoxRail4BottomStiffener:
+                    case ShapeType.BoxRail9BottomStiffener:
                         // Box shapes are built without a drawer.
                         param = Create(type) as FemShape; break;
-                    case ShapeType.GeneralShape://not supported
+                    case ShapeType.SectionUnknown://not supported
                         param = new FemShapeNotRecognized(vpval, endA);
                         break;
                     default:
@@ -469,28 +469,28 @@ namespace Entity.Shapes
                 FemShape param;
                 switch (type)
                 {
-                    case ShapeType.BoxWithRectangularStiffeners: 
+                    case ShapeType.DaltedorBoxWithHookStiffeners: 
                         param = new FemShapeBoxWithRectangularStiffeners(drawer);
                         break;
-                    case ShapeType.BoxWithRail:
+                    case ShapeType.DaltedorBoxWith2Rails:
                         param = new FemShapeWithRail(drawer);
                         break;
-                    case ShapeType.BoxWithTrapezoidalStiffeners:
+                    case ShapeType.DaltedorBoxWithStiffeners:
                         param = new FemShapeWithStiffeners(drawer);
                         break;
-                    case ShapeType.BoxWithKpartsAndTowers:
+                    case ShapeType.DaltedorBoxWithStiffenersWithTowers:
                         param = new FemShapeWithStiffenersAndTowers(drawer);
                         break;
-                    case ShapeType.BoxWithStiffenerOnBottom:
+                    case ShapeType.DaltedorBoxAngleStiffeners:
                         param = new FemShapeAngleStiffeners(drawer);
                         break;
-                    case ShapeType.BoxWithPartOfStiffenerOnBottom:
+                    case ShapeType.DaltedorBoxPartAngleStiffeners:
                         param = new FemShapePartAngleStiffeners(drawer);
                         break;
-                    case ShapeType.BoxWithTowers4StiffenersAtBottom:
+                    case ShapeType.BoxRail4BottomStiffener:
                         param = new FemShapeWithTowers4StiffenersAtBottom(drawer);
                         break;
-                    case ShapeType.BoxWithTowers9StiffenersAtBottom:
+                    case ShapeType.BoxRail9BottomStiffener:
                         param = new FemShapeWithTowers9StiffenersAtBottom(drawer);
                         break;
 
@@ -605,11 +605,11 @@ namespace Entity.Shapes
             {
                 switch (Orientation)
                 {
-                    case OrientDirection.Zp:
-                    case OrientDirection.Zn:
+                    case OrientDirection.Up:
+                    case OrientDirection.Down:
                         return _dragCoefficient1;
-                    case OrientDirection.Yp:
-                    case OrientDirection.Yn:
+                    case OrientDirection.Right:
+                    case OrientDirection.Left:
                         return _dragCoefficient2;
                     default:
                         return 0;
@@ -619,12 +619,12 @@ namespace Entity.Shapes
             {
                 switch (Orientation)
                 {
-                    case OrientDirection.Zp:
-                    case OrientDirection.Zn:
+                    case OrientDirection.Up:
+                    case OrientDirection.Down:
                         _dragCoefficient1 = value;
                         break;
-                    case OrientDirection.Yp:
-                    case OrientDirection.Yn:
+                    case OrientDirection.Right:
+                    case OrientDirection.Left:
                         _dragCoefficient2 = value;
                         break;
                 }
@@ -641,11 +641,11 @@ namespace Entity.Shapes
             {
                 switch (Orientation)
                 {
-                    case OrientDirection.Zp:
-                    case OrientDirection.Zn:
+                    case OrientDirection.Up:
+                    case OrientDirection.Down:
                         return _dragCoefficient2;
-                    case OrientDirection.Yp:
-                    case OrientDirection.Yn:
+                    case OrientDirection.Right:
+                    case OrientDirection.Left:
                         return _dragCoefficient1;
                     default:
                         return 0;
@@ -655,12 +655,12 @@ namespace Entity.Shapes
             {
                 switch (Orientation)
                 {
-                    case OrientDirection.Zp:
-                    case OrientDirection.Zn:
+                    case OrientDirection.Up:
+                    case OrientDirection.Down:
                         _dragCoefficient2 = value;
                         break;
-                    case OrientDirection.Yp:
-                    case OrientDirection.Yn:
+                    case OrientDirection.Right:
+                    case OrientDirection.Left:
                         _dragCoefficient1 = value;
                         break;
                 }
@@ -682,8 +682,8 @@ namespace Entity.Shapes
             // Nastran sections are never horizontal unless the model flag is set.
             if (IsNastranSection && !SetOrientationFromModelForNastranShapes)
                 return false;
-            return (Orientation == OrientDirection.Zn) ||
-                   (Orientation == OrientDirection.Zp);
+            return (Orientation == OrientDirection.Down) ||
+                   (Orientation == OrientDirection.Up);
         }
 
         public virtual bool IsSingleSymmetric()
@@ -717,7 +717,7 @@ namespace Entity.Shapes
         public string Family { get; set; }
 
         public int DimensionsCount => FemDimensions?.Length ?? 0;
-        public virtual ShapeType Type => ShapeType.Undefined;
+        public virtual ShapeType Type => ShapeType.None;
 
         public ManufactureType ManufactureType { get; set; }
 
@@ -960,34 +960,34 @@ namespace Entity.Shapes
             FemShape shape = null;
             switch (currentShape.Type)
             {
-                case ShapeType.Angle:
+                case ShapeType.AngleSection:
                     var angle = currentShape as FemShapeAngle;
                     if (angle == null) return null;
                     shape = new FemShapeNastranL(angle.Height, angle.Width, angle.Thickness, angle.ThicknessBottom);
                     break;
-                case ShapeType.Bar:
+                case ShapeType.RectangularBarSection:
                     var bar = currentShape as FemShapeRectangularBar;
                     if (bar == null) return null;
                     shape = new FemShapeNastranBar(bar.Height, bar.Width);
                     break;
-                case ShapeType.CircularBar: 
+                case ShapeType.CircularBarSection: 
                     var cbar = currentShape as FemShapeCircularBar;
                     if (cbar == null) return null;
                     shape = new FemShapeNastranRod(cbar.Radius);
                     break;
-                case ShapeType.CircularTube:
+                case ShapeType.CircularTubeSection:
                     var ctube = currentShape as FemShapeCircularTube;
                     if (ctube == null) return null;
                     shape = new FemShapeNastranTube(ctube.Radius, ctube.Thickness);
                     break;
-                case ShapeType.Tube:
+                case ShapeType.RectangularTubeSection:
                     var tube = currentShape as FemShapeRectangularTube;
                     if (tube == null) return null;
                     shape = new FemShapeNastranBox(tube.Height, tube.Width, tube.ThicknessRight, tube.ThicknessTop);
                     break;
-                case ShapeType.TrapezoidalBar:
+                case ShapeType.TrapezoidalBarSection:
                     break; 
-                case ShapeType.TrapezoidalTube:    
+                case ShapeType.TrapezoidalTubeSection:    
                     break;
             }
             return shape;
@@ -1046,19 +1046,19 @@ namespace Entity.Shapes
 
             foreach (var t in contourPoints)
             {
-                if (t.Type == FemShapePointType.Undefined)
+                if (t.Type == FemShapePointType.Off)
                 {
                     continue;
                 }
-                if (t.Type == FemShapePointType.StartMaterialControl)
+                if (t.Type == FemShapePointType.StartOfLoop)
                     shapeFT = new List<PointF>();
 
                 // DummyPointToClose marks the close without adding a point. Coordinates are taken
                 // as center minus point; for example, a center of 10 and Y = 4 give 6.
-                if (t.Type != FemShapePointType.DummyPointToClose)
+                if (t.Type != FemShapePointType.Off)
                     shapeFT.Add(new PointF((float) (_centerY - t.Y), (float) (_centerZ - t.Z)));
 
-                if (t.Type == FemShapePointType.EndMaterialControl)
+                if (t.Type == FemShapePointType.EndOfLoop)
                     listShapePointsF.Add(shapeFT);
             }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Drawing;
-using Entity.Posts;
 using ModelInterface;
 using ModelInterface.Shape;
 using SharedResources;
@@ -25,7 +24,7 @@ namespace Entity.Shapes
 		{
 			get
 			{
-				return DaltedorShapeType.Angle;
+				return DaltedorShapeType.LBeam;
 			}
 		}
 
@@ -33,7 +32,7 @@ namespace Entity.Shapes
 		{
 			get
 			{
-				return SectionStiffenedType.Angle;
+				return SectionStiffenedType.Unstiffened;
 			}
 		}
 
@@ -89,7 +88,7 @@ namespace Entity.Shapes
 		{
 			get
 			{
-				return ShapeType.Angle;
+				return ShapeType.AngleSection;
 			}
 		}
 
@@ -180,12 +179,12 @@ namespace Entity.Shapes
 			double dy = 0.0;
 			// For Y orientations the offsets keep their Y/Z order. For Z orientations they are
 			// swapped, because the drawing axes are rotated.
-			if (Orientation == OrientDirection.YRight || Orientation == OrientDirection.YLeft)
+			if (Orientation == OrientDirection.Right || Orientation == OrientDirection.Left)
 			{
 				dx += NeutralAxisOffsetY;
 				dy += NeutralAxisOffsetZ;
 			}
-			else if (Orientation == OrientDirection.ZUp || Orientation == OrientDirection.ZDown)
+			else if (Orientation == OrientDirection.Up || Orientation == OrientDirection.Down)
 			{
 				dx += NeutralAxisOffsetZ;
 				dy += NeutralAxisOffsetY;
@@ -193,25 +192,25 @@ namespace Entity.Shapes
 			Point3D bottomLeftPoint = null;
 			Point3D middleLeftPoint = null;
 			Point3D bottomRightPoint = null;
-			if (Orientation == OrientDirection.YRight)
+			if (Orientation == OrientDirection.Right)
 			{
                 bottomLeftPoint = new Point3D((0.0 - CalculateCentroidY()) + Thickness / 2.0 + dx, (0.0 - CalculateCentroidZ()) + Height + dy, 0.0);
                 middleLeftPoint = new Point3D((0.0 - CalculateCentroidY()) + Thickness / 2.0 + dx, (0.0 - CalculateCentroidZ()) + ThicknessBottom / 2.0 + dy, 0.0);
 				bottomRightPoint = new Point3D((0.0 - CalculateCentroidY()) + Width + dx, (0.0 - CalculateCentroidZ()) + ThicknessBottom / 2.0 + dy, 0.0);
 			}
-			else if (Orientation == OrientDirection.YLeft)
+			else if (Orientation == OrientDirection.Left)
 			{
 				bottomLeftPoint = new Point3D(CalculateCentroidY() - Thickness / 2.0 + dx, CalculateCentroidZ() - Height + dy, 0.0);
 				middleLeftPoint = new Point3D(CalculateCentroidY() - Thickness / 2.0 + dx, CalculateCentroidZ() - ThicknessBottom / 2.0 + dy, 0.0);
 				bottomRightPoint = new Point3D(CalculateCentroidY() - Width + dx, CalculateCentroidZ() - ThicknessBottom / 2.0 + dy, 0.0);
 			}
-			else if (Orientation == OrientDirection.ZUp)
+			else if (Orientation == OrientDirection.Up)
 			{
                 bottomLeftPoint = new Point3D(CalculateCentroidZ() - Thickness / 2.0 + dx, (0.0 - CalculateCentroidY()) + Height + dy, 0.0);
 				middleLeftPoint = new Point3D(CalculateCentroidZ() - Thickness / 2.0 + dx, (0.0 - CalculateCentroidY()) + ThicknessBottom / 2.0 + dy, 0.0);
 				bottomRightPoint = new Point3D(CalculateCentroidZ() - Width + dx, (0.0 - CalculateCentroidY()) + ThicknessBottom / 2.0 + dy, 0.0);
 			}
-			else if (Orientation == OrientDirection.ZDown)
+			else if (Orientation == OrientDirection.Down)
 			{
                 bottomLeftPoint = new Point3D((0.0 - CalculateCentroidZ()) + Thickness / 2.0 + dx, CalculateCentroidY() - Height + dy, 0.0);
 				middleLeftPoint = new Point3D((0.0 - CalculateCentroidZ()) + Thickness / 2.0 + dx, CalculateCentroidY() - ThicknessBottom / 2.0 + dy, 0.0);

@@ -6,10 +6,8 @@ using System.Linq;
 using Common;
 using ModelInterface.Shape;
 using DALTEDOR.ApplicationLevel;
-using DALTEDOR.ApplicationLevel.Interfaces;
 using Entity.Properties;
 using static System.Math;
-using Point = Common.Point;
 
 namespace Entity.Shapes
 {
@@ -20,7 +18,7 @@ namespace Entity.Shapes
     /// </summary>
     public class FemShapeAngleStiffeners : FemShapeGeneral, IShapeAngleStiffeners, IShapeWithStiffener, IShapeBoxWithStiffeners
     {
-        public override ShapeType Type => ShapeType.AngleStiffeners;
+        public override ShapeType Type => ShapeType.DaltedorBoxAngleStiffeners;
 
         public override Bitmap GetPicture => Resources.StiffenerAngle;
 
@@ -479,19 +477,19 @@ namespace Entity.Shapes
                 // Integer division is not used here, because N is a double: for N=2, i=0 gives 3
                 // and i=1 gives 1.5, so the stiffeners sit at H/3 and 2H/3.
                 var iNew = (Nleft + 1) / (i + 1);
-                VerticalStiffener.DrawStiffener(Tleft, H / iNew, OrientDirection.Vertical, offsetX, offsetY);
+                VerticalStiffener.DrawStiffener(Tleft, H / iNew, OrientDirection.Right, offsetX, offsetY);
             }
 
             for (var i = 0; i < Ntop; i++)
             {
                 var iNew = (Ntop + 1) / (i + 1);
-                HorizontalStiffener.DrawStiffener(WidthTop / iNew, H - Ttop, OrientDirection.Horizontal, offsetX, offsetY);
+                HorizontalStiffener.DrawStiffener(WidthTop / iNew, H - Ttop, OrientDirection.Down, offsetX, offsetY);
             }
 
             for (var i = 0; i < Nbottom; i++)
             {
                 var iNew = (Nbottom + 1) / (i + 1);
-                HorizontalStiffener.DrawStiffener(WidthBottom / iNew, Tbottom, OrientDirection.BackHorizontal, offsetX, offsetY);
+                HorizontalStiffener.DrawStiffener(WidthBottom / iNew, Tbottom, OrientDirection.Up, offsetX, offsetY);
             }
 
             for (var i = 0; i < Nright; i++)
@@ -501,7 +499,7 @@ namespace Entity.Shapes
                 // so that it lies along that wall.
                 RotatePoint(WidthBottom - Tright / Cos(theta), Tbottom, WidthBottom - Tright / Cos(theta), lenghtOfInclinedSurface / iNew,
                     out var nX, out var nY, theta);
-                VerticalStiffener.DrawStiffener(nX, nY, theta, OrientDirection.Inclined, offsetX, offsetY);
+                VerticalStiffener.DrawStiffener(nX, nY, theta, OrientDirection.Left, offsetX, offsetY);
 
             }
             #endregion

@@ -4,7 +4,6 @@ using DALTEDOR.ApplicationLevel;
 using Entity.Properties;
 using ModelInterface;
 using ModelInterface.Shape;
-using static Entity.Utility.RoundHelper;
 
 namespace Entity.Shapes
 {
@@ -17,10 +16,10 @@ namespace Entity.Shapes
         public override System.Drawing.Bitmap GetPicture => Resources.StandardHat;
 
         /// <inheritdoc />
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.SectionGeneralFormApl;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Hat;
 
         /// <inheritdoc />
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.ToFlange;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
 
         /// <inheritdoc />
         public override double Height
@@ -86,7 +85,7 @@ namespace Entity.Shapes
         }
 
         /// <inheritdoc />
-        public override ShapeType Type => ShapeType.AnsysHat;
+        public override ShapeType Type => ShapeType.AnsysHatSection;
 
         /// <summary>
         /// Picture coordinates are centred on the section, with +y pointing down, so the bottom

@@ -18,7 +18,7 @@ namespace Entity.Shapes
 		{
 			get
 			{
-				return ShapeType.ShapeBoxWithRectangularStiffeners;
+				return ShapeType.DaltedorBoxWithHookStiffeners;
 			}
 		}
 
@@ -619,7 +619,7 @@ namespace Entity.Shapes
 			// existed are excluded.
 			List<int> allSurfaceIds2 = _drawer.GetAllSurfaceIds();
 			IEnumerable<int> surfaceIds = allSurfaceIds2.Except(allSurfaceIds);
-			_drawer.CreateNewShapeForProperty(propertyId, surfaceIds.ToList(), description, createShellShape: true);
+			_drawer.CreateNewShapeForProperty(propertyId, surfaceIds.ToList(), description, true);
 			GetProperties(propertyId, _drawer);
 			return true;
 		}

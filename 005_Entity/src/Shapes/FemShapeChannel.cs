@@ -25,7 +25,7 @@ namespace Entity.Shapes
 		{
 			get
 			{
-				return DaltedorShapeType.Channel;
+				return DaltedorShapeType.CBeam;
 			}
 		}
 
@@ -33,7 +33,7 @@ namespace Entity.Shapes
 		{
 			get
 			{
-				return SectionStiffenedType.Channel;
+				return SectionStiffenedType.Unstiffened;
 			}
 		}
 
@@ -144,7 +144,7 @@ namespace Entity.Shapes
 		{
 			get
 			{
-				return ShapeType.Channel;
+				return ShapeType.ChannelSection;
 			}
 		}
 
@@ -250,22 +250,22 @@ namespace Entity.Shapes
 		{
 			double dx = 0.0;
 			double dy = 0.0;
-			if (Orientation == OrientDirection.YRight)
+			if (Orientation == OrientDirection.Right)
 			{
                 dx += Math.Abs(NeutralAxisOffsetY);
                 dy += Math.Abs(NeutralAxisOffsetZ);
             }
-            else if (Orientation == OrientDirection.YLeft)
+            else if (Orientation == OrientDirection.Left)
 			{
                 dx += Math.Abs(NeutralAxisOffsetZ);
                 dy += Math.Abs(NeutralAxisOffsetY);
             }
-            else if (Orientation == OrientDirection.ZUp)
+            else if (Orientation == OrientDirection.Up)
 			{
 				dx += NeutralAxisOffsetZ;
 				dy += NeutralAxisOffsetY;
 			}
-			else if (Orientation == OrientDirection.ZDown)
+			else if (Orientation == OrientDirection.Down)
 			{
                 dx += Math.Abs(NeutralAxisOffsetZ);
                 dy += Math.Abs(NeutralAxisOffsetY);
@@ -274,28 +274,28 @@ namespace Entity.Shapes
 			Point3D webTopPoint = null;
 			Point3D bottomRightPoint = null;
 			Point3D bottomFlangeRightPoint = null;
-			if (Orientation == OrientDirection.YRight)
+			if (Orientation == OrientDirection.Right)
 			{
 				topFlangeLeftPoint = new Point3D((0.0 - CalculateCentroidY()) + TopFlangeWidth + dx, (0.0 - CalculateCentroidZ()) + Height - TopFlangeThickness / 2.0 + dy, 0.0);
 				webTopPoint = new Point3D((0.0 - CalculateCentroidY()) + Thickness / 2.0 + dx, (0.0 - CalculateCentroidZ()) + Height - TopFlangeThickness / 2.0 + dy, 0.0);
 				bottomRightPoint = new Point3D((0.0 - CalculateCentroidY()) + Thickness / 2.0 + dx, (0.0 - CalculateCentroidZ()) + BottomFlangeThickness / 2.0 + dy, 0.0);
 				bottomFlangeRightPoint = new Point3D((0.0 - CalculateCentroidY()) + BottomFlangeWidth + dx, (0.0 - CalculateCentroidZ()) + BottomFlangeThickness / 2.0 + dy, 0.0);
 			}
-			else if (Orientation == OrientDirection.YLeft)
+			else if (Orientation == OrientDirection.Left)
 			{
 				topFlangeLeftPoint = new Point3D(CalculateCentroidY() - TopFlangeWidth + dx, CalculateCentroidZ() - Height + TopFlangeThickness / 2.0 + dy, 0.0);
 				webTopPoint = new Point3D(CalculateCentroidY() - Thickness / 2.0 + dx, CalculateCentroidZ() - Height + TopFlangeThickness / 2.0 + dy, 0.0);
 				bottomRightPoint = new Point3D(CalculateCentroidY() - Thickness / 2.0 + dx, CalculateCentroidZ() - BottomFlangeThickness / 2.0 + dy, 0.0);
 				bottomFlangeRightPoint = new Point3D(CalculateCentroidY() - BottomFlangeWidth + dx, CalculateCentroidZ() - BottomFlangeThickness / 2.0 + dy, 0.0);
 			}
-			else if (Orientation == OrientDirection.ZUp)
+			else if (Orientation == OrientDirection.Up)
 			{
 				topFlangeLeftPoint = new Point3D(CalculateCentroidZ() - TopFlangeWidth + dx, (0.0 - CalculateCentroidY()) + Height - TopFlangeThickness / 2.0 + dy, 0.0);
 				webTopPoint = new Point3D(CalculateCentroidZ() - Thickness / 2.0 + dx, (0.0 - CalculateCentroidY()) + Height - TopFlangeThickness / 2.0 + dy, 0.0);
 				bottomRightPoint = new Point3D(CalculateCentroidZ() - Thickness / 2.0 + dx, (0.0 - CalculateCentroidY()) + BottomFlangeThickness / 2.0 + dy, 0.0);
 				bottomFlangeRightPoint = new Point3D(CalculateCentroidZ() - BottomFlangeWidth + dx, (0.0 - CalculateCentroidY()) + BottomFlangeThickness / 2.0 + dy, 0.0);
 			}
-			else if (Orientation == OrientDirection.ZDown)
+			else if (Orientation == OrientDirection.Down)
 			{
 				// For ZDown the vertical offset is subtracted, whereas the other orientations add
 				// it.

@@ -43,7 +43,7 @@ namespace Entity.Shapes
     /// <summary>
     /// sts-LPILE: reported "Shape Properties" in result dat, used also for CHART2PART translator
     /// </summary>
-    public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.CBEAM;
+    public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.CBeam;
 
     // Interface methods
     #region IShape methods

@@ -21,14 +21,14 @@ namespace Entity.Shapes
     /// sts-LPILE: reported "Shape Properties" in result dat, used also for CHART2PART translator
     /// </summary>
     /// <returns></returns>
-    public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.ROD;
+    public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.CircleBar;
 
     /// <summary>
     /// Picture comes from the embedded resources.
     /// </summary>
     public override Bitmap GetPicture => Properties.Resources.CircularBar;
 
-    public override SectionStiffenedType StiffenedType => SectionStiffenedType.Symmetric;
+    public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
 
     #endregion
 
@@ -57,7 +57,7 @@ namespace Entity.Shapes
     /// <summary>
     /// Section Type
     /// </summary>
-    public override ShapeType Type => ShapeType.CircularBar;
+    public override ShapeType Type => ShapeType.CircularBarSection;
 
     /// <summary>
     /// Returns Bitmap with Circle drawn arround (0, 0), and its radius with value.

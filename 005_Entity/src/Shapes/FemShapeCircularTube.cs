@@ -21,10 +21,10 @@ namespace Entity.Shapes
     /// sts-LPILE: reported "Shape Properties" in result dat, used also for CHART2PART translator
     /// </summary>
     /// <returns></returns>
-    public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.PIPE;
+    public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.CircleTube;
 
 
-    public override SectionStiffenedType StiffenedType => SectionStiffenedType.Symmetric;
+    public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
 #endregion
 
     // Interface methods
@@ -54,7 +54,7 @@ namespace Entity.Shapes
     /// <summary>
     /// Section Type
     /// </summary>
-    public override ShapeType Type => ShapeType.CircularTube;
+    public override ShapeType Type => ShapeType.CircularTubeSection;
 
     /// <summary>
     /// Returns Bitmap with circle drawn around (0, 0), with its radius and thickness with values.

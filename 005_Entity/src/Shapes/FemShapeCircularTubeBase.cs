@@ -23,7 +23,7 @@ namespace Entity.Shapes
     /// sts-LPILE: reported "Shape Properties" in result dat, used also for CHART2PART translator
     /// </summary>
     /// <returns></returns>
-    public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.PIPE;
+    public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.CircleTube;
 
     // Interface methods
     #region IShape methods

@@ -16,11 +16,11 @@ namespace Entity.Shapes
      public class FemShapeGeneral : FemShape, ICloneable
      {
 
-          public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Cgen;
+          public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.General;
 
           public override SectionStiffenedType StiffenedType
           {
-               get { return SectionStiffenedType.No; }
+               get { return SectionStiffenedType.None; }
           }
 
           protected IShapeDrawer _drawer;
@@ -43,7 +43,7 @@ namespace Entity.Shapes
 
           public override ModelInterface.Shape.ShapeType Type
           {
-               get { return ModelInterface.Shape.ShapeType.DaltedorGen; }
+               get { return ModelInterface.Shape.ShapeType.SectionUnknown; }
           }
 
           public override Bitmap GetPicture
@@ -199,7 +199,7 @@ namespace Entity.Shapes
           {
                // The dimension parameters are ignored. Opening points are left out, and each point
                // is mirrored about the centre.
-               return ContourPoints.Where(controuPoint => controuPoint.Type != FemShapePointType.Opening)
+               return ContourPoints.Where(controuPoint => controuPoint.Type != FemShapePointType.Off)
                     .Select(
                          controuPoint =>
                               new PointF((float)(_centerY - controuPoint.Y), (float)(_centerZ - controuPoint.Z)))

@@ -11,11 +11,11 @@ namespace Entity.Shapes {
     /// </summary>
     public class FemShapeHat : FemShape, IShapeThickness, ModelInterface.Shape.IFemapDimensions {
         #region Properties
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.XShape;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Hat;
 
         public override Bitmap GetPicture => Properties.Resources.StandardHat;
 
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Open;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
 
         public override double Height { get => FemDimensions[0]; protected set => FemDimensions[0] = value; }
         /// <summary>
@@ -26,7 +26,7 @@ namespace Entity.Shapes {
         public double WidthBottom { get => FemDimensions[2]; set => FemDimensions[2] = value; }
         public double Thickness { get => FemDimensions[3]; private set => FemDimensions[3] = value; }
 
-        public override Shape.ShapeType Type => Shape.ShapeType.HAT;
+        public override Shape.ShapeType Type => Shape.ShapeType.HatSection;
         #endregion
 
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints, bool showPointNumbers, Font font) {
@@ -133,13 +133,13 @@ namespace Entity.Shapes {
             double ShiftZ = 0;
             // The neutral axis offset is added in section axes. For the 90 and 270 orientations
             // its Y and Z parts swap. The 270 case uses absolute values.
-            if (Orientation == Shape.OrientDirection.PLUS_Y_0 || Orientation == Shape.OrientDirection.MINUS_Y_180) {
+            if (Orientation == Shape.OrientDirection.Right || Orientation == Shape.OrientDirection.Left) {
                 ShiftY += NeutralAxisOffsetY;
                 ShiftZ += NeutralAxisOffsetZ;
-            } else if (Orientation == Shape.OrientDirection.MINUS_X_90) {
+            } else if (Orientation == Shape.OrientDirection.Up) {
                 ShiftY += NeutralAxisOffsetZ;
                 ShiftZ += NeutralAxisOffsetY;
-            } else if (Orientation == Shape.OrientDirection.PLUS_X_270) {
+            } else if (Orientation == Shape.OrientDirection.Down) {
                 ShiftY += Math.Abs(NeutralAxisOffsetZ);
                 ShiftZ += Math.Abs(NeutralAxisOffsetY);
             }
@@ -151,28 +151,28 @@ namespace Entity.Shapes {
             Point3D point5 = null;
             // Coordinates are relative to the centroid. The 180 and 270 branches mirror the signs
             // of the 0 and 90 branches.
-            if (Orientation == Shape.OrientDirection.PLUS_Y_0) {
+            if (Orientation == Shape.OrientDirection.Right) {
                 point0 = new Point3D(-CalculateCentroidY() + ShiftY, -CalculateCentroidZ() + Thickness / 2 + ShiftZ, 0);
                 point1 = new Point3D(-CalculateCentroidY() + (WidthBottom - WidthTop) / 2 + Thickness / 2 + ShiftY, -CalculateCentroidZ() + Thickness / 2 + ShiftZ, 0);
                 point2 = new Point3D(-CalculateCentroidY() + (WidthBottom - WidthTop) / 2 + Thickness / 2 + ShiftY, -CalculateCentroidZ() + Height - Thickness / 2 + ShiftZ, 0);
                 point3 = new Point3D(-CalculateCentroidY() + ((WidthBottom - WidthTop) / 2) + WidthTop - Thickness / 2 + ShiftY, -CalculateCentroidZ() + Height - Thickness / 2 + ShiftZ, 0);
                 point4 = new Point3D(-CalculateCentroidY() + ((WidthBottom - WidthTop) / 2) + WidthTop - Thickness / 2 + ShiftY, -CalculateCentroidZ() + Thickness / 2 + ShiftZ, 0);
                 point5 = new Point3D(-CalculateCentroidY() + WidthBottom + ShiftY, -CalculateCentroidZ() + Thickness / 2 + ShiftZ, 0);
-            } else if (Orientation == Shape.OrientDirection.MINUS_Y_180) {
+            } else if (Orientation == Shape.OrientDirection.Left) {
                 point0 = new Point3D(CalculateCentroidY() + ShiftY, CalculateCentroidZ() - Thickness / 2 + ShiftZ, 0);
                 point1 = new Point3D(CalculateCentroidY() - (WidthBottom - WidthTop) / 2 - Thickness / 2 + ShiftY, CalculateCentroidZ() - Thickness / 2 + ShiftZ, 0);
                 point2 = new Point3D(CalculateCentroidY() - (WidthBottom - WidthTop) / 2 - Thickness / 2 + ShiftY, CalculateCentroidZ() - Height + Thickness / 2 + ShiftZ, 0);
                 point3 = new Point3D(CalculateCentroidY() - ((WidthBottom - WidthTop) / 2) - WidthTop + Thickness / 2 + ShiftY, CalculateCentroidZ() - Height + Thickness / 2 + ShiftZ, 0);
                 point4 = new Point3D(CalculateCentroidY() - ((WidthBottom - WidthTop) / 2) - WidthTop + Thickness / 2 + ShiftY, CalculateCentroidZ() - Thickness / 2 + ShiftZ, 0);
                 point5 = new Point3D(CalculateCentroidY() - WidthBottom + ShiftY, CalculateCentroidZ() - Thickness / 2 + ShiftZ, 0);
-            } else if (Orientation == Shape.OrientDirection.MINUS_X_90) {
+            } else if (Orientation == Shape.OrientDirection.Up) {
                 point0 = new Point3D(-CalculateCentroidZ() + ShiftY, -CalculateCentroidY() + Thickness / 2 + ShiftZ, 0);
                 point1 = new Point3D(-CalculateCentroidZ() + (WidthBottom - WidthTop) / 2 + Thickness / 2 + ShiftY, -CalculateCentroidY() + Thickness / 2 + ShiftZ, 0);
                 point2 = new Point3D(-CalculateCentroidZ() + (WidthBottom - WidthTop) / 2 + Thickness / 2 + ShiftY, -CalculateCentroidY() + Height - Thickness / 2 + ShiftZ, 0);
                 point3 = new Point3D(-CalculateCentroidZ() + ((WidthBottom - WidthTop) / 2) + WidthTop - Thickness / 2 + ShiftY, -CalculateCentroidY() + Height - Thickness / 2 + ShiftZ, 0);
                 point4 = new Point3D(-CalculateCentroidZ() + ((WidthBottom - WidthTop) / 2) + WidthTop - Thickness / 2 + ShiftY, -CalculateCentroidY() + Thickness / 2 + ShiftZ, 0);
                 point5 = new Point3D(-CalculateCentroidZ() + WidthBottom + ShiftY, -CalculateCentroidY() + Thickness / 2 + ShiftZ, 0);
-            } else if (Orientation == Shape.OrientDirection.PLUS_X_270) {
+            } else if (Orientation == Shape.OrientDirection.Down) {
                 point0 = new Point3D(CalculateCentroidZ() + ShiftY, CalculateCentroidY() - Thickness / 2 + ShiftZ, 0);
                 point1 = new Point3D(CalculateCentroidZ() - (WidthBottom - WidthTop) / 2 - Thickness / 2 + ShiftY, CalculateCentroidY() - Thickness / 2 + ShiftZ, 0);
                 point2 = new Point3D(CalculateCentroidZ() - (WidthBottom - WidthTop) / 2 - Thickness / 2 + ShiftY, CalculateCentroidY() - Height + Thickness / 2 + ShiftZ, 0);

@@ -13,11 +13,11 @@ namespace Entity.Shapes {
     public class FemShapeHexBar : FemShape, IShapeRadius, ModelInterface.Shape.IFemapDimensions, IShapeAreaCalculated {
 
         #region Properties
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.HexBar;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.HexagonalBar;
 
         public override Bitmap GetPicture => Properties.Resources.HexBar;
 
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Closed;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
 
         /// <summary>
         /// Height is flat-to-flat (r√3) and width is corner-to-corner (2r). For example, r=2 gives
@@ -27,7 +27,7 @@ namespace Entity.Shapes {
         public override double Width => 2 * Radius;
         public double Radius { get => FemDimensions[0]; private set => FemDimensions[0] = value; }
 
-        public override Shape.ShapeType Type => Shape.ShapeType.HEXBAR;
+        public override Shape.ShapeType Type => Shape.ShapeType.HexBarSection;
         #endregion
 
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints, bool showPointNumbers, Font font) {

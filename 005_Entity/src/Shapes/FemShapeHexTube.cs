@@ -11,18 +11,18 @@ namespace Entity.Shapes {
     /// </summary>
     public class FemShapeHexTube : FemShape, IShapeRadius, IShapeThickness, ModelInterface.Shape.IFemapDimensions, IShapeAreaCalculated {
         #region Properties
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.HexTube;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.HexagonalTube;
 
         public override Bitmap GetPicture => Properties.Resources.HexTube;
 
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Closed;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
 
         public override double Height => Radius * Math.Sqrt(3);
         public override double Width => 2 * Radius;
         public double Radius { get => FemDimensions[0]; private set => FemDimensions[0] = value; }
         public double Thickness { get => FemDimensions[1]; private set => FemDimensions[1] = value; }
 
-        public override Shape.ShapeType Type => Shape.ShapeType.HEXTUBE;
+        public override Shape.ShapeType Type => Shape.ShapeType.HexTubeSection;
 
         #endregion
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints, bool showPointNumbers, Font font) {

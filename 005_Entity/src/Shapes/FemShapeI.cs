@@ -10,7 +10,7 @@ namespace Entity.Shapes
 {
     public class FemShapeI : FemShapeIBase, IFemapDimensions, IShapeAreaCalculated
     {
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.GI_SN;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Ibeam;
         public override Bitmap GetPicture => Properties.Resources.BeamI;
         public override ModelInterface.SectionStiffenedType StiffenedType => SectionStiffenedType.Stiffened;
         /// <summary>
@@ -39,7 +39,7 @@ namespace Entity.Shapes
             return IsOrientationHorizontal();
         }
 
-        public override ShapeType Type => ShapeType.Ibeam;
+        public override ShapeType Type => ShapeType.Ishape;
 
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints, bool showPointNumbers, Font font)
         {
@@ -95,22 +95,22 @@ namespace Entity.Shapes
             // the stiffener points follow the section when it is turned.
             double gcsYOffset = 0; //offset stiffener for every orientation.
             double gcsZOffset = 0;
-            if (Orientation == OrientDirection.Positive_Z_POINTS_TO_MAJOR_AXIS)
+            if (Orientation == OrientDirection.Right)
             {
                 gcsYOffset += NeutralAxisOffsetY;
                 gcsZOffset += NeutralAxisOffsetZ;
             }
-            else if (Orientation == OrientDirection.Positive_Z_POINTS_TO_MINOR_AXIS)
+            else if (Orientation == OrientDirection.Up)
             {
                 gcsYOffset += NeutralAxisOffsetZ;
                 gcsZOffset += NeutralAxisOffsetY;
             }
-            else if (Orientation == OrientDirection.Negative_Z_POINTS_TO_MAJOR_AXIS)
+            else if (Orientation == OrientDirection.Left)
             {
                 gcsYOffset += NeutralAxisOffsetY;
                 gcsZOffset += NeutralAxisOffsetZ;
             }
-            else if (Orientation == OrientDirection.Negative_Z_POINTS_TO_MINOR_AXIS)
+            else if (Orientation == OrientDirection.Down)
             {
                 gcsYOffset += NeutralAxisOffsetZ;
                 gcsZOffset += NeutralAxisOffsetY;
@@ -121,7 +121,7 @@ namespace Entity.Shapes
             // bottom flange. If the orientation matches none of the four branches, the points stay
             // null.
             Point3D p1 = null, p2 = null, p3 = null, p4 = null, p5 = null, p6 = null;
-            if (Orientation == OrientDirection.Positive_Z_POINTS_TO_MAJOR_AXIS)
+            if (Orientation == OrientDirection.Right)
             {
                 p1 = new Point3D(-CalculateCentroidY() + (BottomFlangeWidth - TopFlangeWidth) / 2 + gcsYOffset, -CalculateCentroidZ() + Height - TopFlangeThickness / 2 + gcsZOffset, 0);
                 p2 = new Point3D(-CalculateCentroidY() + BottomFlangeWidth / 2 + gcsYOffset, -CalculateCentroidZ() + Height - TopFlangeThickness / 2 + gcsZOffset, 0);
@@ -131,7 +131,7 @@ namespace Entity.Shapes
                 p5 = new Point3D(-CalculateCentroidY() + gcsYOffset, -CalculateCentroidZ() + BottomFlangeThickness / 2 + gcsZOffset, 0);
                 p6 = new Point3D(-CalculateCentroidY() + BottomFlangeWidth + gcsYOffset, -CalculateCentroidZ() + BottomFlangeThickness / 2 + gcsZOffset, 0);
             }
-            else if (Orientation == OrientDirection.Negative_Z_POINTS_TO_MAJOR_AXIS)
+            else if (Orientation == OrientDirection.Left)
             {
                 p1 = new Point3D(CalculateCentroidY() - (BottomFlangeWidth - TopFlangeWidth) / 2 + gcsYOffset, CalculateCentroidZ() - Height + TopFlangeThickness / 2 + gcsZOffset, 0);
                 p2 = new Point3D(CalculateCentroidY() - BottomFlangeWidth / 2 + gcsYOffset, CalculateCentroidZ() - Height + TopFlangeThickness / 2 + gcsZOffset, 0);
@@ -141,7 +141,7 @@ namespace Entity.Shapes
                 p5 = new Point3D(CalculateCentroidY() - gcsYOffset, CalculateCentroidZ() - BottomFlangeThickness / 2 + gcsZOffset, 0);
                 p6 = new Point3D(CalculateCentroidY() - BottomFlangeWidth + gcsYOffset, CalculateCentroidZ() - BottomFlangeThickness / 2 + gcsZOffset, 0);
             }
-            else if (Orientation == OrientDirection.Positive_Z_POINTS_TO_MINOR_AXIS)
+            else if (Orientation == OrientDirection.Up)
             {
                 // For the minor-axis orientations the centroid coordinates trade places, because
                 // CalculateCentroidY and CalculateCentroidZ already swap local axes by
@@ -154,7 +154,7 @@ namespace Entity.Shapes
                 p5 = new Point3D(-CalculateCentroidZ() + gcsYOffset, -CalculateCentroidY() + BottomFlangeThickness / 2 + gcsZOffset, 0);
                 p6 = new Point3D(-CalculateCentroidZ() + BottomFlangeWidth + gcsYOffset, -CalculateCentroidY() + BottomFlangeThickness / 2 + gcsZOffset, 0);
             }
-            else if (Orientation == OrientDirection.Negative_Z_POINTS_TO_MINOR_AXIS)
+            else if (Orientation == OrientDirection.Down)
             {
                 p1 = new Point3D(CalculateCentroidZ() - (BottomFlangeWidth - TopFlangeWidth) / 2 + gcsYOffset, CalculateCentroidY() - Height + TopFlangeThickness / 2 + gcsZOffset, 0);
                 p2 = new Point3D(CalculateCentroidZ() - BottomFlangeWidth / 2 + gcsYOffset, CalculateCentroidY() - Height + TopFlangeThickness / 2 + gcsZOffset, 0);

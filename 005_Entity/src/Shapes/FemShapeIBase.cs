@@ -17,7 +17,7 @@ namespace Entity.Shapes
 
         public abstract bool IsZAxisAlongWeb();
 
-        public override ModelInterface.Shape.DaltedorShapeType DaltedorSectionType => ModelInterface.Shape.DaltedorShapeType.GI_SN;
+        public override ModelInterface.Shape.DaltedorShapeType DaltedorSectionType => ModelInterface.Shape.DaltedorShapeType.Ibeam;
 
         protected FemShapeIBase(double[] vpval, bool endA) : base(vpval, endA)
         {
@@ -136,22 +136,22 @@ namespace Entity.Shapes
         /// </summary>
         public override double CalculateCentroidY()
         {
-            if (Orientation == OrientDirection.Positive_Z_POINTS_TO_MAJOR_AXIS |
-                Orientation == OrientDirection.Negative_Z_POINTS_TO_MAJOR_AXIS)
+            if (Orientation == OrientDirection.Up |
+                Orientation == OrientDirection.Down)
             {
                 return CalculateCentroidLocalY();
             }
-            //OrientDirection.Positive_Z_POINTS_TO_MINOR_AXIS | OrientDirection.Negative_Z_POINTS_TO_MINOR_AXIS
+            //OrientDirection.Right | OrientDirection.Left
             return CalculateCentroidLocalZ();
         }
         public override double CalculateCentroidZ()
         {
-            if (Orientation == OrientDirection.Positive_Z_POINTS_TO_MAJOR_AXIS |
-                Orientation == OrientDirection.Negative_Z_POINTS_TO_MAJOR_AXIS)
+            if (Orientation == OrientDirection.Up |
+                Orientation == OrientDirection.Down)
             {
                 return CalculateCentroidLocalZ();
             }
-            //OrientDirection.Positive_Z_POINTS_TO_MINOR_AXIS | OrientDirection.Negative_Z_POINTS_TO_MINOR_AXIS
+            //OrientDirection.Right | OrientDirection.Left
             return CalculateCentroidLocalY();
         }
         private double CalculateCentroidLocalY()

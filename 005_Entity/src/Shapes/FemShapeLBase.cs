@@ -1,3 +1,4 @@
+using System;
 using ModelInterface.Shape;
 
 namespace Entity.Shapes
@@ -8,7 +9,7 @@ namespace Entity.Shapes
 
         public abstract double Thickness { get; protected set; }
 
-        public override ModelInterface.Shape.DaltedorShapeType DaltedorSectionType => ModelInterface.Shape.DaltedorShapeType.GL_SN;
+        public override ModelInterface.Shape.DaltedorShapeType DaltedorSectionType => ModelInterface.Shape.DaltedorShapeType.LBeam;
 
         protected FemShapeLBase(double[] vpval, bool endA) : base(vpval, endA)
         {
@@ -24,23 +25,59 @@ namespace Entity.Shapes
         }
         public override double CalculateCentroidY()
         {
-            if (Orientation == OrientDirection.Positive_Z_POINTS_TO_MAJOR_AXIS |
-                Orientation == OrientDirection.Negative_Z_POINTS_TO_MAJOR_AXIS)
+            if (Orientation == OrientDirection.Up |
+                Orientation == OrientDirection.Down)
             {
                 return CalculateCentroidLocalY();
             }
-            //OrientDirection.Positive_Z_POINTS_TO_MINOR_AXIS | OrientDirection.Negative_Z_POINTS_TO_MINOR_AXIS
+            //OrientDirection.Right | OrientDirection.Left
             return CalculateCentroidLocalZ();
         }
         public override double CalculateCentroidZ()
         {
-            if (Orientation == OrientDirection.Positive_Z_POINTS_TO_MAJOR_AXIS |
-                Orientation == OrientDirection.Negative_Z_POINTS_TO_MAJOR_AXIS)
+            if (Orientation == OrientDirection.Up |
+                Orientation == OrientDirection.Down)
             {
                 return CalculateCentroidLocalZ();
             }
-            //OrientDirection.Positive_Z_POINTS_TO_MINOR_AXIS | OrientDirection.Negative_Z_POINTS_TO_MINOR_AXIS
+            //OrientDirection.Right | OrientDirection.Left
             return CalculateCentroidLocalY();
+        }
+
+        /// <summary>
+        /// Elastic moduli: Izz over the farthest fibre in Y, Iyy over the farthest fibre in Z.
+        /// </summary>
+        public double CalculateSx()
+        {
+            return Izz / Math.Max(CalculateCentroidY(), Ydistance - CalculateCentroidY());
+        }
+
+        public double CalculateSy()
+        {
+            return Iyy / Math.Max(CalculateCentroidZ(), Zdistance - CalculateCentroidZ());
+        }
+
+        /// <summary>
+        /// Plastic moduli of the leg and the bottom flange; local Y runs along the flange, and in
+        /// the horizontal orientations Y is local Y, otherwise local Z.
+        /// </summary>
+        public double CalculateZx()
+        {
+            return ShapePropertiesCalculator.CalculatePlasticModulus(GetLocalRectangles(), IsOrientationHorizontal());
+        }
+
+        public double CalculateZy()
+        {
+            return ShapePropertiesCalculator.CalculatePlasticModulus(GetLocalRectangles(), !IsOrientationHorizontal());
+        }
+
+        private double[][] GetLocalRectangles()
+        {
+            return new[]
+            {
+                new[] { 0, Width, 0, ThicknessBottom },
+                new[] { 0, Thickness, ThicknessBottom, Height }
+            };
         }
 
         private double CalculateCentroidLocalY()

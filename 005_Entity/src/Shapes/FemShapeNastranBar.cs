@@ -8,7 +8,7 @@ namespace Entity.Shapes
 {
     public class FemShapeNastranBar : FemShapeNastranBase, IShapeRectangularBar, IFemapDimensions, IShapeAreaCalculated
     {
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.GBAR_SN;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.RectangleBar;
         public override ModelInterface.SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
         public override double Height { get => FemDimensions[0]; protected set => FemDimensions[0] = value; }
         public override double Width { get => FemDimensions[1]; protected set => FemDimensions[1] = value; }
@@ -26,7 +26,7 @@ namespace Entity.Shapes
         public override double Dim1 => Width;
         public override double Dim2 => Height;
 
-        public override ShapeType Type => ShapeType.Ibar;
+        public override ShapeType Type => ShapeType.NastranBarSection;
 
         public override Bitmap GetPicture => Properties.Resources.RectangularBar;
 

@@ -1,4 +1,3 @@
-using Common.XML;
 using ModelInterface;
 using ModelInterface.Shape;
 

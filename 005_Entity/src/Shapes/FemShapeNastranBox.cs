@@ -1,12 +1,5 @@
-using Entity.DaltedorBaseClasses;
-using Model.Functions;
-using ModelException;
 using ModelInterface;
-using ModelInterface.Characteristics;
-using ModelInterface.ModelForComponent;
 using ModelInterface.Shape;
-using ModelInterface.Shape.StressPositions;
-using ModelInterface.Shape.Templates;
 using Entity.Properties;
 using System;
 using System.Collections.Generic;
@@ -72,9 +65,9 @@ namespace Entity.Shapes
             protected set => FemDimensions[3] = value;
         }
         public override Bitmap GetPicture => Resources.NastranBox;
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.BOX;
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.NotStiffened;
-        public override ShapeType Type => ShapeType.NastranBox;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.RectangularTube;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
+        public override ShapeType Type => ShapeType.NastranBoxSection;
 
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints, bool showPointNumbers, Font font)
         {

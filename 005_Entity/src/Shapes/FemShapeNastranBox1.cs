@@ -1,11 +1,5 @@
-using Entity.DaltedorBaseClasses;
-using Model.Functions;
-using ModelException;
 using ModelInterface;
-using ModelInterface.Characteristics;
 using ModelInterface.Shape;
-using ModelInterface.Shape.StressPositions;
-using ModelInterface.Shape.Templates;
 using Entity.Properties;
 using System;
 using System.Collections.Generic;
@@ -67,9 +61,9 @@ namespace Entity.Shapes
             protected set => FemDimensions[5] = value;
         }
         public override Bitmap GetPicture => Resources.NastranBox_4t;
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.BOX;
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.NotStiffened;
-        public override ShapeType Type => ShapeType.NastranBox1;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.RectangularTube;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
+        public override ShapeType Type => ShapeType.NastranBox1Section;
 
         /// <summary>
         /// The picture has six dimension lines: overall width and height plus all four wall

@@ -1,10 +1,5 @@
-using Entity.DaltedorBaseClasses;
-using Model.Functions;
-using ModelException;
 using ModelInterface;
 using ModelInterface.Shape;
-using ModelInterface.Shape.StressPositions;
-using ModelInterface.Shape.Templates;
 using Entity.Properties;
 using System;
 using System.Collections.Generic;
@@ -25,8 +20,8 @@ namespace Entity.Shapes
         public double Dim5 => 0;
         public double Dim6 => 0;
         public override Bitmap GetPicture => Resources.StandardChannel;
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.CHANNEL;
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Channel;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.CBeam;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
 
         public override double WebHeight
         {
@@ -105,7 +100,7 @@ namespace Entity.Shapes
             return false;
         }
 
-        public override ShapeType Type => ShapeType.NastranChannel;
+        public override ShapeType Type => ShapeType.NastranChanSection;
 
         /// <summary>
         /// The picture uses the generic outline routine with both flange widths and thicknesses.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Entity.DrawingAidAgregator;
 using ModelInterface;
 using ModelInterface.Shape;
 
@@ -40,9 +39,9 @@ namespace Entity.Shapes
         /// </summary>
         public override Bitmap GetPicture => Properties.Resources.StandardChannel;
 
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.PBRSECT_NASTRAN_CHAN1;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.CBeam;
 
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.ClosedStiffened;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Stiffened;
 
         #region Dimensions
 
@@ -116,7 +115,7 @@ namespace Entity.Shapes
             return false;
         }
 
-        public override ShapeType Type => ShapeType.AluminiumNastranChannelInterparietal1;
+        public override ShapeType Type => ShapeType.NastranChan1Section;
 
         #endregion
         

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Entity.DrawingAidAgregator;
 using ModelInterface;
 using ModelInterface.Shape;
 
@@ -36,9 +35,9 @@ namespace Entity.Shapes
         /// </summary>
         public override Bitmap GetPicture => Properties.Resources.NastanChannel_Up;
 
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.PBRSECT_NASTRAN_CHAN1;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.CBeam;
 
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.ClosedStiffened;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Stiffened;
         
         #region Dimensions
         
@@ -108,7 +107,7 @@ namespace Entity.Shapes
 
         #endregion
 
-        public override ShapeType Type => ShapeType.AluminiumNastranChannelInterparietal2;
+        public override ShapeType Type => ShapeType.NastranChan2Section;
 
         #endregion
         

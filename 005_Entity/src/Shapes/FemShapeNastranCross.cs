@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Entity.DrawingAidAgregator;
 using ModelInterface;
 using ModelInterface.Shape;
 
@@ -29,9 +28,9 @@ namespace Entity.Shapes
 
         public override Bitmap GetPicture => Properties.Resources.NastranCross;
 
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.PBRSECT_NASTRAN_CROSS;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Cross;
 
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.OpenStiffened;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Stiffened;
         
         #region Dimensions
         
@@ -76,7 +75,7 @@ namespace Entity.Shapes
         
         #endregion
 
-        public override ShapeType Type => ShapeType.AluminiumNastranCross;
+        public override ShapeType Type => ShapeType.NastranCrossSection;
 
         #region Methods
 

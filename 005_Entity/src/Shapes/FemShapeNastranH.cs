@@ -47,7 +47,7 @@ namespace Entity.Shapes
 
         public override SectionStiffenedType StiffenedType
         {
-            get { return SectionStiffenedType.BothStiffened; }
+            get { return SectionStiffenedType.Combined; }
         }
 
         public override double Height
@@ -87,7 +87,7 @@ namespace Entity.Shapes
 
         public override ShapeType Type
         {
-            get { return ShapeType.IShape; }
+            get { return ShapeType.NastranHSection; }
         }
 
         /// <summary>
@@ -218,14 +218,14 @@ namespace Entity.Shapes
         /// </summary>
         public override double CalculateCentroidY()
         {
-            if (Orientation == OrientDirection.Global || Orientation == OrientDirection.Skewed)
+            if (Orientation == OrientDirection.Right || Orientation == OrientDirection.Left)
                 return CalculateCentroidLocalY();
             else return CalculateCentroidLocalZ();
         }
 
         public override double CalculateCentroidZ()
         {
-            if (Orientation == OrientDirection.Global || Orientation == OrientDirection.Skewed)
+            if (Orientation == OrientDirection.Right || Orientation == OrientDirection.Left)
                 return CalculateCentroidLocalZ();
             else return CalculateCentroidLocalY();
         }

@@ -45,7 +45,7 @@ namespace Entity.Shapes
 
         public override SectionStiffenedType StiffenedType
         {
-            get { return SectionStiffenedType.BothStiffened; }
+            get { return SectionStiffenedType.Combined; }
         }
 
         public override double Height
@@ -74,7 +74,7 @@ namespace Entity.Shapes
 
         public override ShapeType Type
         {
-            get { return ShapeType.Hat; }
+            get { return ShapeType.NastranHatSection; }
         }
 
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints,

@@ -50,7 +50,7 @@ namespace Entity.Shapes
 
         public override SectionStiffenedType StiffenedType
         {
-            get { return SectionStiffenedType.BothStiffened; }
+            get { return SectionStiffenedType.Combined; }
         }
 
         public override double Height
@@ -86,7 +86,7 @@ namespace Entity.Shapes
 
         public override ShapeType Type
         {
-            get { return ShapeType.Hat1; }
+            get { return ShapeType.NastranHat1Section; }
         }
 
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints,

@@ -5,7 +5,6 @@ using ModelInterface;
 using System.Drawing;
 using System.Collections.Generic;
 using System.Linq;
-using SharedResources.Extensions;
 
 namespace Entity.Shapes
 {
@@ -26,7 +25,7 @@ namespace Entity.Shapes
     /// </summary>
     public class FemShapeNastranHexa: FemShapeNastranBase, IFemapDimensions, IShapeAreaCalculated
     {
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.NastranHexa;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.HexagonalBar;
         public override double Dim1 => WidthTop;
         public override double Dim2 => Width;
         public override double Dim3 => Height;
@@ -57,7 +56,7 @@ namespace Entity.Shapes
         /// </summary>
         private double TopSideWidth => Dim2 - Dim1 - Dim1;
 
-        public override ShapeType Type => ShapeType.NastranHexa;
+        public override ShapeType Type => ShapeType.NastranHexaSection;
         /// <summary>
         /// Distance from the centre to the farthest corner, taken as either the side corner or a
         /// top corner. Width 10, WidthTop 2, height 6 gives max(5, sqrt(9 + 9)), about 5.

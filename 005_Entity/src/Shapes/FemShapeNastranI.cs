@@ -4,7 +4,6 @@ using ModelInterface.Shape;
 using ModelInterface;
 using System.Drawing;
 using System.Collections.Generic;
-using SharedResources.Extensions;
 
 namespace Entity.Shapes
 {
@@ -36,9 +35,9 @@ namespace Entity.Shapes
         public double Dim5 => BottomFlangeThickness;
         public double Dim6 => TopFlangeThickness;
 
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Nastran;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Ibeam;
         public override Bitmap GetPicture => Resources.BeamI;
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Bar;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
         public override double Height
         {
             get { return FemDimensions[0]; }
@@ -84,7 +83,7 @@ namespace Entity.Shapes
             protected set { FemDimensions[4] = value; }
         }
 
-        public override ShapeType Type => ShapeType.NastranI;
+        public override ShapeType Type => ShapeType.NastranISection;
 
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints,
             bool showPointNumbers, Font font)

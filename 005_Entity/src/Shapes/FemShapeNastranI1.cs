@@ -36,9 +36,9 @@ namespace Entity.Shapes
         public double Dim5 => 0;
         public double Dim6 => 0;
 
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Nastran;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Ibeam;
         public override Bitmap GetPicture => Resources.BeamI;
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Bar;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
         public override double Height
         {
             get { return FemDimensions[0]; }
@@ -77,7 +77,7 @@ namespace Entity.Shapes
             protected set { FemDimensions[4] = value; }
         }
 
-        public override ShapeType Type => ShapeType.NastranI1;
+        public override ShapeType Type => ShapeType.NastranI1Section;
 
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints,
             bool showPointNumbers, Font font)

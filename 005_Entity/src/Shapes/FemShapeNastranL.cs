@@ -26,7 +26,7 @@ namespace Entity.Shapes
         public double Dim5 => 0;
         public double Dim6 => 0;
         public override Bitmap GetPicture => Properties.Resources.StandardAngle;
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Z033;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.LBeam;
         public override SectionStiffenedType StiffenedType => SectionStiffenedType.Stiffened;
 
         public override double Height { get => FemDimensions[0]; protected set => FemDimensions[0] = value; }
@@ -34,7 +34,7 @@ namespace Entity.Shapes
         public override double ThicknessBottom { get => FemDimensions[2]; protected set => FemDimensions[2] = value; }
         public override double Thickness { get => FemDimensions[3]; protected set => FemDimensions[3] = value; }
 
-        public override ShapeType Type => ShapeType.FemLShape;
+        public override ShapeType Type => ShapeType.NastranLSection;
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints, bool showPointNumbers, Font font)
         {
             // The sketch is centred on the origin, so every point and dimension end sits at plus

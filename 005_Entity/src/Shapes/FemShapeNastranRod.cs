@@ -15,7 +15,7 @@ namespace Entity.Shapes
     {
        
         public override double Dim1 => Radius;
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.ROD009;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.CircleBar;
         public override Bitmap GetPicture => Properties.Resources.CircularBar;
         public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
         /// <summary>
@@ -25,7 +25,7 @@ namespace Entity.Shapes
         public override double Width => 2 * Radius;
         public double Radius { get => FemDimensions[0]; protected set => FemDimensions[0] = value; }
         public double Diameter => 2 * Radius;
-        public override ShapeType Type => ShapeType.FemRod;
+        public override ShapeType Type => ShapeType.NastranRodSection;
 
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints, bool showPointNumbers, Font font)
         {

@@ -22,7 +22,7 @@ namespace Entity.Shapes
         public double Dim5 => 0;
         public double Dim6 => 0;
         public override Bitmap GetPicture => Properties.Resources.StandardT;
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Z034;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Tbeam;
         /// <summary>
         /// WebThickness reads Dim4 (ThicknessFlange) and TopFlangeThickness reads Dim3
         /// (ThicknessWeb), which is the swap that the area and mid-line code rely on.
@@ -56,7 +56,7 @@ namespace Entity.Shapes
         /// </summary>
         public double AreaSymmetric => (Height - ThicknessWeb) *  WebThickness + Width * TopFlangeThickness;
 
-        public override ShapeType Type => ShapeType.NastranT;
+        public override ShapeType Type => ShapeType.NastranTSection;
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints, bool showPointNumbers, Font font)
         {
             // The flange plate sits at -y in the sketch; its thickness is passed as ThicknessWeb

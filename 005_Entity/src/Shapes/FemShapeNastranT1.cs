@@ -25,7 +25,7 @@ namespace Entity.Shapes
         public double Dim5 => 0;
         public double Dim6 => 0;
         public override Bitmap GetPicture => Properties.Resources.NastranT_Left;
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Z034;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Tbeam;
         public double WebThickness =>Dim4;
         public double WebHeight => Dim2+Dim3;
         public double TopFlangeThickness => Dim3;
@@ -52,7 +52,7 @@ namespace Entity.Shapes
         private double HorizontalPartThickness => Dim4;
 
 
-        public override ShapeType Type => ShapeType.NastranT1;
+        public override ShapeType Type => ShapeType.NastranT1Section;
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints, bool showPointNumbers, Font font)
         {
             List<PointF> shapePoints = GetShapePoints();

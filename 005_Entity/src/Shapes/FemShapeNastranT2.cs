@@ -19,7 +19,7 @@ namespace Entity.Shapes
         /// </summary>
         public override Bitmap GetPicture => Properties.Resources.NastranT_Up;
 
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.T_SIMPLE;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Tbeam;
 
         #region Interface for NASTRAN
 
@@ -124,7 +124,7 @@ namespace Entity.Shapes
 
         private double HorizontalPartThickness => Dim3;
 
-        public override ShapeType Type => ShapeType.NastranT;
+        public override ShapeType Type => ShapeType.NastranT2Section;
 
 
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints, bool showPointNumbers, Font font)

@@ -32,9 +32,9 @@ namespace Entity.Shapes
 
         public override Bitmap GetPicture => Properties.Resources.CircularTube;
 
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.TUBE;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.CircleTube;
 
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.HollowClosed;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
 
         /// <summary>
         /// Height and Width are both the outer diameter.
@@ -66,7 +66,7 @@ namespace Entity.Shapes
             }
         }
 
-        public override ShapeType Type => ShapeType.NastranTube;
+        public override ShapeType Type => ShapeType.NastranTubeSection;
 
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace Entity.Shapes
     /// </summary>
     public class FemShapeNastranZ : FemShapeNastranBase, IShapeThickness, IFemapDimensions, IShapeAreaCalculated
     {
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.ZED;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Z;
 
         #region IFemapProperties members
 
@@ -34,7 +34,7 @@ namespace Entity.Shapes
 
         public override Bitmap GetPicture => Properties.Resources.StandardZ;
 
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.OpenMultiple;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
 
         public override double Height
         {
@@ -117,7 +117,7 @@ namespace Entity.Shapes
             }
         }
 
-        public override ShapeType Type => ShapeType.NastranZ;
+        public override ShapeType Type => ShapeType.NastranZSection;
 
         public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints, bool showPointNumbers, Font font)
         {

@@ -51,7 +51,7 @@ namespace Entity.Shapes
             return 0;
         }
 
-        public override ShapeType Type => ShapeType.NotRecognized;
+        public override ShapeType Type => ShapeType.SectionUnknown;
 
         public override double Height => 0;
 

@@ -16,7 +16,7 @@ namespace Entity.Shapes
     /// </summary>
     public class FemShapePartAngleStiffeners : FemShapeGeneral, IShapeAngleStiffeners, IShapeWithStiffener, IShapeBoxWithStiffeners
     {
-        public override ShapeType Type => ShapeType.STRENGTHENED_ANGLE;
+        public override ShapeType Type => ShapeType.DaltedorBoxPartAngleStiffeners;
 
         public override System.Drawing.Bitmap GetPicture => Resources.FemShapePartAngleStiffeners;
 
@@ -440,20 +440,20 @@ namespace Entity.Shapes
                 // Stiffener i is placed at H × (i + 1) / (Nleft + 1), which spaces them evenly.
                 // With H = 2 and Nleft = 3 this gives 0.5, 1.0 and 1.5.
                 var H0 = (Nleft + 1) / (i + 1);
-                VerticalStiffener.DrawStiffener(Tleft, H / H0, OrientDirection.RIGHT, offsetX, offsetY);
+                VerticalStiffener.DrawStiffener(Tleft, H / H0, OrientDirection.Right, offsetX, offsetY);
             }
 
             for (int i = 0; i < Ntop; i++)
             {
                 // The same even spacing is applied along WidthTop, measured from the left edge.
                 var W0 = (Ntop + 1) / (i + 1);
-                HorizontalStiffener.DrawStiffener(WidthTop / W0, H - Ttop, OrientDirection.BOTTOM, offsetX, offsetY);
+                HorizontalStiffener.DrawStiffener(WidthTop / W0, H - Ttop, OrientDirection.Down, offsetX, offsetY);
             }
 
             for (int i = 0; i < Nbottom; i++)
             {
                 var W0 = (Nbottom + 1) / (i + 1);
-                HorizontalStiffener.DrawStiffener(WidthBottom / W0, Tbottom, OrientDirection.TOP, offsetX, offsetY);
+                HorizontalStiffener.DrawStiffener(WidthBottom / W0, Tbottom, OrientDirection.Up, offsetX, offsetY);
             }
 
             for (int i = 0; i < Nright; i++)
@@ -461,7 +461,7 @@ namespace Entity.Shapes
                 // Right-wall stiffeners are spaced only over the vertical part above HAnglePart,
                 // for example at 0.934 + 1.066 / 2 ≈ 1.467 when Nright = 1.
                 var H0 = (Nright + 1) / (i + 1);
-                VerticalStiffener.DrawStiffener(WidthTop - Tright, HAnglePart + (H - HAnglePart) / H0, OrientDirection.LEFT, offsetX, offsetY);
+                VerticalStiffener.DrawStiffener(WidthTop - Tright, HAnglePart + (H - HAnglePart) / H0, OrientDirection.Left, offsetX, offsetY);
             }
         }
 

@@ -17,12 +17,12 @@ namespace Entity.Shapes
         /// <summary>
         /// Sekcijas forma
         /// </summary>
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.RECTANGULAR_BAR;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.RectangleBar;
 
         /// <summary>
         /// Stinguma veids
         /// </summary>
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.OX;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
 
         /// <summary>
         /// Korpusa augstums
@@ -49,7 +49,7 @@ namespace Entity.Shapes
         /// </summary>
         public override ShapeType Type
         {
-            get => ShapeType.RECTANGULAR_BAR;
+            get => ShapeType.RectangularBarSection;
         }
 
         public override System.Drawing.Bitmap GetPicture
@@ -167,28 +167,28 @@ namespace Entity.Shapes
             Point3D point1 = null, point2 = null, point3 = null, point4 = null;
             // Each orientation places the corners at ± the centroid offsets, with the axes swapped
             // for top and bottom. Any other orientation value leaves the points null.
-            if (Orientation == OrientDirection.RIGHT)
+            if (Orientation == OrientDirection.Right)
             {
                 point1 = new Point3D(-CalculateCentroidY(), -CalculateCentroidZ(), 0);
                 point2 = new Point3D(CalculateCentroidY(), -CalculateCentroidZ(), 0);
                 point3 = new Point3D(CalculateCentroidY(), CalculateCentroidZ(), 0);
                 point4 = new Point3D(-CalculateCentroidY(), CalculateCentroidZ(), 0);
             }
-            else if (Orientation == OrientDirection.LEFT)
+            else if (Orientation == OrientDirection.Left)
             {
                 point1 = new Point3D(CalculateCentroidY(), CalculateCentroidZ(), 0);
                 point2 = new Point3D(-CalculateCentroidY(), CalculateCentroidZ(), 0);
                 point3 = new Point3D(-CalculateCentroidY(), -CalculateCentroidZ(), 0);
                 point4 = new Point3D(CalculateCentroidY(), -CalculateCentroidZ(), 0);
             }
-            else if (Orientation == OrientDirection.TOP)
+            else if (Orientation == OrientDirection.Up)
             {
                 point1 = new Point3D(-CalculateCentroidZ(), -CalculateCentroidY(), 0);
                 point2 = new Point3D(CalculateCentroidZ(), -CalculateCentroidY(), 0);
                 point3 = new Point3D(CalculateCentroidZ(), CalculateCentroidY(), 0);
                 point4 = new Point3D(-CalculateCentroidZ(), CalculateCentroidY(), 0);
             }
-            else if (Orientation == OrientDirection.BOTTOM)
+            else if (Orientation == OrientDirection.Down)
             {
                 point1 = new Point3D(CalculateCentroidZ(), CalculateCentroidY(), 0);
                 point2 = new Point3D(-CalculateCentroidZ(), CalculateCentroidY(), 0);

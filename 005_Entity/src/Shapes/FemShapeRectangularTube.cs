@@ -1,7 +1,5 @@
-using Entity.Abstract;
 using Entity.Shapes;
 using ModelInterface;
-using ModelInterface.ColorConstraints;
 using ModelInterface.Shape;
 using System;
 using System.Collections.Generic;
@@ -16,9 +14,9 @@ namespace Entity.Shapes
     public class FemShapeRectangularTube : FemShapeRectangularTubeBase, IShapeThickness, IFemapDimensions, IShapeAreaCalculated
     {
         #region Properties
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.STREC;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.RectangularTube;
         public override SectionStiffenedType StiffenedType => SectionStiffenedType.Stiffened;
-        public override ShapeType Type => ShapeType.RectangularTube;
+        public override ShapeType Type => ShapeType.RectangularTubeSection;
         /// <summary>
         /// Every dimension property reads and writes FemDimensions, so FemDimensions must be
         /// allocated before any of them is touched.

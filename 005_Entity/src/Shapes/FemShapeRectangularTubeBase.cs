@@ -1,7 +1,5 @@
-using Entity.Abstract;
 using Entity.Shapes;
 using ModelInterface;
-using ModelInterface.FemapProperty;
 using ModelInterface.Material;
 using ModelInterface.Shape;
 using System;
@@ -20,7 +18,7 @@ namespace Entity.Shapes
         public abstract double ThicknessTop { get; protected set; }
         public abstract double ThicknessBottom { get; protected set; }
         public abstract double ThicknessRight { get; protected set; }
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.STREC;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.RectangularTube;
         protected double VerticalDistance { get => Height; }
         protected double HorizontalDistance { get => Width; }
         /// <summary>

@@ -1,7 +1,5 @@
-using Entity.Abstract;
 using Entity.Shapes;
 using ModelInterface;
-using ModelInterface.ColorConstraints;
 using ModelInterface.Shape;
 using System;
 using System.Collections.Generic;
@@ -16,7 +14,7 @@ namespace Entity.Shapes
     public class FemShapeTrapezoidalBar : FemShape, IFemapDimensions, IShapeAreaCalculated
     {
         #region Properties
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.STRAP;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.TrapezoidalBar;
         public override SectionStiffenedType StiffenedType => SectionStiffenedType.Stiffened;
         public override double Height { get => FemDimensions[0]; protected set => FemDimensions[0] = value; }
         /// <summary>
@@ -25,7 +23,7 @@ namespace Entity.Shapes
         public override double Width => WidthBottom > WidthTop ? WidthBottom : WidthTop;
         public double WidthTop { get => FemDimensions[1]; private set => FemDimensions[1] = value; }
         public double WidthBottom { get => FemDimensions[2]; private set => FemDimensions[2] = value; }
-        public override ShapeType Type => ShapeType.Trapezoidal;
+        public override ShapeType Type => ShapeType.TrapezoidalBarSection;
         #endregion
         public override Bitmap GetPicture => Entity.Properties.Resources.TrapezoidalBar;
 

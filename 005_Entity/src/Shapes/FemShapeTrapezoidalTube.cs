@@ -1,8 +1,6 @@
 namespace Entity.Shapes;
 
-using Collections;
 using CommonInterfaces;
-using Extensions;
 using ModelInterface;
 using ModelInterface.Shape;
 using SharedResources;
@@ -16,9 +14,9 @@ using System.Drawing;
 /// </summary>
 public class FemShapeTrapezoidalTube : FemShape, IShapeThickness, IFemapDimensions, IShapeAreaCalculated
 {
-    public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.STRAIGHT_TRAPEZOID;
+    public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.TrapezoidalTube;
 
-    public override SectionStiffenedType StiffenedType => SectionStiffenedType.STIFFENED;
+    public override SectionStiffenedType StiffenedType => SectionStiffenedType.Stiffened;
 
     public override double Height
     {
@@ -59,7 +57,7 @@ public class FemShapeTrapezoidalTube : FemShape, IShapeThickness, IFemapDimensio
         private set => this.FemDimensions[3] = value;
     }
 
-    public override ShapeType Type => ShapeType.Trapezoid;
+    public override ShapeType Type => ShapeType.TrapezoidalTubeSection;
 
     /// <summary>
     /// Outer and inner outlines are both centred on the origin; the drawer cuts the inner one out
@@ -216,12 +214,12 @@ public class FemShapeTrapezoidalTube : FemShape, IShapeThickness, IFemapDimensio
     {
         double additionalY = 0;
         double additionalZ = 0;
-        if (this.Orientation == OrientDirection.OdZ || this.Orientation == OrientDirection.OdZNegativ)
+        if (this.Orientation == OrientDirection.Up || this.Orientation == OrientDirection.Down)
         {
             additionalY += this.NeutralAxisOffsetY;
             additionalZ += this.NeutralAxisOffsetZ;
         }
-        else if (this.Orientation == OrientDirection.OdY || this.Orientation == OrientDirection.OdYNegativ)
+        else if (this.Orientation == OrientDirection.Right || this.Orientation == OrientDirection.Left)
         {
             additionalY += this.NeutralAxisOffsetZ;
             additionalZ += this.NeutralAxisOffsetY;
@@ -232,7 +230,7 @@ public class FemShapeTrapezoidalTube : FemShape, IShapeThickness, IFemapDimensio
         Point3D? p2 = null;
         Point3D? p3 = null;
         Point3D? p4 = null;
-        if (this.Orientation == OrientDirection.OdZ)
+        if (this.Orientation == OrientDirection.Up)
         {
             p1 = new Point3D(-this.CalculateCentroidY() + this.Thickness / 2 + additionalY, -this.CalculateCentroidZ() + this.Thickness / 2 + additionalZ, 0);
             p2 = new Point3D(this.CalculateCentroidY() - this.Thickness / 2 + additionalY, -this.CalculateCentroidZ() + this.Thickness / 2 + additionalZ, 0);
@@ -240,21 +238,21 @@ public class FemShapeTrapezoidalTube : FemShape, IShapeThickness, IFemapDimensio
             p3 = new Point3D(this.CalculateCentroidY() - ((this.WidthBottom / 2) - (this.WidthTop / 2)) - (this.Thickness / 2) + additionalY, -this.CalculateCentroidZ() + this.Height - (this.Thickness / 2) + additionalZ, 0);
             p4 = new Point3D(-this.CalculateCentroidY() + ((this.WidthBottom / 2) - (this.WidthTop / 2)) + (this.Thickness / 2) + additionalY, -this.CalculateCentroidZ() + this.Height - (this.Thickness / 2) + additionalZ, 0);
         }
-        else if (this.Orientation == OrientDirection.OdZNegativ)
+        else if (this.Orientation == OrientDirection.Down)
         {
             p1 = new Point3D(this.CalculateCentroidY() - this.Thickness / 2 + additionalY, this.CalculateCentroidZ() - this.Thickness / 2 + additionalZ, 0);
             p2 = new Point3D(-this.CalculateCentroidY() + this.Thickness / 2 + additionalY, this.CalculateCentroidZ() - this.Thickness / 2 + additionalZ, 0);
             p3 = new Point3D(-this.CalculateCentroidY() + ((this.WidthBottom / 2) - (this.WidthTop / 2)) + (this.Thickness / 2) + additionalY, this.CalculateCentroidZ() - this.Height + (this.Thickness / 2) + additionalZ, 0);
             p4 = new Point3D(this.CalculateCentroidY() - ((this.WidthBottom / 2) - (this.WidthTop / 2)) - (this.Thickness / 2) + additionalY, this.CalculateCentroidZ() - this.Height + (this.Thickness / 2) + additionalZ, 0);
         }
-        else if (this.Orientation == OrientDirection.OdY)
+        else if (this.Orientation == OrientDirection.Right)
         {
             p1 = new Point3D(-this.CalculateCentroidZ() + this.Thickness / 2 + additionalY, -this.CalculateCentroidY() + this.Thickness / 2 + additionalZ, 0);
             p2 = new Point3D(this.CalculateCentroidZ() - this.Thickness / 2 + additionalY, -this.CalculateCentroidY() + this.Thickness / 2 + additionalZ, 0);
             p3 = new Point3D(this.CalculateCentroidZ() - ((this.WidthBottom / 2) - (this.WidthTop / 2)) - (this.Thickness / 2) + additionalY, -this.CalculateCentroidY() + this.Height - (this.Thickness / 2) + additionalZ, 0);
             p4 = new Point3D(-this.CalculateCentroidZ() + ((this.WidthBottom / 2) - (this.WidthTop / 2)) + (this.Thickness / 2) + additionalY, -this.CalculateCentroidY() + this.Height - (this.Thickness / 2) + additionalZ, 0);
         }
-        else if (this.Orientation == OrientDirection.OdYNegativ)
+        else if (this.Orientation == OrientDirection.Left)
         {
             p1 = new Point3D(this.CalculateCentroidZ() - this.Thickness / 2 + additionalY, this.CalculateCentroidY() - this.Thickness / 2 + additionalZ, 0);
             p2 = new Point3D(-this.CalculateCentroidZ() + this.Thickness / 2 + additionalY, this.CalculateCentroidY() - this.Thickness / 2 + additionalZ, 0);

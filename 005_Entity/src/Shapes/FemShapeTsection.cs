@@ -1,6 +1,4 @@
-using Collections;
 using CommonInterfaces;
-using Extensions;
 using SharedResources;
 using System;
 using System.Collections.Generic;
@@ -18,7 +16,7 @@ public class FemShapeTsection : FemShapeTBase, IShapeFlange, IFemapDimensions, I
 {
     public override Bitmap GetPicture => global::Entity.Properties.Resources.StandardT;
 
-    public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.T_SECTION;
+    public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Tbeam;
 
     /// <summary>
     /// The names cross over: WebThickness reads ThicknessFlange and TopFlangeThickness reads
@@ -48,7 +46,7 @@ public class FemShapeTsection : FemShapeTBase, IShapeFlange, IFemapDimensions, I
     /// </summary>
     public double AreaSymmetric => ((this.Height - this.TopFlangeThickness) * this.WebThickness) + (this.TopFlangeWidth * this.TopFlangeThickness);
 
-    public override SectionStiffenedType StiffenedType => SectionStiffenedType.CLOSED;
+    public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
 
     public override double Height
     {
@@ -81,7 +79,7 @@ public class FemShapeTsection : FemShapeTBase, IShapeFlange, IFemapDimensions, I
         return this.IsOrientationHorizontal();
     }
 
-    public override ShapeType Type => ShapeType.TShape;
+    public override ShapeType Type => ShapeType.Tshape;
 
     public override Bitmap GetDescriptionPicture(int width, int height, bool showAxis, bool showPoints, bool showPointNumbers, Font font)
     {
@@ -128,12 +126,12 @@ public class FemShapeTsection : FemShapeTBase, IShapeFlange, IFemapDimensions, I
     {
         double additionalY = 0;
         double additionalZ = 0;
-        if (this.Orientation == OrientDirection.OdZ || this.Orientation == OrientDirection.OdZNegativ)
+        if (this.Orientation == OrientDirection.Up || this.Orientation == OrientDirection.Down)
         {
             additionalY += this.NeutralAxisOffsetY;
             additionalZ += this.NeutralAxisOffsetZ;
         }
-        else if (this.Orientation == OrientDirection.OdY || this.Orientation == OrientDirection.OdYNegativ)
+        else if (this.Orientation == OrientDirection.Right || this.Orientation == OrientDirection.Left)
         {
             additionalY += this.NeutralAxisOffsetZ;
             additionalZ += this.NeutralAxisOffsetY;
@@ -143,7 +141,7 @@ public class FemShapeTsection : FemShapeTBase, IShapeFlange, IFemapDimensions, I
         Point3D? p2 = null;
         Point3D? p3 = null;
         Point3D? p4 = null;
-        if (this.Orientation == OrientDirection.OdZ)
+        if (this.Orientation == OrientDirection.Up)
         {
             // The flange mid-line lies at Height minus half the flange thickness from the web end,
             // measured from the centroid.
@@ -152,21 +150,21 @@ public class FemShapeTsection : FemShapeTBase, IShapeFlange, IFemapDimensions, I
             p3 = new Point3D(this.CalculateCentroidY() + additionalY, -this.CalculateCentroidZ() + this.Height - this.ThicknessWeb / 2 + additionalZ, 0);
             p4 = new Point3D(additionalY, -this.CalculateCentroidZ() + additionalZ, 0);
         }
-        else if (this.Orientation == OrientDirection.OdZNegativ)
+        else if (this.Orientation == OrientDirection.Down)
         {
             p1 = new Point3D(this.CalculateCentroidY() + additionalY, this.CalculateCentroidZ() - this.Height + this.ThicknessWeb / 2 + additionalZ, 0);
             p2 = new Point3D(additionalY, this.CalculateCentroidZ() - this.Height + this.ThicknessWeb / 2 + additionalZ, 0);
             p3 = new Point3D(-this.CalculateCentroidY() + additionalY, this.CalculateCentroidZ() - this.Height + this.ThicknessWeb / 2 + additionalZ, 0);
             p4 = new Point3D(additionalY, this.CalculateCentroidZ() + additionalZ, 0);
         }
-        else if (this.Orientation == OrientDirection.OdY)
+        else if (this.Orientation == OrientDirection.Right)
         {
             p1 = new Point3D(-this.CalculateCentroidZ() + additionalY, -this.CalculateCentroidY() + this.Height - this.ThicknessWeb / 2 + additionalZ, 0);
             p2 = new Point3D(additionalY, -this.CalculateCentroidY() + this.Height - this.ThicknessWeb / 2 + additionalZ, 0);
             p3 = new Point3D(this.CalculateCentroidZ() + additionalY, -this.CalculateCentroidY() + this.Height - this.ThicknessWeb / 2 + additionalZ, 0);
             p4 = new Point3D(additionalY, -this.CalculateCentroidY() + additionalZ, 0);
         }
-        else if (this.Orientation == OrientDirection.OdYNegativ)
+        else if (this.Orientation == OrientDirection.Left)
         {
             p1 = new Point3D(this.CalculateCentroidZ() + additionalY, this.CalculateCentroidY() - this.Height + this.ThicknessWeb / 2 + additionalZ, 0);
             p2 = new Point3D(additionalY, this.CalculateCentroidY() - this.Height + this.ThicknessWeb / 2 + additionalZ, 0);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using Entity.Enums;
 using Entity.Properties;
 using ModelInterface.Shape;
 
@@ -11,7 +10,7 @@ namespace Entity.Shapes;
 public class FemShapeWithRail : FemShapeGeneral, IShapeBoxWithStiffeners
 {
     public override Bitmap GetPicture => Resources.Shape2;
-    public override ShapeType Type => ShapeType.ShapeWithRails;
+    public override ShapeType Type => ShapeType.DaltedorBoxWith2Rails;
     public override Bitmap GetIcon => Resources.Shape2Icon;
 
     /// <summary>

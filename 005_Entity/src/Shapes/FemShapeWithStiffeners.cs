@@ -16,7 +16,7 @@ namespace Entity.Shapes
 		/// <summary>
 		/// Тип формы
 		/// </summary>
-		public override ShapeType Type => ShapeType.SplitedOnetrapeze;
+		public override ShapeType Type => ShapeType.DaltedorBoxWithStiffeners;
 		#endregion // ShapeType
 
 		#region Picture

@@ -16,7 +16,7 @@ namespace Entity.Shapes
         /// <summary>
         /// Тип формы КЭ
         /// </summary>
-        public override ShapeType Type => ShapeType.BOX_WITH_STIFFENERS;
+        public override ShapeType Type => ShapeType.DaltedorBoxWithStiffenersWithTowers;
 
         /// <summary>
         /// Возвращает изображение соответствующей формы
@@ -586,7 +586,7 @@ namespace Entity.Shapes
                 // The stiffeners are stepped inward from W/2 by the top spacing. With count n, the
                 // last one sits at W/2 - n * spacing, one gap away from the inner face of the left
                 // wall.
-                stiffener.DrawStiffener(-H / 2 + Ttop, W / 2 - (i + 1) * DistanceBetweenTopStiffeners, OrientDirection.Top, offsetX, offsetY);
+                stiffener.DrawStiffener(-H / 2 + Ttop, W / 2 - (i + 1) * DistanceBetweenTopStiffeners, OrientDirection.Up, offsetX, offsetY);
             }
         }
 

@@ -11,7 +11,7 @@ namespace Entity.Shapes
 	{
 		public override ShapeType Type
 		{
-			get { return ShapeType.ShapeWithTowers4StiffenersAtBottom; }
+			get { return ShapeType.BoxRail4BottomStiffener; }
 		}
 
 		public override Bitmap GetPicture

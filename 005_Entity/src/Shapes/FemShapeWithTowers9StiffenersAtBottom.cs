@@ -12,7 +12,7 @@ namespace Entity.Shapes
 	{
 		public override ShapeType Type
 		{
-			get { return ShapeType.ShapeWithTowers9StiffenersAtBottom; }
+			get { return ShapeType.BoxRail9BottomStiffener; }
 		}
 
 		public override Bitmap GetPicture

@@ -216,7 +216,7 @@ namespace Entity.Shapes
                     }
 
                     break;
-                case ModelInterface.Shape.OrientDirection.Top:
+                case ModelInterface.Shape.OrientDirection.Up:
                     if (isLeftHandedCoordinateSystem)
                     {
                         DrawOrientationVerticalArrow(graphics, centerX, centerY, "y", 1);
@@ -242,7 +242,7 @@ namespace Entity.Shapes
                     }
 
                     break;
-                case ModelInterface.Shape.OrientDirection.Bottom:
+                case ModelInterface.Shape.OrientDirection.Down:
                     if (isLeftHandedCoordinateSystem)
                     {
                         DrawOrientationVerticalArrow(graphics, centerX, centerY, "y", -1);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace Entity.Shapes
 {
@@ -179,6 +180,30 @@ namespace Entity.Shapes
             var Zz = (height - 2 * tf) * Math.Pow(tw, 2) / 4 + 2 * (tf * Math.Pow(width, 2)) / 4;
 
             return Zz;
+        }
+
+        /// <summary>
+        /// Plastic section modulus of a section made of rectangles {y0, y1, z0, z1}, for fibres
+        /// along Y (alongY) or along Z: the first moments of area on both sides of the axis that
+        /// halves the area.
+        /// </summary>
+        public static double CalculatePlasticModulus(double[][] rectangles, bool alongY)
+        {
+            var parts = rectangles.Select(r => alongY ? new[] { r[0], r[1], r[3] - r[2] } : new[] { r[2], r[3], r[1] - r[0] }).ToList();
+            double halfArea = parts.Sum(p => (p[1] - p[0]) * p[2]) / 2;
+            double low = parts.Min(p => p[0]);
+            double high = parts.Max(p => p[1]);
+            for (int i = 0; i < 100; i++)
+            {
+                double mid = (low + high) / 2;
+                double below = parts.Sum(p => Math.Max(0, Math.Min(p[1], mid) - p[0]) * p[2]);
+                if (below < halfArea) low = mid;
+                else high = mid;
+            }
+
+            double axis = (low + high) / 2;
+            // Integral of |x - axis| over [a, b] is (s(b) (b - axis)^2 - s(a) (a - axis)^2) / 2.
+            return parts.Sum(p => p[2] * (Math.Sign(p[1] - axis) * Math.Pow(p[1] - axis, 2) - Math.Sign(p[0] - axis) * Math.Pow(p[0] - axis, 2)) / 2);
         }
     }
 }

@@ -30,10 +30,10 @@ namespace Entity.Shapes
     /// </summary>
     public class FemShapeZ : FemShape, IShapeThickness, IFemapDimensions
     {
-        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.DaltedorShapeType_Z_Section;
+        public override DaltedorShapeType DaltedorSectionType => DaltedorShapeType.Z;
         public override Bitmap GetPicture { get => Properties.Resources.StandardZ; }
 
-        public override SectionStiffenedType StiffenedType => SectionStiffenedType.UnStiffened;
+        public override SectionStiffenedType StiffenedType => SectionStiffenedType.Unstiffened;
 
         public override double Height
         {
@@ -85,7 +85,7 @@ namespace Entity.Shapes
             private set => FemDimensions[4] = value;
         }
 
-        public override ShapeType Type => ShapeType.ZProfile;
+        public override ShapeType Type => ShapeType.ZSection;
 
 
         /// <summary>
@@ -153,12 +153,12 @@ namespace Entity.Shapes
             double zOffset = 0;
             // The neutral axis offsets swap axes for the plus orientations, because the section
             // axes are turned there.
-            if (this.Orientation == OrientDirection.Minus_Y || this.Orientation == OrientDirection.Minus_Z)
+            if (this.Orientation == OrientDirection.Left || this.Orientation == OrientDirection.Down)
             {
                 yOffset += NeutralAxisOffsetY;
                 zOffset += NeutralAxisOffsetZ;
             }
-            else if (this.Orientation == OrientDirection.Plus_Y || this.Orientation == OrientDirection.Plus_Z)
+            else if (this.Orientation == OrientDirection.Right || this.Orientation == OrientDirection.Up)
             {
                 yOffset += NeutralAxisOffsetZ;
                 zOffset += NeutralAxisOffsetY;
@@ -171,7 +171,7 @@ namespace Entity.Shapes
             Point3D point4BottomFlange = null;
             // Flange lines sit at half the flange thickness in from the outer faces, and the web
             // line at half the web thickness in from its outer face.
-            if (this.Orientation == OrientDirection.Minus_Y) // 2 - Z | 1 - Y
+            if (this.Orientation == OrientDirection.Left) // 2 - Z | 1 - Y
             {
                 point1TopFlange = new Point3D(
                     -CalculateCentroidY() + yOffset, -CalculateCentroidZ() + this.Height - this.ThicknessTop / 2 + zOffset, 0);
@@ -184,7 +184,7 @@ namespace Entity.Shapes
                 point4BottomFlange = new Point3D(-CalculateCentroidY() + this.WidthTop - this.Thickness + this.WidthBottom + yOffset,
                     -CalculateCentroidZ() + this.ThicknessBottom / 2 + zOffset, 0);
             }
-            else if (this.Orientation == OrientDirection.Minus_Z) // 3 - Y | 2 -- Z
+            else if (this.Orientation == OrientDirection.Down) // 3 - Y | 2 -- Z
             {
                 point1TopFlange = new Point3D(
                     CalculateCentroidY() + yOffset,
@@ -203,7 +203,7 @@ namespace Entity.Shapes
                     CalculateCentroidZ() - this.ThicknessBottom / 2 + zOffset,
                     0);
             }
-            else if (this.Orientation == OrientDirection.Plus_Y) // 0 - Z | 3 - Y
+            else if (this.Orientation == OrientDirection.Right) // 0 - Z | 3 - Y
             {
                 point1TopFlange = new Point3D(
                     CalculateCentroidZ() + yOffset,
@@ -222,7 +222,7 @@ namespace Entity.Shapes
                     -CalculateCentroidY() + this.ThicknessBottom / 2 + zOffset,
                     0);
             }
-            else if (this.Orientation == OrientDirection.Plus_Z) // 1 - Z | 0 - Y
+            else if (this.Orientation == OrientDirection.Up) // 1 - Z | 0 - Y
             {
                 point1TopFlange = new Point3D(
                     -CalculateCentroidZ() + yOffset,

@@ -200,7 +200,7 @@ namespace Entity.Shapes
                 _drawer.DrawSurface(rightLeg);
                 _drawer.DrawSurface(leftLeg);
             }
-            else if (direction == OrientDirection.Top)
+            else if (direction == OrientDirection.Up)
             {
                 List<double[]> lowerLeg = new List<double[]>()
                 {
@@ -306,7 +306,7 @@ namespace Entity.Shapes
                 _drawer.DrawSurface(rightLeg);
                 _drawer.DrawSurface(leftLeg);
             }
-            else if (direction == OrientDirection.Top)
+            else if (direction == OrientDirection.Up)
             {
                 List<double[]> lowerLeg = new List<double[]>()
                 {
@@ -407,7 +407,7 @@ namespace Entity.Shapes
                 _drawer.DrawSurface(rightLeg);
                 _drawer.DrawSurface(leftLeg);
             }
-            else if (direction == OrientDirection.Top)
+            else if (direction == OrientDirection.Up)
             {
                 List<double[]> lowerLeg = new List<double[]>()
                 {
@@ -512,7 +512,7 @@ namespace Entity.Shapes
                 _drawer.DrawSurface(rightLeg);
                 _drawer.DrawSurface(leftLeg);
             }
-            else if (direction == OrientDirection.Top)
+            else if (direction == OrientDirection.Up)
             {
                 List<double[]> lowerLeg = new List<double[]>()
                 {

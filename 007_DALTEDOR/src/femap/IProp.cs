@@ -215,7 +215,7 @@ namespace femap
 		/// <param name="stress_recovery">True for computation of stress recovery points, FALSE for no computation</param>
 		[DispId(20008)]
 		[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
-		zReturnCode ComputeStdShape([In] zShapeStandard shapeID, [In][MarshalAs(UnmanagedType.Struct)] object dimensions, [In] zShapeOrient sOrient, [In] zShapeEvaluator EvalMethod, [In] bool shear_center_offset, [In] bool Warping, [In] bool stress_recovery);
+		zReturnCode ComputeStdShape([In] int shapeID, [In][MarshalAs(UnmanagedType.Struct)] object dimensions, [In] zShapeOrient sOrient, [In] zShapeEvaluator EvalMethod, [In] bool shear_center_offset, [In] bool Warping, [In] bool stress_recovery);
 
 		/// <summary>
 		/// Computes shape and section properties given "general" shape, which must already be

@@ -30,18 +30,18 @@ namespace DALTEDOR.Model.DragCoefficients
 
         public string Title => Coefficient?.Title;
         /// <summary>
-        /// With no coefficient assigned, this reads as value 0 and type Component, and the title,
+        /// With no coefficient assigned, this reads as value 0 and type CwYWind, and the title,
         /// elements and properties read as null.
         /// </summary>
         public double Value => Coefficient?.Value ?? 0;
-        public ElementCoefficientType ElementCoefficientType => Coefficient?.Type ?? ElementCoefficientType.Component;
+        public ElementCoefficientType ElementCoefficientType => Coefficient?.Type ?? ElementCoefficientType.CwYWind;
 
         public double Slenderness { get; set; }
         public double Length { get; set; }
-        public List<int> Elements => Coefficient?.Selection.GetEntitiesIDs(MeshType.Elements).ToList();
+        public List<int> Elements => Coefficient?.Selection.GetEntitiesIDs(MeshType.Element).ToList();
 
         public List<int> Properties =>
-            Coefficient?.Selection.Model.GetPropertiesByElements(Coefficient?.Selection.GetEntitiesIDs(MeshType.Elements))
+            Coefficient?.Selection.Model.GetPropertiesByElements(Coefficient?.Selection.GetEntitiesIDs(MeshType.Element))
                 .Select(prop => prop.Id).ToList();
 
         public double Ratio { get; set; }

@@ -117,8 +117,8 @@ namespace DALTEDOR.Model.DragCoefficients
                 // Slenderness uses the larger section dimension, e.g. length 3000 with a 200 x 100
                 // section gives 15, which is column 2 (<= 20).
                 var drag = new DragCoefficientCalculationEntry(length / Math.Max(p.Height, p.Width), length, member, GetRatio(p.ShapeA), lengthType);
-                var rule = new SelectionRule(_model, _recognitionTools);
-                var condition = new ConditionObject(_model, ConditionOperation.Or, pg.Select(x => x.Id).ToArray());
+                var rule = new SelectionRule(_model, _recognitionTools, MeshType.Element);
+                var condition = new ConditionObject(_model, ConditionOperation.Add, pg.Select(x => x.Id).ToArray(), ConditionObjectType.Elements);
                 rule.Conditions.Add(condition);
 
                 double value = 0;
@@ -127,19 +127,19 @@ namespace DALTEDOR.Model.DragCoefficients
 
                 switch (p.ShapeA.DaltedorSectionType)
                 {
-                    case DaltedorShapeType.CircularPipe:
-                    case DaltedorShapeType.CircularSolid:
+                    case DaltedorShapeType.CircleTube:
+                    case DaltedorShapeType.CircleBar:
                         value = DragTableCircularSectionsMax[GetSlendernessIndex(drag.Slenderness)];
                         femDragTableType = FemDragTableType.Circular;
                         break;
 
-                    case DaltedorShapeType.RectangularHollow:
-                    case DaltedorShapeType.RectangularSolid:
+                    case DaltedorShapeType.RectangularTube:
+                    case DaltedorShapeType.RectangleBar:
                         {
                             // The size limits of 356, 457 and 254 are in millimetres, so section
                             // dimensions are converted before they are compared.
                             var convertionCoefficient =
-                                _projectSettings.UnitSystem.GetLengthConvertionCoefficient(UnitLengthType.Mm); // mm
+                                _projectSettings.UnitSystem.GetLengthConvertionCoefficient(UnitLengthType.Millimeter); // mm
                             var height = p.ShapeA.Height * convertionCoefficient;
                             var width = p.ShapeA.Width * convertionCoefficient;
                             var ratioIndex = GetRatioIndex(drag.Ratio);
@@ -167,9 +167,9 @@ namespace DALTEDOR.Model.DragCoefficients
                         }
                         break;
 
-                    case DaltedorShapeType.LAngle:
-                    case DaltedorShapeType.RAngle:
-                    case DaltedorShapeType.I:
+                    case DaltedorShapeType.LBeam:
+                    case DaltedorShapeType.CBeam:
+                    case DaltedorShapeType.Ibeam:
                         value = DragTableRolledSections[GetSlendernessIndex(drag.Slenderness)];
                         femDragTableType = FemDragTableType.Rolled;
                         break;
@@ -223,9 +223,9 @@ namespace DALTEDOR.Model.DragCoefficients
         {
             switch (_type)
             {
-                case ElementCoefficientType.Y:
+                case ElementCoefficientType.CwYWind:
                     return shape.Zdistance / shape.Ydistance;
-                case ElementCoefficientType.Z:
+                case ElementCoefficientType.CwZWind:
                     return shape.Ydistance / shape.Zdistance;
                 default:
                     return 0;
@@ -267,13 +267,13 @@ namespace DALTEDOR.Model.DragCoefficients
         {
             switch (_type)
             {
-                case ElementCoefficientType.Y:
+                case ElementCoefficientType.CwYWind:
                 case ElementCoefficientType.ZVDsLowerThan6:
                 case ElementCoefficientType.ZRatioEqOrLessThan5:
                 case ElementCoefficientType.ZRatioBiggerThan5:
                     return _recognitionTools.BeamMemberFinder.LengthY;
 
-                case ElementCoefficientType.Z:
+                case ElementCoefficientType.CwZWind:
                 case ElementCoefficientType.YVDsLowerThan6:
                 case ElementCoefficientType.YRatioEqOrLessThan5:
                 case ElementCoefficientType.YRatioBiggerThan5:

@@ -1,4 +1,3 @@
-using Collections;
 using ModelInterface;
 using ModelInterface.Weld_Finder;
 using DALTEDOR.Collections.Collections;
@@ -15,7 +14,7 @@ namespace DALTEDOR.Model.Entity
   /// </summary>
   public class AssemblyDaltedor : EntityIdTitle
   {
-    public override EntityType EntityType => EntityType.Assembly;
+    public override EntityType EntityType => EntityType.Components;
 
     public SelectionRule Selection
     {
@@ -52,7 +51,7 @@ namespace DALTEDOR.Model.Entity
     public AssemblyDaltedor(int id, string title, string description, IModel model, IRecognitionTools recognitionTools)
       : base(id, title, description)
     {
-      _selection = new SelectionRule(model, recognitionTools, MeshType.Daltedor);
+      _selection = new SelectionRule(model, recognitionTools, MeshType.Element);
     }
 
     /// <summary>

@@ -17,6 +17,7 @@ using ModelInterface.Component;
 using System.Collections.Generic;
 using System.Linq;
 using Entity.Settings;
+using AppName = ModelInterface.AppName;
 
 namespace DALTEDOR.Model.Entity
 {
@@ -28,7 +29,7 @@ namespace DALTEDOR.Model.Entity
     {
         public ISelectionRule Selection { get; private set; }
 
-        public override EntityType EntityType => EntityType.Component;
+        public override EntityType EntityType => EntityType.Components;
 
         public override string EntityTypeDescription => Resources.Component;
 
@@ -41,7 +42,7 @@ namespace DALTEDOR.Model.Entity
             return this.Selection.GetEntitiesIDs(type);
         }
 
-        public string TypeToString => Type == MeshType.Elements ? Resources.Selection_TypeElements : Resources.Selection_TypeNodes;
+        public string TypeToString => Type == MeshType.Element ? Resources.Selection_TypeElements : Resources.Selection_TypeNodes;
 
         public Component(IModel model, string title, int id, ISelectionRule selection, string description = "") :
             base(id)
@@ -113,7 +114,7 @@ namespace DALTEDOR.Model.Entity
             {
                 int[] selectionIds = Items;
 
-                CustomDataTable ret = new CustomDataTable(new[] { Resources.Prop, Resources.Report_Value }, ResultColumnType.AlwaysString);
+                CustomDataTable ret = new CustomDataTable(new[] { Resources.Prop, Resources.Report_Value }, ResultColumnType.Text);
 
                 int rowNum = ret.AddRow();
                 ret.SetCellValue(rowNum, 0, Resources.Report_Count);
@@ -121,20 +122,20 @@ namespace DALTEDOR.Model.Entity
                 // a node count.
                 ret.SetCellValue(rowNum, 1, selectionIds.Length);
 
-                if (Type == MeshType.Elements)
+                if (Type == MeshType.Element)
                 {
                     if (Context.Get().AppType != AppName.Genie)
                     {
                         MassCog prop = Context.Get().FemApplication().CalculateMassAndCog(selectionIds);
 
-                        NumberStringConverter numConv = CategorySettings.NumberFormats[NumberFormatItems.Mass];
+                        NumberStringConverter numConv = CategorySettings.NumberFormats[(int)ResultGroup.Mass];
                         rowNum = ret.AddRow();
                         ret.SetCellValue(rowNum, 0, Resources.Report_Mass + massUnit);
                         // With no mass format configured, the invariant culture keeps the decimal
                         // separator independent of the locale.
                         ret.SetCellValue(rowNum, 1, (numConv == null) ? prop.TotalMass.ToString(CultureInfo.InvariantCulture) : numConv.Convert(prop.TotalMass));
 
-                        NumberStringConverter numConvLength = CategorySettings.NumberFormats[NumberFormatItems.Length];
+                        NumberStringConverter numConvLength = CategorySettings.NumberFormats[(int)ResultGroup.Length];
                         rowNum = ret.AddRow();
                         ret.SetCellValue(rowNum, 0, Resources.Report_GravityCenter + lengthUnit);
                         ret.SetCellValue(rowNum, 1, (numConvLength == null) ? GetCogFormatted(prop.Cog) : GetCogFormatted(numConvLength, prop.Cog));
@@ -145,10 +146,10 @@ namespace DALTEDOR.Model.Entity
                 {
                     // Extents always come from nodes, so element components are measured through
                     // their nodes.
-                    int[] items = Selection.Items(MeshType.Nodes);
+                    int[] items = Selection.Items(MeshType.Node);
                     Selection.Model.GetSelectionMinMax(items, out double[] minV, out double[] maxV);
 
-                    NumberStringConverter userFormat = CategorySettings.NumberFormats[NumberFormatItems.Length];
+                    NumberStringConverter userFormat = CategorySettings.NumberFormats[(int)ResultGroup.Length];
                     // The extent rows are added only when a length format is configured. Otherwise
                     // they are left out entirely.
                     if (userFormat != null)
@@ -260,7 +261,7 @@ namespace DALTEDOR.Model.Entity
         /// <summary>
         /// The given model is ignored. The ids come from this component's own selection.
         /// </summary>
-        public List<int> GetElementsIdsFromModel(IModel model) => GetItemsByType(MeshType.Elements).ToList();
+        public List<int> GetElementsIdsFromModel(IModel model) => GetItemsByType(MeshType.Element).ToList();
 
         private readonly IModel _model;
         private bool _disposedValue;

@@ -17,7 +17,7 @@ namespace DALTEDOR.Model.Entity
     public LabelOrientation Orientation { get; set; }
 
     public ShowOnLabel LabelType { get; set; } = ShowOnLabel.IdAndTitle;
-    public FemFontSize FontSize { get; set; } = FemFontSize.font10;
+    public FemFontSize FontSize { get; set; } = FemFontSize.Pt10;
     public virtual bool DisplayFullSelection { get; set; }
     public int FromTop { get; set; } = 5;
     /// <summary>
@@ -34,13 +34,13 @@ namespace DALTEDOR.Model.Entity
       switch (FontSize)
       {
         default: return 8;
-        case FemFontSize.font8: return 8;
-        case FemFontSize.font10: return 10;
-        case FemFontSize.font12: return 12;
-        case FemFontSize.font14: return 14;
-        case FemFontSize.font18: return 18;
-        case FemFontSize.font24: return 24;
-        case FemFontSize.font32: return 32;
+        case FemFontSize.Pt8: return 8;
+        case FemFontSize.Pt10: return 10;
+        case FemFontSize.Pt12: return 12;
+        case FemFontSize.Pt14: return 14;
+        case FemFontSize.Pt18: return 18;
+        case FemFontSize.Pt24: return 24;
+        case FemFontSize.Pt32: return 32;
       }
     }
 

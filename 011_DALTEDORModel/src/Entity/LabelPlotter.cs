@@ -35,39 +35,39 @@ namespace DALTEDOR.Model.Entity
         {
             FemColor.Red,
             FemColor.Aqua,
-            FemColor.PaleTurquoise,
-            FemColor.CoolBlue1,
-            FemColor.CoolBlue3,
-            FemColor.CoolBlue4,
-            FemColor.CoolBlue5,
-            FemColor.Electric,
-            FemColor.Medium_Slate_Blue,
-            FemColor.Crimson,
+            FemColor.LightBlue,
+            FemColor.Blue,
+            FemColor.DarkBlue,
+            FemColor.Purple,
+            FemColor.DarkPurple,
+            FemColor.Yellow,
+            FemColor.LightPink,
+            FemColor.Brown,
             FemColor.Orange,
-            FemColor.Goldenrod,
-            FemColor.DarkerYellowGreen,
-            FemColor.PurpleBlue1,
-            FemColor.Tan,
-            FemColor.Indigo,
+            FemColor.LightOrange,
+            FemColor.DarkGreen,
+            FemColor.Green,
+            FemColor.LightYellow,
+            FemColor.LightGreen,
         };
 
         private static readonly FemColor[] OrderedColors =
         {
             FemColor.Red,
-            FemColor.Electric,
-            FemColor.DarkerYellowGreen,
+            FemColor.Yellow,
+            FemColor.DarkGreen,
             FemColor.Orange,
-            FemColor.Tan,
-            FemColor.PaleTurquoise,
-            FemColor.CoolBlue5,
-            FemColor.CoolBlue4,
-            FemColor.CoolBlue1,
-            FemColor.PurpleBlue1,
-            FemColor.CoolBlue3,
-            FemColor.Indigo,
-            FemColor.Goldenrod,
-            FemColor.Crimson,
-            FemColor.Medium_Slate_Blue,
+            FemColor.LightYellow,
+            FemColor.LightBlue,
+            FemColor.DarkPurple,
+            FemColor.Purple,
+            FemColor.Blue,
+            FemColor.Green,
+            FemColor.DarkBlue,
+            FemColor.LightGreen,
+            FemColor.LightOrange,
+            FemColor.Brown,
+            FemColor.LightPink,
             FemColor.Aqua,
         };
 
@@ -86,7 +86,7 @@ namespace DALTEDOR.Model.Entity
         public LabelAndValuePlotData GetLabelPlotterLabeledData<T>(List<T> items, DisplayLabelsSettings settings,
             ISelectionRule selection) where T : IEntityIdTitle, IGetElementsFromModel
         {
-            var parentSelectionIds = new HashSet<int>(selection.GetEntitiesIDs(MeshType.Elements));
+            var parentSelectionIds = new HashSet<int>(selection.GetEntitiesIDs(MeshType.Element));
             var result = new LabelAndValuePlotData();
             var titles = new List<string>();
             var ids = new List<int>();
@@ -273,7 +273,7 @@ namespace DALTEDOR.Model.Entity
 
             // The order is reversed back so that colors[id] gives the label colour for colour id
             // id.
-            colors = colors.Reverse().ToArray();
+            colors = Enumerable.Reverse(colors).ToArray();
             if (!showTitle || plotData.Titles.All(string.IsNullOrEmpty))
             {
                 return ResultWithErrorMsg.Create(true);
@@ -286,7 +286,7 @@ namespace DALTEDOR.Model.Entity
                 labelSettings.ItemsPerRow = LocalColorsCount;
             }
 
-            var itemsInRow = labelSettings.Orientation == Orientation.Vertical
+            var itemsInRow = labelSettings.Orientation == LabelOrientation.Vertical
                 ? 1
                 : Math.Min(labelSettings.ItemsPerRow, plotData.Titles.Length);
 
@@ -321,7 +321,7 @@ namespace DALTEDOR.Model.Entity
                 legendColors.Add(colors[index]);
             }
 
-            var horizontalJustification = labelSettings.Orientation == Orientation.Vertical
+            var horizontalJustification = labelSettings.Orientation == LabelOrientation.Vertical
                 ? HorizontalJustification.Left
                 : HorizontalJustification.Right;
             Context.Get().FemApplication().PutTextsOnScreenWithFontSizeSet(plotData.Titles, legendCoordStart.ToArray(),

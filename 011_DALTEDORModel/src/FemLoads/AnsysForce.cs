@@ -24,7 +24,7 @@ namespace DALTEDOR.Model.FemLoads
     {
         #region Properties
 
-        public override DaltedorFemLoadType Type => DaltedorFemLoadType.Force;
+        public override DaltedorFemLoadType Type => DaltedorFemLoadType.AnsysForce;
         public override string EntityTypeDescription => "Force";
 
         public int AnslysisId { get; set; }
@@ -51,13 +51,13 @@ namespace DALTEDOR.Model.FemLoads
             _values[0] = x;
             _values[1] = y;
             _values[2] = z;
-            Selection = new SelectionRule(model, recognitionTools);
+            Selection = new SelectionRule(model, recognitionTools, MeshType.Node);
         }
 
         public AnsysForce(IModel model, IRecognitionTools recognitionTools, int id, string title, int stepCount, string description = "") : base(id, title, description)
         {
             Init(stepCount);
-            Selection = new SelectionRule(model, recognitionTools);
+            Selection = new SelectionRule(model, recognitionTools, MeshType.Node);
         }
         #endregion Constructors
 
@@ -74,7 +74,7 @@ namespace DALTEDOR.Model.FemLoads
         /// </summary>
         public override bool CreateLoad(bool bringToTop = true)
         {
-            var selected = Selection.Items(MeshType.Nodes);
+            var selected = Selection.Items(MeshType.Node);
             if (Context.Get().FemApplication() is AnsysApplication ansysApplication && AnslysisId > 0 && selected.Any())
             {
                 var analysisOption = ansysApplication.GetAnalysisOption(AnslysisId);

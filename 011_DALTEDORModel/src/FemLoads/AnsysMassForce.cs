@@ -22,7 +22,7 @@ namespace DALTEDOR.Model.FemLoads
     {
         #region Properties
 
-        public override DaltedorFemLoadType Type => DaltedorFemLoadType.MassForce;
+        public override DaltedorFemLoadType Type => DaltedorFemLoadType.AnsysMassForce;
         public override string EntityTypeDescription => "Mass Force";
 
         public int AnslysisId { get; set; }

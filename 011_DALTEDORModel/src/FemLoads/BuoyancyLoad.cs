@@ -117,9 +117,9 @@ namespace DALTEDOR.Model.FemLoads
             string description = "") : base(model, id, title, description)
         {
             var unitSystem = Model.ProjectSettings.UnitSystem;
-            double convertWeight = unitSystem.GetWeightConvertionCoefficientFrom(UnitWeightType.N);
-            double convertLength = unitSystem.GetLengthConvertionCoefficientFrom(UnitLengthType.m);
-            double convertTime = unitSystem.GetTimeConvertionCoefficientFrom(UnitTimeType.s);
+            double convertWeight = unitSystem.GetWeightConvertionCoefficientFrom(UnitWeightType.Kilogram);
+            double convertLength = unitSystem.GetLengthConvertionCoefficientFrom(UnitLengthType.Meter);
+            double convertTime = unitSystem.GetTimeConvertionCoefficientFrom(UnitTimeType.Second);
             double convertDensity = convertWeight / Math.Pow(convertLength, 3);
             double convertGravity = convertLength / Math.Pow(convertTime, 3);
             Density = ApplicationLevel.ApplicationSession.GetInstance().Density * convertDensity;
@@ -128,7 +128,7 @@ namespace DALTEDOR.Model.FemLoads
             {
                 Gravity = ApplicationLevel.ApplicationSession.GetInstance().Gravity * convertGravity
             };
-            Selection = new SelectionRule(model, recognitionTools, MeshType.Geometry);
+            Selection = new SelectionRule(model, recognitionTools, MeshType.Element);
             AutomaticallyRecognizeSides = true;
         }
 
@@ -250,7 +250,7 @@ namespace DALTEDOR.Model.FemLoads
             {
                 case AppName.Femap:
                     return CreateLoadFemap(status, bringToTop);
-                case AppName.Simcenter:
+                case AppName.Nx:
                     return CreateLoadSimcenter(status, bringToTop);
                 default:
                     return false;
@@ -288,8 +288,8 @@ namespace DALTEDOR.Model.FemLoads
             var rollMoment = 0.0;
 
 
-            var lengthFactorToM = Model.ProjectSettings.UnitSystem.GetLengthConvertionCoefficient(UnitLengthType.m);
-            double forceFactorToN = Model.ProjectSettings.UnitSystem.GetForceConvertionCoefficient(UnitForceType.N);
+            var lengthFactorToM = Model.ProjectSettings.UnitSystem.GetLengthConvertionCoefficient(UnitLengthType.Meter);
+            double forceFactorToN = Model.ProjectSettings.UnitSystem.GetForceConvertionCoefficient(UnitForceType.Newton);
             try
             {
                 CalculateRefPoint();
@@ -546,7 +546,7 @@ namespace DALTEDOR.Model.FemLoads
                     FemapApp.PutLoadMesh(Id, _elementUnderPressure.ToArray(), 42, nconnect, load, surface);
                     ApplyBuoyancyToLineElements(level, rho, cg);
                     
-                    FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), gravityCenter, ref summedForces);
+                    FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), gravityCenter, out summedForces);
                     summedForces = summedForces.Round(3);
                     var tempCrit = summedForces[(int)Profile.Vertical + 6];
 
@@ -585,7 +585,7 @@ namespace DALTEDOR.Model.FemLoads
                         }
                     }
 
-                    FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), gravityCenter, ref summedForces);
+                    FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), gravityCenter, out summedForces);
                     summedForces = summedForces.Round(3);
                     referenceCriteria = summedForces[(int)Profile.Vertical + 9] - mass * cg[(int)Profile.Vertical];
                     pitchCriteria = GetPitchAndRollDifference(pitchCriteria, summedForces, ref rollCriteria);
@@ -665,8 +665,8 @@ namespace DALTEDOR.Model.FemLoads
 
             NxApi.NxApplication nxApp = Context.Get().FemApp<NxApi.NxApplication>();
 
-            var lengthFactorToM = Model.ProjectSettings.UnitSystem.GetLengthConvertionCoefficient(UnitLengthType.m);
-            double forceFactorToN = Model.ProjectSettings.UnitSystem.GetForceConvertionCoefficient(UnitForceType.N);
+            var lengthFactorToM = Model.ProjectSettings.UnitSystem.GetLengthConvertionCoefficient(UnitLengthType.Meter);
+            double forceFactorToN = Model.ProjectSettings.UnitSystem.GetForceConvertionCoefficient(UnitForceType.Newton);
             try
             {
                 CalculateRefPoint();
@@ -1045,8 +1045,8 @@ namespace DALTEDOR.Model.FemLoads
         private void ShowInfoMessage(int iterationCount, double forceDifference, double waterLineLevel, double pitchDifference, double rollDifference)
         {
             Msg.DefaultMessage(Resources.Iteration + " " + iterationCount + "\t Fz " + Model.ProjectSettings.UnitSystem.ForceUnitDescription + " = " + Math.Round(forceDifference, 3) +
-                "\t " + Resources.Waterline + Model.ProjectSettings.UnitSystem.LengthDescription + ": " + Math.Round(waterLineLevel, 3) + "\t Mx " + Model.ProjectSettings.UnitSystem.GetUnitsDescription(UnitsType.Torque, false) + " = " + Math.Round(pitchDifference, 3) + "\t " + Resources.Buoyancy_Pitch +
-                ": " + Math.Round(Pitch, 4) + "\t My " + Model.ProjectSettings.UnitSystem.GetUnitsDescription(UnitsType.Torque, false) + " = " + Math.Round(rollDifference, 3) + "\t " + Resources.Buoyancy_Roll + ": " + Math.Round(Roll, 4), false);
+                "\t " + Resources.Waterline + Model.ProjectSettings.UnitSystem.LengthDescription + ": " + Math.Round(waterLineLevel, 3) + "\t Mx " + Model.ProjectSettings.UnitSystem.GetUnitsDescription(UnitsType.Moment, false) + " = " + Math.Round(pitchDifference, 3) + "\t " + Resources.Buoyancy_Pitch +
+                ": " + Math.Round(Pitch, 4) + "\t My " + Model.ProjectSettings.UnitSystem.GetUnitsDescription(UnitsType.Moment, false) + " = " + Math.Round(rollDifference, 3) + "\t " + Resources.Buoyancy_Roll + ": " + Math.Round(Roll, 4), false);
         }
 
         /// <summary>
@@ -1103,7 +1103,7 @@ namespace DALTEDOR.Model.FemLoads
                             break;
                     }
                     break;
-                case AppName.Simcenter:
+                case AppName.Nx:
                     switch (Profile.Vertical)
                     {
                         case Axis.X:
@@ -1159,7 +1159,7 @@ namespace DALTEDOR.Model.FemLoads
         {
             switch (Context.Get().AppType)
             {
-                case AppName.Simcenter:
+                case AppName.Nx:
                     switch (Profile.Vertical)
                     {
                         case Axis.X:
@@ -2010,7 +2010,7 @@ namespace DALTEDOR.Model.FemLoads
                     {
                         switch (Context.Get().AppType)
                         {
-                            case AppName.Simcenter:
+                            case AppName.Nx:
                                 Context.Get().FemApp<NxApi.NxApplication>().GetSumOfForces(Id, ref _forceX, ref _forceY, ref _forceZ);
                                 break;
                             case AppName.Femap:
@@ -2023,7 +2023,7 @@ namespace DALTEDOR.Model.FemLoads
                 {
                     switch (Context.Get().AppType)
                     {
-                        case AppName.Simcenter:
+                        case AppName.Nx:
                             Context.Get().FemApp<NxApi.NxApplication>().GetSumOfForces(Id, ref _forceX, ref _forceY, ref _forceZ);
                             break;
                         case AppName.Femap:
@@ -2113,10 +2113,10 @@ namespace DALTEDOR.Model.FemLoads
         /// </summary>
         public void DisplayPlotPressure()
         {
-            Context.Get().FemApplication().ApplyView(10, LegendModeNew.Auto);
+            Context.Get().FemApplication().ApplyView(10, LegendModeNew.Automatic);
             List<int> elementIdList = new List<int>();
             var pressureData = GetPressureData(ref elementIdList);
-            Context.Get().FemApplication().PlotElementCriteria(this.Title + " " + Resources.Report_Pressure, Resources.Report_Pressure, elementIdList.ToArray(), pressureData.ToArray(), this.Selection.Items());
+            Context.Get().FemApplication().PlotElementCriteria(this.Title + " " + Resources.Report_Pressure, Resources.Report_Pressure, elementIdList.ToArray(), pressureData.ToArray(), this.Selection.Items(), true);
         }
 
         private class CoGAndForce

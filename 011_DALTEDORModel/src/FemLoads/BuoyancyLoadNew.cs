@@ -90,7 +90,7 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
     /// <summary>
     /// DALTEDOR тип сущности
     /// </summary>
-    public override EntityType EntityType => EntityType.Buoyancy;
+    public override EntityType EntityType => EntityType.Hydroload;
 
     /// <summary>
     /// Удельная плотность воды
@@ -360,7 +360,7 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
         pitchDifference = 100 * Profile.Convergence;
         rollDifference = 100 * Profile.Convergence;
 
-        FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), centerForce, ref summedForces);
+        FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), centerForce, out summedForces);
 
         // Entry 9 + axis is a summed force component. The residual is the buoyant force minus
         // massInUnits * g along the vertical.
@@ -738,12 +738,12 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
                         {
                             switch (allLoaded[i].Type)
                             {
-                                case DaltedorFemLoadType.NodalForce:
+                                case DaltedorFemLoadType.NodeForce:
                                     var nodalforse = ModifyNodalForceLoad(status, allLoaded[i] as NodalForceLoad, bPitchAxis, (int)Profile.LengthAxis);
                                     allLoadedReloaded.Add(nodalforse!);
                                     wasmodified = true;
                                     break;
-                                case DaltedorFemLoadType.Ballast:
+                                case DaltedorFemLoadType.TankLoad:
                                     var tankload = ModifyTanksLoad(status, allLoaded[i] as TankBallastLoad);
                                     allLoadedReloaded.Add(tankload!);
                                     break;
@@ -962,11 +962,11 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
                             {
                                 switch (allLoaded[i].Type)
                                 {
-                                    case DaltedorFemLoadType.NodalForce:
+                                    case DaltedorFemLoadType.NodeForce:
                                         var nodalforse = ModifyNodalForceLoad(status, allLoaded[i] as NodalForceLoad, bPitchAxis, (int)Profile.LengthAxis);
                                         allLoadedReloaded.Add(nodalforse!);
                                         break;
-                                    case DaltedorFemLoadType.Ballast:
+                                    case DaltedorFemLoadType.TankLoad:
                                         var tankload = ModifyTanksLoad(status, allLoaded[i] as TankBallastLoad);
                                         allLoadedReloaded.Add(tankload!);
                                         break;
@@ -1367,7 +1367,7 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
                 return null;
             }
 
-            FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), centerForce, ref summedForces);
+            FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), centerForce, out summedForces);
 
             // Entries 9..11 of summedForces are read as the summed force components along X, Y and
             // Z. The residual is the vertical buoyant force minus the weight, massInUnits * g.
@@ -1407,7 +1407,7 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
         // The Femap load set is deleted and recreated under the same id, so each call replaces the
         // previous pressure instead of adding to it.
         FemapApp.DeleteFemLoad(Id);
-        addingFemLoadId = FemapApp.PutFemLoad(new global::Entity.FemLoad(addingFemLoadId), Title).Id;
+        addingFemLoadId = FemapApp.PutFemLoad(new global::Entity.FemLoad(addingFemLoadId, Title), Title).Id;
 
         var selectors = new int[4 * _elementUnderPressure.Count];
         var data = new double[5 * _elementUnderPressure.Count];
@@ -1425,7 +1425,7 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
 
         ApplyBuoyancyToLineElements(waterLineLevel, rho, grav);
 
-        FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), centerForce, ref summedValues);
+        FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), centerForce, out summedValues);
 
         // Entry 6 + axis of the summed result is read as the global vertical component. A negative
         // value means pressure acts on the wrong faces.
@@ -1437,7 +1437,7 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
             if (AutomaticallyRecognizeSides)
             {
                 FemapApp.DeleteFemLoad(Id);
-                addingFemLoadId = FemapApp.PutFemLoad(new global::Entity.FemLoad(addingFemLoadId), Title).Id;
+                addingFemLoadId = FemapApp.PutFemLoad(new global::Entity.FemLoad(addingFemLoadId, Title), Title).Id;
 
                 foreach (var el in _pressures)
                 {
@@ -2473,7 +2473,7 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
         if (originalPost.Count <= 1) return;
         var notConnectedParts = string.Format(SharedResources.Properties.Resources.TankLoad_NotConnectedSelection, Convert.ToString(originalPost.Count));
         SharedResources.Message.Msg.Simple(notConnectedParts,
-            SharedResources.Message.MessageColor.Green, SharedResources.Message.MessageStyle.Common);
+            SharedResources.Message.MessageColor.Green, SharedResources.Message.MessageStyle.Normal);
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ namespace DALTEDOR.Model.FemLoads
     /// Base for loads that apply to a subset of model elements chosen by a selection rule; the rule
     /// is kept on the load itself.
     /// </summary>
-    public abstract class ComplexFemLoad : Entity.FemLoad, IComplexFemLoad
+    public abstract class ComplexFemLoad : global::Entity.FemLoad, IComplexFemLoad
     {
         protected readonly IModel Model;
         protected FemapApplication FemapApp => Context.Get().FemApp<FemapApplication>();

@@ -25,12 +25,12 @@ namespace DALTEDOR.Model.FemLoads
 
         public override string EntityTypeDescription => SharedResources.Properties.Resources.FemLoad_NodalForce;
 
-        public override EntityType EntityType => EntityType.Load_NodalForce;
+        public override EntityType EntityType => EntityType.NodalForce;
 
         /// <summary>
         /// The type reported is the displacement/rotation load type, whatever ForceType holds.
         /// </summary>
-        public override DaltedorFemLoadType Type => DaltedorFemLoadType.AX_DisplacementRotation;
+        public override DaltedorFemLoadType Type => DaltedorFemLoadType.NodeForce;
 
 
         public NodalForceLoad(IModel model, IRecognitionTools recognitionTools, int id, string title,
@@ -121,7 +121,7 @@ namespace DALTEDOR.Model.FemLoads
             {
                 case AppName.Femap:
                     return CreateLoadFemap(bringToTop);
-                case AppName.Simcenter:
+                case AppName.Nx:
                     return CreateLoadSimcenter(bringToTop);
             }
 
@@ -142,7 +142,7 @@ namespace DALTEDOR.Model.FemLoads
 
                 // The returned id replaces Id, so later updates and deletions target the set the
                 // pre-processor actually created.
-                Id = femap.PutNodalLoadSet(Id, Title, nodes, Force, ForceType);
+                Id = femap.PutNodalLoadSet(Id, Title, nodes, Force, (FEMInterface.Enums.ForceType)ForceType);
 
                 base.CreateLoad(true);
             }
@@ -253,7 +253,7 @@ namespace DALTEDOR.Model.FemLoads
                 // Femap is updated by delete-then-recreate under the same Id. Unlike
                 // CreateLoadFemap, the returned id is not stored here.
                 femap.DeleteFemLoad(Id);
-                femap.PutNodalLoadSet(Id, Title, nds, Force, ForceType);
+                femap.PutNodalLoadSet(Id, Title, nds, Force, (FEMInterface.Enums.ForceType)ForceType);
             }
         }
 
@@ -344,11 +344,11 @@ namespace DALTEDOR.Model.FemLoads
             switch (ForceType)
             {
                 case NodalForceType.Force:
-                    return Model.ProjectSettings.UnitSystem?.GetUnitsDescription(ResultGroup.Force, false);
+                    return Model.ProjectSettings.UnitSystem?.GetUnitsDescription(ResultGroup.Forces, false);
                 case NodalForceType.Moment:
-                    return Model.ProjectSettings.UnitSystem?.GetUnitsDescription(ResultGroup.Moment, false);
+                    return Model.ProjectSettings.UnitSystem?.GetUnitsDescription(ResultGroup.Moments, false);
                 case NodalForceType.Displacement:
-                    return Model.ProjectSettings.UnitSystem?.GetUnitsDescription(ResultGroup.Displacement, false);
+                    return Model.ProjectSettings.UnitSystem?.GetUnitsDescription(ResultGroup.Displacements, false);
                 case NodalForceType.Rotation:
                     return "[Degrees]";
             }

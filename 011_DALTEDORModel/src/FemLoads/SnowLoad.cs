@@ -7,13 +7,13 @@ using Common.Enums;
 using Entity;
 using ModelInterface;
 using ModelInterface.Fem_Load;
-using ModelInterface.Report_Writer;
-using ModelInterface.Report_Writer.ReportMain;
 using ModelInterface.Unit_System;
 using DALTEDOR.Collections.Collections;
+using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.Collections.Enums;
 using DALTEDOR.Model.Selection;
 using SharedResources;
+using SharedResources.Properties;
 
 namespace DALTEDOR.Model.FemLoads
 {
@@ -24,9 +24,9 @@ namespace DALTEDOR.Model.FemLoads
   /// </summary>
   public class SnowLoad : WindSnowBase
   {
-    public override DaltedorFemLoadType Type => DaltedorFemLoadType.Snow_Load;
+    public override DaltedorFemLoadType Type => DaltedorFemLoadType.Snow;
 
-    public override EntityType EntityType => EntityType.Load_Snow;
+    public override EntityType EntityType => EntityType.Snow;
 
     public override string EntityTypeDescription => Resources.FemLoad_Snow;
 

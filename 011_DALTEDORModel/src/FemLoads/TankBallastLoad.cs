@@ -3,7 +3,6 @@ using Entity;
 using ModelInterface;
 using ModelInterface.Elements;
 using ModelInterface.Fem_Load;
-using ModelInterface.Interfaces;
 using ModelInterface.Unit_System;
 using NxAPI;
 using DALTEDOR.ApplicationLevel;
@@ -58,7 +57,7 @@ namespace DALTEDOR.Model.FemLoads
         public bool AutomaticallyRecognizeSides { get; set; }
         private bool IsConnectedPart { get; set; }
 
-        public override EntityType EntityType => EntityType.TankBallastLoad;
+        public override EntityType EntityType => EntityType.TankLoad;
 
         public double Density { get; set; }
 
@@ -217,9 +216,9 @@ namespace DALTEDOR.Model.FemLoads
             // false.
             switch (Context.Get().AppType)
             {
-                case AppName.Fedem:
+                case AppName.Femap:
                     return CreateLoadFemap(status);
-                case AppName.Simcenter:
+                case AppName.Nx:
                     return CreateLoadSimcenter(status);
                 default:
                     return false;
@@ -490,7 +489,7 @@ namespace DALTEDOR.Model.FemLoads
 
                     #region Calculate forces and sides
 
-                    FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), summaryBallastCog, ref forceResultants);
+                    FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), summaryBallastCog, out forceResultants);
 
                     double zForce = forceResultants[(int)Profile.Vertical + 6];
                     int sumLoop = 0;
@@ -590,7 +589,7 @@ namespace DALTEDOR.Model.FemLoads
                     #region Calculate loads from calculated pressure
                     // Summed again because the faces may have been flipped after the first
                     // summation.
-                    FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), summaryBallastCog, ref forceResultants);
+                    FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), summaryBallastCog, out forceResultants);
                     #endregion
 
                     #region Refreash data
@@ -1756,7 +1755,7 @@ namespace DALTEDOR.Model.FemLoads
         {
             try
             {
-                var table = new CustomDataTable(FemLoad.InfoTitles.Count(), ResultColumnType.RotationVectorComponent);
+                var table = new CustomDataTable(FemLoad.InfoTitles.Count(), ResultColumnType.Text);
 
                 for (int i = 0; i <= table.ColumnCount - 1; i++)
                 {
@@ -2097,10 +2096,10 @@ namespace DALTEDOR.Model.FemLoads
                     // present in the FEM tool.
                     switch (Context.Get().AppType)
                     {
-                        case AppName.Simcenter:
+                        case AppName.Nx:
                             Context.Get().FemApp<NxApplication>().GetSumOfForces(Id, ref _forceX, ref _forceY, ref _forceZ);
                             break;
-                        case AppName.Fedem:
+                        case AppName.Femap:
                             FemapApp?.GetSumOfForces(Id, ref _forceX, ref _forceY, ref _forceZ);
                             break;
                     }

@@ -1,4 +1,3 @@
-using Collections;
 using Common;
 using ModelInterface;
 using DALTEDOR.Collections.Collections.Entity;
@@ -21,7 +20,7 @@ namespace DALTEDOR.Model.FemLoads
     /// Rotation acceleration (X, Y, Z)
     public Vector RotationAcceleration { get; set; }
 
-    public override EntityType EntityType => EntityType.TankLoadAcceleration;
+    public override EntityType EntityType => EntityType.TankLoad;
 
     public override string EntityTypeDescription => "";
 
@@ -161,7 +160,7 @@ namespace DALTEDOR.Model.FemLoads
 
 
 
-    public BuoyancyProfile(int id, string title, string description)
+    public BuoyancyProfile(int id, string title = "", string description = "")
       : base(id, title, description)
     {
       // Defaults: convergence 1000 and a reference point computed automatically.
@@ -169,7 +168,7 @@ namespace DALTEDOR.Model.FemLoads
       AutomaticallyCalculateReferencePoint = true;
     }
 
-    public override EntityType EntityType => EntityType.BuoyancyProfile;
+    public override EntityType EntityType => EntityType.Hydroload;
 
 
     public void CopyValues(IBuoyancyProfile source)

@@ -1,14 +1,8 @@
 using Common;
 using Common.Geometry;
-using Entity.FemLoad.Wave;
 using Entity.Settings;
-using Entity.Symmetry;
 using DALTEDOR.FemapAPI;
-using Model.Entity.Symmetry;
-using Model.Identifiers.Filters;
-using Model.Selection;
 using ModelInterface;
-using ModelInterface.Analysis;
 using ModelInterface.Coefficient;
 using ModelInterface.Elements;
 using ModelInterface.Fem_Load;
@@ -20,7 +14,6 @@ using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.Collections.Enums;
 using DALTEDOR.FEM;
 using DALTEDOR.Model.Selection;
-using DALTEDOR.Model.Selection.RuleItem;
 using SharedResources;
 using SharedResources.Message;
 using SharedResources.Properties;
@@ -34,6 +27,7 @@ using System.Text;
 using System.Xml.Linq;
 using AnsysAPI;
 using Point3D = Entity.Shapes.Point3D;
+using AppName = ModelInterface.AppName;
 
 namespace DALTEDOR.Model.FemLoads
 {
@@ -106,7 +100,7 @@ namespace DALTEDOR.Model.FemLoads
         public int DiagnosticElementId { get; set; } = -1;
         public override string EntityTypeDescription => Resources.FemLoad_Wave;
 
-        public override Collections.Enums.EntityType EntityType => Collections.Enums.EntityType.FemLoadWave;
+        public override Collections.Enums.EntityType EntityType => Collections.Enums.EntityType.WaveLoad;
 
         /// <summary>
         /// Uniform vertical step of the solver grid. Example: 40 m over 80 divisions gives 0.5 m.
@@ -122,7 +116,7 @@ namespace DALTEDOR.Model.FemLoads
         public WaveLoad(IModel model, IRecognitionTools recognitionTools, int id, string title, string description = "")
             : base(model, id, title, description)
         {
-            Selection = new SelectionRule(model, recognitionTools, MeshType.Elements);
+            Selection = new SelectionRule(model, recognitionTools, MeshType.Element);
 
             SetTitle(model);
 
@@ -168,14 +162,14 @@ namespace DALTEDOR.Model.FemLoads
 
         public void RecalculateCoefficients()
         {
-            _elementsCoefMapCdY = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.Cdy);
-            _elementsCoefMapCdZ = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.Cdz);
-            _elementsCoefMapCmY = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.Cmy);
-            _elementsCoefMapCmZ = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.Cmz);
-            _elementsCoefMapDhY = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.Dhy);
-            _elementsCoefMapDhZ = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.Dhz);
-            _elementsCoefMapArea = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.Ae);
-            _elementsCoefMapMgt = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.Mgt);
+            _elementsCoefMapCdY = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.CdYWave);
+            _elementsCoefMapCdZ = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.CdZWave);
+            _elementsCoefMapCmY = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.CmYWave);
+            _elementsCoefMapCmZ = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.CmZWave);
+            _elementsCoefMapDhY = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.DhYWave);
+            _elementsCoefMapDhZ = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.DhZWave);
+            _elementsCoefMapArea = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.AreaWave);
+            _elementsCoefMapMgt = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.MarineGrowthThickness);
         }
 
         private WavesAndCurrent GetWaveData()
@@ -229,8 +223,8 @@ namespace DALTEDOR.Model.FemLoads
             double theta = 0;
             double xCoeff = 0;
             string[] headers ={ "theta",
-                                "X " + unitSystem?.GetUnitsDescription(ResultGroup.Wave, false),
-                                "Z " + unitSystem?.GetUnitsDescription(ResultGroup.Wave, false),
+                                "X " + unitSystem?.GetUnitsDescription(ResultGroup.Length, false),
+                                "Z " + unitSystem?.GetUnitsDescription(ResultGroup.Length, false),
                                 "Velocity U " + unitSystem?.GetUnitsDescription(UnitsType.Velocity, false),
                                 "Velocity Ucc " + unitSystem?.GetUnitsDescription(UnitsType.Velocity, false),
                                 "Velocity Umc " + unitSystem?.GetUnitsDescription(UnitsType.Velocity, false),
@@ -242,10 +236,10 @@ namespace DALTEDOR.Model.FemLoads
             ColumnHeaderFilterType[] filters = new ColumnHeaderFilterType[headers.Length];
             for (int k = 0; k < headers.Length; k++)
             {
-                filters[k] = ColumnHeaderFilterType.Number;
+                filters[k] = ColumnHeaderFilterType.Numeric;
             }
 
-            CustomDataTable table = new CustomDataTable(headers, ResultColumnType.Number, filters);
+            CustomDataTable table = new CustomDataTable(headers, ResultColumnType.RealNumber, filters);
             for (int i = 0; i < wave.WaveZ.Length; i++)
             {
                 int rowIndex = table.AddRow();
@@ -386,8 +380,8 @@ namespace DALTEDOR.Model.FemLoads
                 if (element is IShapeElement)
                     beams.Add(DiagnosticElementId);
 
-                if (element.DaltedorTopology == DaltedorElementTopology.Triangle3Element ||
-                    element.DaltedorTopology == DaltedorElementTopology.Quadrilateral4Element)
+                if (element.DaltedorTopology == DaltedorElementTopology.Plane ||
+                    element.DaltedorTopology == DaltedorElementTopology.Plane)
                 {
                     platesolid.Add(DiagnosticElementId);
                 }
@@ -399,7 +393,7 @@ namespace DALTEDOR.Model.FemLoads
             double dragCoeff = 1.0;
             double inertCoeff = 1.0;
             double lengthCoeff = GetLengthCoeff();
-            double gravityCoeff = 1.0 / Model.ProjectSettings.UnitSystem.GetWeightConvertionCoefficient(UnitWeightType.kN);
+            double gravityCoeff = 1.0 / Model.ProjectSettings.UnitSystem.GetWeightConvertionCoefficient(UnitWeightType.Kilogram);
             // The density is scaled into the model's weight and length units. Density times
             // gravityCoeff, divided by the cube of lengthCoeff, gives the factor that multiplies
             // u|u| and du/dt in Morison's equation.
@@ -569,11 +563,12 @@ namespace DALTEDOR.Model.FemLoads
                 double moment2 = 0;
                 CalculateBeamForces(elem, ref forcesVector, ref forceLocalVector, morisonTable, ref momentVector, ref force2, ref moment2, lengthCoeff);
 
-                // Ansys and FEMSYS take the element-local force vector, and NX takes the global
-                // one. Femap gets whatever this switch added. For any other application type
+                // Femap, Ansys and FEMSYS take the element-local force vector, as the wind load
+                // gives them, and NX takes the global one. For any other application type
                 // nothing is added, so the pressure array is shorter than three values per beam.
                 switch (FEM.Context.Get().AppType)
                 {
+                    case AppName.Femap:
                     case AppName.Ansys:
                     case AppName.FEMSYS:
                         pressures.Add(forcesVector.X);
@@ -825,10 +820,10 @@ namespace DALTEDOR.Model.FemLoads
                                 "Cde*De", "Cme*Ae", "Ae", "De"
             };
 
-            var dataTable = new CustomDataTable(headers, ResultColumnType.Number, null);
-            dataTable.ColumnsHeaders[0].Type = ResultColumnType.ElementId;
-            dataTable.ColumnsHeaders[1].Type = ResultColumnType.ElementId;
-            dataTable.ColumnsHeaders[6].Type = ResultColumnType.ElementId;
+            var dataTable = new CustomDataTable(headers, ResultColumnType.RealNumber, null);
+            dataTable.ColumnsHeaders[0].Type = ResultColumnType.IntegerNumber;
+            dataTable.ColumnsHeaders[1].Type = ResultColumnType.IntegerNumber;
+            dataTable.ColumnsHeaders[6].Type = ResultColumnType.IntegerNumber;
             dataTable.ShowRowHeader = false;
 
             var morTable = CalculateMorisonTable();
@@ -872,8 +867,8 @@ namespace DALTEDOR.Model.FemLoads
             };
 
             double lengthCoeff = GetLengthCoeff();
-            Func<double, string> getNum = d => CategorySettings.GetNum(d, ResultGroup.Force);
-            Func<double, double> getDisplayNum = d => CategorySettings.GetDisplayNum(d, ResultGroup.Force);
+            Func<double, string> getNum = d => CategorySettings.GetNum(d, ResultGroup.Forces);
+            Func<double, double> getDisplayNum = d => CategorySettings.GetDisplayNum(d, ResultGroup.Forces);
             foreach (var elem in nonNullElems)
             {
                 CalculateBeamForces(elem, ref forcesVector, ref forceLocalVector, morTable, ref momentVector, ref dForceValue, ref dMomentValue, lengthCoeff);
@@ -1028,7 +1023,7 @@ namespace DALTEDOR.Model.FemLoads
                 {
                     var mgtCoeff = _elementsCoefMapMgt[element.Id];
                     // Only a user-entered thickness counts. Any other value type gives 0.
-                    if (mgtCoeff.ValueType == ElementCoefficientValueType.User)
+                    if (mgtCoeff.ValueType == ElementCoefficientValueType.Value)
                     {
                         marineGrowthThickness = mgtCoeff.Value;
                     }
@@ -1065,7 +1060,7 @@ namespace DALTEDOR.Model.FemLoads
                 if (_elementsCoefMapDhY.ContainsKey(element.Id))
                 {
                     ElementCoefficient coeffDhy = _elementsCoefMapDhY[element.Id];
-                    if (coeffDhy.ValueType == ElementCoefficientValueType.User)
+                    if (coeffDhy.ValueType == ElementCoefficientValueType.Value)
                     {
                         dhy = coeffDhy.Value;
                         if (IsDiagnostic)
@@ -1086,7 +1081,7 @@ namespace DALTEDOR.Model.FemLoads
                 if (_elementsCoefMapDhZ.ContainsKey(element.Id))
                 {
                     ElementCoefficient coeffDhz = _elementsCoefMapDhZ[element.Id];
-                    if (coeffDhz.ValueType == ElementCoefficientValueType.User)
+                    if (coeffDhz.ValueType == ElementCoefficientValueType.Value)
                     {
                         dhz = coeffDhz.Value;
                         if (IsDiagnostic)
@@ -1118,13 +1113,13 @@ namespace DALTEDOR.Model.FemLoads
                     ElementCoefficient areaCoef = _elementsCoefMapArea[element.Id];
                     // OutDiameter area uses the effective diameter, including marine growth.
                     // Example: De 1.44 gives π * 1.44² / 4 ≈ 1.63.
-                    if (areaCoef.ValueType ==  ElementCoefficientValueType.OutDiameter)
+                    if (areaCoef.ValueType ==  ElementCoefficientValueType.FromShape)
                     {
                         area = Math.PI * dhTotal * dhTotal / 4;
                         if (IsDiagnostic)
                             _log.AppendLine($"Area (Ae) = Pi * Diameter^2/4");
                     }
-                    else if (areaCoef.ValueType == ElementCoefficientValueType.User)
+                    else if (areaCoef.ValueType == ElementCoefficientValueType.Value)
                     {
                         area = areaCoef.Value;
                         if (IsDiagnostic)
@@ -1339,7 +1334,7 @@ namespace DALTEDOR.Model.FemLoads
 
         private void SplitElements(List<int> beams, List<int> platesolid)
         {
-            int[] ids = Selection.GetEntitiesIDs(MeshType.Elements);
+            int[] ids = Selection.GetEntitiesIDs(MeshType.Element);
             foreach (var elmId in ids)
             {
                 try
@@ -1352,8 +1347,8 @@ namespace DALTEDOR.Model.FemLoads
                         beams.Add(elmId);
 
                     // Plates are collected, but only beams get a load.
-                    if (element.DaltedorTopology == DaltedorElementTopology.Triangle3Element ||
-                        element.DaltedorTopology == DaltedorElementTopology.Quadrilateral4Element)
+                    if (element.DaltedorTopology == DaltedorElementTopology.Plane ||
+                        element.DaltedorTopology == DaltedorElementTopology.Plane)
                     {
                         platesolid.Add(elmId);
                     }
@@ -1815,15 +1810,15 @@ namespace DALTEDOR.Model.FemLoads
                 string[] rowsHeaders = {
                     Resources.FEMLoad_Type,"Vertical Axis",Resources.Report_Direction, "Seabed Point",
                     Resources.Report_Selection,
-                    $"Depth {unitConverterSystem?.GetUnitsDescription(ResultGroup.Wave, false) ?? string.Empty}",
-                    $"Height (Crest to Trough) {unitConverterSystem?.GetUnitsDescription(ResultGroup.Wave, false) ?? string.Empty}",
+                    $"Depth {unitConverterSystem?.GetUnitsDescription(ResultGroup.Length, false) ?? string.Empty}",
+                    $"Height (Crest to Trough) {unitConverterSystem?.GetUnitsDescription(ResultGroup.Length, false) ?? string.Empty}",
                     $"Period {unitConverterSystem?.GetUnitsDescription(UnitsType.Time, false) ?? string.Empty}",
-                    $"Interface Depth {unitConverterSystem?.GetUnitsDescription(ResultGroup.Wave, false) ?? string.Empty}",
+                    $"Interface Depth {unitConverterSystem?.GetUnitsDescription(ResultGroup.Length, false) ?? string.Empty}",
                     $"Current at Surface {unitConverterSystem?.GetUnitsDescription(UnitsType.Velocity, false) ?? string.Empty}",
                     $"Current at Interface Depth {unitConverterSystem?.GetUnitsDescription(UnitsType.Velocity, false) ?? string.Empty}",
                     $"Current at Sea Bottom {unitConverterSystem?.GetUnitsDescription(UnitsType.Velocity, false) ?? string.Empty}",
                     "Order of Wave Theory" ,
-                    $"Leg Penetration {unitConverterSystem?.GetUnitsDescription(ResultGroup.Wave, false) ?? string.Empty}",
+                    $"Leg Penetration {unitConverterSystem?.GetUnitsDescription(ResultGroup.Length, false) ?? string.Empty}",
                     "Damping", "Number of Iterations",
                     $"Density {unitConverterSystem?.GetUnitsDescription(UnitsType.Density, false) ?? string.Empty}",
                 };
@@ -1837,7 +1832,7 @@ namespace DALTEDOR.Model.FemLoads
                 {
                     // The density row is converted as weight per volume, to match the kN-based Ro
                     // scaling in the Morison table.
-                    weightCoeff = unitConverterSystem.GetWeightConvertionCoefficientFrom(UnitWeightType.kN) / Math.Pow(unitConverterSystem.GetLengthConvertionCoefficientFrom(UnitLengthType.Meter), 3);
+                    weightCoeff = unitConverterSystem.GetWeightConvertionCoefficientFrom(UnitWeightType.Kilogram) / Math.Pow(unitConverterSystem.GetLengthConvertionCoefficientFrom(UnitLengthType.Meter), 3);
                     velCoeff = unitConverterSystem.GetLengthConvertionCoefficientFrom(UnitLengthType.Meter) / unitConverterSystem.GetTimeConvertionCoefficientFrom(UnitTimeType.Second);
                     lenCoeff = unitConverterSystem.GetLengthConvertionCoefficientFrom(UnitLengthType.Meter);
                     timeCoeff = unitConverterSystem.GetTimeConvertionCoefficientFrom(UnitTimeType.Second);

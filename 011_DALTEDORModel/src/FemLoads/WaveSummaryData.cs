@@ -50,9 +50,9 @@ namespace DALTEDOR.Model.FemLoads
             // Moment and force are formatted with the SmallForce category and X with the
             // BeamCoordinate category, so their units and precision follow CategorySettings. Angle
             // always shows two decimals, for example 45 gives 45.00.
-            return Resources.Femap_Total + " " + Resources.Moment + " " + CategorySettings.GetNum(TotalMoment, ResultGroup.SmallForce) +
-                   "; " + Resources.Femap_Total + " " + Resources.Force + " " + CategorySettings.GetNum(TotalForce, ResultGroup.SmallForce) +
-                   "; x " + CategorySettings.GetNum(X, ResultGroup.BeamCoordinate) +
+            return Resources.Femap_Total + " " + Resources.Moment + " " + CategorySettings.GetNum(TotalMoment, ResultGroup.Forces) +
+                   "; " + Resources.Femap_Total + " " + Resources.Force + " " + CategorySettings.GetNum(TotalForce, ResultGroup.Forces) +
+                   "; x " + CategorySettings.GetNum(X, ResultGroup.Length) +
                    "; " + $"{Resources.Angle} {Angle:0.00}";
         }
     }

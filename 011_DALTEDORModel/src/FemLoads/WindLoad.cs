@@ -2,16 +2,13 @@ using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.Collections.Enums;
 using DALTEDOR.ApplicationLevel;
 using DALTEDOR.Controls;
-using DALTEDOR.Model.Coefficients;
 using DALTEDOR.Model.Enums;
-using DALTEDOR.Model.Loads;
 using DALTEDOR.Model.Selection;
 using Common;
 using ModelInterface;
 using ModelInterface.Coefficient;
 using ModelInterface.Elements;
 using ModelInterface.Fem_Load;
-using ModelInterface.Loads;
 using ModelInterface.Node;
 using ModelInterface.Unit_System;
 using System;
@@ -23,9 +20,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Common.ModelExtention;
-using DALTEDOR.Collections.Collections.Model;
-using DALTEDOR.Collections.Collections.Types;
 using DALTEDOR.Model;
 using System.Windows.Forms.DataVisualization.Charting;
 using EntityExtension = DALTEDOR.Collections.Collections.Entity.EntityExtension;
@@ -39,7 +33,7 @@ namespace DALTEDOR.Model.FemLoads
         /// </summary>
         public override string EntityTypeDescription => SharedResources.Properties.Resources.FemLoad_Wind;
 
-        public override EntityType EntityType => EntityType.WindLoad;
+        public override EntityType EntityType => EntityType.Wind;
         public int VerticalAxis { get; set; }
 
         public override DaltedorFemLoadType Type => DaltedorFemLoadType.Wind;
@@ -179,7 +173,7 @@ namespace DALTEDOR.Model.FemLoads
                     // angles of 91 degrees or more count as windward, which means a face almost
                     // parallel to the wind gets nothing. A NaN angle, as from a zero-length
                     // vector, is also skipped.
-                    if (angle.IsNaN() || angle < 91)
+                    if (double.IsNaN(angle) || angle < 91)
                         continue;
 
                     // Converts to the angle between the face normal and the direction the wind
@@ -208,7 +202,7 @@ namespace DALTEDOR.Model.FemLoads
                     // Under ANSYS, a shell element is always reported as face 1. Its second face
                     // stores the pressure as is and every other face stores it negated, so both
                     // sides push the same way in space.
-                    if (FEM.Context.Get().AppType == AppName.ANSYSDME)
+                    if (FEM.Context.Get().AppType == AppName.Ansys)
                     {
                         if (element.IsShellElement)
                         {
@@ -421,7 +415,7 @@ namespace DALTEDOR.Model.FemLoads
                 {
                     EntityTypeDescription,
                     $"({Direction.X:G4}; {Direction.Y:G4}; {Direction.Z:G4})",
-                    $"{(Axis)VerticalAxis}",
+                    $"{(ModelInterface.Axis)VerticalAxis}",
                     GroundLevel.ToString("G4", CultureInfo.InvariantCulture),
                     Selection.CountDescription,
                 };
@@ -529,10 +523,10 @@ namespace DALTEDOR.Model.FemLoads
                 var countDragCoefficientsY = bReader.ReadInt32();
                 for (var i = 0; i < countDragCoefficientsY; i++)
                 {
-                    var coefficient = new ElementCoefficient(ElementCoefficientType.DragCoefficientY)
+                    var coefficient = new ElementCoefficient(ElementCoefficientType.CwYWind)
                     {
                         Selection = new SelectionRule(Selection.Model, Selection.RecognitionTools,
-                            MeshType.PlatesVolumes)
+                            MeshType.Element)
                     };
                     coefficient.LoadData(bReader, Model);
                     DragCoefficientsY.Add(coefficient);
@@ -541,10 +535,10 @@ namespace DALTEDOR.Model.FemLoads
                 var countDragCoefficientsZ = bReader.ReadInt32();
                 for (var i = 0; i < countDragCoefficientsZ; i++)
                 {
-                    var coefficient = new ElementCoefficient(ElementCoefficientType.DragCoefficientY)
+                    var coefficient = new ElementCoefficient(ElementCoefficientType.CwZWind)
                     {
                         Selection = new SelectionRule(Selection.Model, Selection.RecognitionTools,
-                            MeshType.PlatesVolumes)
+                            MeshType.Element)
                     };
                     coefficient.LoadData(bReader, Model);
                     DragCoefficientsZ.Add(coefficient);

@@ -12,7 +12,6 @@ using DALTEDOR.Model.Selection;
 using DALTEDOR.FEM;
 using SharedResources.Message;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Model.Serialize;
 using ModelInterface;
 using ModelInterface.View;
 using ModelInterface.Elements;
@@ -70,7 +69,7 @@ namespace DALTEDOR.Model.FemLoads
             get;
             protected set;
         }
-        public override DaltedorFemLoadType Type => DaltedorFemLoadType.WindSnowFemLoad;
+        public override DaltedorFemLoadType Type => DaltedorFemLoadType.WindSnowBase;
 
         protected WindSnowBase(IModel model, IRecognitionTools recognitionTools, int id, string title, string description = "")
             : base(model, id, title, description)
@@ -112,12 +111,12 @@ namespace DALTEDOR.Model.FemLoads
             // comparison is made.
             if (DragCoefficientsY.Any() && DragCoefficientsZ.Any())
             {
-                var coDictY = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.DragCoefY);
-                var coDictZ = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.DragCoefZ);
+                var coDictY = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.CwYWind);
+                var coDictZ = ElementCoefficient.GetElementToCoefficientMap(Model, ElementCoefficientType.CwZWind);
 
-                var activeCoefsY = Model.ElementsCoefficients.Where(x => x.Type == ElementCoefficientType.DragCoefY)
+                var activeCoefsY = Model.ElementsCoefficients.Where(x => x.Type == ElementCoefficientType.CwYWind)
                     .ToList();
-                var activeCoefsZ = Model.ElementsCoefficients.Where(x => x.Type == ElementCoefficientType.DragCoefZ).ToList();
+                var activeCoefsZ = Model.ElementsCoefficients.Where(x => x.Type == ElementCoefficientType.CwZWind).ToList();
                 
                 // The lists are compared by position, so the same coefficients in a different
                 // order still count as stale. The count check has to come first so that the
@@ -357,8 +356,8 @@ namespace DALTEDOR.Model.FemLoads
                     DragCoefficientsY.Clear();
                     DragCoefficientsZ.Clear();
                     
-                    DragCoefficientsY = Model.ElementsCoefficients.Where(x => x.Type == ElementCoefficientType.DragCoefY).ToList();
-                    DragCoefficientsZ = Model.ElementsCoefficients.Where(x => x.Type == ElementCoefficientType.DragCoefZ).ToList();
+                    DragCoefficientsY = Model.ElementsCoefficients.Where(x => x.Type == ElementCoefficientType.CwYWind).ToList();
+                    DragCoefficientsZ = Model.ElementsCoefficients.Where(x => x.Type == ElementCoefficientType.CwZWind).ToList();
 
                 }
                 var beams = new List<int>();
@@ -498,7 +497,7 @@ namespace DALTEDOR.Model.FemLoads
 
                 //Подсвечиваем элементы, к к-ым были приложены нагрузки
                 var loadedIds = Selection.Items(MeshType.Element);
-                femapApp?.PlotFemLoad(this, loadedIds, view:null);
+                femapApp?.PlotFemLoad(this, loadedIds, false, view:null);
 
                 Context.Get().FemApplication()?.BringToTop(bringToTop);
             }
@@ -622,8 +621,8 @@ namespace DALTEDOR.Model.FemLoads
                     if (element is IShapeElement)
                         beams.Add(id);
 
-                    if (element.DaltedorTopology == DaltedorElementTopology.ShellElement ||
-                        element.DaltedorTopology == DaltedorElementTopology.SolidElement)
+                    if (element.DaltedorTopology == DaltedorElementTopology.Plane ||
+                        element.DaltedorTopology == DaltedorElementTopology.Volume)
                     {
                         platesolid.Add(id);
                     }

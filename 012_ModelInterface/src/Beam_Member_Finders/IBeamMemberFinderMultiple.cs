@@ -1,4 +1,3 @@
-using Model = CommonInterfaces.Model;
 using DALTEDOR.Collections.Collections;
 using System;
 using System.Collections.Generic;

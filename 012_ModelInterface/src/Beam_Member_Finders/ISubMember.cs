@@ -1,4 +1,3 @@
-using Model = CommonInterfaces.Model;
 using DALTEDOR.Collections.Collections;
 
 namespace ModelInterface.Beam_Member_Finders

@@ -1,6 +1,5 @@
 using DALTEDOR.Collections.Collections;
 using DALTEDOR.Collections.Collections.Entity;
-using Model = CommonInterfaces.Model;
 
 namespace ModelInterface.Beam_Member_Finders_Obsolete
 {

@@ -1,5 +1,4 @@
 using DALTEDOR.Collections.Collections;
-using Model = CommonInterfaces.Model;
 using ModelInterface.Beam_Member_Finders;
 
 namespace ModelInterface.Beam_Member_Finders_Obsolete

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using ModelInterface.Elements;
-using CommonResources.Interfaces;
 namespace ModelInterface.Coefficient
 {
     /// <summary>

@@ -39,5 +39,23 @@ namespace ModelInterface.Coefficient
 
         [Description("Wave shape marine growth thickness")]
         MarineGrowthThickness = 9,
+
+        [Description("Drag Y, D.Vs < 6")]
+        YVDsLowerThan6 = 10,
+
+        [Description("Drag Z, D.Vs < 6")]
+        ZVDsLowerThan6 = 11,
+
+        [Description("Drag Y, ratio <= 5")]
+        YRatioEqOrLessThan5 = 12,
+
+        [Description("Drag Z, ratio <= 5")]
+        ZRatioEqOrLessThan5 = 13,
+
+        [Description("Drag Y, ratio > 5")]
+        YRatioBiggerThan5 = 14,
+
+        [Description("Drag Z, ratio > 5")]
+        ZRatioBiggerThan5 = 15,
     }
 }

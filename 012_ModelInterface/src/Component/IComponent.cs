@@ -1,6 +1,5 @@
 using Common;
 using CommonInterfaces;
-using Model = CommonInterfaces.Model;
 using DALTEDOR.Collections.Collections;
 using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.Model;

@@ -1,7 +1,6 @@
 using DALTEDOR.Collections.Collections;
 using DALTEDOR.Collections.Collections.Entity;
 using Common;
-using Model = CommonInterfaces.Model;
 
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using CommonResources.Interfaces;
 using System;
 namespace ModelInterface.ConnectionFinders
 {

@@ -1,6 +1,5 @@
 using CommonInterfaces;
 using DALTEDOR.Collections.Collections;
-using Model = CommonInterfaces.Model;
 using ModelInterface.ConnectionFinders.Connections;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using DALTEDOR.Collections.Collections.Entity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CommonResources;
 
 namespace ModelInterface.Constraint
 {

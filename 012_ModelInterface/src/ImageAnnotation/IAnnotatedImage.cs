@@ -65,6 +65,10 @@ namespace ModelInterface.ImageAnnotation
         double Height { get; set; }
     }
 
+    public interface IBox : IBoxBased
+    {
+    }
+
     /// <summary>
     /// Position measured as Top and Left, like screen coordinates.
     /// </summary>

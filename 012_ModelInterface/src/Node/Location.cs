@@ -1,3 +1,4 @@
+using System;
 using Common;
 
 namespace ModelInterface.Node

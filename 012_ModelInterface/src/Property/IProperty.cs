@@ -80,6 +80,11 @@ namespace ModelInterface.Property
         DofSpringToGround = 29,
         [Description("Link")]
         Last = 29,
+        /// <summary>
+        /// Simcenter-only kinds, outside First..Last.
+        /// </summary>
+        CYBAR = 30,
+        CREEP = 31,
     }
 
     public interface ILineProperty : IProperty

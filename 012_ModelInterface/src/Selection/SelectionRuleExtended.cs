@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Common;
-using Common.Language;
 using ModelInterface.Model;
 using ModelInterface.Node;
 using SharedResources.Properties;

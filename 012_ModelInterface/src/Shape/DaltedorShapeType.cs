@@ -113,7 +113,13 @@ namespace ModelInterface.Shape
         H = 54,
 
         /// <summary>
-        /// -1 marks a missing type; the real types run from 38 to 54, and none of them uses 0.
+        /// Pyramid Section.
+        /// </summary>
+        [Description("Pyramid")]
+        Pyramid = 55,
+
+        /// <summary>
+        /// -1 marks a missing type; the real types run from 38 to 55, and none of them uses 0.
         /// </summary>
         [Description("None")]
         None = -1

@@ -1148,5 +1148,77 @@ namespace SharedResources.Properties {
                 return ResourceManager.GetString("ZeroWarpingOffset", resourceCulture);
             }
         }
+        
+        public static string Property_MaterialGroup {
+            get {
+                return ResourceManager.GetString("Property_MaterialGroup", resourceCulture);
+            }
+        }
+        
+        public static string Property_ThicknessGroup {
+            get {
+                return ResourceManager.GetString("Property_ThicknessGroup", resourceCulture);
+            }
+        }
+        
+        public static string Property_SectionGroup {
+            get {
+                return ResourceManager.GetString("Property_SectionGroup", resourceCulture);
+            }
+        }
+        
+        public static string Load_CombinationGroup {
+            get {
+                return ResourceManager.GetString("Load_CombinationGroup", resourceCulture);
+            }
+        }
+        
+        public static string Property_Collector {
+            get {
+                return ResourceManager.GetString("Property_Collector", resourceCulture);
+            }
+        }
+        
+        public static string MaxLoad {
+            get {
+                return ResourceManager.GetString("MaxLoad", resourceCulture);
+            }
+        }
+        
+        public static string MinLoad {
+            get {
+                return ResourceManager.GetString("MinLoad", resourceCulture);
+            }
+        }
+        
+        public static string Femap_RepresentationalLine {
+            get {
+                return ResourceManager.GetString("Femap_RepresentationalLine", resourceCulture);
+            }
+        }
+        
+        public static string PropertiesGeometricMass {
+            get {
+                return ResourceManager.GetString("PropertiesGeometricMass", resourceCulture);
+            }
+        }
+        
+        public static string Center {
+            get {
+                return ResourceManager.GetString("Center", resourceCulture);
+            }
+        }
+        
+        public static string ResultGroup_UtilizationFactorMin {
+            get {
+                return ResourceManager.GetString("ResultGroup_UtilizationFactorMin", resourceCulture);
+            }
+        }
+        
+        public static string ResultGroup_UtilizationFactorMax {
+            get {
+                return ResourceManager.GetString("ResultGroup_UtilizationFactorMax", resourceCulture);
+            }
+        }
     }
 }

@@ -350,16 +350,6 @@ namespace SharedResources.Properties {
             }
         }
         
-        /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
-        /// </summary>
-        public static System.Drawing.Bitmap Properties {
-            get {
-                object obj = ResourceManager.GetObject("Properties", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
-            }
-        }
-        
         public static string Properties_Clear_Results_Question {
             get {
                 return ResourceManager.GetString("Properties_Clear_Results_Question", resourceCulture);

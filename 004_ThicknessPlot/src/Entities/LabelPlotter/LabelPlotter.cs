@@ -19,21 +19,21 @@ namespace Entities.LabelPlotter
         private static readonly FemColor[] OrderedColors = new[]
         {
             default(FemColor),
-            FemColor.MAGENTA, 
-            FemColor.GREEN, 
-            FemColor.CYAN2, 
-            FemColor.DARKSLATE, 
-            FemColor.EXTRAMETALLICDARKBLUE, 
-            FemColor.PLUM, 
-            FemColor.RED, 
-            FemColor.OLIVE, 
-            FemColor.YELLOW, 
-            FemColor.WHITE, 
-            FemColor.ROYALBLUE, 
-            FemColor.EXTRAMETALLICBROWN, 
-            FemColor.DARKGREEN, 
-            FemColor.LIGHTMAGENTA, 
-            FemColor.CHARTREUSE, 
+            FemColor.Purple, 
+            FemColor.Green, 
+            FemColor.Aqua, 
+            FemColor.DarkGray, 
+            FemColor.DarkBlue, 
+            FemColor.DarkPurple, 
+            FemColor.Red, 
+            FemColor.DarkGreen, 
+            FemColor.Yellow, 
+            FemColor.White, 
+            FemColor.Blue, 
+            FemColor.Brown, 
+            FemColor.DarkGreen, 
+            FemColor.LightPink, 
+            FemColor.LightGreen, 
         };
 
         private static FemColor[] LocalColors 
@@ -139,7 +139,7 @@ namespace Entities.LabelPlotter
 
             Context.Get().FemApplication().PutTextsOnScreen(textItems, coordinatesList.ToArray(), plotColors);
             
-            return ResultWithErrorMsg.Create(true, null);
+            return ResultWithErrorMsg.Create(true);
         } 
 
         /// <summary>
@@ -167,7 +167,7 @@ namespace Entities.LabelPlotter
 
             if (!showTitle || plotData.Titles.All(string.IsNullOrEmpty))
             {
-                return ResultWithErrorMsg.Create(true, null);
+                return ResultWithErrorMsg.Create(true);
             }
 
             // A non-positive row setting falls back to the colour count.
@@ -177,7 +177,7 @@ namespace Entities.LabelPlotter
             }
             // Stack orientation puts one title per row; otherwise no more per row than there are
             // titles.
-            var valuesPerRow = labelSettings.Orientation == DALTEDOR.Model.Entity.LabelOrientation.Stack ? 1 : System.Math.Min(labelSettings.ItemsPerRow, plotData.Titles.Length);
+            var valuesPerRow = labelSettings.Orientation == DALTEDOR.Model.Entity.LabelOrientation.Vertical ? 1 : System.Math.Min(labelSettings.ItemsPerRow, plotData.Titles.Length);
             int spaceForXOneItem = 80 / valuesPerRow;
 
             var top = labelSettings.FromTop;
@@ -197,13 +197,13 @@ namespace Entities.LabelPlotter
                 colorsList.Add(colors[cIndex]);
             }
 
-            var horJustif = labelSettings.Orientation == DALTEDOR.Model.Entity.LabelOrientation.Stack ? HorizontalJustification.Center : HorizontalJustification.Left;
+            var horJustif = labelSettings.Orientation == DALTEDOR.Model.Entity.LabelOrientation.Vertical ? HorizontalJustification.Center : HorizontalJustification.Left;
             Context.Get().FemApplication().PutTextsOnScreenWithFontSizeSet(plotData.Titles, coordinatesList.ToArray(), colorsList.ToArray(), labelSettings.FontSize, horJustif);
             Context.Get().FemApplication().DisplayLegend(false);
             Context.Get().FemApplication().DisplayPostTitle(false);
             Context.Get().FemApplication().DisplayShading(true);
 
-            return ResultWithErrorMsg.Create(true, null);
+            return ResultWithErrorMsg.Create(true);
         }
         
         /// <summary>

@@ -6,19 +6,11 @@ using ModelInterface.Property;
 using DALTEDOR.Collections.Collections.Entity;
 using System;
 
-using Constraint = Entity.Constraints.FemConstraint;
-using ConstraintData = Entity.Constraints.ConstraintData;
-using GroundTemperature = Entity.Constraints.FemGroundTemperature;
-using Mesh = Entity.FemMesh;
-using Node = Entity.FemNode;
-using Material = Entity.Materials.FemMaterial;
+using Node = ThicknessPlot.FemNode;
+using Material = ThicknessPlot.FemMaterial;
 using Property = Entity.Props.FemProperty;
 using ModelInterface;
-using femap2020;
-using FemInterface.EntityCreator;
-using FemInterface;
-using DALTEDOR.Collections.Collections.Tables;
-using DALTEDOR.Collections.Collections.Tables.Entity;
+using DALTEDOR.FEMInterface;
 using System.Text.RegularExpressions;
 using Entity;
 
@@ -46,49 +38,49 @@ public partial class FemapEntityReader : FemapBase
         {
             // First-order and second-order variants of a type share one branch, so the same
             // property object is built whichever element order is used.
-            case ElementType.Beam:
-            case ElementType.SecondOrderBeam:
+            case ElementType.LBeam:
+            case ElementType.PBeam:
                 return CreateBeamProperty(id, title, props, flags, outline, description);
-            case ElementType.Bar:
+            case ElementType.LBar:
                 return CreateBarProperty(id, title, props, flags, outline, description);
-            case ElementType.Rod:
+            case ElementType.LRod:
                 return CreateRodProperty(id, title, props, flags, description);
-            case ElementType.ThinPlate:
-            case ElementType.SecondOrderThinPlate:
+            case ElementType.LPlate:
+            case ElementType.PPlate:
                 return CreatePlateProperty(id, title, props, flags);
-            case ElementType.Solid:
-            case ElementType.SecondOrderSolid:
+            case ElementType.LSolid:
+            case ElementType.PSolid:
                 return new Entity.Props.FemSolid(id, title, description);
-            case ElementType.BendingOnlyPlate:
-            case ElementType.SecondOrderBendingOnlyPlate:
+            case ElementType.LBending:
+            case ElementType.PBending:
                 return CreateBendingProperty(id, title, props, description);
-            case ElementType.MembraneOnlyPlate:
-            case ElementType.SecondOrderMembraneOnlyPlate:
+            case ElementType.LMembrane:
+            case ElementType.PMembrane:
                 return CreateMembraneProperty(id, title, props, description);
-            case ElementType.ShearOnlyPlate:
-            case ElementType.SecondOrderShearOnlyPlate:
+            case ElementType.LShear:
+            case ElementType.PShear:
                 return CreateShearProperty(id, title, props, description);
-            case ElementType.PlaneStress:
-            case ElementType.SecondOrderPlaneStress:
+            case ElementType.LPlaneStrain:
+            case ElementType.PPlaneStrain:
                 return CreatePlaneStraintPropeerty(id, title, props, description);
-            case ElementType.PlateComposite:
-            case ElementType.SecondOrderPlateComposite:
+            case ElementType.LLaminate:
+            case ElementType.PLaminate:
                 return CreateLaminateProperty(id, title, props, layupId, description);
-            case ElementType.Tube:
+            case ElementType.LTube:
                 return CreateTubeProperty(id, title, props, flags, description);
-            case ElementType.Mass:
+            case ElementType.LMass:
                 return CreateMassProperty(id, title, props, description);
-            case ElementType.Rigid:
+            case ElementType.LRigid:
                 return new Entity.Props.FemRigid(id, title, description);
-            case ElementType.Axisymmetric:
-            case ElementType.SecondOrderAxisymmetric:
+            case ElementType.LAxisymmetric:
+            case ElementType.PAxisymmetric:
                 return new Entity.Props.FemAxisymmetric(id, title, description);
-            case ElementType.AxisymmetricShell:
-            case ElementType.SecondOrderAxisymmetricShell:
+            case ElementType.LAxisymmetricShell:
+            case ElementType.PAxisymmetricShell:
                 // Only props[0] is read for an axisymmetric shell, so props must hold at least one
                 // value here.
                 return new Entity.Props.FemAxisymmetricShell(id, title, props[0], description);
-            case ElementType.CurvedBeam:
+            case ElementType.LCurvedBeam:
                 // The curved beam builds just one shape, forced to end A by passing true, and
                 // reads its bend radius from props[17], the same slot the curved tube uses.
                 var curvedBeam = new Entity.Props.FemCurvedBeamParameters()
@@ -97,9 +89,9 @@ public partial class FemapEntityReader : FemapBase
                     BendRadius = props[17]
                 };
                 return new Entity.Props.FemCurvedBeam(id, title, curvedBeam, description);
-            case ElementType.CurvedTube:
+            case ElementType.LCurvedTube:
                 return CreateCurvedTubeProperty(id, title, props, description);
-            case ElementType.DOFSpring:
+            case ElementType.LDofSpring:
                 // End connections come from flags[2] and flags[3] by direct cast, so any integer
                 // becomes a DofEndConnect even if no enum member matches it. The frequency and
                 // displacement table references are stored as doubles in props[20..23] and
@@ -117,7 +109,7 @@ public partial class FemapEntityReader : FemapBase
                     StiffnessForceVsFrequency = Convert.ToInt32(props[20])
                 };
                 return new Entity.Props.FemDofSpring(id, title, dofSpringDropertyProps, description);
-            case ElementType.Gap:
+            case ElementType.LGap:
                 // Slot 11 is read twice: any positive value sets IsAdaptive and the same number is
                 // kept as MaxPenetration, so zero or a negative value means not adaptive.
                 var gapProps = new Entity.Props.FemGapParameters()
@@ -141,11 +133,11 @@ public partial class FemapEntityReader : FemapBase
                     Csys = cs
                 };
                 return new Entity.Props.FemGap(id, title, gapProps, description);
-            case ElementType.LinePlot:
+            case ElementType.PlotOnly:
                 return new Entity.Props.FemLinePlotOnly(id, title, description);
-            case ElementType.PlanePlot:
+            case ElementType.LPlotOnlyPlate:
                 return new Entity.Props.FemPlanePlotOnly(id, title, description);
-            case ElementType.ConstraintLink:
+            case ElementType.LLink:
                 // The link type is decoded from props[15] by GetLinkTypeFromFemap.
                 // ConductionIsBulk is true when props[20] is below 0.5, so a stored 0 means bulk
                 // and 1 means not bulk.
@@ -181,7 +173,7 @@ public partial class FemapEntityReader : FemapBase
                     RadiationEmissivity = props[43]
                 };
                 return new Entity.Props.FemLink(id, title, constraintLinkProps, description);
-            case ElementType.MassMatrix:
+            case ElementType.LMassMatrix:
                 var massPropertyProp = new Entity.Props.FemMatrixParameters()
                 {
                     MatrixType = Entity.Props.FemMatrixType.Mass,
@@ -218,15 +210,15 @@ public partial class FemapEntityReader : FemapBase
                 massPropertyProp.Row6[0] = props[35];
 
                 return new Entity.Props.FemMassMatrix(id, title, massPropertyProp, description);
-            case ElementType.SlideLine:
+            case ElementType.LSlideLine:
                 return new Entity.Props.FemSlideLine(id, title, description);
-            case ElementType.SpringDamper:
+            case ElementType.LSpring:
                 var springDamperProps = new Entity.Props.SpringDataParameters
                 {
                     Stiffness = props[0],
                     Damping = props[1],
-                    Type = flags[3] == 1 ? Entity.Props.SpringDamperType.TranslationalBush : Entity.Props.SpringDamperType.TorsionalBush,
-                    Direction = flags[3] == 1 ? Entity.Props.SpringDamperDirection.DOF : Entity.Props.SpringDamperDirection.Coords,
+                    Type = flags[3] == 1 ? Entity.Props.SpringDamperType.Cbush : Entity.Props.SpringDamperType.Other,
+                    Direction = flags[3] == 1 ? Entity.Props.SpringDamperDirection.Axial : Entity.Props.SpringDamperDirection.Torsional,
                     CBushSpringDampLoc = props[3],
                     CBushOrientactionCsys = cs
                 };
@@ -265,7 +257,7 @@ public partial class FemapEntityReader : FemapBase
                 return new Entity.Props.FemSpringDamper(id, title, springDamperProps, description);
             // Uses the same packed upper-triangle layout as the mass matrix above, but the matrix
             // kind is taken from flags[0] instead of being fixed.
-            case ElementType.StiffnessMatrix2:
+            case ElementType.LStiffnessMatrix:
                 var stiff = new Entity.Props.FemMatrixParameters()
                 {
                     MatrixType = Entity.Props.FemMatrixParameters.GetMatrixTypeFromFemap(flags[0]),

@@ -13,7 +13,6 @@ using Common;
 using Common.Enums;
 using Entity;
 using Entity.Elements;
-using Entity.FemComponents;
 using Entity.Groups;
 using Entity.Plots;
 using Entity.View;
@@ -26,8 +25,7 @@ using DALTEDOR.FEMInterface.Enums;
 using DALTEDOR.FemapAPI.Enums;
 using SharedResources.Properties;
 using Utils = DALTEDOR.FEMInterface.Utils;
-using DALTEDOR.Common;
-using FemAnalysisType = DALTEDOR.FEMInterface.Enums.FemAnalysisType;
+using FemAnalysisType = DALTEDOR.FEMInterface.Enums.DaltedorAnalysisType;
 using FemColor = DALTEDOR.FEMInterface.Enums.FemColor;
 using MeshType = ModelInterface.MeshType;
 using Process = System.Diagnostics.Process;
@@ -45,12 +43,20 @@ namespace DALTEDOR.FemapAPI
     using ModelInterface;
     using ModelInterface.View;
 
-    using FemapBase;
+    using Material = ModelInterface.Material;
+    using Node = ModelInterface.Node;
+    using Property = ModelInterface.Property;
+    using Constraint = ModelInterface.Constraint;
+    using Fem_Load = ModelInterface.Fem_Load;
+    using Model = ModelInterface.Model;
+    using Elements = ModelInterface.Elements;
+    using Layups = ModelInterface.Layups;
+    using Shape = ModelInterface.Shape;
 
     /// <summary>
     /// Class for manipulating Femap applications
     /// </summary>
-    public class FemapApplication : IFemApplication, IFemContact, INastranApplication, ISnapShot
+    public partial class FemapApplication : IFemApplication, IFemContact, INastranApplication, ISnapShot
     {
         #region Fields
 
@@ -401,6 +407,14 @@ namespace DALTEDOR.FemapAPI
         }
 
         /// <summary>
+        /// Gets the fem load definitions, each with the coordinate system its loads name.
+        /// </summary>
+        public List<Fem_Load.IFemLoadDefinition> GetFemLoadDefinitions(Fem_Load.IFemLoad femLoad, ICollectionId<ICoordinateSystem> coordinateSystems)
+        {
+            return EntityReader.GetFemLoadDefinitions(femLoad.Id, coordinateSystems);
+        }
+
+        /// <summary>
         /// Gets the plane element's forces.
         /// 
         /// For 2020: All but QUAD8 and TRIA6 are supported
@@ -411,7 +425,7 @@ namespace DALTEDOR.FemapAPI
         /// <returns></returns>
         public bool GetPlaneElemenentForces(int outputSet, ref int[] ids, ref double[,][] values)
         {
-            return ResultProcessor.GetPlaneElemenentForces(outputSet, ref ids, ref values);
+            return ResultProcessor.GetPlaneElemenentForces(outputSet, ids, ref values);
         }
         /// <summary>
         /// Gets the bar element force for specific output set and element.
@@ -567,7 +581,7 @@ namespace DALTEDOR.FemapAPI
         public bool GetStrainEnergy(int outputSetId, ref int[] ids, out double[][] values)
         {
             values = null;
-            return ResultProcessor.GetStrainEnergy(outputSetId, ref ids, ref values);
+            return ResultProcessor.GetStrainEnergy(outputSetId, ref ids, out values);
         }
         /// <summary>
         /// Gets the element thicknesses.
@@ -912,7 +926,7 @@ namespace DALTEDOR.FemapAPI
         /// <returns>True if succeed.</returns>
         public ResultWithErrorMsg<bool> PlotElementalContourJointPlotter(ContourPlotData contourData, string title, int[] elementsIds, double[][] values, int[] displayElementsIds, FemColor[] legendColor, IMesh mesh)
         {
-            ApplyView(legendColor.Length, LegendModeNew.Discrete);
+            ApplyView(legendColor.Length, LegendModeNew.UserDefined);
             DisplayLegend(false);
 
             var outputSetId1 = FemapManager.GetWorkingOutputSetId();
@@ -942,7 +956,7 @@ namespace DALTEDOR.FemapAPI
         /// <returns>list of elements without plot</returns>
         public ResultWithErrorMsg<bool> PlotLabelPlotter(double[] values, int[] selectionItems, int numberOfLevels, bool bringToFront, int[] displayedElements, FemColor[] colors)
         {
-            ApplyView(numberOfLevels, LegendModeNew.Discrete);
+            ApplyView(numberOfLevels, LegendModeNew.UserDefined);
 
             // The label values are shifted down by one so that they line up with the legend range
             // set below.
@@ -991,7 +1005,7 @@ namespace DALTEDOR.FemapAPI
         /// <returns></returns>
         public string PutConstraintTitle(Constraint.IConstraint constraint, string newTitle)
         {
-            return PutTitle(TitledEntityType.Constraint,constraint.Id, newTitle) ? newTitle : "Untitled";
+            return PutTitle(TitledEntityType.ConstraintSet,constraint.Id, newTitle) ? newTitle : "Untitled";
         }
 
         /// <summary>
@@ -1002,7 +1016,7 @@ namespace DALTEDOR.FemapAPI
         /// <returns></returns>
         public string PutFemLoadTitle(Fem_Load.IFemLoad femLoad, string newTitle)
         {
-             return PutTitle(TitledEntityType.FemLoadSet,femLoad.Id,newTitle)?newTitle:"Untitled";
+             return PutTitle(TitledEntityType.LoadSet,femLoad.Id,newTitle)?newTitle:"Untitled";
         }
 
         /// <summary>
@@ -1012,7 +1026,7 @@ namespace DALTEDOR.FemapAPI
         /// <returns></returns>
         public bool DeleteProperty(Property.IProperty prop)
         {
-            return DeleteEntity(FemEntityType.Property, prop.Id);
+            return DeleteEntity(FemEntityType.Prop, prop.Id);
         }
 
         /// <summary>
@@ -1022,7 +1036,7 @@ namespace DALTEDOR.FemapAPI
         /// <returns></returns>
         public bool DeleteConstraint(Constraint.IConstraint constraint)
         {
-            return DeleteEntity(FemEntityType.SPC, constraint.Id);
+            return DeleteEntity(FemEntityType.ConstraintSet, constraint.Id);
         }
         /// <summary>
         /// Deletes the fem load.
@@ -1031,7 +1045,7 @@ namespace DALTEDOR.FemapAPI
         /// <returns></returns>
         public bool DeleteFemLoad(Fem_Load.IFemLoad femLoad)
         {
-            return DeleteEntity(FemEntityType.FemLoadSet, femLoad.Id);
+            return DeleteEntity(FemEntityType.LoadSet, femLoad.Id);
         }
         /// <summary>
         /// Deletes the fem load.
@@ -1039,7 +1053,7 @@ namespace DALTEDOR.FemapAPI
         /// <param name="femLoadId">The fem load id.</param>
         public void DeleteFemLoad(int femLoadId)
         {
-            DeleteEntity(FemEntityType.FemLoadSet, femLoadId);
+            DeleteEntity(FemEntityType.LoadSet, femLoadId);
         }
         /// <summary>
         /// Deletes the material.
@@ -1056,7 +1070,7 @@ namespace DALTEDOR.FemapAPI
         public void DeleteMultipleFemLoads(List<Fem_Load.IFemLoad> selectedFemLoads)
         {
             var result = new bool[selectedFemLoads.Count];
-            DeleteEntities(FemEntityType.FemLoadSet, selectedFemLoads.Select(f=>f.Id).ToArray(), ref result);
+            DeleteEntities(FemEntityType.LoadSet, selectedFemLoads.Select(f=>f.Id).ToArray(), ref result);
         }
 
         /// <summary>
@@ -1399,7 +1413,7 @@ namespace DALTEDOR.FemapAPI
         public bool PlotElementGroups(int outputVectorId,string outputSetTitle, string vectorTitle, int[] ids, double[] values, bool bringToFront)
         {
             var wrkOutputId = FemapManager.GetWorkingOutputSetId();
-            ApplyView(12, LegendModeNew.Discrete);
+            ApplyView(12, LegendModeNew.UserDefined);
             return Plotter.PlotElementGroups(outputSetTitle, ref wrkOutputId, outputVectorId ,vectorTitle, ids, values, bringToFront);
         }
         /// <summary>
@@ -2023,23 +2037,18 @@ namespace DALTEDOR.FemapAPI
         {
             return new List<CategoryResultType>() {
                     CategoryResultType.Stress,
-                    CategoryResultType.EigenStressVonMises,
                     CategoryResultType.Displacement,
-                    CategoryResultType.ElementForce,
-                    CategoryResultType.ElementForceNonLinear,
+                    CategoryResultType.LineElementForce,
                     CategoryResultType.Strain,
                     CategoryResultType.Temperature,
-                    CategoryResultType.StressNonLinear,
-                    CategoryResultType.PrinStress,
-                    CategoryResultType.StressVonMises,
-                    CategoryResultType.EigenStress,
-                    CategoryResultType.SpcForce,
-                    CategoryResultType.MpcForce,
-                    CategoryResultType.AppliedForce,
+                    CategoryResultType.PrincipalStress,
+                    CategoryResultType.VonNStresses,
+                    CategoryResultType.Reactions,
+                    CategoryResultType.MultiPointForce,
+                    CategoryResultType.Applied,
                     CategoryResultType.StrainEnergy,
-                    CategoryResultType.GridPointForce,
-                    CategoryResultType.ConstraintEquationForce,
-                    CategoryResultType.NodalForceBalance
+                    CategoryResultType.GPForce,
+                    CategoryResultType.SummedGPForce
             };
         }
 
@@ -2047,32 +2056,27 @@ namespace DALTEDOR.FemapAPI
         {
             return new List<CategoryResultType>() {
                     CategoryResultType.Stress,
-                    CategoryResultType.EigenStressVonMises,
                     CategoryResultType.Displacement,
                     CategoryResultType.Strain,
-                    CategoryResultType.StressNonLinear,
-                    CategoryResultType.PrinStress,
-                    CategoryResultType.StressVonMises,
-                    CategoryResultType.EigenStress,
-                    CategoryResultType.SpcForce,
-                    CategoryResultType.MpcForce,
-                    CategoryResultType.AppliedForce,
-                    CategoryResultType.GridPointForce,
-                    CategoryResultType.ConstraintEquationForce,
-                    CategoryResultType.NodalForceBalance,
+                    CategoryResultType.PrincipalStress,
+                    CategoryResultType.VonNStresses,
+                    CategoryResultType.Reactions,
+                    CategoryResultType.MultiPointForce,
+                    CategoryResultType.Applied,
+                    CategoryResultType.GPForce,
+                    CategoryResultType.SummedGPForce,
             };
         }
 
         public List<CategoryResultType> GetSummationResultCategories()
         {
             return new List<CategoryResultType>() {
-                CategoryResultType.SpcForce,
-                CategoryResultType.MpcForce,
-                CategoryResultType.AppliedForce,
-                CategoryResultType.GridPointForce,
-                CategoryResultType.ConstraintEquationForce,
-                CategoryResultType.NodalForceBalance,
-                CategoryResultType.ElementForce
+                CategoryResultType.Reactions,
+                CategoryResultType.MultiPointForce,
+                CategoryResultType.Applied,
+                CategoryResultType.GPForce,
+                CategoryResultType.SummedGPForce,
+                CategoryResultType.LineElementForce
             };
         }
 
@@ -2173,6 +2177,22 @@ namespace DALTEDOR.FemapAPI
         public void Draw(IEnumerable<DrawEntityInfo> data)
         {
             EntityWriter.Draw(data);
+        }
+
+        /// <summary>
+        /// Draws one line per colour, from xyz[3i..3i+2] to dxyz[3i..3i+2].
+        /// </summary>
+        public void DrawLines(double[] xyz, double[] dxyz, FemColor[] colors)
+        {
+            var lines = new List<DrawEntityInfo>();
+            for (var i = 0; i < colors.Length; i++)
+            {
+                var line = new DrawEntityInfo { Color = colors[i] };
+                line.Points.Add(new[] { xyz[i * 3], xyz[i * 3 + 1], xyz[i * 3 + 2] });
+                line.Points.Add(new[] { dxyz[i * 3], dxyz[i * 3 + 1], dxyz[i * 3 + 2] });
+                lines.Add(line);
+            }
+            EntityWriter.Draw(lines);
         }
         /// <summary>
         /// Deletes the graphic objects.
@@ -2298,11 +2318,11 @@ namespace DALTEDOR.FemapAPI
             var elementsList = new FixedCollectionId<Elements.IElement>();
             var elementsArray = new List<Elements.IElement>();
 
-            for (var n = ModelInterface.FemElementType.LINBAR; n <= ModelInterface.FemElementType.NOLIN4; n++)
+            for (var n = ModelInterface.FemElementType.Beam; n <= ModelInterface.FemElementType.Other; n++)
             {
                 // NOLIN4 is the last type read; when the elements already gathered match the
                 // model's element count there is nothing left for it, so the read is skipped.
-                if (n == FemElementType.NOLIN4 && elementsArray.Count == ModelInfo.GetEntityCount(FemEntityType.Element))
+                if (n == FemElementType.Other && elementsArray.Count == ModelInfo.GetEntityCount(FemEntityType.Element))
                     continue;
 
                 int[] elementIds = null;
@@ -2349,9 +2369,9 @@ namespace DALTEDOR.FemapAPI
                     Elements.IElement element;
                     switch (n)
                     {
-                        case FemElementType.LINBAR:
-                        case FemElementType.QUADR:
-                        case FemElementType.NOLIN2:
+                        case FemElementType.Beam:
+                        case FemElementType.Bar:
+                        case FemElementType.CurvedBeam:
                             element = new FemShapeElement(
                                 elementIds[i],
                                 id,
@@ -2364,9 +2384,9 @@ namespace DALTEDOR.FemapAPI
                                 elementNodes, offsetsArray, offsetsDouble);
                             break;
 
-                        case FemElementType.ROD:
-                        case FemElementType.TUBE:
-                        case FemElementType.NOLIN1:
+                        case FemElementType.Rod:
+                        case FemElementType.Tube:
+                        case FemElementType.SpringDumper:
                             element = new FemLineElement(
                                 elementIds[i],
                                 id,
@@ -2375,11 +2395,11 @@ namespace DALTEDOR.FemapAPI
                                 elementNodes);
                             break;
 
-                        case FemElementType.QUADX:
-                        case FemElementType.TRIAX:
-                        case FemElementType.FACE:
-                        case FemElementType.QUAD8:
-                        case FemElementType.QUAD4:
+                        case FemElementType.Membrane:
+                        case FemElementType.PlaneStrain:
+                        case FemElementType.Plate:
+                        case FemElementType.Laminate:
+                        case FemElementType.Bending:
                         {
                             FemFaceElement faceElement = new FemFaceElementFemap(
                                 elementIds[i],
@@ -2440,11 +2460,11 @@ namespace DALTEDOR.FemapAPI
             {
                 return tempProperty;
             }
-            if (n == FemElementType.MASS)
+            if (n == FemElementType.Mass)
                 tempProperty = GetFakeMassProperty();
-            if (n == FemElementType.RIGID)
+            if (n == FemElementType.Rigid)
                 tempProperty = GetFakeRigidProp();
-            if (n == FemElementType.VELEM)
+            if (n == FemElementType.Plot)
                 tempProperty = GetFakePlotProperty(isLinePlot);
             return tempProperty;
         }
@@ -2551,6 +2571,11 @@ namespace DALTEDOR.FemapAPI
             return EntityReader.GetCoordinateSystems();
         }
 
+        public ICoordinateSystem GetCoordinateSystem(int id)
+        {
+            return GetCoordinateSystems().FirstOrDefault(c => c.Id == id);
+        }
+
         #region Preview entities
         /// <summary>
         /// Calls PreviewEntities with the PreviewMode enum
@@ -2572,7 +2597,7 @@ namespace DALTEDOR.FemapAPI
             // Popping up the application window is suppressed whenever it is embedded.
             options.PopupFemApp = options.PopupFemApp && !Embed;
 
-            return Plotter.PreviewEntities(meshType, ids, DisplayMethod.Preview, options.ShowEntityId, null, options.AddRelatedEntities, options.PopupFemApp);
+            return Plotter.PreviewEntities(meshType, ids, DisplayMethod.Highlight, options.ShowEntityId, null, options.AddRelatedEntities, options.PopupFemApp);
         }
 
         /// <summary>
@@ -2600,7 +2625,7 @@ namespace DALTEDOR.FemapAPI
 
         public bool PreviewHighlightEntities(MeshType type, ICollection<int> ids, DisplayMethod previewMode, Entity.HighlightOptions options = null)
         {
-            if (previewMode == DisplayMethod.Preview)
+            if (previewMode == DisplayMethod.Highlight)
             {
                 var prevOptions = new Entity.PreviewOptions();
                 if (options != null)
@@ -2652,7 +2677,7 @@ namespace DALTEDOR.FemapAPI
                 return true;
             if (model.Elements.Count != GetEntityCount(FemEntityType.Element))
                 return true;
-            if (model.Properties.Count != GetEntityCount(FemEntityType.Property))
+            if (model.Properties.Count != GetEntityCount(FemEntityType.Prop))
                 return true;
             return model.Materials.Count != GetEntityCount(FemEntityType.Material);
         }
@@ -2714,6 +2739,21 @@ namespace DALTEDOR.FemapAPI
             return propsCollection;
         }
 
+        public Model.IFemConnectionProperties GetConnectionProperty(int id)
+        {
+            return EntityReader.GetConnectionProperties(id);
+        }
+
+        public Model.IFemConnectionRegion GetConnectionRegion(int id)
+        {
+            return EntityReader.GetConnectionRegion(id, FemTools);
+        }
+
+        public Model.IFemConnector GetConnector(int id, ICollectionIdTitle<Model.IFemConnectionProperties> connectionPropertiesCollection, ICollectionIdTitle<Model.IFemConnectionRegion> connectionRegionsCollection)
+        {
+            return EntityReader.GetConnector(id, connectionPropertiesCollection, connectionRegionsCollection);
+        }
+
         public void GetConnectionRegionData(Model.IFemConnectionRegion region)
         {
             EntityReader.GetConnectionRegionData(region,_femTools);
@@ -2749,13 +2789,13 @@ namespace DALTEDOR.FemapAPI
                 FilledEdges = false,
                 LocalNumberOfLevels = numberOfLevels + 1, // Seems to be one more than we want
                 ShowThickness = showThickness,
-                ElementColor = ModelInterface.ElementColorMode.Block, // aka show by propery
+                ElementColor = ModelInterface.ElementColorMode.Properties, // aka show by propery
                 ShowDeformation = false,
                 LocalLegendMode = mode,
                 GlobalLocalType = ModelInterface.ViewSettingsType.Local,
                 LocalMinimum = -1,
                 LocalMaximum = numberOfLevels,
-                Plotstyle = PlotCriteriaStyle.ElementAverage
+                Plotstyle = PlotCriteriaStyle.CriteriaLevel
             };
 
             ViewManager.GetLocation(out double[] center, out double[] rotation, out double magnification, 0);
@@ -2852,7 +2892,7 @@ namespace DALTEDOR.FemapAPI
             GetOriginalViewArrays(view, out var originalColor, out var originalColorMode, out var originalLabel, out var originalDraw);
 
             if (view != null)
-                ApplyView(view, (ResultGroup)ModelInterface.ResultGroup.All, elementIds);
+                ApplyView(view, (ResultGroup)ModelInterface.ResultGroup.None, elementIds);
 
             return Plotter.PlotILoad(femLoadId.Id, constraintId.Id, elementIds, originalColorMode, originalColor, originalLabel, originalDraw);
         }
@@ -2891,7 +2931,7 @@ namespace DALTEDOR.FemapAPI
             GetOriginalViewArrays(view, out var originalColor, out var originalColorMode, out var originalLabel, out var originalDraw);
 
             if (view != null)
-                ApplyView(view, (ResultGroup)ModelInterface.ResultGroup.All, elementIds);
+                ApplyView(view, (ResultGroup)ModelInterface.ResultGroup.None, elementIds);
 
             return Plotter.PreviewFemapLoad(femLoadId.Id, elementIds, originalColorMode, originalColor, showLoadValues);
         }
@@ -2909,7 +2949,7 @@ namespace DALTEDOR.FemapAPI
             GetOriginalViewArrays(view, out var originalColor, out var originalColorMode, out var originalLabel, out var originalDraw);
 
             if (view != null)
-                ApplyView(view, (ResultGroup)ModelInterface.ResultGroup.All, ids);
+                ApplyView(view, (ResultGroup)ModelInterface.ResultGroup.None, ids);
 
             return Plotter.PreviewConstraint(constraintId.Id, ids, false, originalColorMode, originalColor, showDof);
         }
@@ -3097,7 +3137,7 @@ namespace DALTEDOR.FemapAPI
             // The property is created first to get its id, which the shape then uses to compute
             // itself.
             if(!EntityWriter.CreateProperty(ref id, 
-                material?.Id ?? 0, title, (int)ModelInterface.Shape.ShapeType.General))
+                material?.Id ?? 0, title, (int)femap.zElementType.FET_L_BEAM))
             {
                 return null;
             }
@@ -3369,11 +3409,8 @@ namespace DALTEDOR.FemapAPI
             switch (category)
             {
                 case CategoryResultType.Stress:
-                case CategoryResultType.StressNonLinear:
-                case CategoryResultType.StressVonMises:
-                case CategoryResultType.PrinStress:
-                case CategoryResultType.EigenStress:
-                case CategoryResultType.EigenStressVonMises:
+                case CategoryResultType.PrincipalStress:
+                case CategoryResultType.VonNStresses:
                     // NX Nastran results are checked through per-element-type vector ids, while
                     // other programs are checked against per-family vector id lists.
                     if (program == AnalysisProgram.NXNastran)
@@ -3399,7 +3436,6 @@ namespace DALTEDOR.FemapAPI
                            OutputManager.AnyOutputVectorExists(outputSetId, _resultProcessor.SolidCornerNonlinearStressVectorsIds);
 
                 case CategoryResultType.Strain:
-                case CategoryResultType.StrainNonLinear:
                     if (program == AnalysisProgram.NXNastran)
                     {
                         return _resultProcessor.StrainVectorIdsByElementType.Any(t => OutputManager.ContainsOutputVector(outputSetId, t));
@@ -3422,7 +3458,7 @@ namespace DALTEDOR.FemapAPI
                            OutputManager.AnyOutputVectorExists(outputSetId, _resultProcessor.PlateCentroidNonlinearStrainVectorsIds) ||
                            OutputManager.AnyOutputVectorExists(outputSetId, _resultProcessor.SolidCornerNonlinearStrainVectorsIds);
 
-                case CategoryResultType.ElementForce:
+                case CategoryResultType.LineElementForce:
                     if (program == AnalysisProgram.NXNastran)
                     {
                         // The first vector of a category is its start id plus one; 3000 and 3036
@@ -3515,9 +3551,9 @@ namespace DALTEDOR.FemapAPI
 
             var modes = new List<ElementsWithNoResultsMode>()
             {
-                ElementsWithNoResultsMode.SuppressWithContour,
-                ElementsWithNoResultsMode.Draw_at_element_color,
-                ElementsWithNoResultsMode.Draw_at_node_color
+                ElementsWithNoResultsMode.Hide,
+                ElementsWithNoResultsMode.Show,
+                ElementsWithNoResultsMode.ContourWithZero
             };
 
             return modes;
@@ -3645,9 +3681,9 @@ namespace DALTEDOR.FemapAPI
 
         #region NonInterfacedButNecessaryForReportsAssembly
 
-        public List<Group> GetGroupsWithEntities()
+        public List<Entity.Groups.Group> GetGroupsWithEntities()
         {
-            return new List<Group>();
+            return new List<Entity.Groups.Group>();
         }
         #endregion //NonInterfacedButNecessaryForReportsAssembly
         #endregion

@@ -11,7 +11,7 @@ namespace DALTEDOR.FemapAPI
         /// per remaining load; on any exception the error is logged and an empty list is returned,
         /// so callers cannot tell a failure from an empty set.
         /// </summary>
-        public List<ModelInterface.Fem_Load.IFemLoadDefinition> GetFemLoadDefinitions(int femLoadSetId)
+        public List<ModelInterface.Fem_Load.IFemLoadDefinition> GetFemLoadDefinitions(int femLoadSetId, DALTEDOR.Collections.Collections.ICollectionId<ModelInterface.ICoordinateSystem> coordinateSystems = null)
         {
             try
             {
@@ -27,24 +27,24 @@ namespace DALTEDOR.FemapAPI
                     // rotation in 3 to 5, so one flag yields two entries.
                     dynamic vbody = loadSet.vBodyAccel;
                     double[] vector = new double[] { vbody[0], vbody[1], vbody[2] };
-                    list.Add(new ModelInterface.Fem_Load.FemLoadDefinition(0, SharedResources.Properties.Resources.Femap_Acceleration, vector, 0, ModelInterface.Constraint.FemLoadType.Acceleration, ModelInterface.Constraint.FemLoadEntityType.Model, new List<int>() { }, null));
+                    list.Add(new ModelInterface.Fem_Load.FemLoadDefinition(0, SharedResources.Properties.Resources.Femap_Acceleration, vector, 0, ModelInterface.Constraint.FemLoadType.Acceleration, ModelInterface.Constraint.FemLoadEntityType.FullModel, new List<int>() { }, null));
 
                     double[] rotvector = new double[] { vbody[3], vbody[4], vbody[5] };
-                    list.Add(new ModelInterface.Fem_Load.FemLoadDefinition(0, SharedResources.Properties.Resources.Femap_RotationalAcceleration, rotvector, 0, ModelInterface.Constraint.FemLoadType.RotationalAcceleration, ModelInterface.Constraint.FemLoadEntityType.Model, new List<int>() { }, null));
+                    list.Add(new ModelInterface.Fem_Load.FemLoadDefinition(0, SharedResources.Properties.Resources.Femap_RotationalAcceleration, rotvector, 0, ModelInterface.Constraint.FemLoadType.RotationAcceleration, ModelInterface.Constraint.FemLoadEntityType.FullModel, new List<int>() { }, null));
                 }
 
                 if (loadSet.BodyVelocityOn)
                 {
                     dynamic vbody = loadSet.vBodyVelocity;
                     double[] rotvector = new double[] { vbody[0], vbody[1], vbody[2] }; ;
-                    list.Add(new ModelInterface.Fem_Load.FemLoadDefinition(0, SharedResources.Properties.Resources.Femap_RotationalVelocity, rotvector, 0, ModelInterface.Constraint.FemLoadType.RotationalVelocity, ModelInterface.Constraint.FemLoadEntityType.Model, new List<int>() { }, null));
+                    list.Add(new ModelInterface.Fem_Load.FemLoadDefinition(0, SharedResources.Properties.Resources.Femap_RotationalVelocity, rotvector, 0, ModelInterface.Constraint.FemLoadType.RotationVelocity, ModelInterface.Constraint.FemLoadEntityType.FullModel, new List<int>() { }, null));
                 }
 
                 if (loadSet.BodyDefTempOn)
                 {
                     // The default temperature goes in the first slot and the other two stay zero
                     // to keep the three-value shape of the other body loads.
-                    list.Add(new ModelInterface.Fem_Load.FemLoadDefinition(0, SharedResources.Properties.Resources.Femap_Temperature, new double[] { loadSet.BodyDefTemp, 0, 0 }, 0, ModelInterface.Constraint.FemLoadType.Temperature, ModelInterface.Constraint.FemLoadEntityType.Model, new List<int>() { }, null));
+                    list.Add(new ModelInterface.Fem_Load.FemLoadDefinition(0, SharedResources.Properties.Resources.Femap_Temperature, new double[] { loadSet.BodyDefTemp, 0, 0 }, 0, ModelInterface.Constraint.FemLoadType.Temperature, ModelInterface.Constraint.FemLoadEntityType.FullModel, new List<int>() { }, null));
                 }
 
                 object outObj;
@@ -57,6 +57,7 @@ namespace DALTEDOR.FemapAPI
                     // types tested below.
                     double[] value = new double[5];
                     double phase = 0;
+                    int csysId = 0;
                     List<int> entityList = new List<int>();
                     var entityType =  GetLoadEntityType(s.dataType, s.loadType);
                     var loadType = GetType(s.loadType);
@@ -79,8 +80,9 @@ namespace DALTEDOR.FemapAPI
                     Femap.LoadMesh outLoad = outObj2 as Femap.LoadMesh;
                     if (outLoad != null)
                     {
-                        value = outLoad.vload;
+                        value = (double[])outLoad.vload;
                         phase = outLoad.phase;
+                        csysId = outLoad.CSys;
                         entityList.Add(outLoad.meshID);
                         while (s.NextLoad(out outObj2) == Femap.zReturnCode.FE_OK)
                         {
@@ -92,7 +94,7 @@ namespace DALTEDOR.FemapAPI
                     Femap.LoadGeom outLoadGeom = outObj2 as Femap.LoadGeom;
                     if (outLoadGeom != null)
                     {
-                        value = outLoadGeom.vload;
+                        value = (double[])outLoadGeom.vload;
                         phase = outLoadGeom.phase;
                         entityList.Add(outLoadGeom.geomID);
                         while (s.NextLoad(out outObj2) == Femap.zReturnCode.FE_OK)
@@ -132,7 +134,7 @@ namespace DALTEDOR.FemapAPI
                         }
                     }
 
-                    list.Add(new ModelInterface.Fem_Load.FemLoadDefinition(id, title, value, phase, loadType, entityType, entityList, null));
+                    list.Add(new ModelInterface.Fem_Load.FemLoadDefinition(id, title, value, phase, loadType, entityType, entityList, coordinateSystems?.GetById(csysId)));
                 }
 
                 // Restarts iteration over the individual loads in the set, from surface loads
@@ -166,7 +168,7 @@ namespace DALTEDOR.FemapAPI
                         title = "Bolt Preload";
                         value = new double[] { outLoadbolt.preload };
                         id = outLoadbolt.LoadDefinitionID;
-                        loadType = ModelInterface.Constraint.FemLoadType.Bolt;
+                        loadType = ModelInterface.Constraint.FemLoadType.BoltPreload;
                         // Bolts get the default entity type and no target ID.
                         entityType = default(ModelInterface.Constraint.FemLoadEntityType);
 
@@ -176,7 +178,7 @@ namespace DALTEDOR.FemapAPI
                     if (outLoad != null)
                     {
                         title = "On Mesh";
-                        value = outLoad.vload;
+                        value = (double[])outLoad.vload;
                         phase = outLoad.phase;
                         entityList.Add(outLoad.meshID);
                         loadType = GetType(outLoad.type);
@@ -189,7 +191,7 @@ namespace DALTEDOR.FemapAPI
                     if (outLoadGeom != null)
                     {
                         title = "On Geometry";
-                        value = outLoadGeom.vload;
+                        value = (double[])outLoadGeom.vload;
                         phase = outLoadGeom.phase;
                         entityList.Add(outLoadGeom.geomID);
                         loadType = GetType(outLoadGeom.type);
@@ -206,7 +208,7 @@ namespace DALTEDOR.FemapAPI
                         value[0] = outLoadElTemp.temp;
                         value[1] = outLoadElTemp.gradient;
                         entityList.Add(outLoadElTemp.ID);
-                        loadType = ModelInterface.Constraint.FemLoadType.ThermalLoad;
+                        loadType = ModelInterface.Constraint.FemLoadType.Temperature;
                         entityType = ModelInterface.Constraint.FemLoadEntityType.Element;
                    }
 
@@ -217,7 +219,7 @@ namespace DALTEDOR.FemapAPI
                         value = new double[5];
                         value[0] = outLoadNTemp.temp;
                         entityList.Add(outLoadNTemp.ID);
-                        loadType = ModelInterface.Constraint.FemLoadType.ThermalLoad;
+                        loadType = ModelInterface.Constraint.FemLoadType.Temperature;
                         entityType = ModelInterface.Constraint.FemLoadEntityType.Node;
                     }
 

@@ -5,8 +5,7 @@ using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.FEMInterface;
 using DALTEDOR.FEMInterface.Enums;
 using DALTEDOR.FemapAPI.Enums;
-using DALTEDOR.FemapAPI.Export;
-using DALTEDOR.SharedResources;
+using SharedResources;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -174,7 +173,7 @@ namespace DALTEDOR.FemapAPI
                 var set = _femap.feSet;
                 // Fills the set with every entity of this type in the model, so the group list can
                 // be checked against it.
-                set.AddAll(femEntityType);
+                set.AddAll((zDataType)femEntityType);
                 objectOut = null;
                 set.GetArray(out int _, out objectOut);
                 var ids = (int[])objectOut;
@@ -218,18 +217,18 @@ namespace DALTEDOR.FemapAPI
                 // One count per group for nodes only or elements only. The array is replaced below
                 // when both are needed.
                 var counts = new int[groupIDs.Count];
-                if (entityType == ImportGroupType.Nodes)
+                if (entityType == ImportGroupType.Nodal)
                 {
                     for (int i = 0; i < groupIDs.Count; i++)
                     {
                         counts[i] = GetEntitiesCountFromGroup(groupIDs[i], FemEntityType.Node);
                     }
                 }
-                else if (entityType == ImportGroupType.Elements)
+                else if (entityType == ImportGroupType.Elemental)
                 {
                     for (int i = 0; i < groupIDs.Count; i++)
                     {
-                        counts[i] = GetEntitiesCountFromGroup(groupIDs[i], FemEntityType.Elem);
+                        counts[i] = GetEntitiesCountFromGroup(groupIDs[i], FemEntityType.Element);
                     }
                 }
                 else
@@ -242,7 +241,7 @@ namespace DALTEDOR.FemapAPI
                     for (int i = 0; i < groupIDs.Count; i++)
                     {
                         counts[2 * i] = GetEntitiesCountFromGroup(groupIDs[i], FemEntityType.Node);
-                        counts[2 * i + 1] = GetEntitiesCountFromGroup(groupIDs[i], FemEntityType.Elem);
+                        counts[2 * i + 1] = GetEntitiesCountFromGroup(groupIDs[i], FemEntityType.Element);
                     }
                 }
                 return counts;
@@ -259,7 +258,7 @@ namespace DALTEDOR.FemapAPI
             {
                 case FemEntityType.Node:
                     return GroupEntityType.Node;
-                case FemEntityType.Elem:
+                case FemEntityType.Element:
                     return GroupEntityType.Elem;
                 case FemEntityType.Surface:
                     return GroupEntityType.Surface;
@@ -271,11 +270,11 @@ namespace DALTEDOR.FemapAPI
                     return GroupEntityType.Point;
                 case FemEntityType.Prop:
                     return GroupEntityType.Prop;
-                case FemEntityType.Matl:
+                case FemEntityType.Material:
                     return GroupEntityType.Material;
                 case FemEntityType.Text:
                     return GroupEntityType.Text;
-                case FemEntityType.Csys:
+                case FemEntityType.CoordinateSystem:
                     return GroupEntityType.CoordinateSystem;
                 // Any entity type not listed here falls back to the coordinate-system group type
                 // rather than failing.
@@ -308,7 +307,7 @@ namespace DALTEDOR.FemapAPI
             }
         }
 
-        private ModelInterface.Model.IFemConnector GetConnector(int id,
+        public ModelInterface.Model.IFemConnector GetConnector(int id,
             DALTEDOR.Collections.Collections.ICollectionIdTitle<ModelInterface.Model.IFemConnectionProperties> props,
             DALTEDOR.Collections.Collections.ICollectionIdTitle<ModelInterface.Model.IFemConnectionRegion> regions)
         {
@@ -317,7 +316,7 @@ namespace DALTEDOR.FemapAPI
             // after Get, before any other call can load another connection into it.
             connProxy.Get(id);
 
-            var connector = new global::DALTEDOR.FemapAPI.Entity.Connectors.FemConnector
+            var connector = new global::Entity.Connectors.FemConnector
             {
                 Title = connProxy.title,
             };
@@ -440,16 +439,16 @@ namespace DALTEDOR.FemapAPI
             }
         }
 
-        private global::DALTEDOR.FemapAPI.Entity.ConnectionProperties.FemConnectionProperties GetConnectionProperties(int id)
+        public global::Entity.ConnectionProperties.FemConnectionProperties GetConnectionProperties(int id)
         {
             var connPropProxy = _femap.feConnectionProp;
             // The shared property proxy is loaded for this ID, and every field below comes from
             // it.
             connPropProxy.Get(id);
 
-            var prop = new global::DALTEDOR.FemapAPI.Entity.ConnectionProperties.FemConnectionProperties(connPropProxy.ID, connPropProxy.title, "")
+            var prop = new global::Entity.ConnectionProperties.FemConnectionProperties(connPropProxy.ID, connPropProxy.title, "")
             {
-                Type = connPropProxy.type,
+                Type = (ModelInterface.Model.ContactType)connPropProxy.type,
             };
             var data = (double[])connPropProxy.vpval;
             for (int i = 0; i < data.Length; i++)

@@ -29,37 +29,37 @@ namespace DALTEDOR.FemapAPI
             {
                 // Tab 4
                 case (int)FdePropertyOption.FDEPRO_BEARING_STLIN:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Static, T1", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Static, T1", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_STLINT2:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Static, T2", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Static, T2", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_DYNLIN:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Dynamic", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Dynamic", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_EXP:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Decay Exp", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Decay Exp", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_VISCOR:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Viscous", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Viscous", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_DAMPR:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Damping", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Damping", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SLSLID:
                     // Any positive value counts as On. Zero, negative numbers and NaN all show
                     // Off.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Small Sliding", Value = value > 0d ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Small Sliding", Value = value > 0d ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CRP:
                     // Only an exact zero shows Off. Negative zero also equals 0 here. Any other
                     // value, including a negative one, is shown as its number.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Critical Penetration", Value = value == 0 ? "Off": value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Critical Penetration", Value = value == 0 ? "Off": value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_EXQZN:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Extension Zone", Value = value == 0 ? "Off" : value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Extension Zone", Value = value == 0 ? "Off" : value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SMOOTH:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Smoothing", Value = value == 0 ? "Off" : value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Smoothing", Value = value == 0 ? "Off" : value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_TIED:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tied", Value = value > 0d ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tied", Value = value > 0d ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_WEXPL:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Weight (Explicit)", Value = value == 0 ? "Off" : value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Weight (Explicit)", Value = value == 0 ? "Off" : value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_THIKS:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Thickness / Area", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Thickness / Area", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SLDMAX:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Slide Distance", Value = value == 0 ? "Off": value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Slide Distance", Value = value == 0 ? "Off": value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ICFRIC:
                     // Only the listed friction codes get a name. Any other code keeps the numeric
                     // text from above.
@@ -83,17 +83,17 @@ namespace DALTEDOR.FemapAPI
                     }
                     // The same "Friction Type" title is used on Options9. The two rows differ only
                     // by tab.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SETIC:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Slip Value", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Slip Value", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SS2SS:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Shear Stress", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Shear Stress", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADJUST:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Adjust", Value = value == 0 ? "Off" : value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Adjust", Value = value == 0 ? "Off" : value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_APPROACH:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Approach", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Approach", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SURF_TO_SURF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Surface to Surface Contact", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options4 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Surface to Surface Contact", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Abaqus };
 
                 // Tab 7
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_TYPE:
@@ -148,9 +148,9 @@ namespace DALTEDOR.FemapAPI
                     }
                     // These codes are bare integers rather than enum members. Changing the
                     // numbering means editing this table by hand.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };                
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };                
                 case (int)FdePropertyOption.FDEPRO_BEARING_ONE_WAY_CONTACT:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "One Way Contact", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };                
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "One Way Contact", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };                
                 case (int)FdePropertyOption.FDEPRO_BEARING_OFFSET_CONSTRAINED:
                     // Only two codes get their own text. Every other code, including unknown ones,
                     // reads as both options off.
@@ -166,7 +166,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Both Offset and Constrained Off";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Offset and Constrained", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Offset and Constrained", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_PENETRATION:
                     // Like the offset row, any unlisted code is shown as both options off.
                     switch (iValue)
@@ -181,38 +181,38 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Both Pen\u00ADetration and Shortest Diagonal Off";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penetration", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penetration", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_BIRTH:
                     // Birth and Death treat zero and any negative value as Off. Only positive
                     // values are shown as numbers.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Birth", Value = value > 0 ? value.ToString() : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Birth", Value = value > 0 ? value.ToString() : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_DEATH:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Death", Value = value > 0 ? value.ToString() : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Death", Value = value > 0 ? value.ToString() : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SFSP:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Scale Factors Slave Penalty Stiffness", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Scale Factors Slave Penalty Stiffness", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SFMP:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Scale Factors Master Penalty Stiffness", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Scale Factors Master Penalty Stiffness", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_THKS:
                     // The thickness overrides use the same rule: a non-positive value shows Off.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Thickness Overrides Slave", Value = value > 0 ? value.ToString() : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Thickness Overrides Slave", Value = value > 0 ? value.ToString() : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_THKM:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Thickness Overrides Master", Value = value > 0 ? value.ToString() : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Thickness Overrides Master", Value = value > 0 ? value.ToString() : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SFTYPT3SP:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Scale Factors Slave Thickness", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Scale Factors Slave Thickness", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SFTYPT3MP:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Scale Factors Master Thickness", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Scale Factors Master Thickness", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SFCF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Scale Factors Coulomb Friction", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Scale Factors Coulomb Friction", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SFVF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Scale Factors Viscous Friction", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Scale Factors Viscous Friction", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SFPROP3SL:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Output Slave Forces", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Output Slave Forces", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SFPROP3MS:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Output Master Forces", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Output Master Forces", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SFFPEN:
                     // The value shown is a function ID, not a measured quantity, so it is printed
                     // as a number unchanged.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Rigid Function Force vs.Penetration(ID of FEMAP Function)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Rigid Function Force vs.Penetration(ID of FEMAP Function)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SFFMETH:
                     // Two different codes here map to the same text "Total Force / Penetration",
                     // so the row cannot tell those two settings apart.
@@ -231,25 +231,25 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Total Force / Penetration";
                             break;                        
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Rigid Force Method", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Rigid Force Method", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_SFURF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Rigid Unloading Stiffness", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Rigid Unloading Stiffness", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_TNF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tiebreak Normal Failure", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tiebreak Normal Failure", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_TSF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tiebreak Shear Failure", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tiebreak Shear Failure", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_TNE:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tiebreak Normal Exponent", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tiebreak Normal Exponent", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_TSE:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tiebreak Shear Exponent", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tiebreak Shear Exponent", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_TFSPEN:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tiebreak Function - Resisting Stress / Opening(ID of FEMAP Function)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tiebreak Function - Resisting Stress / Opening(ID of FEMAP Function)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ESYS:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Eroding Symmetry On", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Eroding Symmetry On", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_EIN:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Eroding Interior Node Erosion", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Eroding Interior Node Erosion", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_EIS:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Eroding Interior Solid Erosion", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Eroding Interior Solid Erosion", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONSTRAINT:
                     // Unlisted constraint codes fall back to the raw number.
                     switch (iValue)
@@ -264,17 +264,17 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Master Nodes Constrained";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Constraint", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Constraint", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_FS:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Static", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Static", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_FD:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Dynamic", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Dynamic", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_FE:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Exp.Decay", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Exp.Decay", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_FV:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Viscous", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Viscous", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_FVD:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Viscous Damping", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Viscous Damping", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_FORMUL_OPT:
                     // Formulation codes outside the five listed keep the numeric text.
                     switch (iValue)
@@ -295,15 +295,15 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Tied";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Formul. Opt.", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };                
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Formul. Opt.", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };                
 
                 // Tab 9
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTOL:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Tolerance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Tolerance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_FNTOL:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Separation Force", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Separation Force", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CINTERF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Interference", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Interference", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_RELACYN:
                     // Only the three listed displacement codes are named. Anything else shows the
                     // number.
@@ -319,7 +319,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Initially in Contact";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Disp", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Disp", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_FRIC:
                     switch(iValue)
                     {
@@ -342,11 +342,11 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Stick-Slip Coulomb";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_VEL:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Sticking Velocity", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Sticking Velocity", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_FPEN:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Based On Force", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Based On Force", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_IPCN:
                     // Each listed code is matched as a single integer value. A value that combines
                     // several of these codes matches none of them and shows as a number.
@@ -365,7 +365,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Do Not Reset NCYCLE";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ISHLP:
                     switch (iValue)
                     {
@@ -385,11 +385,11 @@ namespace DALTEDOR.FemapAPI
                             strValue = "No Thick Top";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Shell Contact", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Shell Contact", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_BIAS:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tolerance Bias", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tolerance Bias", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_BEAMTOL:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Beam-Beam Contact", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Beam-Beam Contact", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CHATT:
                     switch (iValue)
                     {
@@ -407,22 +407,22 @@ namespace DALTEDOR.FemapAPI
                             break;
                     }
                     // The double space in this title is part of the displayed text.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Separation  Checking Control", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Separation  Checking Control", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_even_spaced:
                     // The trailing space is part of the title.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Separation ", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Separation ", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_USE_STRESS:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Separation Checking Based on Stress", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Separation Checking Based on Stress", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_COEF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Coefficient Multiplier", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Coefficient Multiplier", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_FTOL:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Force Tolerance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Force Tolerance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_TRANSREGION:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Transition Region", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Transition Region", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_AVGSTRAINRATE:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Average Strain Rate", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Average Strain Rate", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CUTOFFSTRAINRATE:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Cutoff Strain Rate", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Cutoff Strain Rate", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };
 
                 // Tab 3
                 case (int)FdePropertyOption.FDEPRO_BEARING_IPENALTYSEG:
@@ -555,33 +555,33 @@ namespace DALTEDOR.FemapAPI
 
                 //Tab 5
                 case (int)FdePropertyOption.FDEPRO_BEARING_INTERF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Initial Closure", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Initial Closure", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_IPENLP:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Min Init Penetration", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Min Init Penetration", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_IPENHP:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Init Penetration", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Init Penetration", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CLOSPENALT:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Closed Stiff Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Closed Stiff Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_OPENPENALT:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Open Stiff Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Open Stiff Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_GAP_NORM:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Normal Tolerance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Normal Tolerance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_RADIUS:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Pinball Region", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Pinball Region", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_OFFSET_TYP4:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Surface Offset", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Surface Offset", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_PBAR:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Contact Fricion", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Contact Fricion", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_ISTST:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penalty Function Only", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penalty Function Only", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_ICDCN:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Detection at Node", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Detection at Node", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_IBWST:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Unsymmetric Stiffness Matrix", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Unsymmetric Stiffness Matrix", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_ISSCN:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Ignore Spurious Contact", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Ignore Spurious Contact", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_ICTYCN:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Ignore Shell Thickness", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Ignore Shell Thickness", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_INTF:
                     // Surface behavior codes not listed show as numbers.
                     switch(iValue)
@@ -608,7 +608,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Bonded (Initial Contact)";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Surface Behavior", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Surface Behavior", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_IGINI:
                     // Penetration options not listed keep the numeric text.
                     switch(iValue)
@@ -629,7 +629,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Include Offset Ramped";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Initial Penetration", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Initial Penetration", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_IATSTEP:
                     // Time increment codes not listed keep the numeric text.
                     switch(iValue)
@@ -647,15 +647,15 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Minimum Increment";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Time Increment Control", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Time Increment Control", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
 
                 // Tab 8
                 case (int)FdePropertyOption.FDEPRO_BEARING_STIFFOUT:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Stiffeners Scale Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options8 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Stiffeners Scale Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NeiNastran };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_MINC:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Fricional Stiffeners for Stick", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options8 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Fricional Stiffeners for Stick", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NeiNastran };
                 case (int)FdePropertyOption.FDEPRO_BEARING_IRELFRC:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Static Friction Coefficient", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options8 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Static Friction Coefficient", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NeiNastran };
                 case (int)FdePropertyOption.FDEPRO_BEARING_IPROP:
                     // This is the largest code table on Options8. Any code missing from it shows
                     // the raw number.
@@ -692,19 +692,19 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Offset welded contact";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penetration Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options8 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penetration Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NeiNastran };
                 case (int)FdePropertyOption.FDEPRO_BEARING_PYMAX:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Penetration", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options8 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Penetration", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NeiNastran };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_ADJRATIO:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Adjust Ratio", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options8 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Adjust Ratio", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NeiNastran };
                 case (int)FdePropertyOption.FDEPRO_BEARING_PENFRAC:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Penetration Fraction", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options8 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Penetration Fraction", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NeiNastran };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_SURFOFFSET:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penetration Surface Offset", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options8 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penetration Surface Offset", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NeiNastran };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ACTIVATION:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Activation Distance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options8 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Activation Distance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NeiNastran };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ACTPEN:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Activation Distance(Automatic)", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options8 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Activation Distance(Automatic)", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.NeiNastran };
 
                 //Tab 2
                 case (int)FdePropertyOption.FDEPRO_BEARING_TYPT3:
@@ -721,13 +721,13 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Rigid Target";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ISNDEXBD:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Double-Sided", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Double-Sided", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_TIDCON:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Birth Time", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Birth Time", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_TIKILCON:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Death Time", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Death Time", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ISTIFFB:
                     // This adds FDE_PENETRATION_SPEC_WITH_GAP on top of the three codes used on
                     // OptionsTiedNF.
@@ -746,9 +746,9 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Specify with Gap Distance";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Initial Penetration", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Initial Penetration", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_PENDEPTH:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penetration Depth", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penetration Depth", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_IORIENT:
                     switch (iValue)
                     {
@@ -762,7 +762,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Used";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Segment Normal", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Segment Normal", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_IOFFSETB:
                     switch(iValue)
                     {
@@ -776,19 +776,19 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Half Shell Thick";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Offset Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Offset Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_OFFSETB:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Offset Distance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Offset Distance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_TPENDUR:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Initial Penetration Duration", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Initial Penetration Duration", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_CONSISTENT_STF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Consistant Stiffness", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Consistant Stiffness", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_GAPBD_ISTST3:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tied", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tied", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_GAPBD_GAP3:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tied Tolerance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tied Tolerance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_GAPBD_EXFACT3:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Surface Extention Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Surface Extention Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_FMODEL:
                     // The digits in parentheses name which friction parameters (PFP1 to PFP5) the
                     // model uses. They are display text only.
@@ -828,33 +828,33 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Modified 2 (1,2,3)";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Model", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Model", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_PFP1:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Parameter 1", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Parameter 1", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_PFP2:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Parameter 2", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Parameter 2", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_PFP3:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Parameter 3", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Parameter 3", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_PFP4:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Parameter 4", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Parameter 4", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_PFP5:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Parameter 5", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Parameter 5", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_NORMAL_CONST:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Normal Constraint", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Normal Constraint", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_FRIC_CONST:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Frictional Constraint", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Frictional Constraint", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_COMPIN_FACTOR:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Compliance Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Compliance Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_AVERAGE_EDGE_LENGTH_TOL:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penetration Tolerance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penetration Tolerance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_PMOD3:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Normal Modulus", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Normal Modulus", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_TMOD3:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tangential Modulus", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tangential Modulus", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_TFTY1:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Min Tensile Freeing Force", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Min Tensile Freeing Force", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_TFTY2:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Total Freeing Force", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Total Freeing Force", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_DISF:
                     switch(iValue)
                     {
@@ -868,23 +868,23 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Large Disp Formulation";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Disp Formulation", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Disp Formulation", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_CF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Gap Distance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Gap Distance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 // The ITE4 options are placed on Options1, even though they sit among the Options2
                 // cases.
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_IFORCINT:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Force Iterations", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Force Iterations", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_ISTATITER:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Status Iterations", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Status Iterations", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_SCALENORMAL:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Normal Penalty Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Normal Penalty Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_RATIOTAN:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tangential Penalty Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Tangential Penalty Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_RELSEP:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Force Convergence Tolerance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Force Convergence Tolerance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_NALMOSTEP:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Num Changes For Convergence", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Num Changes For Convergence", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_SHELLOFFSET:
                     // Unlisted shell offset codes keep the numeric text.
                     switch (iValue)
@@ -896,7 +896,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Do not include thickness";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Shell Offset", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Shell Offset", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_ICSI:
                     // Unlisted status codes keep the numeric text.
                     switch (iValue)
@@ -908,13 +908,13 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Start from Init State";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Status", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Status", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_FRIC:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_GLS:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Min Contact Search Dist", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Min Contact Search Dist", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_GUS:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Contact Search Dist", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Contact Search Dist", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_ICI:
                     // Unlisted initial-penetration codes keep the numeric text.
                     switch (iValue)
@@ -929,11 +929,11 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Zero Gap/Penetration";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Initial Penetration", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Initial Penetration", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_GLUES:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Gluing Search Distance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Gluing Search Distance", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_SCALEGLUE:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Gluing Penalty Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Gluing Penalty Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ITE4_ISHLO:
                     // Unlisted Z-offset codes keep the numeric text.
                     switch (iValue)
@@ -945,7 +945,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Do not include Z-Offset";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Shell Z-Offset", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Shell Z-Offset", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_FEV:
                     // Unlisted evaluation-order codes keep the numeric text.
                     switch (iValue)
@@ -963,7 +963,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "High";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Eval Order", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Eval Order", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_REFINE_SF:
                     // Unlisted refine-source codes keep the numeric text.
                     switch (iValue)
@@ -978,7 +978,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Refinement Occurs";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Refine Source", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Refine Source", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ICONVCRITSEG:
                     // Unlisted convergence codes keep the numeric text.
                     switch(iValue)
@@ -990,7 +990,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Percentage of Active";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Convergence Criteria", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Convergence Criteria", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_IPENALTYSEG_UNIT:
                     // Unlisted unit codes keep the numeric text.
                     switch (iValue)
@@ -1002,7 +1002,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Force/(Length x Area) (F/L^2)";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penalty Factor Unit", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penalty Factor Unit", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_ISSTE:
                     // Unlisted inactive-status codes keep the numeric text.
                     switch(iValue)
@@ -1014,7 +1014,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Restrict From Inactive";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Inactive", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Inactive", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_IGLUE:
                     // Unlisted glue types keep the numeric text.
                     switch(iValue)
@@ -1026,9 +1026,9 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Weld";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Glue Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Glue Type", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_GLUE_BETA:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Glue Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Glue Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_AUTO_PENALTY:
                     // On and Off here come from the enum codes, not from the sign of the value.
                     // Any other code shows the number.
@@ -1041,25 +1041,25 @@ namespace DALTEDOR.FemapAPI
                             strValue = "On";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Auto Penalty Factor", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Auto Penalty Factor", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 // From here on, individual options go to whichever tab the case names, not the tab
                 // of the surrounding block.
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_CSFC:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options3 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxExplicit };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTOL_T10:
                     // These two rows share the title "Static, T1" with a row on Options4. Only the
                     // tab tells them apart.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Static, T1", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options9 };                    
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Static, T1", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Marc };                    
                 case (int)FdePropertyOption.FDEPRO_BEARING_SETIC_T10:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Static, T1", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options5 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Static, T1", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Ansys };
                 case (int)FdePropertyOption.FDEPRO_BEARING_TYPT2_FS:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Extension Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Extension Factor", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_VEL:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Sliding Velocity", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Sliding Velocity", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_VINTER:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Oscillation Check", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Oscillation Check", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_TYPT3_T10_VINTER:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Gap", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Gap", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_OFFSET_TYPE2:
                     // This block and OFFSET_TYPE3 below use two different enums but the same three
                     // display texts.
@@ -1075,7 +1075,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Surface";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Offset", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Offset", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_IPENET_CHECK:
                     // Unlisted check modes keep the numeric text.
                     switch(iValue)
@@ -1090,33 +1090,31 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Max Penetration";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penetration Cutback", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penetration Cutback", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_IPENET_LIMIT:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Penetration", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Penetration", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_SLIDE_OPTION:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Delay", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction Delay", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_TNF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Tensile Contact Force", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options2 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Tensile Contact Force", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxAdvNonlin };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_SLIDEVEL:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Sliding Velocity", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options3 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Sliding Velocity", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxExplicit };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_OFFSET_TYPE3:
-                    // This uses the type2_offset_option enum, with member names that match
-                    // FdeContactOffsetOptionType2.
                     switch (iValue)
                     {
-                        case (int)type2_offset_option.FDE_CONTACT_OFFSET_OPTIOR2_TYPE_DEFAULT:
+                        case (int)FdeContactOffsetOptionType2.FDE_CONTACT_OFFSET_OPTIOR2_TYPE_DEFAULT:
                             strValue = "Default";
                             break;
-                        case (int)type2_offset_option.FDE_CONTACT_OFFSET_OPTIOR2_TYPE_SPHERE:
+                        case (int)FdeContactOffsetOptionType2.FDE_CONTACT_OFFSET_OPTIOR2_TYPE_SPHERE:
                             strValue = "Sphere";
                             break;
-                        case (int)type2_offset_option.FDE_CONTACT_OFFSET_OPTIOR2_TYPE_SURFACE:
+                        case (int)FdeContactOffsetOptionType2.FDE_CONTACT_OFFSET_OPTIOR2_TYPE_SURFACE:
                             strValue = "Surface";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Offset Method", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options3 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Offset Method", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxExplicit };
                 case (int)FdePropertyOption.FDEPRO_BEARING_ADVANCED_INTERF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Gap", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options3 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Contact Gap", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxExplicit };
 
                 // TYPT11
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_TYPT11:
@@ -1139,13 +1137,13 @@ namespace DALTEDOR.FemapAPI
                     }
                     // The letter prefixes A to D on these titles group the rows within Options7.
                     // The text in parentheses is the short keyword for each field.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Soft Constraint (SOFT)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Soft Constraint (SOFT)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_T11SOFSCL:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Soft Constraint Scale Factor (SOFSCL)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Soft Constraint Scale Factor (SOFSCL)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_T11LSIDAB:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Airbag Load Curve ID (LSIDAB)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Airbag Load Curve ID (LSIDAB)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_MAXPAR:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Maximum Parametric Segment Search (MAXPAR)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Maximum Parametric Segment Search (MAXPAR)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_T10SBOPT:
                     // The display text is tied to specific enum member names here. Reordering the
                     // texts changes which label each code shows.
@@ -1170,17 +1168,17 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Warped & Sliding";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Segment Based Contact Options (SBOPT)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Segment Based Contact Options (SBOPT)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_DEPTH:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Search Depth (DEPTH)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Search Depth (DEPTH)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_BSORP:
                     // A negative entry here is a curve ID times -1, as the title says. It is
                     // printed as the raw number without conversion.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Number of Cycles Between Sorts(or Fre\u00ADquency Curve IDx(-1)) (BSORP)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Number of Cycles Between Sorts(or Fre\u00ADquency Curve IDx(-1)) (BSORP)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_FRCFRQ:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Cycles Between Contact Force Updates (FRCFRQ)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "A - Cycles Between Contact Force Updates (FRCFRQ)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_PENMAX:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Maximum Penetration Distance (PENMAX)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Maximum Penetration Distance (PENMAX)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_THKOPT:
                     // Unlisted thickness options keep the numeric text.
                     switch(iValue)
@@ -1195,7 +1193,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "No Thickness Offset";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Thickness Option (THKOPT)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Thickness Option (THKOPT)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_SHLTHK:
                     // Unlisted shell thickness codes keep the numeric text.
                     switch(iValue) 
@@ -1210,29 +1208,29 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Thickness and Rigid Bodies";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Shell Thickness Considerations (SHLTHK)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Shell Thickness Considerations (SHLTHK)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_SNLOG:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Shooting Node Logic (SNLOG)", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Shooting Node Logic (SNLOG)", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_ISYM:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Symmetry Plane (ISYM)", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Symmetry Plane (ISYM)", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_I2D3D:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Primary Segment Searching Option (I2D3D)", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Primary Segment Searching Option (I2D3D)", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_SLDTHK:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Solid Element Thickness (SLDTHK)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Solid Element Thickness (SLDTHK)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_SLDSTF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Solid Element Stiffness (SLDSTF)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "B - Solid Element Stiffness (SLDSTF)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_IGAP:
                     // The 1/2 meaning is written into the title, and the value is shown as a plain
                     // number rather than On/Off.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "C - Improve Implicit Convergence(1 = On; 2 = Off) (IGAP)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "C - Improve Implicit Convergence(1 = On; 2 = Off) (IGAP)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_IGNORE:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "C - Ignore Initial Penetration Options (IGNORE)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "C - Ignore Initial Penetration Options (IGNORE)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_DPRFAC:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "C - Penetration Depth Reduction Factor (or Time Curve ID X(-1)) (DPRFAC)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "C - Penetration Depth Reduction Factor (or Time Curve ID X(-1)) (DPRFAC)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_DTSTIF:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "C - Stiffness Time Step(or Time Curve IDx(-1)) (DTSTIF)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "C - Stiffness Time Step(or Time Curve IDx(-1)) (DTSTIF)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_FLANGL:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "C - Angle Tolerance for Feature Line (radians) (FLANGL)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "C - Angle Tolerance for Feature Line (radians) (FLANGL)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_Q2TRI:
                     // Q2TRI, and the ABCD level below, take their codes from
                     // FdeContactT10SHLTHKType, the same enum used for SHLTHK.
@@ -1254,13 +1252,13 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Material Type 34 Shell Segments";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "D - Split Quadrilateral Contact Segments into 2 tri\u00ADangles (Q2TRI)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "D - Split Quadrilateral Contact Segments into 2 tri\u00ADangles (Q2TRI)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_DTPCHK:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "D - Time Interval between Shell Penetration Reports (DTPCHK)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "D - Time Interval between Shell Penetration Reports (DTPCHK)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_SFNBR:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "D - Scale Factor for Neighbor Segment Contact (SFNBR)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "D - Scale Factor for Neighbor Segment Contact (SFNBR)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_TIEDID:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "D - Incremental Displacement Update for Tied Contacts (TIEDID)", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "D - Incremental Displacement Update for Tied Contacts (TIEDID)", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_T11ABCD_LEVEL:
                     // An ABCD level of Off comes from the enum code, not from a zero test on the
                     // value.
@@ -1282,13 +1280,13 @@ namespace DALTEDOR.FemapAPI
                             strValue = "ABCD";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "ABCD Level", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options7 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "ABCD Level", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.LsDyna };
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_MAXNAD:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Maximum Normal Activation Distance (MAXNAD)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options8 }; ;
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Maximum Normal Activation Distance (MAXNAD)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NeiNastran }; ;
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_MAXRAD:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Maximum Radial Activation Distance (MAXRAD)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options8 }; ;
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Maximum Radial Activation Distance (MAXRAD)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NeiNastran }; ;
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_MAXSLIP:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Maximum Allowable Slip", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options8 }; ;
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Maximum Allowable Slip", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.NeiNastran }; ;
                 case (int)FdePropertyOption.FDEPRO_BEARING_CONTACT_MAXAD:
                     // Unlisted activation-distance codes keep the numeric text.
                     switch (iValue)
@@ -1300,28 +1298,28 @@ namespace DALTEDOR.FemapAPI
                             strValue = "MAXNAD / MAXRAD";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Activation Distance", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options8 }; ;
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Activation Distance", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NeiNastran }; ;
                 case (int)FdePropertyOption.FDEPRO_BEARING_INPLANECN:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Constraint In-Plane Surface Strain", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Constraint In-Plane Surface Strain", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_PREVIEW:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Generate Contact Preview File", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Generate Contact Preview File", Value = value > 0 ? "On" : "Off", Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
                 case (int)FdePropertyOption.FDEPRO_BEARING_UPDATE_PENALTY:
                     // No mapping runs for this option, so strValue is still the plain number from
                     // the start of the method.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penalty Autoscale", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options1 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Penalty Autoscale", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.NxLinear };
 
                 // Tab 6
                 case (int) DisCONTACT6Type.FDECONTACT6_TPFDCB_TOUCH_DIST:
                     // From here the cases use DisCONTACT6Type ids, cast into the same integer
                     // space as FdePropertyOption. Every one of them must stay distinct from every
                     // FdePropertyOption id above.
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Touch Dist (ERROR)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Touch Dist (ERROR)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_SEP_FORCE:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Sep Force (FNTOL)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Sep Force (FNTOL)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_FRIC:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction (FRIC)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Friction (FRIC)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_INTERFER:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Int Clocure (CINTERF)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Int Clocure (CINTERF)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_ISEARCH:
                     // Unlisted search codes keep the numeric text.
                     switch(iValue)
@@ -1336,7 +1334,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Auto";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Search (ISEARCH)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };                
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Search (ISEARCH)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };                
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_ICOORD:
                     // Unlisted coordinate codes keep the numeric text.
                     switch(iValue)
@@ -1354,7 +1352,7 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Stress Free and Delay Slide with Tolerance";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Initial Coord (ICOORD)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Initial Coord (ICOORD)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_JGLUE:
                     // Unlisted glue separation codes keep the numeric text.
                     switch(iValue)
@@ -1369,17 +1367,17 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Breaking Glue";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Separation (JGLUE)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Separation (JGLUE)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_BIAS:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Cont Tolerance (BIAS)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Cont Tolerance (BIAS)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_TEPENALT:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Stick Fact (TEPENALT)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Stick Fact (TEPENALT)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_STKSLP:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Slip Dist (STKSLP)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Slip Dist (STKSLP)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_AUGDIST:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Aug Pen Disp (AUGDIST)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Aug Pen Disp (AUGDIST)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_PENALT:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Lagrange Factor (PENALT)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Lagrange Factor (PENALT)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_IGLUE:
                     // Unlisted glue types keep the numeric text.
                     switch(iValue)
@@ -1397,29 +1395,29 @@ namespace DALTEDOR.FemapAPI
                             strValue = "Moment Carrying Glue, Gap/Overlap Not Removed";
                             break;
                     }
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Type (IGLUE)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Type (IGLUE)", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_FRLIM:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Fric Limit Stress (FRLIM)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Fric Limit Stress (FRLIM)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_HARDS:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Hard-Soft Ration (HARDS)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Hard-Soft Ration (HARDS)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_SLIDE:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Slide Dist (SLIDE)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Slide Dist (SLIDE)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_SLAVE:
                     // ValueString receives both the integer code and the numeric fallback text, so
                     // its result can still be the plain number.
                     strValue = ValueString(iValue, strValue);
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Slave", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Slave", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_MASTER:
                     strValue = ValueString(iValue, strValue);
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Master", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Master", Value = strValue, Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_BGSN:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Norm Stress (BGSN)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Norm Stress (BGSN)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_BGST:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Tan Stress (BGST)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Max Tan Stress (BGST)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_BGM:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "First Exp (BGM)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "First Exp (BGM)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 case (int)DisCONTACT6Type.FDECONTACT6_TPFDCB_BGN:
-                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Second Exp (BGN)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.Options6 };
+                    return new Entity.ConnectionProperties.TitleValueConnectionProperties() { Title = "Second Exp (BGN)", Value = value.ToString(), Tab = Entity.ConnectionProperties.ConnectionPropsTab.MscNastran };
                 // Option ids not handled here produce no row.
                 default:
                     return null;

@@ -6,19 +6,12 @@ using Entity.Elements;
 using femap;
 using DALTEDOR.FEMInterface.Enums;
 using ModelInterface;
-using ModelInterface.Analysis;
-using ModelInterface.Common;
 using ModelInterface.Common_enums;
-using ModelInterface.Connection;
-using ModelInterface.Group;
-using ModelInterface.Groups;
-using ModelInterface.Load;
 using ModelInterface.Model;
 using ModelInterface.Node;
 using ModelInterface.Property;
 using SharedResources.Message;
 using SharedResources.Properties;
-using Matrix = ModelInterface.Common.Matrix;
 
 namespace DALTEDOR.FemapAPI
 {
@@ -161,7 +154,7 @@ namespace DALTEDOR.FemapAPI
             }
         }
 
-        private FemConnectionRegion GetConnectionRegion(int id, FemapTools tools)
+        public FemConnectionRegion GetConnectionRegion(int id, FemapTools tools)
         {
             // The same shared object is cast and reused for every region id, so each Get
             // overwrites the values from the previous region. The values are copied out before the
@@ -184,7 +177,7 @@ namespace DALTEDOR.FemapAPI
                 conn.OutputType = region.Output;
             }
 
-            if (conn.Type == RegionType.NS_Mass)
+            if (conn.Type == RegionType.NonstructuralMass)
             {
                 conn.Nsm.Type = (NonStructuralMassType)region.MassType;
             }
@@ -290,11 +283,11 @@ namespace DALTEDOR.FemapAPI
                 }
             }
 
-            List<int> elementIds = GetEntitiesSurfaceByRule(propIds.ToArray(), MeshType.Elements).ToList();
-            List<int> startEndNodeIds = GetEntitiesSurfaceByRule(propIds.ToArray(), MeshType.Nodes).ToList();
+            List<int> elementIds = GetEntitiesSurfaceByRule(propIds.ToArray(), MeshType.Element, false).ToList();
+            List<int> startEndNodeIds = GetEntitiesSurfaceByRule(propIds.ToArray(), MeshType.Node, false).ToList();
 
-            elementIds.AddRange(GetEntitiesCurveByRule(curveIds.ToArray(), MeshType.Elements).ToList());
-            startEndNodeIds.AddRange(GetEntitiesCurveByRule(curveIds.ToArray(), MeshType.Nodes).ToList());
+            elementIds.AddRange(GetEntitiesCurveByRule(curveIds.ToArray(), MeshType.Element).ToList());
+            startEndNodeIds.AddRange(GetEntitiesCurveByRule(curveIds.ToArray(), MeshType.Node).ToList());
 
             // Point-kind ids are appended to the element list and solid-face ids to the border
             // node list. This follows the kind-to-list mapping above.
@@ -315,7 +308,7 @@ namespace DALTEDOR.FemapAPI
             region.BorderNodeIds = startEndNodeIds.ToArray();
             region.ElementIds = elementIds.ToArray();
 
-            startEndNodeIds.AddRange(GetEntitiesSurfaceByRule(propIds.ToArray(), MeshType.Nodes, true));
+            startEndNodeIds.AddRange(GetEntitiesSurfaceByRule(propIds.ToArray(), MeshType.Node, true));
 
             region.AllNodeIds = startEndNodeIds.Distinct().ToArray();
 
@@ -338,63 +331,63 @@ namespace DALTEDOR.FemapAPI
 
             switch (type)
             {
-                case ElementType.PTRSHL:
-                case ElementType.PTSHELL6:
+                case ElementType.LPlate:
+                case ElementType.PPlate:
                     fieldIndexes = _plateValuesIndexes;
                     break;
-                case ElementType.BEAM:
-                case ElementType.BEAMR:
+                case ElementType.LBeam:
+                case ElementType.PBeam:
                     fieldIndexes = _beamValuesIndexes;
                     break;
-                case ElementType.PQUAD4:
-                case ElementType.PQUADR:
+                case ElementType.LMembrane:
+                case ElementType.PMembrane:
                     break;
-                case ElementType.PCOMPLS:
+                case ElementType.LLaminate:
                     break;
-                case ElementType.PMASS:
+                case ElementType.LMass:
                     break;
-                case ElementType.PELAS:
+                case ElementType.LSpring:
                     break;
-                case ElementType.PLINK:
-                case ElementType.PLINKOLD:
-                case ElementType.GAP:
-                case ElementType.BUSH1D:
+                case ElementType.LLink:
+                case ElementType.LRod:
+                case ElementType.LGap:
+                case ElementType.LDofSpring:
                     break;
-                case ElementType.MACRO:
+                case ElementType.LStiffnessMatrix:
                     break;
-                case ElementType.PSOLID:
+                case ElementType.LSolid:
                     break;
-                case ElementType.PLSOLD:
-                case ElementType.PCONEAX:
-                case ElementType.PLSOLDN:
-                case ElementType.PCONEAXQ:
+                case ElementType.PSolid:
+                case ElementType.LAxisymmetricShell:
+                case ElementType.LMassMatrix:
+                case ElementType.PAxisymmetricShell:
                     break;
-                case ElementType.PGSOLID:
+                case ElementType.LBar:
                     break;
-                case ElementType.PAXIBCSHL:
+                case ElementType.LTube:
                     break;
-                case ElementType.PRBE2:
+                case ElementType.LRigid:
                     break;
-                case ElementType.SURFACE:
+                case ElementType.LContact:
                     break;
-                case ElementType.CURVE:
+                case ElementType.LCurvedBeam:
                     break;
-                case ElementType.PLPLANE:
-                case ElementType.AXSYMMETRIC:
-                case ElementType.PLPLANEN:
-                case ElementType.AXSYMMETRICQ:
-                case ElementType.PAXICBE:
-                case ElementType.PAXICBO:
+                case ElementType.LPlaneStrain:
+                case ElementType.LAxisymmetric:
+                case ElementType.PPlaneStrain:
+                case ElementType.PAxisymmetric:
+                case ElementType.LCurvedTube:
+                case ElementType.LSlideLine:
                     break;
-                case ElementType.PGASKET:
+                case ElementType.PlotOnly:
                     break;
-                case ElementType.PTRSHLD:
-                case ElementType.PTSHELL6D:
-                case ElementType.PQUAD4D:
-                case ElementType.PQUADRD:
-                case ElementType.PCOMPLSD:
-                case ElementType.PRBE3:
-                case ElementType.PWELD:
+                case ElementType.LShear:
+                case ElementType.PShear:
+                case ElementType.LBending:
+                case ElementType.PBending:
+                case ElementType.PLaminate:
+                case ElementType.LPlotOnlyPlate:
+                case ElementType.WeldFastener:
                     break;
                 default:
                     // Any type not listed throws. Types listed with no index table use the
@@ -559,7 +552,7 @@ namespace DALTEDOR.FemapAPI
                         set.AddRule(31, zGroupDefinitionType.FGD_ELEM_BYTYPE);
 
                         break;
-                    case FemElementType.Shell:
+                    case FemElementType.Plate:
 
                         set.AddRule(17, zGroupDefinitionType.FGD_ELEM_BYTYPE);
                         set.AddRule(18, zGroupDefinitionType.FGD_ELEM_BYTYPE);
@@ -601,12 +594,12 @@ namespace DALTEDOR.FemapAPI
                         set.AddRule(27, zGroupDefinitionType.FGD_ELEM_BYTYPE);
 
                         break;
-                    case FemElementType.RigidElement:
+                    case FemElementType.Rigid:
 
                         set.AddRule(29, zGroupDefinitionType.FGD_ELEM_BYTYPE);
 
                         break;
-                    case FemElementType.Spring:
+                    case FemElementType.SpringDumper:
 
                         set.AddRule(6, zGroupDefinitionType.FGD_ELEM_BYTYPE);
 
@@ -874,7 +867,7 @@ namespace DALTEDOR.FemapAPI
                     // it is false (RBE2), those roles are swapped.
                     return new FemRigidElement(elementId, nodes)
                            {
-                               Rbe = interp ? RBEType.Rbe3 : RBEType.Rbe2
+                               Rbe = interp ? RBEType.RBE3 : RBEType.RBE2
                            };
                 }
             }

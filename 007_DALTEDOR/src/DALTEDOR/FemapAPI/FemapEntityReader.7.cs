@@ -245,10 +245,10 @@ namespace DALTEDOR.FemapAPI
                 IMaterial material = materials.GetById(femapProperty.matlID);
                 // Nleg_Elem properties, and properties whose material ID is not in the collection,
                 // get a placeholder material with ID 0.
-                if (material == null || type == ElementType.Nleg_Elem) material = emptyMaterial;
+                if (material == null || type == ElementType.LRigid) material = emptyMaterial;
                 // Create's result is dynamic, so Material and Color are bound at run time. A type
                 // without those members throws, and that lands in the catch below.
-                dynamic entity = Create(id, type, femapProperty.title,  femapProperty.vpval, RawData, outline, femapProperty.layupID, femapProperty.refCS);
+                dynamic entity = Create(id, type, femapProperty.title,  (double[])femapProperty.vpval, (int[])RawData, outline, femapProperty.layupID, femapProperty.refCS);
                 if (entity == null) return null;
     
                 entity.Material = material;
@@ -287,11 +287,11 @@ namespace DALTEDOR.FemapAPI
                     object RawData = femapProperty.vflagI;
                     double[] outline = (double[])femapProperty.outline;
 
-                    dynamic entity = Create(rid, type, femapProperty.title, femapProperty.vpval, RawData, outline, femapProperty.layupID, femapProperty.refCS);
+                    dynamic entity = Create(rid, type, femapProperty.title, (double[])femapProperty.vpval, (int[])RawData, outline, femapProperty.layupID, femapProperty.refCS);
                     if (entity == null) continue;
 
                     IMaterial material = materials.GetById(femapProperty.matlID);
-                    if (material == null || type == ElementType.Nleg_Elem) material = emptyMaterial;
+                    if (material == null || type == ElementType.LRigid) material = emptyMaterial;
 
                     entity.Material = material;
                     entity.Color = femapProperty.color;

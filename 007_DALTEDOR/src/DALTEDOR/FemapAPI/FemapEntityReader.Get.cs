@@ -202,18 +202,18 @@ namespace DALTEDOR.FemapAPI
                     {
                         // A structural mesh keeps only node loads and a thermal mesh keeps only
                         // element loads. Any other MeshType adds nothing from mesh loads.
-                        if (loadEntityType == FemLoadEntityType.Node && meshType == MeshType.Structural)
+                        if (loadEntityType == FemLoadEntityType.Node && meshType == MeshType.Node)
                             entities.Add(loadMesh.meshID);
-                        if (loadEntityType == FemLoadEntityType.Element && meshType == MeshType.Thermal)
+                        if (loadEntityType == FemLoadEntityType.Element && meshType == MeshType.Element)
                             entities.Add(loadMesh.meshID);
                         while (loadDefinition.NextLoad(out obj2) == zReturnCode.FE_OK)
                         {
                             loadMesh = obj2 as LoadMesh;
 
                             if (loadMesh == null) continue;
-                            if (loadEntityType == FemLoadEntityType.Node && meshType == MeshType.Structural)
+                            if (loadEntityType == FemLoadEntityType.Node && meshType == MeshType.Node)
                                 entities.Add(loadMesh.meshID);
-                            if (loadEntityType == FemLoadEntityType.Element && meshType == MeshType.Thermal)
+                            if (loadEntityType == FemLoadEntityType.Element && meshType == MeshType.Element)
                                 entities.Add(loadMesh.meshID);
                         }
                     }
@@ -241,7 +241,7 @@ namespace DALTEDOR.FemapAPI
                             case zLoadType.FLT_PNTEMPERATURE:
                                 // The meshType check is made after the geometry ids are read, so
                                 // the NextLoad calls always run for geometry loads.
-                                if (meshType == MeshType.Structural)
+                                if (meshType == MeshType.Node)
                                     entities.AddRange(GetNodesByRule(list.ToArray(), zGroupDefinitionType.FGD_NODE_ATPOINT));
                                 break;
 
@@ -259,13 +259,13 @@ namespace DALTEDOR.FemapAPI
                             case zLoadType.FLT_CNROTACCELERATION:
                             case zLoadType.FLT_CNTEMPERATURE:
                             case zLoadType.FLT_CNPRESSURE:
-                                if (meshType == MeshType.Structural)
+                                if (meshType == MeshType.Node)
                                     entities.AddRange(GetNodesByRule(list.ToArray(), zGroupDefinitionType.FGD_NODE_ATCURVE));
                                 break;
 
                             case zLoadType.FLT_CEPRESSURE:
                             case zLoadType.FLT_CETEMPERATURE:
-                                if (meshType == MeshType.Thermal)
+                                if (meshType == MeshType.Element)
                                     entities.AddRange(GetNodesByRule(list.ToArray(), zGroupDefinitionType.FGD_ELEM_ATCURVE));
                                 break;
                             case zLoadType.FLT_SNFORCE:
@@ -284,12 +284,12 @@ namespace DALTEDOR.FemapAPI
                             case zLoadType.FLT_SNPRESSURE:
                             case zLoadType.FLT_SNTORQUE:
                             case zLoadType.FLT_SNBEARING:
-                                if (meshType == MeshType.Structural)
+                                if (meshType == MeshType.Node)
                                     entities.AddRange(GetNodesByRule(list.ToArray(), zGroupDefinitionType.FGD_NODE_ATSURFACE));
                                 break;
 
                             case zLoadType.FLT_SETEMPERATURE:
-                                if (meshType == MeshType.Thermal)
+                                if (meshType == MeshType.Element)
                                     entities.AddRange(GetNodesByRule(list.ToArray(), zGroupDefinitionType.FGD_ELEM_ATSURFACE));
                                 break;
                         }
@@ -299,7 +299,7 @@ namespace DALTEDOR.FemapAPI
                     // For a structural mesh this block is skipped. Any remaining
                     // element-temperature loads are then not read, and obj2 keeps its current
                     // value for the check below.
-                    if (loadETemp != null && meshType == MeshType.Thermal)
+                    if (loadETemp != null && meshType == MeshType.Element)
                     {
                         entities.Add(loadETemp.ID);
                         while (loadDefinition.NextLoad(out obj2) == zReturnCode.FE_OK)
@@ -312,7 +312,7 @@ namespace DALTEDOR.FemapAPI
                     LoadNTemp loadNTemp = obj2 as LoadNTemp;
                     // For a thermal mesh, node temperatures are skipped and the next definition is
                     // read.
-                    if (loadNTemp == null || meshType != MeshType.Structural) continue;
+                    if (loadNTemp == null || meshType != MeshType.Node) continue;
                     entities.Add(loadNTemp.ID);
                     while (loadDefinition.NextLoad(out obj2) == zReturnCode.FE_OK)
                     {
@@ -789,7 +789,7 @@ namespace DALTEDOR.FemapAPI
                     // The same Surface object is reloaded for each id, so only the current
                     // surface's data is read at each step.
                     surface.Get(entityId);
-                    if (meshType == MeshType.Structural)
+                    if (meshType == MeshType.Node)
                     {
                         surface.Nodes(true, includeInteriorNodes, out int count, out object ids);
                         // The ids object is only cast to int[] when count is positive. A surface
@@ -827,7 +827,7 @@ namespace DALTEDOR.FemapAPI
                 foreach (var entityId in entityIDs)
                 {
                     curve.Get(entityId);
-                    if (meshType == MeshType.Structural)
+                    if (meshType == MeshType.Node)
                     {
                         curve.Nodes(true, true, out int count, out object ids);
                         // The ids object is only cast to int[] when count is positive.

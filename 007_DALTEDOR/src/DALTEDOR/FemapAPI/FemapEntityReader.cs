@@ -120,12 +120,12 @@ namespace DALTEDOR.FemapAPI
 
             // Handled before the name-based checks below, so this load type maps to
             // SuperelementsNodes whatever data type is passed in.
-            if (loadType == femap.zLoadType.FLT_SNBEARING) return FemLoadEntityType.SuperelementsNodes; // required for super node bearing
+            if (loadType == femap.zLoadType.FLT_SNBEARING) return FemLoadEntityType.Surface; // required for super node bearing
 
             // Reads character index 4 of the enum name below, so names shorter than five
             // characters would throw there; only names of exactly four characters get through this
             // guard and can still throw.
-            if (loadType.ToString().Length < 4) return FemLoadEntityType.Unknown;
+            if (loadType.ToString().Length < 4) return FemLoadEntityType.None;
 
             switch (dataType)
             {
@@ -147,12 +147,12 @@ namespace DALTEDOR.FemapAPI
                         case 'C':
                             return FemLoadEntityType.Curve;
                         case 'S':
-                            return FemLoadEntityType.SuperelementsNodes;
+                            return FemLoadEntityType.Surface;
                         default:
                             // String does not contain one of the required characters
                             break;
                     }
-                    return FemLoadEntityType.Unknown;
+                    return FemLoadEntityType.None;
                 // Element and nodal thermal loads map straight to their entity kind, whatever the
                 // load type.
                 case femap.zDataType.FT_ETHERM_LOAD:
@@ -160,7 +160,7 @@ namespace DALTEDOR.FemapAPI
                 case femap.zDataType.FT_NTHERM_LOAD:
                     return FemLoadEntityType.Node;
                 default:
-                    return FemLoadEntityType.Unknown;
+                    return FemLoadEntityType.None;
             }
         }
 
@@ -176,19 +176,19 @@ namespace DALTEDOR.FemapAPI
                 case femap.zLoadType.FLT_PNACCELERATION:
                 case femap.zLoadType.FLT_CNACCELERATION:
                 case femap.zLoadType.FLT_SNACCELERATION:
-                    return FemLoadType.CentrifugalLoadLinear;
+                    return FemLoadType.Acceleration;
 
                 case femap.zLoadType.FLT_NROTACCELERATION:
                 case femap.zLoadType.FLT_PNROTACCELERATION:
                 case femap.zLoadType.FLT_CNROTACCELERATION:
                 case femap.zLoadType.FLT_SNROTACCELERATION:
-                    return FemLoadType.CentrifugalLoadAngular;
+                    return FemLoadType.RotationAcceleration;
 
                 case femap.zLoadType.FLT_NDISPLACEMENT:
                 case femap.zLoadType.FLT_PNDISPLACEMENT:
                 case femap.zLoadType.FLT_CNDISPLACEMENT:
                 case femap.zLoadType.FLT_SNDISPLACEMENT:
-                    return FemLoadType.ForcedDeformationLinear;
+                    return FemLoadType.Displacement;
 
                 // "Force"
                 case femap.zLoadType.FLT_NFORCE:
@@ -207,59 +207,59 @@ namespace DALTEDOR.FemapAPI
                 case femap.zLoadType.FLT_PNROTVELOCITY:
                 case femap.zLoadType.FLT_CNROTVELOCITY:
                 case femap.zLoadType.FLT_SNROTVELOCITY:
-                    return FemLoadType.AngularVelocity;
+                    return FemLoadType.RotationVelocity;
 
                 case femap.zLoadType.FLT_NVELOCITY:
                 case femap.zLoadType.FLT_PNVELOCITY:
                 case femap.zLoadType.FLT_CNVELOCITY:
                 case femap.zLoadType.FLT_SNVELOCITY:
-                    return FemLoadType.TranslationalVelocity;
+                    return FemLoadType.Velocity;
 
                 case femap.zLoadType.FLT_NROTDISPLACEMENT:
                 case femap.zLoadType.FLT_PNROTDISPLACEMENT:
                 case femap.zLoadType.FLT_CNROTDISPLACEMENT:
                 case femap.zLoadType.FLT_SNROTDISPLACEMENT:
-                    return FemLoadType.ForcedDeformationAngular;
+                    return FemLoadType.RotationDisplacement;
 
                 // "Linear Force"                    
                 case femap.zLoadType.FLT_CNFORCEPERLEN:
-                    return FemLoadType.LinearForce;
+                    return FemLoadType.ForcePerLength;
 
                 // "Linear Moment"                    
                 case femap.zLoadType.FLT_CNMOMENTPERLEN:
-                    return FemLoadType.LinearMoment;
+                    return FemLoadType.MomentPerLength;
 
                 // Areal Force
                 case femap.zLoadType.FLT_SNFORCEPERAREA:
-                    return FemLoadType.ArealForce;
+                    return FemLoadType.ForcePerArea;
                 case femap.zLoadType.FLT_CNFORCEATNODE:
                 case femap.zLoadType.FLT_SNFORCEATNODE:
-                    return FemLoadType.NodalForce;
+                    return FemLoadType.ForceAtNode;
 
                 // "Areal Bending Moment"                     
                 case femap.zLoadType.FLT_SNMOMENTPERAREA:
-                    return FemLoadType.ArealBendingMoment;
+                    return FemLoadType.MomentPerArea;
                 case femap.zLoadType.FLT_CNMOMENTATNODE:
                 case femap.zLoadType.FLT_SNMOMENTATNODE:
-                    return FemLoadType.NodalBendingMoment;
+                    return FemLoadType.MomentAtNode;
 
                 case femap.zLoadType.FLT_NPRESSURE:
                 case femap.zLoadType.FLT_PNPRESSURE:
                 case femap.zLoadType.FLT_CNPRESSURE:
                 case femap.zLoadType.FLT_SNPRESSURE:
-                    return FemLoadType.Pressure;
+                    return FemLoadType.NodalPressure;
 
                 case femap.zLoadType.FLT_EPRESSURE:
                 case femap.zLoadType.FLT_CEPRESSURE:
                 case femap.zLoadType.FLT_SEPRESSURE:
-                    return FemLoadType.ElementPressure;
+                    return FemLoadType.ElementalPressure;
 
                 case femap.zLoadType.FLT_ELINELOAD:
-                    return FemLoadType.LinearElementForce;
+                    return FemLoadType.ElementalLineLoad;
 
                 case femap.zLoadType.FLT_NTEMPERATURE:
                 case femap.zLoadType.FLT_ETEMPERATURE:
-                    return FemLoadType.ThermalBC;
+                    return FemLoadType.Temperature;
 
                 // "Free Surface Temperature"                        
                 case femap.zLoadType.FLT_PNTEMPERATURE:
@@ -267,7 +267,7 @@ namespace DALTEDOR.FemapAPI
                 case femap.zLoadType.FLT_CETEMPERATURE:
                 case femap.zLoadType.FLT_SNTEMPERATURE:
                 case femap.zLoadType.FLT_SETEMPERATURE:
-                    return FemLoadType.WallTemperature;
+                    return FemLoadType.GeometryTemperature;
 
                 // Supernodal bearing
                 case femap.zLoadType.FLT_SNBEARING:
@@ -281,14 +281,14 @@ namespace DALTEDOR.FemapAPI
                 case femap.zLoadType.FLT_CEHEATFLUX:
                 case femap.zLoadType.FLT_SNHEATFLUX:
                 case femap.zLoadType.FLT_SEHEATFLUX:
-                    return FemLoadType.HeatFlow;
+                    return FemLoadType.HeatFlux;
 
                 // "Steam Quality"
                 case femap.zLoadType.FLT_NSTEAMQUALITY:
                 case femap.zLoadType.FLT_PNSTEAMQUALITY:
                 case femap.zLoadType.FLT_CNSTEAMQUALITY:
                 case femap.zLoadType.FLT_SNSTEAMQUALITY:
-                    return FemLoadType.Steam;
+                    return FemLoadType.SteamQuality;
 
                 // Hot Source
 
@@ -299,14 +299,14 @@ namespace DALTEDOR.FemapAPI
                 case femap.zLoadType.FLT_CEHEATGEN:
                 case femap.zLoadType.FLT_SNHEATGEN:
                 case femap.zLoadType.FLT_SEHEATGEN:
-                    return FemLoadType.HeatSource;
+                    return FemLoadType.HeatGeneration;
 
                 // "Total Pressure"
                 case femap.zLoadType.FLT_NTOTALPRESSURE:
                 case femap.zLoadType.FLT_PNTOTALPRESSURE:
                 case femap.zLoadType.FLT_CNTOTALPRESSURE:
                 case femap.zLoadType.FLT_SNTOTALPRESSURE:
-                    return FemLoadType.Pressure;
+                    return FemLoadType.NodalPressure;
 
                 // "Scalar"
                 case femap.zLoadType.FLT_NSCALAR:
@@ -346,7 +346,7 @@ namespace DALTEDOR.FemapAPI
                 case femap.zLoadType.FLT_PNPERIODIC:
                 case femap.zLoadType.FLT_CNPERIODIC:
                 case femap.zLoadType.FLT_SNPERIODIC:
-                    return FemLoadType.ConvectionPair;
+                    return FemLoadType.Periodic;
 
                 // "Free Surface Height"
                 case femap.zLoadType.FLT_NFLUIDHEIGHT:
@@ -370,7 +370,7 @@ namespace DALTEDOR.FemapAPI
                     return FemLoadType.SlipCondition;
 
                 case femap.zLoadType.FLT_EBOLTPRELOAD:
-                    return FemLoadType.BoltLoad;
+                    return FemLoadType.BoltPreload;
 
                 // These load types are listed explicitly but map to Unknown, the same as any load
                 // type not covered above.
@@ -382,7 +382,7 @@ namespace DALTEDOR.FemapAPI
                 case femap.zLoadType.FLT_SNHEATFLUXATNODE:
                 case femap.zLoadType.FLT_SNTORQUE:
                 default:
-                    return FemLoadType.Unknown;
+                    return FemLoadType.None;
             }
         }
 

@@ -1287,7 +1287,7 @@ namespace DALTEDOR.FemapAPI
             return mod < 14 ? 124 : 0;
         }
 
-        public bool PutText(string text, double x, double y, double z, ref int textId, bool drawPointer = false, double pointerPositionX = 0, double pointerPositionY = 0, double pointerPositionZ = 0, EViewColor color = EViewColor.Black, bool allViews = true, bool drawBorder = false, EViewColor borderColor = EViewColor.Black, EViewColor backgroundColor = EViewColor.Grey10, int fontId = 3)
+        public bool PutText(string text, double x, double y, double z, ref int textId, bool drawPointer = false, double pointerPositionX = 0, double pointerPositionY = 0, double pointerPositionZ = 0, EViewColor color = EViewColor.Black, bool allViews = true, bool drawBorder = false, EViewColor borderColor = EViewColor.Black, EViewColor backgroundColor = EViewColor.Gray10, int fontId = 3)
         {
             try
             {
@@ -1483,11 +1483,11 @@ namespace DALTEDOR.FemapAPI
                     return MembraneValuesIndexes;
                 case ModelInterface.Property.FemPropertyType.PlaneStrain:
                     return PlaneStrainValuesIndexes;
-                case ModelInterface.Property.FemPropertyType.Shear:
+                case ModelInterface.Property.FemPropertyType.ShearPanel:
                     return ShearValuesIndexes;
-                case ModelInterface.Property.FemPropertyType.Bending:
+                case ModelInterface.Property.FemPropertyType.BendingOnly:
                     return BendingValuesIndexes;
-                case ModelInterface.Property.FemPropertyType.FemBeam:
+                case ModelInterface.Property.FemPropertyType.Beam:
                     return BeamValuesIndexes;
                 default:
                     return new int[0];
@@ -1505,7 +1505,7 @@ namespace DALTEDOR.FemapAPI
                     return GetTubeFlags(prop);
                 case ModelInterface.Property.FemPropertyType.Rod:
                     return GetRodFlags(prop);
-                case ModelInterface.Property.FemPropertyType.FemBeam:
+                case ModelInterface.Property.FemPropertyType.Beam:
                     return GetBeamFlags(prop);
                 case ModelInterface.Property.FemPropertyType.Plate:
                     return GetPlateFlags(prop);
@@ -2828,7 +2828,7 @@ namespace DALTEDOR.FemapAPI
                 var quadData = new double[3, nodes];
                 // Only the first entity's colour is used, for all entities. An empty input uses
                 // light blue.
-                var color = (int)(data.FirstOrDefault()?.Color ?? FemColor.FCL_LITEBLUE);
+                var color = (int)(data.FirstOrDefault()?.Color ?? FemColor.LightBlue);
 
                 for (int i = 0; i < data.Length; i++)
                 {
@@ -3006,7 +3006,7 @@ namespace DALTEDOR.FemapAPI
                     // Entries with fewer than three corners are skipped. A triangle repeats its
                     // first corner as the fourth, and a rectangle needs a fourth corner.
                     if (s.Corners.Count < 3) continue;
-                    var isRectangle = s.SurfaceType == DrawSurfaceType.Rectangle;
+                    var isRectangle = s.SurfaceType == DrawSurfaceType.Corner4;
                     typeOfSurface.Add(isRectangle);
                     p1.AddRange(s.Corners[0].Xyz);
                     p2.AddRange(s.Corners[1].Xyz);
@@ -3056,7 +3056,7 @@ namespace DALTEDOR.FemapAPI
                 // Pyramid sections are not handled and return -1 before anything is created.
                 if (shape.DaltedorSectionType == DaltedorShapeType.Pyramid) return id;
 
-                var result = CreateProperty(ref id, material.Id, title, (int)PropType.Beam);
+                var result = CreateProperty(ref id, material.Id, title, (int)zElementType.FET_L_BEAM);
 
                 if (result)
                 {
@@ -3476,7 +3476,7 @@ namespace DALTEDOR.FemapAPI
                         // Coordinate system and origin come from the last item for which
                         // IsZeroArray returns true.
                         bodyLoadCSys = loadSet.BodyLoadCSys;
-                        bodyOrigin = loadSet.vBodyOrigin;
+                        bodyOrigin = (double[])loadSet.vBodyOrigin;
                     }
 
                     // Femap adds the item's loads, scaled by its factor, into the target set.
@@ -3877,7 +3877,7 @@ namespace DALTEDOR.FemapAPI
                 loadMesh.layer = 1;
                 loadMesh[1] = true;
                 loadMesh.type = zLoadType.FLT_EPRESSURE;
-                double[] fluxdir = loadMesh.vfluxdir;
+                double[] fluxdir = (double[])loadMesh.vfluxdir;
                 if (direction != null)
                 {
                     fluxdir[0] = direction[0];

@@ -52,6 +52,16 @@ namespace DALTEDOR.FemapAPI
         public IntPtr FemapMainWindowHandler { get; private set; }
         public static int FemapProcessId = 0;
 
+        /// <summary>
+        /// Binds to the running host; where that lookup throws (Mono has no running-object table),
+        /// creates the object registered under the same name instead.
+        /// </summary>
+        public static object GetFemapModel()
+        {
+            try { return Interaction.GetObject(null, "femap.model"); }
+            catch (Exception) { return Interaction.CreateObject("femap.model"); }
+        }
+
         public model FemapApp { get; private set; }
 
         public long ModelId
@@ -333,7 +343,7 @@ namespace DALTEDOR.FemapAPI
                 // name, with no version check.
                 try
                 {
-                    FemapApp = (model)Interaction.GetObject(null, "femap.model");
+                    FemapApp = (model)GetFemapModel();
                     return true;
                 }
                 catch (Exception)
@@ -511,7 +521,7 @@ namespace DALTEDOR.FemapAPI
             var success = true;
             try
             {
-                FemapApp = (model)Interaction.GetObject(null, "femap.model");
+                FemapApp = (model)GetFemapModel();
             }
             catch (Exception)
             {
@@ -532,7 +542,7 @@ namespace DALTEDOR.FemapAPI
 
                     if (CreateFemapComKeys())
                     {
-                        FemapApp = (model)Interaction.GetObject(null, "femap.model");
+                        FemapApp = (model)GetFemapModel();
                     }
                 }
                 catch (Exception)

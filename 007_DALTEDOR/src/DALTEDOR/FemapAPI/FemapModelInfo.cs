@@ -49,7 +49,7 @@ namespace DALTEDOR.FemapAPI {
 		{
 			var result = _femap.get_Info_Count((femap.zDataType)Constants.Entity2ZDataType[(int)type]);
 
-			if (type == FemEntityType.feOutputCsetSetNoOrient)
+			if (type == FemEntityType.OutputSet)
 			{
 				femap.OutputSet os = _femap.feOutputSet;
 				// Walks every output set and subtracts one if a set titled

@@ -16,127 +16,122 @@ namespace DALTEDOR.FemapAPI {
 		    object result = null;
 			switch (type)
 			{
-				case FemEntityType.feProp:
+				case FemEntityType.Prop:
 					result = femap.feProp;
 					break;
 
-				case FemEntityType.feAnalysis:
+				case FemEntityType.Analysis:
 					result = femap.feAnalysisMgr;
 					break;
 				
-				case FemEntityType.feBCSet:                                        
+				case FemEntityType.ConstraintSet:                                        
 					result = femap.feBCSet;
 					break;
 				
-				case FemEntityType.feCSys:                                         
+				case FemEntityType.CoordinateSystem:                                         
 					result = femap.feCSys;
 					break;
 				
-				case FemEntityType.feCurve:                                        
+				case FemEntityType.Curve:                                        
 					result = femap.feCurve;
 					break;
 				
-				case FemEntityType.feElem:                                         
+				case FemEntityType.Element:                                         
 					result = femap.feElem;
 					break;
 				
-				case FemEntityType.feGroup:                                        
+				case FemEntityType.Group:                                        
 					result = femap.feGroup;
 					break;
 				
-				case FemEntityType.feLoadSet:                                      
+				case FemEntityType.LoadSet:                                      
 					result = femap.feLoadSet;
 					break;
 				
-				case FemEntityType.feMatl:                                         
+				case FemEntityType.Material:                                         
 					result = femap.feMatl;
 					break;
 				
-				case FemEntityType.feNode:                                         
+				case FemEntityType.Node:                                         
 					result = femap.feNode;
 					break;
 				
-				// Both output set kinds share the same output set object.
-				case FemEntityType.feOutputCsetSetNoOrient:                        
+				case FemEntityType.OutputSet:                        
 					result = femap.feOutputSet;
 					break;
 				
-				case FemEntityType.feOutputCset:                                   
-					result = femap.feOutputSet;
-					break;
-				
-				case FemEntityType.feOutput:                                       
+				case FemEntityType.OutputVector:                                       
 					result = femap.feOutput;
 					break;
 				
-				case FemEntityType.fePoint:                                        
+				case FemEntityType.Point:                                        
 					result = femap.fePoint;
 					break;
 				
-				case FemEntityType.feSurface:                                      
+				case FemEntityType.Surface:                                      
 					result = femap.feSurface;
 					break;
 				
-				case FemEntityType.feText:                                         
+				case FemEntityType.Text:                                         
 					result = femap.feText;
 					break;
 				
-				case FemEntityType.feView:                                         
+				case FemEntityType.View:                                         
 					result = femap.feView;
 					break;
 				
-				case FemEntityType.feSolid:                                        
+				case FemEntityType.Solid:                                        
 					result = femap.feSolid;
 					break;
 				
-				case FemEntityType.feVar:                                          
+				case FemEntityType.Variable:                                          
 					result = femap.feVar;
 					break;
 
 				// feLoad gives the load definition object, not an individual load.
-				case FemEntityType.feLoad:                                         
+				case FemEntityType.LoadDefinition:                                         
 					result = femap.feLoadDefinition;
 					break;
 
-				case FemEntityType.feConnection:
+				case FemEntityType.Connection:
 					result = femap.feConnection;
 					break;
 
-				case FemEntityType.feConnectionProp:
+				case FemEntityType.ConnectionProperty:
 					result = femap.feConnectionProp;
 					break;
 
-				case FemEntityType.feBCDefinition:
+				case FemEntityType.ConstraintDefinition:
 					result = femap.feBCDefinition;
 					break;
 
-				case FemEntityType.feBCEqn:
+				case FemEntityType.ConstraintEquation:
 					result = femap.feBCEqn;
 					break;
 
-				case FemEntityType.feBCGeom:
+				case FemEntityType.ConstraintGeometry:
 					result = femap.feBCGeom;
 					break;
 
 				// feBCG3f gives the contact object rather than a boundary condition object.
-				case FemEntityType.feBCG3f:
+				case FemEntityType.Contact:
 					result = femap.feContact;
 					break;
 
 				// feBCOrient gives the data surface object.
-				case FemEntityType.feBCOrient:
+				case FemEntityType.DataSurface:
 					result = femap.feDataSurf;
 					break;
 
-				case FemEntityType.feBCNode:
+				case FemEntityType.NodalContraint:
 					result = femap.feBCNode;
 					break;
 
-				case FemEntityType.feLayup:
+				case FemEntityType.Layup:
 					result = femap.feLayup;
 					break;
 
-				case FemEntityType.feLayer:
+				case FemEntityType.Layer:
 					result = femap.feLayer;
 					break;
 			}
@@ -154,47 +149,47 @@ namespace DALTEDOR.FemapAPI {
 			switch (type)
 			{
 				case TitledEntityType.Analysis:
-					result = FemapObjectFactory.Create(femap, FemEntityType.feAnalysis);
+					result = FemapObjectFactory.Create(femap, FemEntityType.Analysis);
 					break;
 				
-				case TitledEntityType.BCSet: 
-					result = FemapObjectFactory.Create(femap, FemEntityType.feBCSet);
+				case TitledEntityType.ConstraintSet: 
+					result = FemapObjectFactory.Create(femap, FemEntityType.ConstraintSet);
 					break;
 				
-				case TitledEntityType.CSys:	
-					result = FemapObjectFactory.Create(femap, FemEntityType.feCSys);
+				case TitledEntityType.CoordinateSystem:	
+					result = FemapObjectFactory.Create(femap, FemEntityType.CoordinateSystem);
 					break;
 				
 				case TitledEntityType.Group:
-					result = FemapObjectFactory.Create(femap, FemEntityType.feGroup);
+					result = FemapObjectFactory.Create(femap, FemEntityType.Group);
 					break;
 				
 				case TitledEntityType.LoadSet:
-					result = FemapObjectFactory.Create(femap, FemEntityType.feLoadSet);
+					result = FemapObjectFactory.Create(femap, FemEntityType.LoadSet);
 					break;
 				
 				case TitledEntityType.Material:
-					result = FemapObjectFactory.Create(femap, FemEntityType.feMatl);
+					result = FemapObjectFactory.Create(femap, FemEntityType.Material);
 					break;
 				
-				// OutputCset goes through the no-orientation output set kind, which Create maps to
+				// OutputSet goes through the no-orientation output set kind, which Create maps to
 				// the output set object.
-				case TitledEntityType.OutputCset:
-					result = FemapObjectFactory.Create(femap, FemEntityType.feOutputCsetSetNoOrient);
-					break;
-				
-				// OutputSet maps to feOutput, which Create resolves to the output object, not the
-				// output set object.
 				case TitledEntityType.OutputSet:
-					result = FemapObjectFactory.Create(femap, FemEntityType.feOutput);
+					result = FemapObjectFactory.Create(femap, FemEntityType.OutputSet);
 					break;
 				
-				case TitledEntityType.Property:
-					result = FemapObjectFactory.Create(femap, FemEntityType.feProp);
+				// OutputVectorData maps to feOutput, which Create resolves to the output object, not the
+				// output set object.
+				case TitledEntityType.OutputVectorData:
+					result = FemapObjectFactory.Create(femap, FemEntityType.OutputVector);
+					break;
+				
+				case TitledEntityType.Prop:
+					result = FemapObjectFactory.Create(femap, FemEntityType.Prop);
 					break;
 				
 				case TitledEntityType.View:
-					result = FemapObjectFactory.Create(femap, FemEntityType.feView);
+					result = FemapObjectFactory.Create(femap, FemEntityType.View);
 					break;
 			}
 		    return result;

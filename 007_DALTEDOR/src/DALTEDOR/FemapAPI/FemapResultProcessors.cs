@@ -1,5 +1,4 @@
 using Common;
-using FemapAPI.API;
 using FemapAPI2020;
 using Jobs.Enums;
 using ModelInterface;
@@ -118,298 +117,298 @@ namespace DALTEDOR.FemapAPI
         new Dictionary<int, OutputVector>
         {
             [1] = new OutputVector(1, "Total Translation",
-                CategoryResultType.Displacement, OutputVectorGroup.Translational),
+                CategoryResultType.Displacement, OutputVectorGroup.Displacement),
             [2] = new OutputVector(2, "T1 Translation",
-                CategoryResultType.Displacement, OutputVectorGroup.Translational),
+                CategoryResultType.Displacement, OutputVectorGroup.Displacement),
             [3] = new OutputVector(3, "T2 Translation",
-                CategoryResultType.Displacement, OutputVectorGroup.Translational),
+                CategoryResultType.Displacement, OutputVectorGroup.Displacement),
             [4] = new OutputVector(4, "T3 Translation",
-                CategoryResultType.Displacement, OutputVectorGroup.Translational),
+                CategoryResultType.Displacement, OutputVectorGroup.Displacement),
 
             [5] = new OutputVector(5, "Total Rotation",
-                CategoryResultType.Displacement, OutputVectorGroup.Translational),
+                CategoryResultType.Displacement, OutputVectorGroup.Displacement),
             [6] = new OutputVector(6, "R1 Rotation",
-                CategoryResultType.Displacement, OutputVectorGroup.Translational),
+                CategoryResultType.Displacement, OutputVectorGroup.Displacement),
             [7] = new OutputVector(7, "R2 Rotation",
-                CategoryResultType.Displacement, OutputVectorGroup.Translational),
+                CategoryResultType.Displacement, OutputVectorGroup.Displacement),
             [8] = new OutputVector(8, "R3 Rotation",
-                CategoryResultType.Displacement, OutputVectorGroup.Translational),
+                CategoryResultType.Displacement, OutputVectorGroup.Displacement),
 
             [41] = new OutputVector(41, "Total Applied Force",
-                CategoryResultType.Force, OutputVectorGroup.Load),
+                CategoryResultType.Applied, OutputVectorGroup.AppliedLoad),
             [42] = new OutputVector(42, "T1 Applied Force",
-                CategoryResultType.Force, OutputVectorGroup.Load),
+                CategoryResultType.Applied, OutputVectorGroup.AppliedLoad),
             [43] = new OutputVector(43, "T2 Applied Force",
-                CategoryResultType.Force, OutputVectorGroup.Load),
+                CategoryResultType.Applied, OutputVectorGroup.AppliedLoad),
             [44] = new OutputVector(44, "T3 Applied Force",
-                CategoryResultType.Force, OutputVectorGroup.Load),
+                CategoryResultType.Applied, OutputVectorGroup.AppliedLoad),
 
             [45] = new OutputVector(45, "Total Applied Moment",
-                CategoryResultType.Force, OutputVectorGroup.Load),
+                CategoryResultType.Applied, OutputVectorGroup.AppliedLoad),
             [46] = new OutputVector(46, "R1 Applied Moment",
-                CategoryResultType.Force, OutputVectorGroup.Load),
+                CategoryResultType.Applied, OutputVectorGroup.AppliedLoad),
             [47] = new OutputVector(47, "R2 Applied Moment",
-                CategoryResultType.Force, OutputVectorGroup.Load),
+                CategoryResultType.Applied, OutputVectorGroup.AppliedLoad),
             [48] = new OutputVector(48, "R3 Applied Moment",
-                CategoryResultType.Force, OutputVectorGroup.Load),
+                CategoryResultType.Applied, OutputVectorGroup.AppliedLoad),
 
             [51] = new OutputVector(51, "Total Constraint Force",
-                CategoryResultType.Reaction, OutputVectorGroup.Reaction),
+                CategoryResultType.Reactions, OutputVectorGroup.ReactionForce),
             [52] = new OutputVector(52, "T1 Constraint Force",
-                CategoryResultType.Reaction, OutputVectorGroup.Reaction),
+                CategoryResultType.Reactions, OutputVectorGroup.ReactionForce),
             [53] = new OutputVector(53, "T2 Constraint Force",
-                CategoryResultType.Reaction, OutputVectorGroup.Reaction),
+                CategoryResultType.Reactions, OutputVectorGroup.ReactionForce),
             [54] = new OutputVector(54, "T3 Constraint Force",
-                CategoryResultType.Reaction, OutputVectorGroup.Reaction),
+                CategoryResultType.Reactions, OutputVectorGroup.ReactionForce),
 
             [55] = new OutputVector(55, "Total Constraint Moment",
-                CategoryResultType.Reaction, OutputVectorGroup.Reaction),
+                CategoryResultType.Reactions, OutputVectorGroup.ReactionForce),
             [56] = new OutputVector(56, "R1 Constraint Moment",
-                CategoryResultType.Reaction, OutputVectorGroup.Reaction),
+                CategoryResultType.Reactions, OutputVectorGroup.ReactionForce),
             [57] = new OutputVector(57, "R2 Constraint Moment",
-                CategoryResultType.Reaction, OutputVectorGroup.Reaction),
+                CategoryResultType.Reactions, OutputVectorGroup.ReactionForce),
             [58] = new OutputVector(58, "R3 Constraint Moment",
-                CategoryResultType.Reaction, OutputVectorGroup.Reaction),
+                CategoryResultType.Reactions, OutputVectorGroup.ReactionForce),
 
             [151] = new OutputVector(151, "Total MultiPoint Force",
-                CategoryResultType.MPC, OutputVectorGroup.MPC),
+                CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces),
             [152] = new OutputVector(152, "T1 MultiPoint Force",
-                CategoryResultType.MPC, OutputVectorGroup.MPC),
+                CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces),
             [153] = new OutputVector(153, "T2 MultiPoint Force",
-                CategoryResultType.MPC, OutputVectorGroup.MPC),
+                CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces),
             [154] = new OutputVector(154, "T3 MultiPoint Force",
-                CategoryResultType.MPC, OutputVectorGroup.MPC),
+                CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces),
 
             [155] = new OutputVector(155, "Total MultiPoint Moment",
-                CategoryResultType.MPC, OutputVectorGroup.MPC),
+                CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces),
             [156] = new OutputVector(156, "R1 MultiPoint Moment",
-                CategoryResultType.MPC, OutputVectorGroup.MPC),
+                CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces),
             [157] = new OutputVector(157, "R2 MultiPoint Moment",
-                CategoryResultType.MPC, OutputVectorGroup.MPC),
+                CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces),
             [158] = new OutputVector(158, "R3 MultiPoint Moment",
-                CategoryResultType.MPC, OutputVectorGroup.MPC),
+                CategoryResultType.MultiPointForce, OutputVectorGroup.ConstraintEquationForces),
 
             [161] = new OutputVector(161, "Total Summed GPForce",
-                CategoryResultType.Summed, OutputVectorGroup.GridPointForce),
+                CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance),
             [162] = new OutputVector(162, "T1 Summed GPForce",
-                CategoryResultType.Summed, OutputVectorGroup.GridPointForce),
+                CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance),
             [163] = new OutputVector(163, "T2 Summed GPForce",
-                CategoryResultType.Summed, OutputVectorGroup.GridPointForce),
+                CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance),
             [164] = new OutputVector(164, "T3 Summed GPForce",
-                CategoryResultType.Summed, OutputVectorGroup.GridPointForce),
+                CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance),
 
             [165] = new OutputVector(165, "Total Summed GPMoment",
-                CategoryResultType.Summed, OutputVectorGroup.GridPointForce),
+                CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance),
             [166] = new OutputVector(166, "R1 Summed GPMoment",
-                CategoryResultType.Summed, OutputVectorGroup.GridPointForce),
+                CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance),
             [167] = new OutputVector(167, "R2 Summed GPMoment",
-                CategoryResultType.Summed, OutputVectorGroup.GridPointForce),
+                CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance),
             [168] = new OutputVector(168, "R3 Summed GPMoment",
-                CategoryResultType.Summed, OutputVectorGroup.GridPointForce),
+                CategoryResultType.SummedGPForce, OutputVectorGroup.NodalForceBalance),
 
             [171] = new OutputVector(171, "Total Applied GPForce",
-                CategoryResultType.Applied, OutputVectorGroup.GridPointForce),
+                CategoryResultType.Applied, OutputVectorGroup.NodalForceBalance),
             [172] = new OutputVector(172, "T1 Applied GPForce",
-                CategoryResultType.Applied, OutputVectorGroup.GridPointForce),
+                CategoryResultType.Applied, OutputVectorGroup.NodalForceBalance),
             [173] = new OutputVector(173, "T2 Applied GPForce",
-                CategoryResultType.Applied, OutputVectorGroup.GridPointForce),
+                CategoryResultType.Applied, OutputVectorGroup.NodalForceBalance),
             [174] = new OutputVector(174, "T3 Applied GPForce",
-                CategoryResultType.Applied, OutputVectorGroup.GridPointForce),
+                CategoryResultType.Applied, OutputVectorGroup.NodalForceBalance),
 
             [175] = new OutputVector(175, "Total Applied GPMoment",
-                CategoryResultType.Applied, OutputVectorGroup.GridPointForce),
+                CategoryResultType.Applied, OutputVectorGroup.NodalForceBalance),
             [176] = new OutputVector(176, "R1 Applied GPMoment",
-                CategoryResultType.Applied, OutputVectorGroup.GridPointForce),
+                CategoryResultType.Applied, OutputVectorGroup.NodalForceBalance),
             [177] = new OutputVector(177, "R2 Applied GPMoment",
-                CategoryResultType.Applied, OutputVectorGroup.GridPointForce),
+                CategoryResultType.Applied, OutputVectorGroup.NodalForceBalance),
             [178] = new OutputVector(178, "R3 Applied GPMoment",
-                CategoryResultType.Applied, OutputVectorGroup.GridPointForce),
+                CategoryResultType.Applied, OutputVectorGroup.NodalForceBalance),
 
             [181] = new OutputVector(181, "Total Constraint GPForce",
-                CategoryResultType.Applied, OutputVectorGroup.GridPointForce),
+                CategoryResultType.Applied, OutputVectorGroup.NodalForceBalance),
             [182] = new OutputVector(182, "T1 Constraint GPForce",
-                CategoryResultType.Constrained, OutputVectorGroup.GridPointForce),
+                CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance),
             [183] = new OutputVector(183, "T2 Constraint GPForce",
-                CategoryResultType.Constrained, OutputVectorGroup.GridPointForce),
+                CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance),
             [184] = new OutputVector(184, "T3 Constraint GPForce",
-                CategoryResultType.Constrained, OutputVectorGroup.GridPointForce),
+                CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance),
 
             [185] = new OutputVector(185, "Total Constraint GPMoment",
-                CategoryResultType.Constrained, OutputVectorGroup.GridPointForce),
+                CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance),
             [186] = new OutputVector(186, "R1 Constraint GPMoment",
-                CategoryResultType.Constrained, OutputVectorGroup.GridPointForce),
+                CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance),
             [187] = new OutputVector(187, "R2 Constraint GPMoment",
-                CategoryResultType.Constrained, OutputVectorGroup.GridPointForce),
+                CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance),
             [188] = new OutputVector(188, "R3 Constraint GPMoment",
-                CategoryResultType.Constrained, OutputVectorGroup.GridPointForce),
+                CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance),
 
             [3014] = new OutputVector(3014, "Beam EndA Plane1 Moment",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
             [3015] = new OutputVector(3015, "Beam EndA Plane2 Moment",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
             [3016] = new OutputVector(3016, "Beam EndB Plane1 Moment",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
             [3017] = new OutputVector(3017, "Beam EndB Plane2 Moment",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
             [3018] = new OutputVector(3018, "Beam EndA Pl1 Shear Force",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
             [3019] = new OutputVector(3019, "Beam EndA Pl2 Shear Force",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
             [3020] = new OutputVector(3020, "Beam EndB Pl1 Shear Force",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
             [3021] = new OutputVector(3021, "Beam EndB Pl2 Shear Force",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
             [3022] = new OutputVector(3022, "Beam EndA Axial Force",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
             [3023] = new OutputVector(3023, "Beam EndB Axial Force",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
             [3024] = new OutputVector(3024, "Beam EndA Torque",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
             [3025] = new OutputVector(3025, "Beam EndB Torque",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
             [3026] = new OutputVector(3026, "Beam EndA Warping Torque",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
             [3027] = new OutputVector(3027, "Beam EndB Warping Torque",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
 
-            [3036] = new OutputVector(3036, "Rod Axial Force", CategoryResultType.UnitForce,
-                OutputVectorGroup.EndForces),
+            [3036] = new OutputVector(3036, "Rod Axial Force", CategoryResultType.LineElementForce,
+                OutputVectorGroup.ElementForce),
             [3038] = new OutputVector(3038, "Rod Torque Force",
-                CategoryResultType.UnitForce, OutputVectorGroup.EndForces),
+                CategoryResultType.LineElementForce, OutputVectorGroup.ElementForce),
 
 
             [3139] = new OutputVector(3139, "Beam EndA Pt1 Comb Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [3140] = new OutputVector(3140, "Beam EndA Pt2 Comb Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [3141] = new OutputVector(3141, "Beam EndA Pt3 Comb Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [3142] = new OutputVector(3142, "Beam EndA Pt4 Comb Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
 
 
             [3151] = new OutputVector(3151, "Beam EndB Pt1 Comb Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [3152] = new OutputVector(3152, "Beam EndB Pt2 Comb Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [3153] = new OutputVector(3153, "Beam EndB Pt3 Comb Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [3154] = new OutputVector(3154, "Beam EndB Pt4 Comb Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
 
 
             [3164] = new OutputVector(3164, "Beam EndA Max Comb Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [3165] = new OutputVector(3165, "Beam EndA Min Comb Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
 
             [3166] = new OutputVector(3166, "Beam EndB Max Comb Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [3167] = new OutputVector(3167, "Beam EndB Min Comb Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
 
             [3168] = new OutputVector(3168, "Beam Tension M.S.",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [3169] = new OutputVector(3169, "Beam Compression M.S.",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
 
             [3183] = new OutputVector(3183, "Rod Axial Stress", CategoryResultType.Stress,
-                OutputVectorGroup.Stress),
+                OutputVectorGroup.ElementStress),
             [3184] = new OutputVector(3184, "Rod Axial Strain", CategoryResultType.Strain,
-                OutputVectorGroup.Strain),
+                OutputVectorGroup.ElementStrain),
             [3185] = new OutputVector(3185, "Rod Axial Stress M.S.", CategoryResultType.Stress,
-                OutputVectorGroup.Stress),
+                OutputVectorGroup.ElementStress),
             [3186] = new OutputVector(3186, "Rod Torsional Stress", CategoryResultType.Stress,
-                OutputVectorGroup.Stress),
+                OutputVectorGroup.ElementStress),
             [3187] = new OutputVector(3187, "Rod Torsional Stress M.S.",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
 
             [3435] = new OutputVector(3435, "Rod Axial Strain M.S.",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [3436] = new OutputVector(3436, "Rod Torsional Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [3437] = new OutputVector(3437, "Rod Torsional Strain M.S.",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
 
 
             [3438] = new OutputVector(3438, "Beam EndA Pt1 Comb Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [3439] = new OutputVector(3439, "Beam EndA Pt2 Comb Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [3440] = new OutputVector(3440, "Beam EndA Pt3 Comb Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [3441] = new OutputVector(3441, "Beam EndA Pt4 Comb Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
 
             [3442] = new OutputVector(3442, "Beam EndB Pt1 Comb Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [3443] = new OutputVector(3443, "Beam EndB Pt2 Comb Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [3444] = new OutputVector(3444, "Beam EndB Pt3 Comb Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [3445] = new OutputVector(3445, "Beam EndB Pt4 Comb Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
 
             [3446] = new OutputVector(3446, "Beam EndA Max Comb Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [3447] = new OutputVector(3447, "Beam EndA Min Comb Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
 
             [3448] = new OutputVector(3448, "Beam EndB Max Comb Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [3449] = new OutputVector(3449, "Beam EndB Min Comb Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
 
             [3450] = new OutputVector(3450, "Beam Strain Tension M.S.",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [3451] = new OutputVector(3451, "Beam Strain Compress M.S.",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
 
            
-            [6043] = new OutputVector(6043, "Plate Top Fiber"),
-            [6044] = new OutputVector(6044, "Plate Bottom Fiber"),
+            [6043] = new OutputVector(6043, "Plate Top Fiber", CategoryResultType.None, OutputVectorGroup.None),
+            [6044] = new OutputVector(6044, "Plate Bottom Fiber", CategoryResultType.None, OutputVectorGroup.None),
 
             [7020] = new OutputVector(7020, "Plate Top X Normal Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7021] = new OutputVector(7021, "Plate Top Y Normal Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7023] = new OutputVector(7023, "Plate Top XY Shear Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7026] = new OutputVector(7026, "Plate Top MajorPrn Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7027] = new OutputVector(7027, "Plate Top MinorPrn Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7029] = new OutputVector(7029, "Plate Top PrnStress Angle",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7030] = new OutputVector(7030, "Plate Top Mean Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7031] = new OutputVector(7031, "Plate Top MaxShear Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7033] = new OutputVector(7033, "Plate Top VonMises Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
 
             [7065] = new OutputVector(7065, "Plate Top X Normal Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7066] = new OutputVector(7066, "Plate Top Y Normal Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7068] = new OutputVector(7068, "Plate Top XY Shear Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7071] = new OutputVector(7071, "Plate Top MajorPrn Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7072] = new OutputVector(7072, "Plate Top MinorPrn Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7074] = new OutputVector(7074, "Plate Top PrnStrain Angle",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7075] = new OutputVector(7075, "Plate Top Mean Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7076] = new OutputVector(7076, "Plate Top MaxShear Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7077] = new OutputVector(7077, "Plate Top VonMises Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7088] = new OutputVector(7088, "Plate Bot Plastic Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7089] = new OutputVector(7089, "Plate Bot Creep Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
 
             [7130] = new OutputVector(7130, "Nonlinear Plate Top X Normal Strain",
                 CategoryResultType.Strain, OutputVectorGroup.NonlinearStrain),
@@ -450,63 +449,63 @@ namespace DALTEDOR.FemapAPI
                 CategoryResultType.Stress, OutputVectorGroup.NonlinearStress),
 
             [7206] = new OutputVector(7206, "Plate X Membrane Force",
-                CategoryResultType.PlateForce, OutputVectorGroup.EndForces),
+                CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce),
             [7207] = new OutputVector(7207, "Plate Y Membrane Force",
-                CategoryResultType.PlateForce, OutputVectorGroup.EndForces),
+                CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce),
             [7208] = new OutputVector(7208, "Plate XY Membrane Force",
-                CategoryResultType.PlateForce, OutputVectorGroup.EndForces),
+                CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce),
             [7211] = new OutputVector(7211, "Plate X Bending Moment",
-                CategoryResultType.PlateForce, OutputVectorGroup.EndForces),
+                CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce),
             [7212] = new OutputVector(7212, "Plate Y Bending Moment",
-                CategoryResultType.PlateForce, OutputVectorGroup.EndForces),
+                CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce),
             [7213] = new OutputVector(7213, "Plate XY Bending Moment",
-                CategoryResultType.PlateForce, OutputVectorGroup.EndForces),
+                CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce),
             [7214] = new OutputVector(7214, "Plate X TransShear Force",
-                CategoryResultType.PlateForce, OutputVectorGroup.EndForces),
+                CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce),
             [7215] = new OutputVector(7215, "Plate Y TransShear Force",
-                CategoryResultType.PlateForce, OutputVectorGroup.EndForces),
+                CategoryResultType.PlaneElementForces, OutputVectorGroup.ElementForce),
 
             [7420] = new OutputVector(7420, "Plate Bot X Normal Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7421] = new OutputVector(7421, "Plate Bot Y Normal Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7423] = new OutputVector(7423, "Plate Bot XY Shear Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7426] = new OutputVector(7426, "Plate Bot MajorPrn Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7427] = new OutputVector(7427, "Plate Bot MinorPrn Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7429] = new OutputVector(7429, "Plate Bot PrnStress Angle",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7430] = new OutputVector(7430, "Plate Bot Mean Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7431] = new OutputVector(7431, "Plate Bot MaxShear Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [7433] = new OutputVector(7433, "Plate Bot VonMises Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
 
             [7465] = new OutputVector(7465, "Plate Bot X Normal Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7466] = new OutputVector(7466, "Plate Bot Y Normal Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7468] = new OutputVector(7468, "Plate Bot XY Shear Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7471] = new OutputVector(7471, "Plate Bot MajorPrn Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7472] = new OutputVector(7472, "Plate Bot MinorPrn Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7474] = new OutputVector(7474, "Plate Bot PrnStrain Angle",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7475] = new OutputVector(7475, "Plate Bot Mean Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7476] = new OutputVector(7476, "Plate Bot MaxShear Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7477] = new OutputVector(7477, "Plate Bot VonMises Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7488] = new OutputVector(7488, "Plate Bot Plastic Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [7489] = new OutputVector(7489, "Plate Bot Creep Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
 
             [7530] = new OutputVector(7530, "Nonlinear Plate Bot X Normal Strain",
                 CategoryResultType.Strain, OutputVectorGroup.NonlinearStrain),
@@ -547,54 +546,54 @@ namespace DALTEDOR.FemapAPI
                 CategoryResultType.Stress, OutputVectorGroup.NonlinearStress),
 
             [60010] = new OutputVector(60010, "Solid X Normal Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [60011] = new OutputVector(60011, "Solid Y Normal Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [60012] = new OutputVector(60012, "Solid Z Normal Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [60013] = new OutputVector(60013, "Solid XY Shear Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [60014] = new OutputVector(60014, "Solid YZ Shear Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [60015] = new OutputVector(60015, "Solid ZX Shear Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [60016] = new OutputVector(60016, "Solid Max Prin Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [60017] = new OutputVector(60017, "Solid Min Prin Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [60018] = new OutputVector(60018, "Solid Int Prin Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [60028] = new OutputVector(60028, "Solid Max Shear Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [60029] = new OutputVector(60029, "Solid Mean Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
             [60031] = new OutputVector(60031, "Solid Von Mises Stress",
-                CategoryResultType.Stress, OutputVectorGroup.Stress),
+                CategoryResultType.Stress, OutputVectorGroup.ElementStress),
 
             [60050] = new OutputVector(60050, "Solid X Normal Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [60051] = new OutputVector(60051, "Solid Y Normal Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [60052] = new OutputVector(60052, "Solid Z Normal Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [60053] = new OutputVector(60053, "Solid XY Shear Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [60054] = new OutputVector(60054, "Solid YZ Shear Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [60055] = new OutputVector(60055, "Solid ZX Shear Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [60056] = new OutputVector(60056, "Solid Max Prin Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [60057] = new OutputVector(60057, "Solid Min Prin Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [60058] = new OutputVector(60058, "Solid Int Prin Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [60059] = new OutputVector(60059, "Solid Max Shear Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [60060] = new OutputVector(60060, "Solid Mean Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
             [60061] = new OutputVector(60061, "Solid Von Mises Strain",
-                CategoryResultType.Strain, OutputVectorGroup.Strain),
+                CategoryResultType.Strain, OutputVectorGroup.ElementStrain),
 
             [60160] = new OutputVector(60160, "Nonlinear Solid X Normal Stress",
                 CategoryResultType.Stress, OutputVectorGroup.NonlinearStress),
@@ -650,24 +649,23 @@ namespace DALTEDOR.FemapAPI
             [60185] = new OutputVector(60185, "Nonlinear Solid Creep Strain",
                 CategoryResultType.Strain, OutputVectorGroup.NonlinearStrain),
 
-            [80000] = new OutputVector(80000, "Strain Energy", CategoryResultType.EnergyError,
-                OutputVectorGroup.EnergyError),
+            [80000] = new OutputVector(80000, "Strain Energy", CategoryResultType.StrainEnergy,
+                OutputVectorGroup.ElementStrainEnergy),
             [80001] = new OutputVector(80001, "Strain Energy Percent",
-                CategoryResultType.EnergyError, OutputVectorGroup.EnergyError),
+                CategoryResultType.StrainEnergy, OutputVectorGroup.ElementStrainEnergy),
             [80002] = new OutputVector(80002, "Strain Energy Density",
-                CategoryResultType.EnergyError, OutputVectorGroup.EnergyError)
+                CategoryResultType.StrainEnergy, OutputVectorGroup.ElementStrainEnergy)
         };
         #endregion
         #region Constructor
 
         /// <summary>
-        /// GetObject with a null path attaches to an already running Femap instance registered
-        /// under "femap.model". If no instance is running, the call throws and the processor is
-        /// never constructed.
+        /// Attaches to the Femap instance registered under "femap.model" (see
+        /// FemapManager.GetFemapModel).
         /// </summary>
         public FemapResultProcessor()
         {
-            _femap = (femap.model)Microsoft.VisualBasic.Interaction.GetObject(null,"femap.model");
+            _femap = (femap.model)FemapManager.GetFemapModel();
         }
 
         #endregion
@@ -1148,7 +1146,7 @@ namespace DALTEDOR.FemapAPI
             if (category != CategoryResultType.Stress && category != CategoryResultType.Strain)
                 return false;
 
-            return plateStressMethod == StressReadingMethod.CentroidMethod ? ReadCentroidPlateResults(category, outputSetId, out ids, out values) :
+            return plateStressMethod == StressReadingMethod.CentoidResults ? ReadCentroidPlateResults(category, outputSetId, out ids, out values) :
                 ReadCornerPlateResults(category, outputSetId, out ids, out values, topologies);
         }
 
@@ -1219,7 +1217,7 @@ namespace DALTEDOR.FemapAPI
             if (category != CategoryResultType.Stress && category != CategoryResultType.Strain)
                 return false;
 
-            return solidStressMethod == StressReadingMethod.CornerMethod ? ReadSolidStressCorner(category, outputSetId, ids, ref values)
+            return solidStressMethod == StressReadingMethod.CornerResults ? ReadSolidStressCorner(category, outputSetId, ids, ref values)
                 : ReadSolidStressCentroid(category, outputSetId, ids, ref values);
 
         }
@@ -1292,11 +1290,11 @@ namespace DALTEDOR.FemapAPI
         /// <summary>
         /// Returns false when at least one value lies inside the requested limits, meaning
         /// something will be drawn, and true when nothing qualifies. A missing vector counts as
-        /// empty, and CheckDisabled never counts as empty.
+        /// empty, and None never counts as empty.
         /// </summary>
         public bool IsEmptyPlot(int outputSetId, int vectorId, int[] entities, PlotLimit limitType, double minimum, double maximum, bool absolute)
         {
-            if (limitType == PlotLimit.CheckDisabled)
+            if (limitType == PlotLimit.None)
             {
                 return false;
             }
@@ -1325,10 +1323,10 @@ namespace DALTEDOR.FemapAPI
             var values = (double[])tempvalues;
             switch (limitType)
             {
-                case PlotLimit.MinDisabled:
+                case PlotLimit.BelowMin:
                     if (absolute)
                     {
-                        // MinDisabled keeps values at or below the minimum. The absolute flag
+                        // BelowMin keeps values at or below the minimum. The absolute flag
                         // compares magnitudes, so with minimum 5, a value of -3 qualifies.
                         if (values.Any(value => Math.Abs(value) <= minimum))
                             return false;
@@ -1340,7 +1338,7 @@ namespace DALTEDOR.FemapAPI
                     }
                     break;
 
-                case PlotLimit.MaxDisabled:
+                case PlotLimit.AboveMax:
                     if (absolute)
                     {
                         if (values.Any(t => Math.Abs(t) >= maximum))
@@ -1352,7 +1350,7 @@ namespace DALTEDOR.FemapAPI
                             return false;
                     }
                     break;
-                case PlotLimit.MinMax:
+                case PlotLimit.Between:
                     if (absolute)
                     {
                         // Both ends of the range are inclusive. For example, with minimum 2 and
@@ -1367,7 +1365,7 @@ namespace DALTEDOR.FemapAPI
                     }
                     break;
 
-                case PlotLimit.MinMaxInverted:
+                case PlotLimit.Outside:
                     if (absolute)
                     {
                         // A value must be at or below the minimum and at or above the maximum.
@@ -1443,7 +1441,7 @@ namespace DALTEDOR.FemapAPI
                 return false;
             }
 
-            if (forceDirection == ForceDirection.Vector || forceDirection == ForceDirection.Principal)
+            if (forceDirection == ForceDirection.Force || forceDirection == ForceDirection.Moment)
             {
 
                 var vectorIdX = vectorId + 1;
@@ -1532,6 +1530,7 @@ namespace DALTEDOR.FemapAPI
         public void SetViewVectorIds(int viewId, int deformData, int contourData, int contourVecAdditional, int contourVector3)
         {
             femap.View oView = _femap.feView;
+            oView.Get(viewId);
 
             if (deformData > -1)
                 oView.DeformData = deformData;

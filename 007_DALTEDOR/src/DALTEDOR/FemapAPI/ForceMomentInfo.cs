@@ -2,7 +2,7 @@ namespace DALTEDOR.FemapAPI;
 
 using femap;
 using Common;
-using FemInterface;
+using DALTEDOR.FEMInterface;
 
 /// <summary>
 /// Holds a force and a moment vector together with the point they act about.

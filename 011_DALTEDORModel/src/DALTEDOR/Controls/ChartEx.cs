@@ -101,7 +101,7 @@ namespace DALTEDOR.Controls
             {
                 SaveImage(sfd.FileName, ImageFormat.Bmp);
                 // Type.Missing.ToString() is sent as the message text once the save returns.
-                SharedResources.Message.Msg.Simple(Type.Missing.ToString(), SharedResources.Message.MessageColor.Standard, SharedResources.Message.MessageStyle.Standard, true);
+                SharedResources.Message.Msg.Simple(Type.Missing.ToString(), SharedResources.Message.MessageColor.Black, SharedResources.Message.MessageStyle.Normal, true);
             }
         }
 

@@ -1,4 +1,3 @@
-using Model = CommonInterfaces.Model;
 using DALTEDOR.Model;
 using System;
 using ModelInterface.Elements;

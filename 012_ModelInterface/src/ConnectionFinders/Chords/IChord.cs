@@ -1,4 +1,3 @@
-using Model = CommonInterfaces.Model;
 using System;
 using System.Collections.Generic;
 using ModelInterface.Elements;

@@ -1,4 +1,3 @@
-using Model = CommonInterfaces.Model;
 
 namespace ModelInterface.ConnectionFinders.Chords
 {

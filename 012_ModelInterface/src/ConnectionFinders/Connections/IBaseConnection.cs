@@ -1,4 +1,3 @@
-using Model = CommonInterfaces.Model;
 using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.Model;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Model = CommonInterfaces.Model;
 using System.Collections.Generic;
 
 namespace ModelInterface.ConnectionFinders.Connections

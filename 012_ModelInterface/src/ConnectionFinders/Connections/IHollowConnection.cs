@@ -1,5 +1,4 @@
 using CommonInterfaces;
-using DALTEDOR.Userfiles;
 
 using System.Collections.Generic;
 

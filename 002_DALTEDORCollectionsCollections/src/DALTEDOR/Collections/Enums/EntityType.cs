@@ -1089,5 +1089,10 @@ namespace DALTEDOR.Collections.Enums
         /// None type of an entity
         /// </summary>
         None,
+
+        /// <summary>
+        /// Coordinate system
+        /// </summary>
+        CoordinateSystem,
     }
 }

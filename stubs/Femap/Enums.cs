@@ -1,0 +1,956 @@
+// Stand-in for the Femap host: the z... enums of namespace femap that the project's code and the
+// interop declarations use. Numbers follow the project's own enums where the code casts between them.
+namespace femap
+{
+    public enum zAnalysisType
+    {
+        FAT_STATIC = 1,
+        FAT_BUCKLING = 7,
+        FAT_601_STATIC = 0,
+    }
+    public enum zBeamCalculatorStressComponent
+    {
+        FBMC_SC_AXIAL = 0,
+        FBMC_SC_ZSHEAR = 1,
+    }
+    public enum zColor
+    {
+        FCL_BLACK = 0,
+        FCL_BROWN = 2,
+        FCL_RED = 4,
+        FCL_DARK_GREEN = 10,
+        FCL_ORANGE = 14,
+        FCL_GREEN = 15,
+        FCL_LIGHT_ORANGE = 19,
+        FCL_LIGHT_GREEN = 20,
+        FCL_YELLOW = 24,
+        FCL_GOLD = 44,
+        FCL_LIGHT_YELLOW = 99,
+        FCL_DARK_BLUE = 100,
+        FCL_DARK_PURPLE = 102,
+        FCL_PURPLE = 104,
+        FCL_BLUE = 105,
+        FCL_LIGHT_BLUE = 110,
+        FCL_COBALT = 112,
+        FCL_LIGHT_PINK = 119,
+        FCL_AQUA = 120,
+        FCL_WHITE = 124,
+        FCL_DARK_GRAY = 135,
+        FCL_GRAY = 144,
+        FCL_LIGHT_GRAY = 145,
+    }
+    public enum zContourFormat
+    {
+        FCF_NONE = 0,
+        FCF_CONTOUR = 1,
+        FCF_BEAM_DIAGRAM = 2,
+        FCF_CRITERIA = 3,
+    }
+    public enum zDataType
+    {
+        FT_POINT = 3,
+        FT_CURVE = 4,
+        FT_SURFACE = 5,
+        FT_SOLID = 6,
+        FT_NODE = 7,
+        FT_ELEM = 8,
+        FT_CSYS = 9,
+        FT_MATL = 10,
+        FT_PROP = 11,
+        FT_LOAD_DIR = 12,
+        FT_SURF_LOAD = 13,
+        FT_GEOM_LOAD = 14,
+        FT_NTHERM_LOAD = 15,
+        FT_ETHERM_LOAD = 16,
+        FT_BC_DIR = 17,
+        FT_BCO = 18,
+        FT_BCO_GEOM = 19,
+        FT_BEQ = 20,
+        FT_TEXT = 21,
+        FT_VIEW = 22,
+        FT_GROUP = 24,
+        FT_VAR = 27,
+        FT_OUT_CASE = 28,
+        FT_OUT_DIR = 29,
+        FT_OUT_DATA = 30,
+        FT_BOUNDARY = 32,
+        FT_LAYER = 33,
+        FT_LOAD_DEFINITION = 46,
+        FT_CONTACT = 58,
+        FT_AMGR_ANALYSIS = 60,
+        FT_DATA_SURF = 69,
+        FT_CONNECTION = 71,
+        FT_CONNECTION_PROP = 72,
+        FT_BC_DEFINITION = 80,
+        FT_LAYUP = 81,
+        FT_GLOBAL_PLY = 83,
+    }
+    public enum zDeformedFormat
+    {
+        FDF_NONE = 0,
+        FDF_DEFORMED = 1,
+    }
+    public enum zElementType
+    {
+        FET_L_ROD = 1,
+        FET_L_BAR = 2,
+        FET_L_TUBE = 3,
+        FET_L_LINK = 4,
+        FET_L_BEAM = 5,
+        FET_L_SPRING = 6,
+        FET_L_DOF_SPRING = 7,
+        FET_L_CURVED_BEAM = 8,
+        FET_L_GAP = 9,
+        FET_L_PLOT = 10,
+        FET_L_SHEAR = 11,
+        FET_P_SHEAR = 12,
+        FET_L_MEMBRANE = 13,
+        FET_P_MEMBRANE = 14,
+        FET_L_BENDING = 15,
+        FET_P_BENDING = 16,
+        FET_L_PLATE = 17,
+        FET_P_PLATE = 18,
+        FET_L_PLANE_STRAIN = 19,
+        FET_P_PLANE_STRAIN = 20,
+        FET_L_LAMINATE = 21,
+        FET_P_LAMINATE = 22,
+        FET_L_AXISYM = 23,
+        FET_P_AXISYM = 24,
+        FET_L_SOLID = 25,
+        FET_P_SOLID = 26,
+        FET_L_MASS = 27,
+        FET_L_MASS_MATRIX = 28,
+        FET_L_RIGID = 29,
+        FET_L_STIFF_MATRIX = 30,
+        FET_L_CURVED_TUBE = 31,
+        FET_L_PLOT_PLATE = 32,
+        FET_L_SLIDE_LINE = 33,
+        FET_L_CONTACT = 34,
+        FET_L_AXISYM_SHELL = 35,
+        FET_P_AXISYM_SHELL = 36,
+        FET_P_BEAM = 37,
+        FET_L_WELD = 38,
+    }
+    public enum zGFXPointSymbol
+    {
+        GPS_DIAMOND = 0,
+        GPS_POINT = 1,
+    }
+    public enum zGroupDataType
+    {
+    }
+    public enum zGroupDefinitionType
+    {
+        FGD_BCO_BYCURVE = 0,
+        FGD_BCO_BYPOINT = 1,
+        FGD_BCO_BYSURFACE = 2,
+        FGD_CONNECTIONPROP_ID = 3,
+        FGD_CONNECTION_ID = 4,
+        FGD_CONTACT_BYCURVE = 5,
+        FGD_CONTACT_BYELEM = 6,
+        FGD_CONTACT_BYLAYER = 7,
+        FGD_CONTACT_BYNODE = 8,
+        FGD_CONTACT_BYPROP = 9,
+        FGD_CONTACT_BYSURFACE = 10,
+        FGD_CONTACT_ONCONNECTION = 11,
+        FGD_CSYS_ID = 12,
+        FGD_ELEM_ATCURVE = 13,
+        FGD_ELEM_ATSURFACE = 14,
+        FGD_ELEM_BYMATL = 26,
+        FGD_ELEM_BYPROP = 15,
+        FGD_ELEM_BYSHAPE = 16,
+        FGD_ELEM_BYTYPE = 17,
+        FGD_LOAD_BYCURVE = 18,
+        FGD_LOAD_BYPOINT = 19,
+        FGD_LOAD_BYREGION = 20,
+        FGD_LOAD_BYSURFACE = 21,
+        FGD_NODE_ATCURVE = 22,
+        FGD_NODE_ATPOINT = 23,
+        FGD_NODE_ATSURFACE = 24,
+        FGD_NODE_ONELEM = 25,
+    }
+    public enum zLoadType
+    {
+        FLT_NFORCE = 1,
+        FLT_NMOMENT = 2,
+        FLT_NDISPLACEMENT = 3,
+        FLT_NROTDISPLACEMENT = 4,
+        FLT_NVELOCITY = 5,
+        FLT_NROTVELOCITY = 6,
+        FLT_NACCELERATION = 7,
+        FLT_NROTACCELERATION = 8,
+        FLT_NTEMPERATURE = 9,
+        FLT_NHEATGEN = 10,
+        FLT_NHEATFLUX = 11,
+        FLT_CECONVECTION = 12,
+        FLT_CEHEATFLUX = 13,
+        FLT_CEHEATGEN = 14,
+        FLT_CEPRESSURE = 15,
+        FLT_CERADIATION = 16,
+        FLT_CETEMPERATURE = 17,
+        FLT_CNACCELERATION = 18,
+        FLT_CNDISPLACEMENT = 19,
+        FLT_CNFANCURVE = 20,
+        FLT_CNFLUIDHEIGHT = 21,
+        FLT_CNFORCE = 22,
+        FLT_CNFORCEATNODE = 23,
+        FLT_CNFORCEPERLEN = 24,
+        FLT_CNHEATFLUX = 25,
+        FLT_CNHEATFLUXATNODE = 26,
+        FLT_CNHEATFLUXPERLEN = 27,
+        FLT_CNHEATGEN = 28,
+        FLT_CNHUMIDITY = 29,
+        FLT_CNMOMENT = 30,
+        FLT_CNMOMENTATNODE = 31,
+        FLT_CNMOMENTPERLEN = 32,
+        FLT_CNPERIODIC = 33,
+        FLT_CNPRESSURE = 34,
+        FLT_CNROTACCELERATION = 35,
+        FLT_CNROTDISPLACEMENT = 36,
+        FLT_CNROTVELOCITY = 37,
+        FLT_CNSCALAR = 38,
+        FLT_CNSLIPCONDITION = 39,
+        FLT_CNSTEAMQUALITY = 40,
+        FLT_CNTEMPERATURE = 41,
+        FLT_CNTOTALPRESSURE = 42,
+        FLT_CNUNKNOWNCONDITION = 43,
+        FLT_CNVELOCITY = 44,
+        FLT_EBOLTPRELOAD = 45,
+        FLT_ECONVECTION = 46,
+        FLT_EHEATFLUX = 47,
+        FLT_EHEATGEN = 48,
+        FLT_ELINELOAD = 49,
+        FLT_EPRESSURE = 50,
+        FLT_ERADIATION = 51,
+        FLT_ETEMPERATURE = 52,
+        FLT_NBODY = 53,
+        FLT_NFANCURVE = 54,
+        FLT_NFLUIDHEIGHT = 55,
+        FLT_NHUMIDITY = 56,
+        FLT_NPERIODIC = 57,
+        FLT_NPRESSURE = 58,
+        FLT_NSCALAR = 59,
+        FLT_NSLIPCONDITION = 60,
+        FLT_NSTEAMQUALITY = 61,
+        FLT_NTOTALPRESSURE = 62,
+        FLT_NTRANSIENT = 63,
+        FLT_NUNKNOWNCONDITION = 64,
+        FLT_PNACCELERATION = 65,
+        FLT_PNDISPLACEMENT = 66,
+        FLT_PNFANCURVE = 67,
+        FLT_PNFLUIDHEIGHT = 68,
+        FLT_PNFORCE = 69,
+        FLT_PNHEATFLUX = 70,
+        FLT_PNHEATGEN = 71,
+        FLT_PNHUMIDITY = 72,
+        FLT_PNMOMENT = 73,
+        FLT_PNPERIODIC = 74,
+        FLT_PNPRESSURE = 75,
+        FLT_PNROTACCELERATION = 76,
+        FLT_PNROTDISPLACEMENT = 77,
+        FLT_PNROTVELOCITY = 78,
+        FLT_PNSCALAR = 79,
+        FLT_PNSLIPCONDITION = 80,
+        FLT_PNSTEAMQUALITY = 81,
+        FLT_PNTEMPERATURE = 82,
+        FLT_PNTOTALPRESSURE = 83,
+        FLT_PNUNKNOWNCONDITION = 84,
+        FLT_PNVELOCITY = 85,
+        FLT_SECONVECTION = 86,
+        FLT_SEHEATFLUX = 87,
+        FLT_SEHEATGEN = 88,
+        FLT_SEPRESSURE = 89,
+        FLT_SERADIATION = 90,
+        FLT_SETEMPERATURE = 91,
+        FLT_SNACCELERATION = 92,
+        FLT_SNBEARING = 93,
+        FLT_SNDISPLACEMENT = 94,
+        FLT_SNFANCURVE = 95,
+        FLT_SNFLUIDHEIGHT = 96,
+        FLT_SNFORCE = 97,
+        FLT_SNFORCEATNODE = 98,
+        FLT_SNFORCEPERAREA = 99,
+        FLT_SNHEATFLUX = 100,
+        FLT_SNHEATFLUXATNODE = 101,
+        FLT_SNHEATFLUXPERAREA = 102,
+        FLT_SNHEATGEN = 103,
+        FLT_SNHUMIDITY = 104,
+        FLT_SNMOMENT = 105,
+        FLT_SNMOMENTATNODE = 106,
+        FLT_SNMOMENTPERAREA = 107,
+        FLT_SNPERIODIC = 108,
+        FLT_SNPRESSURE = 109,
+        FLT_SNROTACCELERATION = 110,
+        FLT_SNROTDISPLACEMENT = 111,
+        FLT_SNROTVELOCITY = 112,
+        FLT_SNSCALAR = 113,
+        FLT_SNSLIPCONDITION = 114,
+        FLT_SNSTEAMQUALITY = 115,
+        FLT_SNTEMPERATURE = 116,
+        FLT_SNTORQUE = 117,
+        FLT_SNTOTALPRESSURE = 118,
+        FLT_SNUNKNOWNCONDITION = 119,
+        FLT_SNVELOCITY = 120,
+    }
+    public enum zMessageColor
+    {
+        FCM_NORMAL = 0,
+        FCM_HIGHLIGHT = 1,
+        FCM_WARNING = 2,
+        FCM_ERROR = 3,
+        FCM_COMMAND = 4,
+    }
+    public enum zMessageType
+    {
+        FMT_NORMAL = 0,
+    }
+    public enum zOutputType
+    {
+        FOT_ANY = 0,
+        FOT_STRESS = 1,
+    }
+    public enum zReturnCode
+    {
+        FE_OK = -1,
+        FE_FAIL = 0,
+        FE_CANCEL = 2,
+        FE_INVALID = 3,
+        FE_NOT_EXIST = 4,
+        FE_SECURITY = 5,
+        FE_BAD_TYPE = 6,
+        FE_NOT_AVAILABLE = 7,
+        FE_TOO_SMALL = 8,
+        FE_BAD_DATA = 9,
+        FE_NO_MEMORY = 10,
+        FE_NO_FILENAME = 11,
+    }
+    public enum zShapeEvaluator
+    {
+        FSEV_ORIG = 0,
+        FSEV_PBEAML = 1,
+    }
+    public enum zShapeOrient
+    {
+        FSOR_RIGHT = 0,
+    }
+    public enum zTopologyType
+    {
+        FTO_LINE2 = 0,
+        FTO_LINE3 = 1,
+        FTO_TRIA3 = 2,
+        FTO_TRIA6 = 3,
+        FTO_QUAD4 = 4,
+        FTO_QUAD8 = 5,
+        FTO_TETRA4 = 6,
+        FTO_WEDGE6 = 7,
+        FTO_BRICK8 = 8,
+        FTO_POINT1 = 9,
+        FTO_TETRA10 = 10,
+        FTO_WEDGE15 = 11,
+        FTO_BRICK20 = 12,
+        FTO_RIGIDLIST = 13,
+        FTO_PYRAMID5 = 14,
+        FTO_MULTILIST = 15,
+        FTO_CONTACT = 16,
+        FTO_WELD = 17,
+        FTO_PYRAMID13 = 19,
+        FTO_SPIDER = 20,
+    }
+    public enum zViewMode
+    {
+        FVM_DRAW = 0,
+        FVM_FREE_EDGE = 1,
+        FVM_FREE_FACE = 2,
+        FVM_HIDE = 3,
+    }
+    public enum zViewOptions
+    {
+        FVI_CONTOUR_LEGEND = 0,
+        FVI_ELEMENT = 1,
+        FVI_FILL = 2,
+        FVI_FILLED_EDGES = 3,
+        FVI_NODE = 4,
+        FVI_POST_TITLES = 5,
+        FVI_SHADING = 6,
+        FVI_TEXT = 7,
+        FVI_THICKNESS = 8,
+        FVI_CONSTRAINT = 9,
+        FVI_ELEMENT_RELEASES = 10,
+        FVI_LOAD = 11,
+    }
+    public enum zVisibilityType
+    {
+        FVIS_ELEM_SHAPE = 0,
+        FVIS_ELEM_TYPE = 1,
+        FVIS_MATL = 2,
+        FVIS_PROP = 3,
+    }
+}
+
+namespace FemapAPI2020
+{
+    public enum DisCONTACT6Type
+    {
+        FDECONTACT6_TPFDCB_AUGDIST = 1000,
+        FDECONTACT6_TPFDCB_BGM = 1001,
+        FDECONTACT6_TPFDCB_BGN = 1002,
+        FDECONTACT6_TPFDCB_BGSN = 1003,
+        FDECONTACT6_TPFDCB_BGST = 1004,
+        FDECONTACT6_TPFDCB_BIAS = 1005,
+        FDECONTACT6_TPFDCB_FRIC = 1006,
+        FDECONTACT6_TPFDCB_FRLIM = 1007,
+        FDECONTACT6_TPFDCB_HARDS = 1008,
+        FDECONTACT6_TPFDCB_ICOORD = 1009,
+        FDECONTACT6_TPFDCB_IGLUE = 1010,
+        FDECONTACT6_TPFDCB_INTERFER = 1011,
+        FDECONTACT6_TPFDCB_ISEARCH = 1012,
+        FDECONTACT6_TPFDCB_JGLUE = 1013,
+        FDECONTACT6_TPFDCB_MASTER = 1014,
+        FDECONTACT6_TPFDCB_PENALT = 1015,
+        FDECONTACT6_TPFDCB_SEP_FORCE = 1016,
+        FDECONTACT6_TPFDCB_SLAVE = 1017,
+        FDECONTACT6_TPFDCB_SLIDE = 1018,
+        FDECONTACT6_TPFDCB_STKSLP = 1019,
+        FDECONTACT6_TPFDCB_TEPENALT = 1020,
+        FDECONTACT6_TPFDCB_TOUCH_DIST = 1021,
+    }
+    public enum FdeActivationDistance
+    {
+        FDE_ACTIVATION_DISTANCE_MAXAD = 0,
+        FDE_ACTIVATION_DISTANCE_MAXNAD_MAXRAD = 1,
+    }
+    public enum FdeAutoPenaltyType
+    {
+        FDE_FACTOR_AUTO_FALSE = 0,
+        FDE_FACTOR_AUTO_TRUE = 1,
+    }
+    public enum FdeAutoStepType
+    {
+        FDE_STEP_CTRL_AUTO_BISECT = 0,
+        FDE_STEP_CTRL_BISECT_MIN_INC = 1,
+        FDE_STEP_CTRL_BISECT_TO_REASON_INC = 2,
+        FDE_STEP_CTRL_OFF = 3,
+    }
+    public enum FdeBearingCycFriction
+    {
+        FBEARING_CYCLIC_FRICITON_ROUGH = 0,
+        FBEARING_CYCLIC_FRICITON_SLIP = 1,
+        FBEARING_CYCLIC_FRICTION_DEFAULT = 2,
+        FBEARING_CYCLIC_FRICTION_ES = 3,
+        FBEARING_CYCLIC_FRICTION_LAGRANGE = 4,
+    }
+    public enum FdeChattering
+    {
+        FDE_CONTACT_CHATT_BOTH = 0,
+        FDE_CONTACT_CHATT_ITERATION_WHEN_CHANG = 1,
+        FDE_CONTACT_CHATT_NO_ITERATION = 2,
+        FDE_CONTACT_CHATT_SEPARATED_AT_BEGIN = 3,
+    }
+    public enum FdeContactDamp
+    {
+        FDE_CONTACT_DAMP_CRIT_DAMP_COEF = 0,
+        FDE_CONTACT_DAMP_DIRECT_DEF = 1,
+        FDE_CONTACT_DAMP_NOT_USED = 2,
+    }
+    public enum FdeContactDispFormType
+    {
+        FDE_CONTACT_DISP_FORM_DEF_NXSTRAT_CTDIS = 0,
+        FDE_CONTACT_DISP_FORM_LARGE_DISP = 1,
+        FDE_CONTACT_DISP_FORM_SMALL_DISP = 2,
+    }
+    public enum FdeContactFriction
+    {
+        FDE_CONTACT_FRICTION_ANISOTROPIC = 0,
+        FDE_CONTACT_FRICTION_CONSTANT_PARAM1 = 1,
+        FDE_CONTACT_FRICTION_DEFAULT_PARAM1 = 2,
+        FDE_CONTACT_FRICTION_MODEL1 = 3,
+        FDE_CONTACT_FRICTION_MODEL2 = 4,
+        FDE_CONTACT_FRICTION_MODIFIED_MODEL1 = 5,
+        FDE_CONTACT_FRICTION_MODIFIED_MODEL2 = 6,
+        FDE_CONTACT_FRICTION_STATIC_DYNAMIC = 7,
+        FDE_CONTACT_FRICTION_VS_CONTACT_FORCE = 8,
+        FDE_CONTACT_FRICTION_VS_SLIDING_VELOCITY = 9,
+        FDE_CONTACT_FRICTION_VS_TIME = 10,
+    }
+    public enum FdeContactICOORDType
+    {
+        FDE_CONTACT_ICOORD_DEFAULT = 0,
+        FDE_CONTACT_ICOORD_DELAY_SLIDE_TOL = 1,
+        FDE_CONTACT_ICOORD_STRESS_FREE = 2,
+        FDE_CONTACT_ICOORD_STRESS_FREE_SLIDE_TOL = 3,
+    }
+    public enum FdeContactIGLUEType
+    {
+        FDE_CONTACT_IGLUE_ALL_DOF_TIED_GAP_REMOVED = 0,
+        FDE_CONTACT_IGLUE_MOMENT_GAP_NOT_REMOVED = 1,
+        FDE_CONTACT_IGLUE_MOMENT_GAP_REMOVED = 2,
+        FDE_CONTACT_IGLUE_NO_REL_DISP_NO_GAP_OVERLAP = 3,
+    }
+    public enum FdeContactISEARCHType
+    {
+        FDE_CONTACT_ISEARCH_AUTO = 0,
+        FDE_CONTACT_ISEARCH_DOUBLE_ORDER = 1,
+        FDE_CONTACT_SIGNLE_ORDER = 2,
+    }
+    public enum FdeContactInactiveStatus
+    {
+        FDE_CONTACT_INACTIVE_CAN = 0,
+        FDE_CONTACT_INACTIVE_RESTRICT = 1,
+    }
+    public enum FdeContactInterfaces
+    {
+        FDE_CONTACT_INTERFACE_GLUED = 0,
+        FDE_CONTACT_INTERFACE_GLUED_ALWAYS = 1,
+        FDE_CONTACT_INTERFACE_GLUED_INIT_CONTACT = 2,
+        FDE_CONTACT_INTERFACE_NO_SEPARATION = 3,
+        FDE_CONTACT_INTERFACE_NO_SEPARATION_ALWAYS = 4,
+        FDE_CONTACT_INTERFACE_ROUGH = 5,
+        FDE_CONTACT_INTERFACE_STANDARD = 6,
+    }
+    public enum FdeContactJGLUEType
+    {
+        FDE_CONTACT_JGLUE_BREAK_GLUE = 0,
+        FDE_CONTACT_JGLUE_PERM_STICK = 1,
+        FDE_CONTACT_JGLUE_SEP_MAX_FORCE = 2,
+    }
+    public enum FdeContactNormalOrientationType
+    {
+        FDE_CONTACT_ORIENTATION_DEFAULT = 0,
+        FDE_CONTACT_ORIENTATION_NOT_USED = 1,
+        FDE_CONTACT_ORIENTATION_USED = 2,
+    }
+    public enum FdeContactOffsetConst
+    {
+        FDE_CONTACT_OFFSET_ON_CONST_OFF = 0,
+        FDE_CONTACT_OFFSET_ON_CONST_ON = 1,
+    }
+    public enum FdeContactOffsetOptionType2
+    {
+        FDE_CONTACT_OFFSET_OPTIOR2_TYPE_DEFAULT = 0,
+        FDE_CONTACT_OFFSET_OPTIOR2_TYPE_SPHERE = 1,
+        FDE_CONTACT_OFFSET_OPTIOR2_TYPE_SURFACE = 2,
+    }
+    public enum FdeContactOffsetType
+    {
+        FDE_CONTACT_OFFSET_TYPE_HALF_SHELL_THICK = 0,
+        FDE_CONTACT_OFFSET_TYPE_SINGLE_DOUBLE_SIDE = 1,
+        FDE_CONTACT_OFFSET_TYPE_SINGLE_SIDE = 2,
+    }
+    public enum FdeContactPathStatus
+    {
+        FDE_CONTACT_PATH_STATUS_MORTAR = 0,
+        FDE_CONTACT_PATH_STATUS_MORTAR_TIED = 1,
+        FDE_CONTACT_PATH_STATUS_NONE = 2,
+        FDE_CONTACT_PATH_STATUS_SMOOTH = 3,
+        FDE_CONTACT_PATH_STATUS_TIED = 4,
+    }
+    public enum FdeContactPenAlgo
+    {
+        FDE_CONTACT_PENETRATION_ON_SHORTDIAG_OFF = 0,
+        FDE_CONTACT_PENETRATION_ON_SHORTDIAG_ON = 1,
+    }
+    public enum FdeContactPenType
+    {
+        FDE_CONTACT_OFFSET_WELDED_CONTACT = 0,
+        FDE_CONTACT_RBE3 = 1,
+        FDE_CONTACT_SYMMETRIC_BI_DIR_SLIDE = 2,
+        FDE_CONTACT_SYMMETRIC_CONTACT = 3,
+        FDE_CONTACT_SYMMETRIC_ROUGH_CONTACT = 4,
+        FDE_CONTACT_SYMMETRIC_WELD = 5,
+        FDE_CONTACT_UNSYMMETRIC_BI_DIR_SLIDE = 6,
+        FDE_CONTACT_UNSYMMETRIC_CONTACT = 7,
+        FDE_CONTACT_UNSYMMETRIC_ROUGH_CONTACT = 8,
+        FDE_CONTACT_UNSYMMETRIC_WELD = 9,
+    }
+    public enum FdeContactRelDisp
+    {
+        FDE_CONTACT_NONRELATIVE_DISP = 0,
+        FDE_CONTACT_RELATIVE_DISP = 1,
+        FDE_RELATIVE_INIT_CONTACT = 2,
+    }
+    public enum FdeContactShell
+    {
+        FDE_CONTACT_NO_THICK_BOTTOM_SIDE = 0,
+        FDE_CONTACT_NO_THICK_TOP_SIDE = 1,
+        FDE_CONTACT_SHELL_BOTH_SIDES = 2,
+        FDE_CONTACT_SHELL_BOTTOM_SIDE = 3,
+        FDE_CONTACT_SHELL_TOP_SIDE = 4,
+    }
+    public enum FdeContactStatus
+    {
+        FDE_CONTACT_STATUS_INIT_STATE = 0,
+        FDE_CONTACT_STATUS_PREV_SUBCASE = 1,
+    }
+    public enum FdeContactT10SBOPT
+    {
+        FDE_CONTACT_T10SBOPT_DEFAULT = 0,
+        FDE_CONTACT_T10SBOPT_PINBALL_EDGE = 1,
+        FDE_CONTACT_T10SBOPT_SLIDING = 2,
+        FDE_CONTACT_T10SBOPT_WARPED = 3,
+        FDE_CONTACT_T10SBOPT_WARPED_SLIDING = 4,
+        FDE_CONTACT_T10SBOPT_WARPED_SLIDING2 = 5,
+    }
+    public enum FdeContactT10SHLTHKType
+    {
+        FDE_CONTACT_T10SHLTHK_NO_THICK = 0,
+        FDE_CONTACT_T10SHLTHK_THICK_NO_RIGID_BODY = 1,
+        FDE_CONTACT_T11ABCD_A = 2,
+        FDE_CONTACT_T11ABCD_AB = 3,
+        FDE_CONTACT_T11ABCD_ABC = 4,
+        FDE_CONTACT_T11ABCD_ABCD = 5,
+        FDE_CONTACT_T11ABCD_OFF = 6,
+        FDE_CONTACT_T11Q2TRI_ALL = 7,
+        FDE_CONTACT_T11Q2TRI_DEFAULT = 8,
+        FDE_CONTACT_T11Q2TRI_MASTER = 9,
+        FDE_CONTACT_T11Q2TRI_MAT34 = 10,
+        FDE_CONTACT_T11Q2TRI_SLAVE = 11,
+        FDE_CONTACT_TYT10SHLTHK_THICK_WITH_RIGID_BODY = 12,
+    }
+    public enum FdeContactTYPT1FRIC
+    {
+        FDE_CONTACT_FRIC_COULOMB = 0,
+        FDE_CONTACT_FRIC_COULOMB_ROLL = 1,
+        FDE_CONTACT_FRIC_COULOMB_STICK_SLIP = 2,
+        FDE_CONTACT_FRIC_NONE = 3,
+        FDE_CONTACT_FRIC_SHEAR = 4,
+        FDE_CONTACT_FRIC_SHEAR_ROLL = 5,
+    }
+    public enum FdeContactThicknessOption
+    {
+        FDE_CONTACT_THICKOPT_DEFAULT = 0,
+        FDE_CONTACT_THICKOPT_NO_THICK = 1,
+        FDE_CONTACT_THICKOPT_THICK = 2,
+    }
+    public enum FdeContactTyp
+    {
+        FDE_CONTACT_TYPE2_CONSTRAINT_FUNC = 0,
+        FDE_CONTACT_TYPE2_PENALT_METHOD = 1,
+        FDE_CONTACT_TYPE2_RIGID_TARGET = 2,
+    }
+    public enum FdeContactType
+    {
+        FDE_CONTACT_CONSTRAINT_FUNC = 0,
+        FDE_CONTACT_RIGID_TARGET = 1,
+        FDE_CONTACT_SEGMENT_METHOD = 2,
+    }
+    public enum FdeContactTypeBit
+    {
+        FDE_CONTTYPT3B_DEFAULT = 0,
+        FDE_CONTTYPT3B_DONT_RESET_NCYCLE = 1,
+        FDE_CONTTYPT3B_INTERF_KINEM = 2,
+        FDE_CONTTYPT3B_SUPPRESS_BBOX = 3,
+    }
+    public enum FdeContactTypeT11
+    {
+        FDE_CONTACT_TYPT11_FORMING_CONSTRAINT = 0,
+        FDE_CONTACT_TYPT11_PENALTY = 1,
+        FDE_CONTACT_TYPT11_SEGMENT = 2,
+        FDE_CONTACT_TYPT11_SOFT_CONSTRAINT = 3,
+    }
+    public enum FdeConvergenceCriteria
+    {
+        FDE_CONVERGE_CRITERIA_CHANGES = 0,
+        FDE_CONVERGE_CRITERIA_PERCENT_ACTIVE = 1,
+    }
+    public enum FdeEvalOrderType
+    {
+        FDE_EVAL_ORDER_DEFAULT = 0,
+        FDE_EVAL_ORDER_HIGH = 1,
+        FDE_EVAL_ORDER_LOW = 2,
+        FDE_EVAL_ORDER_MEDIUM = 3,
+    }
+    public enum FdeGlueType
+    {
+        FDE_GLUE_TYPE_SPRING = 0,
+        FDE_GLUE_TYPE_WELD = 1,
+    }
+    public enum FdeInitialPenetration
+    {
+        FDE_INIT_PENETRATION_CALC_FROM_DEF = 0,
+        FDE_INIT_PENETRATION_CALC_ZERO_PENETR = 1,
+        FDE_INIT_PENETRATION_ZERO_GAP_PENETR = 2,
+    }
+    public enum FdePenaltyFactorUnit
+    {
+        FDE_FACTOR_FU1 = 0,
+        FDE_FACTOR_UTOL = 1,
+    }
+    public enum FdePenaltyStiffCrit
+    {
+        FDE_CONTACT_STIFF_CALCULATED = 0,
+        FDE_CONTACT_STIFF_USER_SPEC = 1,
+    }
+    public enum FdePenetCheckMode
+    {
+        FDE_CONTACT_PENET_CHECK_MODE_DEFAULT = 0,
+        FDE_CONTACT_PENET_CHECK_MODE_NONE = 1,
+        FDE_CONTACT_PENET_CHECK_MODE_USER = 2,
+    }
+    public enum FdePenetType
+    {
+        FDE_PENETRATION_ELIMINATE = 0,
+        FDE_PENETRATION_ELIMINATE_PRINT = 1,
+        FDE_PENETRATION_IGNORE = 2,
+        FDE_PENETRATION_SPEC_WITH_GAP = 3,
+    }
+    public enum FdePenetrationOption
+    {
+        FDE_CONTACT_PENETRATION_EXCLUDE_GEO_OFFSET = 0,
+        FDE_CONTACT_PENETRATION_INCLUDE_BOTH_RAMPED = 1,
+        FDE_CONTACT_PENETRATION_INCLUDE_GEO_OFFSET = 2,
+        FDE_CONTACT_PENETRATION_INCLUDE_OFFSET_ONLY = 3,
+        FDE_CONTACT_PENETRATION_INCLUDE_OFFSET_RAMPED = 4,
+    }
+    public enum FdePropertyOption
+    {
+        FDEPRO_BEARING_ACTIVATION = 0,
+        FDEPRO_BEARING_ACTPEN = 1,
+        FDEPRO_BEARING_ADJUST = 2,
+        FDEPRO_BEARING_ADVANCED_ADJRATIO = 3,
+        FDEPRO_BEARING_ADVANCED_AUTO_PENALTY = 4,
+        FDEPRO_BEARING_ADVANCED_CF = 5,
+        FDEPRO_BEARING_ADVANCED_CONSISTENT_STF = 6,
+        FDEPRO_BEARING_ADVANCED_CSFC = 7,
+        FDEPRO_BEARING_ADVANCED_FMODEL = 8,
+        FDEPRO_BEARING_ADVANCED_GLUE_BETA = 9,
+        FDEPRO_BEARING_ADVANCED_IATSTEP = 10,
+        FDEPRO_BEARING_ADVANCED_ICDCN = 11,
+        FDEPRO_BEARING_ADVANCED_ICTYCN = 12,
+        FDEPRO_BEARING_ADVANCED_IGINI = 13,
+        FDEPRO_BEARING_ADVANCED_INTERF = 14,
+        FDEPRO_BEARING_ADVANCED_IPENET_CHECK = 15,
+        FDEPRO_BEARING_ADVANCED_IPENET_LIMIT = 16,
+        FDEPRO_BEARING_ADVANCED_ISSCN = 17,
+        FDEPRO_BEARING_ADVANCED_ISSTE = 18,
+        FDEPRO_BEARING_ADVANCED_ISTST = 19,
+        FDEPRO_BEARING_ADVANCED_MINC = 20,
+        FDEPRO_BEARING_ADVANCED_OFFSET_TYPE2 = 21,
+        FDEPRO_BEARING_ADVANCED_OFFSET_TYPE3 = 22,
+        FDEPRO_BEARING_ADVANCED_REFINE_SF = 23,
+        FDEPRO_BEARING_ADVANCED_SLIDEVEL = 24,
+        FDEPRO_BEARING_ADVANCED_SLIDE_OPTION = 25,
+        FDEPRO_BEARING_ADVANCED_SURFOFFSET = 26,
+        FDEPRO_BEARING_ADVANCED_TMOD3 = 27,
+        FDEPRO_BEARING_ADVANCED_TNF = 28,
+        FDEPRO_BEARING_ADVANCED_VEL = 29,
+        FDEPRO_BEARING_APPROACH = 30,
+        FDEPRO_BEARING_AVERAGE_EDGE_LENGTH_TOL = 31,
+        FDEPRO_BEARING_AVGSTRAINRATE = 32,
+        FDEPRO_BEARING_BEAMTOL = 33,
+        FDEPRO_BEARING_BIAS = 34,
+        FDEPRO_BEARING_BIRTH = 35,
+        FDEPRO_BEARING_CHATT = 36,
+        FDEPRO_BEARING_CINTERF = 37,
+        FDEPRO_BEARING_CLOSPENALT = 38,
+        FDEPRO_BEARING_COEF = 39,
+        FDEPRO_BEARING_COMPIN_FACTOR = 40,
+        FDEPRO_BEARING_CONSTRAINT = 41,
+        FDEPRO_BEARING_CONTACT_BSORP = 42,
+        FDEPRO_BEARING_CONTACT_DEPTH = 43,
+        FDEPRO_BEARING_CONTACT_DPRFAC = 44,
+        FDEPRO_BEARING_CONTACT_DTPCHK = 45,
+        FDEPRO_BEARING_CONTACT_DTSTIF = 46,
+        FDEPRO_BEARING_CONTACT_FLANGL = 47,
+        FDEPRO_BEARING_CONTACT_FRCFRQ = 48,
+        FDEPRO_BEARING_CONTACT_I2D3D = 49,
+        FDEPRO_BEARING_CONTACT_IGAP = 50,
+        FDEPRO_BEARING_CONTACT_IGNORE = 51,
+        FDEPRO_BEARING_CONTACT_ISYM = 52,
+        FDEPRO_BEARING_CONTACT_MAXAD = 53,
+        FDEPRO_BEARING_CONTACT_MAXNAD = 54,
+        FDEPRO_BEARING_CONTACT_MAXPAR = 55,
+        FDEPRO_BEARING_CONTACT_MAXRAD = 56,
+        FDEPRO_BEARING_CONTACT_MAXSLIP = 57,
+        FDEPRO_BEARING_CONTACT_PENMAX = 58,
+        FDEPRO_BEARING_CONTACT_Q2TRI = 59,
+        FDEPRO_BEARING_CONTACT_SFNBR = 60,
+        FDEPRO_BEARING_CONTACT_SHLTHK = 61,
+        FDEPRO_BEARING_CONTACT_SLDSTF = 62,
+        FDEPRO_BEARING_CONTACT_SLDTHK = 63,
+        FDEPRO_BEARING_CONTACT_SNLOG = 64,
+        FDEPRO_BEARING_CONTACT_T10SBOPT = 65,
+        FDEPRO_BEARING_CONTACT_T11ABCD_LEVEL = 66,
+        FDEPRO_BEARING_CONTACT_T11LSIDAB = 67,
+        FDEPRO_BEARING_CONTACT_T11SOFSCL = 68,
+        FDEPRO_BEARING_CONTACT_THKOPT = 69,
+        FDEPRO_BEARING_CONTACT_TIEDID = 70,
+        FDEPRO_BEARING_CONTACT_TYPE = 71,
+        FDEPRO_BEARING_CONTACT_TYPT11 = 72,
+        FDEPRO_BEARING_CONTOL = 73,
+        FDEPRO_BEARING_CONTOL_T10 = 74,
+        FDEPRO_BEARING_CRP = 75,
+        FDEPRO_BEARING_CUTOFFSTRAINRATE = 76,
+        FDEPRO_BEARING_DAMPR = 77,
+        FDEPRO_BEARING_DCSEG = 78,
+        FDEPRO_BEARING_DEATH = 79,
+        FDEPRO_BEARING_DEPTH = 80,
+        FDEPRO_BEARING_DEVZ = 81,
+        FDEPRO_BEARING_DISF = 82,
+        FDEPRO_BEARING_DYNLIN = 83,
+        FDEPRO_BEARING_EIN = 84,
+        FDEPRO_BEARING_EIS = 85,
+        FDEPRO_BEARING_ESYS = 86,
+        FDEPRO_BEARING_EXP = 87,
+        FDEPRO_BEARING_EXQZN = 88,
+        FDEPRO_BEARING_FD = 89,
+        FDEPRO_BEARING_FE = 90,
+        FDEPRO_BEARING_FEV = 91,
+        FDEPRO_BEARING_FNTOL = 92,
+        FDEPRO_BEARING_FORMUL_OPT = 93,
+        FDEPRO_BEARING_FPEN = 94,
+        FDEPRO_BEARING_FRIC = 95,
+        FDEPRO_BEARING_FRIC_CONST = 96,
+        FDEPRO_BEARING_FS = 97,
+        FDEPRO_BEARING_FTOL = 98,
+        FDEPRO_BEARING_FV = 99,
+        FDEPRO_BEARING_FVD = 100,
+        FDEPRO_BEARING_GAPBD_EXFACT3 = 101,
+        FDEPRO_BEARING_GAPBD_GAP3 = 102,
+        FDEPRO_BEARING_GAPBD_ISTST3 = 103,
+        FDEPRO_BEARING_GAP_EXBD = 104,
+        FDEPRO_BEARING_GAP_NORM = 105,
+        FDEPRO_BEARING_IBWST = 106,
+        FDEPRO_BEARING_ICFRIC = 107,
+        FDEPRO_BEARING_ICONVCRITSEG = 108,
+        FDEPRO_BEARING_IGLUE = 109,
+        FDEPRO_BEARING_INPLANECN = 110,
+        FDEPRO_BEARING_INTERF = 111,
+        FDEPRO_BEARING_INTF = 112,
+        FDEPRO_BEARING_IOFFSET = 113,
+        FDEPRO_BEARING_IOFFSETB = 114,
+        FDEPRO_BEARING_IORIENT = 115,
+        FDEPRO_BEARING_IPCN = 116,
+        FDEPRO_BEARING_IPENALTYSEG = 117,
+        FDEPRO_BEARING_IPENALTYSEG_UNIT = 118,
+        FDEPRO_BEARING_IPENHP = 119,
+        FDEPRO_BEARING_IPENLP = 120,
+        FDEPRO_BEARING_IPROP = 121,
+        FDEPRO_BEARING_IRELFRC = 122,
+        FDEPRO_BEARING_ISHLP = 123,
+        FDEPRO_BEARING_ISIDE = 124,
+        FDEPRO_BEARING_ISNDEXBD = 125,
+        FDEPRO_BEARING_ISTIFF = 126,
+        FDEPRO_BEARING_ISTIFFB = 127,
+        FDEPRO_BEARING_ITANSTIFFCRITSEG = 128,
+        FDEPRO_BEARING_ITDEFCRITSEG = 129,
+        FDEPRO_BEARING_ITE4_FRIC = 130,
+        FDEPRO_BEARING_ITE4_GLS = 131,
+        FDEPRO_BEARING_ITE4_GLUES = 132,
+        FDEPRO_BEARING_ITE4_GUS = 133,
+        FDEPRO_BEARING_ITE4_ICI = 134,
+        FDEPRO_BEARING_ITE4_ICSI = 135,
+        FDEPRO_BEARING_ITE4_IFORCINT = 136,
+        FDEPRO_BEARING_ITE4_ISHLO = 137,
+        FDEPRO_BEARING_ITE4_ISTATITER = 138,
+        FDEPRO_BEARING_ITE4_NALMOSTEP = 139,
+        FDEPRO_BEARING_ITE4_RATIOTAN = 140,
+        FDEPRO_BEARING_ITE4_RELSEP = 141,
+        FDEPRO_BEARING_ITE4_SCALEGLUE = 142,
+        FDEPRO_BEARING_ITE4_SCALENORMAL = 143,
+        FDEPRO_BEARING_ITE4_SHELLOFFSET = 144,
+        FDEPRO_BEARING_ITORT = 145,
+        FDEPRO_BEARING_NKSEG = 146,
+        FDEPRO_BEARING_NORMAL_CONST = 147,
+        FDEPRO_BEARING_OFFSET = 148,
+        FDEPRO_BEARING_OFFSETB = 149,
+        FDEPRO_BEARING_OFFSET_CONSTRAINED = 150,
+        FDEPRO_BEARING_OFFSET_TYP4 = 151,
+        FDEPRO_BEARING_ONE_WAY_CONTACT = 152,
+        FDEPRO_BEARING_OPENPENALT = 153,
+        FDEPRO_BEARING_PBAR = 154,
+        FDEPRO_BEARING_PENDEPTH = 155,
+        FDEPRO_BEARING_PENETRATION = 156,
+        FDEPRO_BEARING_PENFRAC = 157,
+        FDEPRO_BEARING_PFP1 = 158,
+        FDEPRO_BEARING_PFP2 = 159,
+        FDEPRO_BEARING_PFP3 = 160,
+        FDEPRO_BEARING_PFP4 = 161,
+        FDEPRO_BEARING_PFP5 = 162,
+        FDEPRO_BEARING_PMOD3 = 163,
+        FDEPRO_BEARING_PREVIEW = 164,
+        FDEPRO_BEARING_PYMAX = 165,
+        FDEPRO_BEARING_RADIUS = 166,
+        FDEPRO_BEARING_RELACYN = 167,
+        FDEPRO_BEARING_SETIC = 168,
+        FDEPRO_BEARING_SETIC_T10 = 169,
+        FDEPRO_BEARING_SFCF = 170,
+        FDEPRO_BEARING_SFFMETH = 171,
+        FDEPRO_BEARING_SFFPEN = 172,
+        FDEPRO_BEARING_SFMP = 173,
+        FDEPRO_BEARING_SFPROP3MS = 174,
+        FDEPRO_BEARING_SFPROP3SL = 175,
+        FDEPRO_BEARING_SFSP = 176,
+        FDEPRO_BEARING_SFTYPT3MP = 177,
+        FDEPRO_BEARING_SFTYPT3SP = 178,
+        FDEPRO_BEARING_SFURF = 179,
+        FDEPRO_BEARING_SFVF = 180,
+        FDEPRO_BEARING_SLDMAX = 181,
+        FDEPRO_BEARING_SLSLID = 182,
+        FDEPRO_BEARING_SMOOTH = 183,
+        FDEPRO_BEARING_SS2SS = 184,
+        FDEPRO_BEARING_STIFFOUT = 185,
+        FDEPRO_BEARING_STLIN = 186,
+        FDEPRO_BEARING_STLINT2 = 187,
+        FDEPRO_BEARING_SURF_TO_SURF = 188,
+        FDEPRO_BEARING_TFSPEN = 189,
+        FDEPRO_BEARING_TFTY1 = 190,
+        FDEPRO_BEARING_TFTY2 = 191,
+        FDEPRO_BEARING_THIKS = 192,
+        FDEPRO_BEARING_THKM = 193,
+        FDEPRO_BEARING_THKS = 194,
+        FDEPRO_BEARING_TICON = 195,
+        FDEPRO_BEARING_TIDCON = 196,
+        FDEPRO_BEARING_TIED = 197,
+        FDEPRO_BEARING_TIKILCON = 198,
+        FDEPRO_BEARING_TKILCON = 199,
+        FDEPRO_BEARING_TMOD = 200,
+        FDEPRO_BEARING_TNE = 201,
+        FDEPRO_BEARING_TNF = 202,
+        FDEPRO_BEARING_TPENDUR = 203,
+        FDEPRO_BEARING_TRANSREGION = 204,
+        FDEPRO_BEARING_TSE = 205,
+        FDEPRO_BEARING_TSF = 206,
+        FDEPRO_BEARING_TSTIFFSEG = 207,
+        FDEPRO_BEARING_TYPT2 = 208,
+        FDEPRO_BEARING_TYPT2_FS = 209,
+        FDEPRO_BEARING_TYPT3 = 210,
+        FDEPRO_BEARING_TYPT3_T10_VINTER = 211,
+        FDEPRO_BEARING_TYPTP2_IPD = 212,
+        FDEPRO_BEARING_UPDATE_PENALTY = 213,
+        FDEPRO_BEARING_USE_STRESS = 214,
+        FDEPRO_BEARING_VEL = 215,
+        FDEPRO_BEARING_VINTER = 216,
+        FDEPRO_BEARING_VISCOR = 217,
+        FDEPRO_BEARING_WEXPL = 218,
+        FDEPRO_BEARING_even_spaced = 219,
+    }
+    public enum FdeRefineSource
+    {
+        FDE_REFINE_SRC_OFF = 0,
+        FDE_REFINE_SRC_OLD_NXN_7_0 = 1,
+        FDE_REFINE_SRC_ON = 2,
+    }
+    public enum FdeRigidContactType
+    {
+        FRC_CONST_TYPE_MASTER = 0,
+        FRC_CONST_TYPE_SLAVE = 1,
+        FRC_CONST_TYPE_SYMM = 2,
+    }
+    public enum FdeRigidForceTemp
+    {
+        FRIC_NODAL = 0,
+        FRIC_PRESSURE = 1,
+        FRIC_TOTAL_FORCE = 2,
+        FRIC_TOTAL_OR_PEN_BY_AREA = 3,
+    }
+    public enum FdeShellOffsetType
+    {
+        FDE_SHELL_OFFSET_TYPE_INCLUDE_THICK = 0,
+        FDE_SHELL_OFFSET_TYPE_NOT_INCLUDE_THICK = 1,
+    }
+    public enum FdeShellZOffsetType
+    {
+        FDE_SHELL_Z_OFFSET_OFF = 0,
+        FDE_SHELL_Z_OFFSET_ON = 1,
+    }
+}
