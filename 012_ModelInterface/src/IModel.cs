@@ -165,7 +165,7 @@ namespace ModelInterface
         /// The two centre helpers differ: one averages node coordinates, the other takes the middle
         /// of the min/max bounding box. They give different points for unevenly spread nodes.
         /// </summary>
-        double[] GetNodesAverageCoordinate(IEnumerable<int> entityIds, MeshType meshType);
+        double[] GetNodesAverageCoordinate(IEnumerable<int> entityIds, MeshType meshType = MeshType.Node);
         double[] GetCenterCoordinateByMinMaxBox(IEnumerable<int> entityIds, MeshType meshType);
         /// <summary>
         /// Corner-node variants leave out mid-side nodes of higher-order elements. The HashSet

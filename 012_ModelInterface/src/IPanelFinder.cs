@@ -335,7 +335,12 @@ namespace ModelInterface
 
         double Length { get; set; }
 
+        /// <summary>
+        /// Start and end node ids must be set before CalculateGirderParameters can work out Length
+        /// from them.
+        /// </summary>
         void CalculateFirstLastNodeId(IModel model);
+        void CalculateGirderParameters(IModel model);
 
         void CorrectTitle(IModel model);
 

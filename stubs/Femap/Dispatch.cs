@@ -48,7 +48,8 @@ namespace femap
 
         static PropertyInfo Property(object target, string name) =>
             target.GetType().GetProperties().FirstOrDefault(p => p.Name == name && p.GetIndexParameters().Length == 0)
-            ?? target.GetType().GetProperties().First(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase) && p.GetIndexParameters().Length == 0);
+            ?? target.GetType().GetProperties().FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase) && p.GetIndexParameters().Length == 0)
+            ?? throw new MissingMemberException(target.GetType().Name, name);
 
         static object GetProperty(object target, string name) => Com(Property(target, name).GetValue(target));
 
@@ -68,7 +69,7 @@ namespace femap
         static object Invoke(object target, string name, object[] args)
         {
             var m = target.GetType().GetMethods().Where(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase) && x.GetParameters().Length == args.Length)
-                .OrderBy(x => x.Name == name ? 0 : 1).First();
+                .OrderBy(x => x.Name == name ? 0 : 1).FirstOrDefault() ?? throw new MissingMethodException(target.GetType().Name, name);
             var ps = m.GetParameters();
             var values = args.Select((a, i) => ps[i].IsOut ? null : To(a, ps[i].ParameterType.IsByRef ? ps[i].ParameterType.GetElementType() : ps[i].ParameterType)).ToArray();
             var r = m.Invoke(target, values);

@@ -147,7 +147,8 @@ namespace femap
     public class Prop : FemapEntity, IProp
     {
         internal override zDataType Kind => zDataType.FT_PROP;
-        public zColor color { get; set; }
+        internal int color_;
+        public dynamic color { get => color_; set => color_ = Convert.ToInt32((object)value); }
         public int matlID { get; set; }
         public zElementType type { get; set; }
         public int refCS { get; set; }

@@ -71,8 +71,6 @@ namespace femap
         FT_GROUP = 24,
         FT_VAR = 27,
         FT_OUT_CASE = 28,
-        FT_OUT_DIR = 29,
-        FT_OUT_DATA = 30,
         FT_BOUNDARY = 32,
         FT_LAYER = 33,
         FT_LOAD_DEFINITION = 46,
@@ -302,7 +300,6 @@ namespace femap
     }
     public enum zMessageType
     {
-        FMT_NORMAL = 0,
     }
     public enum zOutputType
     {
@@ -314,14 +311,9 @@ namespace femap
         FE_OK = -1,
         FE_FAIL = 0,
         FE_CANCEL = 2,
-        FE_INVALID = 3,
         FE_NOT_EXIST = 4,
-        FE_SECURITY = 5,
-        FE_BAD_TYPE = 6,
         FE_NOT_AVAILABLE = 7,
-        FE_TOO_SMALL = 8,
         FE_BAD_DATA = 9,
-        FE_NO_MEMORY = 10,
         FE_NO_FILENAME = 11,
     }
     public enum zShapeEvaluator
@@ -358,10 +350,6 @@ namespace femap
     }
     public enum zViewMode
     {
-        FVM_DRAW = 0,
-        FVM_FREE_EDGE = 1,
-        FVM_FREE_FACE = 2,
-        FVM_HIDE = 3,
     }
     public enum zViewOptions
     {

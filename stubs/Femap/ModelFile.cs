@@ -104,7 +104,7 @@ namespace femap
                     matl.Put(id);
                     break;
                 case "PROP":
-                    var prop = new Prop { title = title, type = E<zElementType>(f[2]), matlID = I(f[3]), layupID = I(O("layup") ?? "0"), color = (zColor)I(O("color") ?? "0") };
+                    var prop = new Prop { title = title, type = E<zElementType>(f[2]), matlID = I(f[3]), layupID = I(O("layup") ?? "0"), color = I(O("color") ?? "0") };
                     foreach (var kv in opt.Where(kv => char.IsDigit(kv.Key[0]))) prop.set_pval(I(kv.Key), D(kv.Value));
                     foreach (var kv in opt.Where(kv => kv.Key[0] == 'f')) prop[I(kv.Key.Substring(1))] = I(kv.Value);
                     prop.Put(id);
@@ -176,7 +176,7 @@ namespace femap
             w.AddRange(m.All<Matl>(zDataType.FT_MATL).Select(x => $"MATL {x.ID} {Values(x.mmat_)}".TrimEnd() + T(x.title)));
             w.AddRange(m.All<Prop>(zDataType.FT_PROP).Select(p => ($"PROP {p.ID} {p.type} {p.matlID} {Values(p.vpval_)} "
                 + string.Join(" ", p.vflagI_.Select((x, i) => (x, i)).Where(q => q.x != 0).Select(q => $"f{q.i}={q.x}"))
-                + (p.layupID != 0 ? $" layup={p.layupID}" : "") + (p.color != 0 ? $" color={(int)p.color}" : "")).TrimEnd() + T(p.title)));
+                + (p.layupID != 0 ? $" layup={p.layupID}" : "") + (p.color_ != 0 ? $" color={p.color_}" : "")).TrimEnd() + T(p.title)));
             foreach (var e in m.All<Elem>(zDataType.FT_ELEM))
             {
                 var nodes = e.topology == zTopologyType.FTO_RIGIDLIST ? e.Nodes.Take(1).Concat(e.listNodes) : e.Nodes;

@@ -17,7 +17,7 @@ namespace femap
 		/// Color of property.
 		/// </summary>
 		[DispId(10001)]
-		zColor color
+		object color
 		{
 			// Property dispatch interface. Every member's DispId must match the host's and must
 			// not be renumbered.

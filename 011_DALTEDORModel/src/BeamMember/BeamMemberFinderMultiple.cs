@@ -83,23 +83,23 @@ namespace DALTEDOR.Model.BeamMember
             // The last argument is the finder id (1, 2, 3) that GetFinderIndex matches against. Y
             // and Z adjust the K factor for fixed members; the torsional finder does not.
             LengthY = new BeamMemberFinderSingle(model, recognitionTools, this, 1) { Title = "Length Y" };
-            LengthY.SetBreakOptions(BeamMemberLengthType.L, null);
-            LengthY.Type = BeamMemberLengthType.L;
+            LengthY.SetBreakOptions(BeamMemberLengthType.Y, null);
+            LengthY.Type = BeamMemberLengthType.Y;
             LengthY.ModifyKfactorForFixedMembers = true;
             LengthZ = new BeamMemberFinderSingle(model, recognitionTools, this, 2) { Title = "Length Z" };
-            LengthZ.SetBreakOptions(BeamMemberLengthType.L1, null);
-            LengthZ.Type = BeamMemberLengthType.L1;
+            LengthZ.SetBreakOptions(BeamMemberLengthType.Z, null);
+            LengthZ.Type = BeamMemberLengthType.Z;
             LengthZ.ModifyKfactorForFixedMembers = true;
             LengthTorsional = new BeamMemberFinderSingle(model, recognitionTools, this, 3) { Title = "Length Torsional" };
-            LengthTorsional.SetBreakOptions(BeamMemberLengthType.Lb, null);
-            LengthTorsional.Type = BeamMemberLengthType.Lb;
+            LengthTorsional.SetBreakOptions(BeamMemberLengthType.Torsional, null);
+            LengthTorsional.Type = BeamMemberLengthType.Torsional;
             LengthTorsional.ModifyKfactorForFixedMembers = false;
 
             Settings = new BeamMemberFinderSettings();
 
             // Recognition starts from every 1D line element; callers can narrow Selection
             // afterwards.
-            Selection = new SelectionRule(model, _recognitionTools, MeshType.Line_1D);
+            Selection = new SelectionRule(model, _recognitionTools, MeshType.Element);
             Selection.AddAll();
         }
 
@@ -718,8 +718,8 @@ namespace DALTEDOR.Model.BeamMember
         /// </summary>
         private static bool IsLineElem(FemPropertyType propertyType)
         {
-            return propertyType == FemPropertyType.Element_Tube_Type ||
-                   propertyType == FemPropertyType.Element_O_section_Type;
+            return propertyType == FemPropertyType.Tube ||
+                   propertyType == FemPropertyType.CurvedTube;
         }
 
         /// <summary>
@@ -1156,7 +1156,7 @@ namespace DALTEDOR.Model.BeamMember
                     gr.UserLength = 0;
                     gr.CalculateLength(_model);
                     gr.LengthFactor = 1;
-                    gr.CmCalculationType = CmCalculationTypeEnum.Automatic;
+                    gr.CmCalculationType = CmCalculationTypeEnum.A;
                     gr.FindAllBreakPoints(_model, _recognitionTools.JointFinder.Joints);
                     if (!exists)
                         BeamMembers.Add(gr);
@@ -1174,17 +1174,17 @@ namespace DALTEDOR.Model.BeamMember
             {
                 foreach (var oldFinder in oldFinders)
                 {
-                    if (oldFinder.LengthType == BeamMemberLengthType.Ly)
+                    if (oldFinder.LengthType == BeamMemberLengthType.Y)
                     {
                         LengthY.Import(oldFinder);
                     }
 
-                    if (oldFinder.LengthType == BeamMemberLengthType.Lz)
+                    if (oldFinder.LengthType == BeamMemberLengthType.Z)
                     {
                         LengthZ.Import(oldFinder);
                     }
 
-                    if (oldFinder.LengthType == BeamMemberLengthType.Lb)
+                    if (oldFinder.LengthType == BeamMemberLengthType.Torsional)
                     {
                         LengthTorsional.Import(oldFinder);
                     }

@@ -12,7 +12,6 @@ using DALTEDOR.Model.Selection;
 using SharedResources.Message;
 using SharedResources.Properties;
 using ModelInterface.Beam_Member_Finders_Obsolete;
-using ModelInterface.Tools;
 
 #endregion Using Directives
 
@@ -33,7 +32,7 @@ namespace DALTEDOR.Model.BeamMember
 			// Break options keep the joint flags; the finder only exposes them read-only.
 			BreakOptions = new BeamMemberBreakOptions("Sub Member");
 
-			Selection = new SelectionRule(model, recognitionTools, MeshType.Beam);
+			Selection = new SelectionRule(model, recognitionTools, MeshType.Element);
 			// A new finder starts with every beam mesh selected.
 			Selection.AddAll();
 		}
@@ -55,9 +54,9 @@ namespace DALTEDOR.Model.BeamMember
 		public bool BreakJointUndefined => BreakOptions.Break2Du;
 
         public override string EntityTypeDescription => Resources.BeamMemberFinder;
-		public BeamMemberLengthType LengthType { get; private set; } = BeamMemberLengthType.SystemLength;
+		public BeamMemberLengthType LengthType { get; private set; } = BeamMemberLengthType.Y;
 
-		public InertiaToUse InertiaToUse { get; private set; } = InertiaToUse.Average;
+		public InertiaToUse InertiaToUse { get; private set; } = InertiaToUse.None;
 
 		#endregion Properties
 
@@ -113,7 +112,7 @@ namespace DALTEDOR.Model.BeamMember
 				LengthType = (BeamMemberLengthType)binaryReader.ReadInt32();
 			}
 			else
-				LengthType = BeamMemberLengthType.InputLength;
+				LengthType = BeamMemberLengthType.Custom;
 
 			// Inertia setting is optional at the end of the stream and falls back to average.
 			if (binaryReader.BaseStream.Position < binaryReader.BaseStream.Length)
@@ -121,7 +120,7 @@ namespace DALTEDOR.Model.BeamMember
                 InertiaToUse = (InertiaToUse)binaryReader.ReadInt32();
 			}
 			else
-				InertiaToUse = InertiaToUse.Average;
+				InertiaToUse = InertiaToUse.None;
 
 			// The 1D joint break flag is read only if a byte remains, and is false otherwise.
 			BreakOptions.BreakJoint1D = (binaryReader.BaseStream.Position < binaryReader.BaseStream.Length) && binaryReader.ReadBoolean();

@@ -17,7 +17,6 @@ using DALTEDOR.Collections.Collections;
 using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.Entities.Items;
 using DALTEDOR.FEM;
-using DALTEDOR.Model.Elements;
 using DALTEDOR;
 using SharedResources;
 using SharedResources.Message;
@@ -132,7 +131,7 @@ namespace DALTEDOR.Model.BeamMember
             if(BreakJoint2Dz & BreakJoint3D & BreakJoint2Dy & BreakJoint2Du & !BreakPlate2Dy & !BreakPlate2Dz &
                !BreakPlate2Du & !BreakPlate3D)
             {
-                return BeamMemberLengthType.T;
+                return BeamMemberLengthType.Torsional;
             }
             
             return BeamMemberLengthType.Custom;
@@ -295,7 +294,7 @@ namespace DALTEDOR.Model.BeamMember
                 beamMember.Modified = false;
                 beamMember.UserLength = 0d;
                 beamMember.LengthFactor = 1.0;
-                beamMember.CmCalculationType = CmCalculationTypeEnum.OneEnd;
+                beamMember.CmCalculationType = CmCalculationTypeEnum.A;
                 // Sub-members are found before the break points are refreshed, so this split uses
                 // the joint breaks, not the new break points.
                 FindSubBeamMembers(beamMember);
@@ -320,7 +319,7 @@ namespace DALTEDOR.Model.BeamMember
 
             if (elements.Count > 0)
                 elements = elements.Distinct().ToList();
-            Context.Get().FemApplication().HighlightEntities(MeshType.MEMBER, elements, null);
+            Context.Get().FemApplication().HighlightEntities(MeshType.Element, elements, null);
         }
 
         public void RemoveMembers(List<IBeamMember> beamMembersToDelete)
@@ -612,7 +611,7 @@ namespace DALTEDOR.Model.BeamMember
                     return "Z";
                 case BeamMemberLengthType.Custom:
                     return "Custom";
-                case BeamMemberLengthType.T:
+                case BeamMemberLengthType.Torsional:
                     return "T";
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -633,7 +632,7 @@ namespace DALTEDOR.Model.BeamMember
                 var startNode = _model.Nodes.GetById(sm.StartNodeId);
                 var endNode = _model.Nodes.GetById(sm.EndNodeId);
                 var newNode = new Node(1, (endNode.X + startNode.X) / 2, (endNode.Y + startNode.Y) / 2,
-                    (endNode.Z + startNode.Z) / 2);
+                    (endNode.Z + startNode.Z) / 2, 0);
 
                 var properties = _model.GetPropertiesByElements(sm.ElementsIds);
 
@@ -664,7 +663,7 @@ namespace DALTEDOR.Model.BeamMember
                 var startNode = _model.Nodes.GetById(bm.StartNodeId);
                 var endNode = _model.Nodes.GetById(bm.EndNodeId);
                 var newNode = new Node(1, (endNode.X + startNode.X) / 2, (endNode.Y + startNode.Y) / 2,
-                    (endNode.Z + startNode.Z) / 2);
+                    (endNode.Z + startNode.Z) / 2, 0);
 
                 var properties = _model.GetPropertiesByElements(bm.ElementsIds);
 
@@ -1046,7 +1045,7 @@ namespace DALTEDOR.Model.BeamMember
                     lineElements.Add(current);
                 }
 
-                if (current.DaltedorTopology == DaltedorElementTopology.PLATE)
+                if (current.DaltedorTopology == DaltedorElementTopology.Plane)
                 {
                     if (current is not IFaceElement faceElement) continue;
                     faceElements.Add(faceElement);
@@ -1068,13 +1067,13 @@ namespace DALTEDOR.Model.BeamMember
                         if (breakOptions.BreakJoint1D && j2De.Type == ElementJointType.Joint1D) return 0;
                         if (breakOptions.BreakJoint2Dy && j2De.Type == ElementJointType.Joint2Dy) return 0;
                         if (breakOptions.BreakJoint2Dz && j2De.Type == ElementJointType.Joint2Dz) return 0;
-                        if (breakOptions.Break2Du && j2De.Type == ElementJointType.LinearCombination) return 0;
+                        if (breakOptions.Break2Du && j2De.Type == ElementJointType.Joint2Du) return 0;
                         if (breakOptions.BreakJoint3D && j2De.Type == ElementJointType.Joint3D) return 0;
-                        if (breakOptions.BreakPlate2Dy && j2De.Type == ElementJointType.PlateY) return 0;
-                        if (breakOptions.BreakPlate2Dz && j2De.Type == ElementJointType.PlateZ) return 0;
-                        if (breakOptions.BreakPlate2Du && j2De.Type == ElementJointType.PlateU) return 0;
-                        if (breakOptions.BreakPlate3D && j2De.Type == ElementJointType.Platepde3D) return 0;
-                        if (breakOptions.BreakUserJoints && j2De.Type == ElementJointType.UserSpecified) return 0;
+                        if (breakOptions.BreakPlate2Dy && j2De.Type == ElementJointType.Plate2Dy) return 0;
+                        if (breakOptions.BreakPlate2Dz && j2De.Type == ElementJointType.Plate2Dz) return 0;
+                        if (breakOptions.BreakPlate2Du && j2De.Type == ElementJointType.Plate2Du) return 0;
+                        if (breakOptions.BreakPlate3D && j2De.Type == ElementJointType.Plate3D) return 0;
+                        if (breakOptions.BreakUserJoints && j2De.Type == ElementJointType.UserDefined) return 0;
 
                         // A beam-plate joint breaks only if a plate at this node has its normal
                         // within AngleTolerance of the beam axis. For example, with a tolerance of
@@ -1144,7 +1143,7 @@ namespace DALTEDOR.Model.BeamMember
                     lineElements.Add(current);
                 }
 
-                if(current.DaltedorTopology == DaltedorElementTopology.PLATE)
+                if(current.DaltedorTopology == DaltedorElementTopology.Plane)
                     faceElements.Add(current);
             }
             
@@ -1197,8 +1196,8 @@ namespace DALTEDOR.Model.BeamMember
 
         private static bool IsLineElem(FemPropertyType propertyType)
         {
-            return propertyType == FemPropertyType.ROD | propertyType == FemPropertyType.BEAM |
-                   propertyType == FemPropertyType.PIPE | propertyType == FemPropertyType.PBAR;
+            return propertyType == FemPropertyType.Rod | propertyType == FemPropertyType.Beam |
+                   propertyType == FemPropertyType.Tube | propertyType == FemPropertyType.Bar;
         }
 
         /// <summary>
@@ -1354,9 +1353,9 @@ namespace DALTEDOR.Model.BeamMember
             if (type != BeamMemberLengthType.Custom)
             {
                 BreakOptions.BreakJoint1D = false;
-                BreakOptions.BreakJoint2Dy = type == BeamMemberLengthType.Y | type == BeamMemberLengthType.T;
-                BreakOptions.BreakJoint2Dz = type == BeamMemberLengthType.Z | type == BeamMemberLengthType.T;
-                BreakOptions.Break2Du = type == BeamMemberLengthType.T;
+                BreakOptions.BreakJoint2Dy = type == BeamMemberLengthType.Y | type == BeamMemberLengthType.Torsional;
+                BreakOptions.BreakJoint2Dz = type == BeamMemberLengthType.Z | type == BeamMemberLengthType.Torsional;
+                BreakOptions.Break2Du = type == BeamMemberLengthType.Torsional;
                 // Every preset breaks at 3D joints and at beam-plate joints and never at 1D or
                 // user joints.
                 BreakOptions.BreakJoint3D = true;

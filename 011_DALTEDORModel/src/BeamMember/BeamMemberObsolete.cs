@@ -12,8 +12,6 @@ using System;
 using System.IO;
 using DALTEDOR.ApplicationLevel;
 using SharedResources.Properties;
-using ModelInterface.ElementLevel;
-using ModelInterface.DataTypes;
 
 #endregion Using Directives
 

@@ -11,10 +11,8 @@ using Resources = SharedResources.Properties.Resources;
 using ModelInterface.Node;
 using ModelInterface.Elements;
 using ModelInterface.Property;
-using FunctionsExtensions = ModelInterface.Extensions.FunctionsExtensions;
 using System.IO;
 using ModelInterface.Beam_Member_Finders;
-using ModelInterface.Node_Finder;
 using ModelInterface.Beam_Member_Finders_Obsolete;
 using ModelInterface.Joint_Finder;
 using System.ComponentModel;
@@ -44,7 +42,7 @@ namespace DALTEDOR.Model.BeamMember
             set { _parentId = value; }
         }
 
-        public override EntityType EntityType { get { return EntityType.SubMember; } }
+        public override EntityType EntityType { get { return EntityType.BeamMember; } }
 
         public override string EntityTypeDescription { get { return Resources.SubMember; } }
 
@@ -54,7 +52,7 @@ namespace DALTEDOR.Model.BeamMember
 
         public virtual bool Modified { get; set; }
 
-        public CmCalculationTypeEnum CmCalculationType { get; set; } = CmCalculationTypeEnum.Factor;
+        public CmCalculationTypeEnum CmCalculationType { get; set; } = CmCalculationTypeEnum.A;
 
         public string UserTitle { get; set; } = string.Empty;
 
@@ -160,7 +158,7 @@ namespace DALTEDOR.Model.BeamMember
         {
             var node1Joint = jointFinder.GetJointByNodeId(node1Id);
             var node2Joint = jointFinder.GetJointByNodeId(node2Id);
-            if (jointFinder.UseConstraints && ((node1Joint != null && node1Joint.GetSingleType() == ElementJointType.Intermediate) || (node2Joint != null && node2Joint.GetSingleType() == ElementJointType.Intermediate)))
+            if (jointFinder.UseConstraints && ((node1Joint != null && node1Joint.GetSingleType() == ElementJointType.Free) || (node2Joint != null && node2Joint.GetSingleType() == ElementJointType.Free)))
             {
                 LengthFactor = 2.0;
             }
@@ -187,13 +185,13 @@ namespace DALTEDOR.Model.BeamMember
         {
             switch (type)
             {
-                case BeamMemberValueType.Length:
+                case BeamMemberValueType.Lenght:
                     return CalculateLength(model);
-                case BeamMemberValueType.EffectiveLengthFactor:
+                case BeamMemberValueType.LengthFactor:
                     return LengthFactor;
-                case BeamMemberValueType.EffectiveLength:
+                case BeamMemberValueType.Slenderness:
                     return 0;
-                case BeamMemberValueType.CmCalculationType:
+                case BeamMemberValueType.CmType:
                     // The +1 keeps the first enum member from reading as 0, which is also what the
                     // default branch returns.
                     return (int)CmCalculationType + 1;
@@ -399,8 +397,8 @@ namespace DALTEDOR.Model.BeamMember
         private bool IsLineElem(FemPropertyType propertyType)
         {
             return propertyType == FemPropertyType.Beam ||
-                   propertyType == FemPropertyType.Truss || propertyType == FemPropertyType.Link ||
-                   propertyType == FemPropertyType.Shell;
+                   propertyType == FemPropertyType.Rod || propertyType == FemPropertyType.Link ||
+                   propertyType == FemPropertyType.Plate;
         }
 
         #endregion ISubMember
@@ -486,7 +484,7 @@ namespace DALTEDOR.Model.BeamMember
         /// first two nodes of each element. The pass count is capped at the number of nodes so that
         /// a broken chain cannot loop forever.
         /// </summary>
-        public List<int> GetSorted(IModel model, MeshType meshType = MeshType.Shell)
+        public List<int> GetSorted(IModel model, MeshType meshType = MeshType.Node)
         {
             int currentNode = StartNodeId;
             HashSet<int> alreadyVisitedNodes = new HashSet<int> { StartNodeId };
@@ -525,7 +523,7 @@ namespace DALTEDOR.Model.BeamMember
             // Shell mesh returns the visited node ids, starting with StartNodeId. Any other mesh
             // type returns the used element ids. A HashSet does not promise enumeration order, so
             // the order follows the set's insertion behaviour.
-            if (meshType == MeshType.Shell)
+            if (meshType == MeshType.Node)
             {
                 return alreadyVisitedNodes.ToList();
             }
@@ -598,7 +596,7 @@ namespace DALTEDOR.Model.BeamMember
                 ILineElement elem = model.Mesh.Elements.GetById(elemId) as ILineElement;
                 // Any id that is not a line element makes the whole length 0, not a partial sum.
                 if (elem == null) return 0;
-                if (elem.StiffnessBehavior == BeamStiffnessBehaviorType.CableElement) continue;
+                if (elem.StiffnessBehavior == BeamStiffnessBehaviorType.Rigid) continue;
                 length += elem.Length;
             }
 
@@ -627,11 +625,11 @@ namespace DALTEDOR.Model.BeamMember
             }
             var property = model.Properties.GetById(firstPropertyId) as IShapedProperty;
             if (property?.ShapeA == null) return 0;
-            if (property.Type != FemPropertyType.Beam && property.Type != FemPropertyType.Truss) return 0;
+            if (property.Type != FemPropertyType.Beam && property.Type != FemPropertyType.Rod) return 0;
             // Iyy is used unless Iz is asked for explicitly, so any other InertiaToUse value falls
             // back to Iyy.
             double inertia = property.ShapeA.Iyy;
-            if (inertiaToUse == InertiaToUse.Iz)
+            if (inertiaToUse == InertiaToUse.Izz)
                 inertia = property.ShapeA.Izz;
             double radiusOfGyration = System.Math.Sqrt(inertia / property.ShapeA.Area);
             if(radiusOfGyration.IsZero())
@@ -760,19 +758,19 @@ namespace DALTEDOR.Model.BeamMember
         /// </summary>
         public MemberSupportType GetSupportType(IJointFinder jointFinder)
         {
-            if (UserSupportType != MemberSupportType.Auto)
+            if (UserSupportType != MemberSupportType.None)
                 return UserSupportType;
             IComplexJoint startJoint = jointFinder.GetJointByNodeId(StartNodeId);
             IComplexJoint endJoint = jointFinder.GetJointByNodeId(EndNodeId);
-            bool isStartSupported = startJoint != null && (!startJoint.IsSingleType() || startJoint.GetSingleType() != ElementJointType.Intermediate);
-            bool isEndSupported = endJoint != null && (!endJoint.IsSingleType() || endJoint.GetSingleType() != ElementJointType.Intermediate);
+            bool isStartSupported = startJoint != null && (!startJoint.IsSingleType() || startJoint.GetSingleType() != ElementJointType.Free);
+            bool isEndSupported = endJoint != null && (!endJoint.IsSingleType() || endJoint.GetSingleType() != ElementJointType.Free);
             if (isStartSupported && isEndSupported)
-                return MemberSupportType.BothEnded;
+                return MemberSupportType.BothSupported;
             if (isStartSupported)
-                return MemberSupportType.StartEndedOnly;
+                return MemberSupportType.StartNotSupported;
             if (isEndSupported)
-                return MemberSupportType.EndEndedOnly;
-            return MemberSupportType.BothUnEnded;
+                return MemberSupportType.EndNotSupported;
+            return MemberSupportType.BothNotSupported;
         }
 
         public string GetSupportTypeDescription(IJointFinder jointFinder)
@@ -780,15 +778,15 @@ namespace DALTEDOR.Model.BeamMember
             MemberSupportType supportType = GetSupportType(jointFinder);
             switch (supportType)
             {
-                case MemberSupportType.BothEnded:
+                case MemberSupportType.BothSupported:
                     return "Both ends supported";
-                case MemberSupportType.BothUnEnded:
+                case MemberSupportType.BothNotSupported:
                     return "Both ends unsupported";
-                case MemberSupportType.EndEndedOnly:
+                case MemberSupportType.EndNotSupported:
                     // EndEndedOnly means only the end node is supported, so the start node is the
                     // one reported as unsupported, and the same holds the other way round below.
                     return $"Unsupported end (node {StartNodeId})";
-                case MemberSupportType.StartEndedOnly:
+                case MemberSupportType.StartNotSupported:
                     return $"Unsupported end (node {EndNodeId})";
                 default:
                     return "Unrecognized support type";

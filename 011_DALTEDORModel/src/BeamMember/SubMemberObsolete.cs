@@ -23,7 +23,7 @@ namespace DALTEDOR.Model.BeamMember
         /// <summary>
         /// Identifies this record as the obsolete sub-member kind for entity handling.
         /// </summary>
-        public override EntityType EntityType => EntityType.SubMemberObsolete;
+        public override EntityType EntityType => EntityType.BeamMember;
         public double LengthFactor { get; set; }
 
         public string GetLengthDescription(IModel model)
@@ -67,7 +67,7 @@ namespace DALTEDOR.Model.BeamMember
 
         public double UserLength { get; protected set; }
         public CmCalculationTypeEnum CmCalculationType { get; protected set; }
-    = CmCalculationTypeEnum.Automatic;
+    = CmCalculationTypeEnum.A;
 
         public SubMemberObsolete(int id, int parentId) : base(id)
         {
@@ -105,13 +105,13 @@ namespace DALTEDOR.Model.BeamMember
         {
             switch (type)
             {
-                case BeamMemberValueType.Length:
+                case BeamMemberValueType.Lenght:
                     return CalculateLength(model);
                 case BeamMemberValueType.LengthFactor:
                     return LengthFactor;
                 case BeamMemberValueType.Slenderness:
                     return CalculateSlenderness(model, inertiaToUse);
-                case BeamMemberValueType.CmCalculation:
+                case BeamMemberValueType.CmType:
                     // The enum value is shifted by one, so the first Cm setting reports 1 instead
                     // of 0.
                     return ((int)CmCalculationType) + 1;
@@ -196,7 +196,7 @@ namespace DALTEDOR.Model.BeamMember
         //find the radius of gyration of the subMember, and divide the effective length by it, to find the slenderness
         private double CalculateSlenderness(IModel model, InertiaToUse inertiaToUse)
         {
-            if (inertiaToUse == InertiaToUse.NoInertia) return 0;
+            if (inertiaToUse == InertiaToUse.None) return 0;
             // An empty member has no section to take, so slenderness is 0.
             if (ElementsIds.Count == 0) return 0;
             var element = model.Elements.GetById(ElementsIds[0]);
@@ -212,7 +212,7 @@ namespace DALTEDOR.Model.BeamMember
             if (property?.ShapeA == null) return 0;
             double inertia = property.ShapeA.Iyy;//Iyy
             // MinInertia switches to Izz; any other choice except NoInertia uses Iyy.
-            if (inertiaToUse == InertiaToUse.MinInertia) inertia = property.ShapeA.Izz;//Izz 
+            if (inertiaToUse == InertiaToUse.Izz) inertia = property.ShapeA.Izz;//Izz 
             // Radius of gyration r = sqrt(I/A); e.g. I = 400 and A = 16 give r = 5.
             double radiusMinimum = Math.Sqrt(inertia / (property.ShapeA.Area));
             if (radiusMinimum.IsZero()) return 0;

@@ -5,7 +5,6 @@ using ModelInterface;
 using ModelInterface.ConnectionFinders.Braces;
 using ModelInterface.ConnectionFinders.Connections;
 using Common;
-using Common.Extensions;
 using DALTEDOR.Collections.Collections;
 using ModelInterface.ConnectionFinders;
 using ModelInterface.Elements;
@@ -293,9 +292,9 @@ namespace DALTEDOR.Model.ConnectionFinders
                 {
                     // Only Rod, Tube and GenericSection shapes count as supported members.
                     // Elements without a shaped property are excluded.
-                    if (prop.ShapeA.DaltedorSectionType != DaltedorShapeType.Rod && 
-                        prop.ShapeA.DaltedorSectionType != DaltedorShapeType.Tube && 
-                        prop.ShapeA.DaltedorSectionType != DaltedorShapeType.GenericSection)
+                    if (prop.ShapeA.DaltedorSectionType != DaltedorShapeType.CircleTube && 
+                        prop.ShapeA.DaltedorSectionType != DaltedorShapeType.RectangularTube && 
+                        prop.ShapeA.DaltedorSectionType != DaltedorShapeType.Ibeam)
                         continue;
                     intersectWithElementsId.Add(element.Id);
                 }
@@ -506,9 +505,9 @@ namespace DALTEDOR.Model.ConnectionFinders
                     // Elements without a shape are tolerated only if their property is one of the
                     // listed point-element types. Any other unshaped element makes the whole set
                     // unsupported.
-                    if (elements[i].Property.Type != FemPropertyType.PEL &&
-                       elements[i].Property.Type != FemPropertyType.PELMAS &&
-                       elements[i].Property.Type != FemPropertyType.PELR)
+                    if (elements[i].Property.Type != FemPropertyType.DofSpring &&
+                       elements[i].Property.Type != FemPropertyType.Mass &&
+                       elements[i].Property.Type != FemPropertyType.Rigid)
                     {
                         return ConnectionType.None;
                     }
@@ -521,12 +520,12 @@ namespace DALTEDOR.Model.ConnectionFinders
             {
                 switch (shapeTypes[0])
                 {
-                    case DaltedorShapeType.Rod:
-                        return ConnectionType.Round;
-                    case DaltedorShapeType.GenericSection:
-                        return ConnectionType.I;
-                    case DaltedorShapeType.Tube:
-                        return ConnectionType.Square;
+                    case DaltedorShapeType.CircleTube:
+                        return ConnectionType.CircularOnly;
+                    case DaltedorShapeType.Ibeam:
+                        return ConnectionType.IbeamOnly;
+                    case DaltedorShapeType.RectangularTube:
+                        return ConnectionType.RectangularBoxOnly;
                 }
             }
             else
@@ -544,13 +543,13 @@ namespace DALTEDOR.Model.ConnectionFinders
             BaseConnection connection = null;
             switch (connectionType)
             {
-                case ConnectionType.Round:
+                case ConnectionType.CircularOnly:
                     connection = new CircularConnection(id, title, description, elementIds, jointNodesIds);
                     break;
-                case ConnectionType.I:
+                case ConnectionType.IbeamOnly:
                     connection = new IbeamConnection(id, title, description, elementIds, jointNodesIds);
                     break;
-                case ConnectionType.Square:
+                case ConnectionType.RectangularBoxOnly:
                     connection = new RectangularBoxConnection(id, title, description, elementIds, jointNodesIds);
                     break;
                 case ConnectionType.CombinedShapes:
@@ -572,13 +571,13 @@ namespace DALTEDOR.Model.ConnectionFinders
             BaseConnection connection = null;
             switch (connectionType)
             {
-                case ConnectionType.Round:
+                case ConnectionType.CircularOnly:
                     connection = new CircularConnection(id, title, description);
                     break;
-                case ConnectionType.I:
+                case ConnectionType.IbeamOnly:
                     connection = new IbeamConnection(id, title, description);
                     break;
-                case ConnectionType.Square:
+                case ConnectionType.RectangularBoxOnly:
                     connection = new RectangularBoxConnection(id, title, description);
                     break;
                 case ConnectionType.CombinedShapes:

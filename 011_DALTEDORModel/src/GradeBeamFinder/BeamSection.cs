@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SharedResources.Properties;
-using ElementsSection = ModelInterface.SectionsFinder.ElementsSection;
 using IElement = ModelInterface.Elements.IElement;
 using IModel = ModelInterface.IModel;
 using IMesh = ModelInterface.IMesh;

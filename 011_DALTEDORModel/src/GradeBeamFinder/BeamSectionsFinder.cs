@@ -64,7 +64,7 @@ namespace DALTEDOR.Model.GradeBeamFinder
         public void FindAllBeamSections()
         {
             var existingElements = new HashSet<int>( BeamSections.SelectMany( section => section.ElementIds ) );
-            var selectedIDs = Selection.GetEntitiesIDs( MeshType.OtherElement );
+            var selectedIDs = Selection.GetEntitiesIDs( MeshType.Element );
 
             var selectedElements = ( (IMesh)Selection.Model ).Elements
                 .GetEntities( selectedIDs.Where( elementId => !existingElements.Contains( elementId ) ) )
@@ -81,11 +81,11 @@ namespace DALTEDOR.Model.GradeBeamFinder
         {
             switch ( type )
             {
-                case BeamSectionType.GradeBeamX:
+                case BeamSectionType.X:
                     return GradeBeamXDefaultTitle;
-                case BeamSectionType.GradeBeamY:
+                case BeamSectionType.Y:
                     return GradeBeamYDefaultTitle;
-                case BeamSectionType.GradeBeamZ:
+                case BeamSectionType.Z:
                     return GradeBeamZDefaultTitle;
                 default:
                     return GradeBeamCustomDefaultTitle;
@@ -99,11 +99,11 @@ namespace DALTEDOR.Model.GradeBeamFinder
         {
             switch ( type )
             {
-                case BeamSectionType.GradeBeamX:
+                case BeamSectionType.X:
                     return node.X;
-                case BeamSectionType.GradeBeamY:
+                case BeamSectionType.Y:
                     return node.Y;
-                case BeamSectionType.GradeBeamZ:
+                case BeamSectionType.Z:
                     return node.Z;
                 default:
                     throw new ArgumentOutOfRangeException( nameof( type ), type, null );
@@ -128,12 +128,12 @@ namespace DALTEDOR.Model.GradeBeamFinder
             var title = GradeBeamCustomDefaultTitle;
             var description = "Contains the line elements which are not located in either of main planes.";
             BeamSections.Add( new BeamSection( BeamSections.FollowingId, title, description,
-                BeamSectionType.CustomPlane, 0, otherElements ) );
+                BeamSectionType.Custom, 0, otherElements ) );
         }
 
         public void FindBeamSections( BeamSectionType type, List<ILineElement> selectedElements )
         {
-            if ( type == BeamSectionType.CustomPlane )
+            if ( type == BeamSectionType.Custom )
             {
                 FindCustomBeamSections( selectedElements );
                 return;
@@ -146,10 +146,10 @@ namespace DALTEDOR.Model.GradeBeamFinder
             var vectorAxis = new double[]{ 1, 0, 0 };
             switch ( type )
             {
-                case BeamSectionType.GradeBeamY:
+                case BeamSectionType.Y:
                     vectorAxis = new double[]{ 0, 1, 0 };
                     break;
-                case BeamSectionType.GradeBeamZ:
+                case BeamSectionType.Z:
                     vectorAxis = new double[]{ 0, 0, 1 };
                     break;
             }
@@ -181,7 +181,7 @@ namespace DALTEDOR.Model.GradeBeamFinder
             // indices 0 to 2. Groups whose averages fall within tolerance are merged into one
             // section.
             var result = customPlaneElementGroups
-                .GroupBy( gr => Selection.Model.GetNodesAverageCoordinate( gr, MeshType.OtherElement )[(int)type - 1],
+                .GroupBy( gr => Selection.Model.GetNodesAverageCoordinate( gr, MeshType.Element )[(int)type - 1],
                     rangeComparer )
                 .Select( elemsGroup => new
                 {

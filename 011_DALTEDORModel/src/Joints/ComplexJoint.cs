@@ -7,13 +7,13 @@ using System.Text;
 
 namespace DALTEDOR.Model.Joints
 {
-    public class ComplexJoint : Joint_Finder.IComplexJoint
+    public class ComplexJoint : ModelInterface.Joint_Finder.IComplexJoint
     {
         public int NodeId { get; set; }
         public List<IJointData> Elements { get; } = new List<IJointData>();
         public bool UserDefined { get; set; }
         public string NodalDescription => SharedResources.Properties.Resources.Report_NodeID + " = " + NodeId;
-        public Node.Location Location { get; set; } = new Node.Location();
+        public ModelInterface.Node.Location Location { get; set; } = new ModelInterface.Node.Location();
         public ComplexJoint(int nodeId)
         {
             this.NodeId = nodeId;
@@ -54,7 +54,7 @@ namespace DALTEDOR.Model.Joints
             {
                 // An empty joint reports Element as its type, the same value used as the "no type"
                 // marker elsewhere in this class.
-                return ElementJointType.Element;
+                return ElementJointType.None;
             }
             return this.Elements.First().Type;
         }
@@ -131,17 +131,17 @@ namespace DALTEDOR.Model.Joints
 
         public string GetSingleTypeOnElementsDescription(List<int> elemIDs, bool inScopes)
         {
-            ElementJointType elementJointType = ElementJointType.Element;
+            ElementJointType elementJointType = ElementJointType.None;
             IJointData elementPair = null;
 
             foreach (var iJointData in Elements)
             {
                 if (elemIDs.Contains(iJointData.Id))
                 {
-                    // ElementJointType.Element serves as the "nothing seen yet" marker, so an
+                    // ElementJointType.None serves as the "nothing seen yet" marker, so an
                     // entry whose own type is Element never fixes the type and is skipped in the
                     // comparison.
-                    if (elementJointType == ElementJointType.Element)
+                    if (elementJointType == ElementJointType.None)
                     {
                         elementJointType = iJointData.Type;
                         elementPair = iJointData;
@@ -166,14 +166,14 @@ namespace DALTEDOR.Model.Joints
 
         public string GetTypeOnElementsDescription(List<int> elemIDs)
         {
-            ElementJointType elementJointType = ElementJointType.Element;
+            ElementJointType elementJointType = ElementJointType.None;
             IJointData elementPair = null;
             StringBuilder elem_type_string = new StringBuilder();
             foreach (var iJointData in Elements)
             {
                 if (elemIDs.Contains(iJointData.Id))
                 {
-                    if (elementJointType == ElementJointType.Element)
+                    if (elementJointType == ElementJointType.None)
                     {
                         elementJointType = iJointData.Type;
                         elementPair = iJointData;
@@ -213,12 +213,12 @@ namespace DALTEDOR.Model.Joints
             {
                 return true;
             }
-            ElementJointType elementJointType = ElementJointType.Element;
+            ElementJointType elementJointType = ElementJointType.None;
             foreach (var iJointData in Elements)
             {
                 if (elemIDs.Contains(iJointData.Id))
                 {
-                    if (elementJointType == ElementJointType.Element)
+                    if (elementJointType == ElementJointType.None)
                     {
                         elementJointType = iJointData.Type;
                     }
@@ -271,7 +271,7 @@ namespace DALTEDOR.Model.Joints
             }
             // A single remaining element does not form a joint unless it is a distortion entry, so
             // the list is emptied.
-            if (Elements.Count == 1 && Elements[0].Type != ElementJointType.Distortion)
+            if (Elements.Count == 1 && Elements[0].Type != ElementJointType.Free)
             {
                 Elements.Clear();
             }
@@ -288,13 +288,13 @@ namespace DALTEDOR.Model.Joints
             }
             // The checks run in order and each needs every element to match, so a mix across
             // groups, such as T with Q, falls through to None.
-            if (this.Elements.All(e => e.Type == ElementJointType.Distortion))
+            if (this.Elements.All(e => e.Type == ElementJointType.Free))
             {
-                return JointType.Distortion;
+                return JointType.Free;
             }
-            if (this.Elements.All(e => e.Type == ElementJointType.DefinedElem))
+            if (this.Elements.All(e => e.Type == ElementJointType.UserDefined))
             {
-                return JointType.DefinedElem;
+                return JointType.UserDefined;
             }
             if (this.Elements.All(e => Is2DJoint(e.Type)))
             {
@@ -304,25 +304,25 @@ namespace DALTEDOR.Model.Joints
             {
                 return JointType.Joint3D;
             }
-            if (this.Elements.All(e => e.Type == ElementJointType.NoBo))
+            if (this.Elements.All(e => e.Type == ElementJointType.BeamPlate))
             {
-                return JointType.NoBo;
+                return JointType.PlateJoint;
             }
-            if (this.Elements.All(e => e.Type == ElementJointType.NoSi))
+            if (this.Elements.All(e => e.Type == ElementJointType.Joint1D))
             {
-                return JointType.NoSi;
+                return JointType.Joint1D;
             }
             return JointType.None;
         }
 
         private static bool Is2DJoint(ElementJointType type)
         {
-            return type == ElementJointType.T || type == ElementJointType.V || type == ElementJointType.VS || type == ElementJointType.TSP || type == ElementJointType.VSP || type == ElementJointType.TSPB;
+            return type == ElementJointType.Joint2Dy || type == ElementJointType.Joint2Dz || type == ElementJointType.Joint2Du || type == ElementJointType.Plate2Dy || type == ElementJointType.Plate2Dz || type == ElementJointType.Plate2Du;
         }
 
         private static bool Is3DJoint(ElementJointType type)
         {
-            return type == ElementJointType.Q || type == ElementJointType.QP;
+            return type == ElementJointType.Joint3D || type == ElementJointType.Plate3D;
         }
 
         /// <summary>

@@ -29,29 +29,29 @@ namespace DALTEDOR.Model.Joints
             switch ( Type ) {
                 case ElementJointType.None:
                     return "None";
-                case ElementJointType.User1D:
+                case ElementJointType.Joint1D:
                     return $"1D{mod}";
-                case ElementJointType.User3D:
+                case ElementJointType.Joint3D:
                     return $"3D{mod}";
-                case ElementJointType.UserBeamPlate:
+                case ElementJointType.BeamPlate:
                     return $"Beam-Plate{mod}";
-                case ElementJointType.UserCustom:
+                case ElementJointType.UserDefined:
                     return $"User{mod}";
-                case ElementJointType.UserF:
+                case ElementJointType.Free:
                     return $"F{mod}";
-                case ElementJointType.UserBeam2DY:
+                case ElementJointType.Joint2Dy:
                     return $"2Dy{mod}";
-                case ElementJointType.UserBeam2DZ:
+                case ElementJointType.Joint2Dz:
                     return $"2Dz{mod}";
-                case ElementJointType.UserBeam2DU:
+                case ElementJointType.Joint2Du:
                     return $"2Du{mod}";
-                case ElementJointType.Planar2DU:
+                case ElementJointType.Plate2Du:
                     return $"P2Du{mod}";
-                case ElementJointType.Planar2DY:
+                case ElementJointType.Plate2Dy:
                     return $"P2Dy{mod}";
-                case ElementJointType.Planar2DZ:
+                case ElementJointType.Plate2Dz:
                     return $"P2Dz{mod}";
-                case ElementJointType.Planar3D:
+                case ElementJointType.Plate3D:
                     return $"P3D{mod}";
             }
             return "";

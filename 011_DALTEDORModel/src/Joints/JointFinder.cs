@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DALTEDOR.Collections.Items;
 using DALTEDOR.Entities.Items;
 using DALTEDOR.Model.Plotter;
 using DALTEDOR.Model.Recognition;
-using DALTEDOR.Model.Results;
 using DALTEDOR.Model.Selection;
 using ModelInterface;
 using ModelInterface.Constraint;
@@ -19,7 +17,6 @@ using DALTEDOR.FEM;
 
 using Common;
 using SharedResources.Message;
-using DALTEDOR.Model.Element;
 using System.Windows.Forms;
 using DALTEDOR.FEMInterface.Enums;
 
@@ -202,7 +199,7 @@ namespace DALTEDOR.Model.Joints
             {
                 if (IsMidsideNode(nodeId, allElementInNode[0]))
                 {
-                    return JointType.NotA;
+                    return JointType.None;
                 }
             }
 
@@ -236,14 +233,14 @@ namespace DALTEDOR.Model.Joints
             // A free beam end becomes Auto, but a constrained beam end is left without a joint.
             if (IsOneBeamOnlyConnectedToNode(allElementInNode, lineElements))
             {
-                return _constraintNodes.ContainsKey(nodeId) ? JointType.NotA : JointType.Auto;
+                return _constraintNodes.ContainsKey(nodeId) ? JointType.None : JointType.Free;
             }
 
             // The 3D check runs before the two-beam checks, so a constrained node with two beams
             // can still be 3D.
             if (Is3DJoint(nodeId, lineElements, plateElements, allNodes))
             {
-                return JointType._3D;
+                return JointType.Joint3D;
             }
             else if (IsOnlyBeamsConnectedToNode(lineElements, allElementInNode))
             {
@@ -251,18 +248,18 @@ namespace DALTEDOR.Model.Joints
                 // first beam that gives a type wins.
                 JointType type;
                 type = GetJointTypeFromConstraint(nodeId, lineElements[0]);
-                if (type != JointType.NotA)
+                if (type != JointType.None)
                     return type;
                 type = GetJointTypeFromConstraint(nodeId, lineElements[1]);
-                if (type != JointType.NotA)
+                if (type != JointType.None)
                     return type;
                 // Two collinear beams with different properties form a 1D joint; collinear beams
                 // with the same property are a continuous member and are not a joint.
                 if (Is1DJoint(lineElements[0].Id, lineElements[1].Id))
                 {
-                    return JointType._1D;
+                    return JointType.Joint1D;
                 }
-                return Are2BeamsStraight(lineElements[0], lineElements[1]) ? JointType.NotA : JointType._2D;
+                return Are2BeamsStraight(lineElements[0], lineElements[1]) ? JointType.None : JointType.Joint2D;
             }
             else
             {
@@ -272,7 +269,7 @@ namespace DALTEDOR.Model.Joints
                 {
                     if (IsOneBeamFixedByPlatesSecondFree(lineElements))
                     {
-                        return JointType.BeamPlate;
+                        return JointType.PlateJoint;
                     }
 
                     foreach (var p in plateElements.Where(p => p != null))
@@ -281,13 +278,13 @@ namespace DALTEDOR.Model.Joints
                         // Single | evaluates both comparisons; the result is the same as ||.
                         if (angle < AngleTolerance | angle > 180 - AngleTolerance)
                         {
-                            return JointType.BeamPlate;
+                            return JointType.PlateJoint;
                         }
 
                         angle = Vector.AngleBetweenVectorsInDegrees(p.GetNormal(), lineElements[1].GetXAxis());
                         if (angle < AngleTolerance | angle > 180 - AngleTolerance)
                         {
-                            return JointType.BeamPlate;
+                            return JointType.PlateJoint;
                         }
                     }
                 }
@@ -299,23 +296,23 @@ namespace DALTEDOR.Model.Joints
                     // A fully fixed node with several beams is always treated as 3D.
                     if (IsNodeConstraintInAllDirections(nodeId))
                     {
-                        return JointType._3D;
+                        return JointType.Joint3D;
                     }
                     for (int i = 1; i < lineElements.Count; i++)
                     {
                         if (Vector.AngleBetweenVectorsInDegrees(CalculateDirection(lineElements[0]), CalculateDirection(lineElements[i])) > AngleTolerance)
                         {
-                            return JointType._2D;
+                            return JointType.Joint2D;
                         }
                     }
                 }
             }
 
-            return JointType.NotA;
+            return JointType.None;
         }
         private JointType GetJointTypeFromConstraint(int nodeId, ILineElement lineElement)
         {
-            if (!_constraintNodes.ContainsKey(nodeId)) return JointType.NotA;
+            if (!_constraintNodes.ContainsKey(nodeId)) return JointType.None;
             ModelInterface.Constraint.DegreeOfFreedom dof = _constraintNodes[nodeId];
             // Only translational dofs that are not along the beam count; one such constrained
             // direction gives 2D, two or more give 3D. For a beam along X with Tx and Ty fixed
@@ -329,12 +326,12 @@ namespace DALTEDOR.Model.Joints
                     dof.Ty & !Are2BeamsStraight(beamDirection, GlobalAxisY),
                     dof.Tz & !Are2BeamsStraight(beamDirection, GlobalAxisZ)
                 };
-                if (res.Count(a => a) == 1) return JointType._2D;
-                if (res.Count(a => a) > 1) return JointType._3D;
+                if (res.Count(a => a) == 1) return JointType.Joint2D;
+                if (res.Count(a => a) > 1) return JointType.Joint3D;
 
             }
 
-            return JointType.NotA;
+            return JointType.None;
         }
 
         private bool Are2BeamsStraight(ILineElement element1, ILineElement element2)
@@ -387,20 +384,20 @@ namespace DALTEDOR.Model.Joints
             // beam-plate need extra per-element geometry.
             switch (nodeJointType)
             {
-                case JointType.NotA:
-                    return ElementJointType.Not;
-                case JointType._1D:
-                    return ElementJointType._1D;
-                case JointType._2D:
+                case JointType.None:
+                    return ElementJointType.None;
+                case JointType.Joint1D:
+                    return ElementJointType.Joint1D;
+                case JointType.Joint2D:
                     return GetJoint2DType(model, elem, nodeId);
-                case JointType._3D:
-                    return ElementJointType._3D;
-                case JointType.BeamPlate:
+                case JointType.Joint3D:
+                    return ElementJointType.Joint3D;
+                case JointType.PlateJoint:
                     return GetBeamPlateJointType(nodeId);
-                case JointType.Hidden:
-                    return ElementJointType.Hidden;
-                case JointType.Auto:
-                    return ElementJointType.Auto;
+                case JointType.UserDefined:
+                    return ElementJointType.UserDefined;
+                case JointType.Free:
+                    return ElementJointType.Free;
                 // Unknown node types fall back to the per-element 2D classification.
                 default:
                     return GetJoint2DType(model, elem, nodeId);
@@ -455,13 +452,13 @@ namespace DALTEDOR.Model.Joints
                 }
             }
 
-            return ElementJointType.Not;
+            return ElementJointType.None;
         }
 
         private ElementJointType GetJoint2DType(IModel model, IShapeElement elem, int nodeId)
         {
             // Springs and dashpots have no bending axes, so they never get a 2D type.
-            if (elem.Property.Type == FemPropertyType.Spring | elem.Property.Type == FemPropertyType.DashPot) return ElementJointType.Not;
+            if (elem.Property.Type == FemPropertyType.SpringDamper | elem.Property.Type == FemPropertyType.DofSpring) return ElementJointType.None;
 
             //get all elemnts in node
             List<int> allElementInNode = GetAllElementsInNode(model, nodeId);
@@ -501,13 +498,13 @@ namespace DALTEDOR.Model.Joints
                 var angle = Vector.AngleBetweenSurfaceAndLine(yAxisNormal, item.GetXAxis());
                 if (angle < AngleFor2DRecognition)
                 {
-                    return ElementJointType._2Dy;
+                    return ElementJointType.Joint2Dy;
                 }
 
                 var zAxisNormal = Vector.GetSurfaceNormal(xA, xB, Vector.GetPointFormPointAndVector(xA, elem.ZAxis));
                 if (Vector.AngleBetweenSurfaceAndLine(zAxisNormal, item.GetXAxis()) < AngleFor2DRecognition)
                 {
-                    return ElementJointType._2Dz;
+                    return ElementJointType.Joint2Dz;
                 }
             }
 
@@ -524,16 +521,16 @@ namespace DALTEDOR.Model.Joints
                     (dof.Ty && Vector.AngleBetweenSurfaceAndLine(normalY, GlobalAxisY) < AngleFor2DRecognition) ||
                     (dof.Tz && Vector.AngleBetweenSurfaceAndLine(normalY, GlobalAxisZ) < AngleFor2DRecognition)
                      )
-                    return ElementJointType._2Dy;
+                    return ElementJointType.Joint2Dy;
 
                 if ((dof.Tx && Vector.AngleBetweenSurfaceAndLine(normalZ, GlobalAxisX) < AngleFor2DRecognition) ||
                     (dof.Ty && Vector.AngleBetweenSurfaceAndLine(normalZ, GlobalAxisY) < AngleFor2DRecognition) ||
                     (dof.Tz && Vector.AngleBetweenSurfaceAndLine(normalZ, GlobalAxisZ) < AngleFor2DRecognition)
                     )
-                    return ElementJointType._2Dz;
+                    return ElementJointType.Joint2Dz;
             }
             // No plane could be decided, so the generic 2D type is used.
-            return ElementJointType._2D;
+            return ElementJointType.Joint2Du;
         }
 
         private bool Is3DJoint(int nodeId, List<ILineElement> lineElements, List<IFaceElement> plateElements, List<INode> neighboursNodes)
@@ -603,10 +600,10 @@ namespace DALTEDOR.Model.Joints
 
                 // Triangles use edge nodes 1–2 and quads use edge nodes 2–3, so the second edge
                 // always differs from the first edge, nodes 0–1.
-                var pBeam3 = p.Topology == ElementTopology.Triangle | p.Topology == ElementTopology.Tri_6
+                var pBeam3 = p.Topology == ElementTopology.TriPlate | p.Topology == ElementTopology.TriPlate6
                                  ? p.Nodes[1]
                                  : p.Nodes[2];
-                var pBeam4 = p.Topology == ElementTopology.Triangle | p.Topology == ElementTopology.Tri_6
+                var pBeam4 = p.Topology == ElementTopology.TriPlate | p.Topology == ElementTopology.TriPlate6
                                  ? p.Nodes[2]
                                  : p.Nodes[3];
 
@@ -659,7 +656,7 @@ namespace DALTEDOR.Model.Joints
             try
             {
                 var jointType = GetJointType(node.Id);
-                if (jointType == JointType.NotA) return;//not a joint
+                if (jointType == JointType.None) return;//not a joint
 
                 // Checked after classification, so existing joints still cost a type evaluation
                 // but are never replaced.
@@ -720,9 +717,9 @@ namespace DALTEDOR.Model.Joints
                 {
                     IElement elem2 = _model.Elements.GetById(elementId2);
                     // Only quad plates can bond a beam.
-                    if (elem2.DaltedorTopology != DaltedorElementTopology.Quad) continue;
+                    if (elem2.DaltedorTopology != DaltedorElementTopology.Plane) continue;
 
-                    if (elem.Property.Type != FemPropertyType.Spring & elem.Property.Type != FemPropertyType.DashPot)
+                    if (elem.Property.Type != FemPropertyType.SpringDamper & elem.Property.Type != FemPropertyType.DofSpring)
                     {
                         if (IsBeamConstrainedWithPlate(shapeElement.YAxis, elem2)) matchY = true;
                         if (IsBeamConstrainedWithPlate(shapeElement.ZAxis, elem2)) matchZ = true;
@@ -738,14 +735,14 @@ namespace DALTEDOR.Model.Joints
                 // match because Fixed2Dz is added only when no key exists yet.
                 if (matchY & matchZ)
                 {
-                    _fixedBeamElements.Add(elem.Id, ElementJointType.Fixed3D);
+                    _fixedBeamElements.Add(elem.Id, ElementJointType.Plate3D);
                 }
                 else
                 {
-                    if (matchY) _fixedBeamElements.Add(elem.Id, ElementJointType.Fixed2Dy);
-                    if (matchZ) _fixedBeamElements.Add(elem.Id, ElementJointType.Fixed2Dz);
+                    if (matchY) _fixedBeamElements.Add(elem.Id, ElementJointType.Plate2Dy);
+                    if (matchZ) _fixedBeamElements.Add(elem.Id, ElementJointType.Plate2Dz);
                     if (matchX && !_fixedBeamElements.ContainsKey(elem.Id))
-                        _fixedBeamElements.Add(elem.Id, ElementJointType.Fixed2Du);
+                        _fixedBeamElements.Add(elem.Id, ElementJointType.Plate2Du);
                 }
             }
         }
@@ -774,7 +771,7 @@ namespace DALTEDOR.Model.Joints
             foreach (var node in _model.Nodes)
             {
                 var jType = GetJointType(node.Id);
-                if (jType == JointType._2D | jType == JointType._3D) nodes.Add(node.Id);
+                if (jType == JointType.Joint2D | jType == JointType.Joint3D) nodes.Add(node.Id);
             }
             return nodes;
         }
@@ -863,7 +860,7 @@ namespace DALTEDOR.Model.Joints
         private static bool IsLineElement(FemPropertyType propertyType)
         {
             return propertyType == FemPropertyType.Bar | propertyType == FemPropertyType.Beam |
-                   propertyType == FemPropertyType.DashPot | propertyType == FemPropertyType.Spring;
+                   propertyType == FemPropertyType.DofSpring | propertyType == FemPropertyType.SpringDamper;
         }
 
 
@@ -925,7 +922,7 @@ namespace DALTEDOR.Model.Joints
                 int[] recognitionElements = GetRecognitionElementsIds();
 
                 // For Abaqus the recognition elements are not added to a group.
-                if (Context.Get().AppType != AppName.Abaqus)
+                if (Context.Get().AppType != AppName.Ansys)
                     Context.Get().FemApplication().AddEntitiesToGroup(MeshType.Element, recognitionElements, true);
 
                 foreach (ElementJointType type in selectedJointTypes)
@@ -938,7 +935,7 @@ namespace DALTEDOR.Model.Joints
                         var node = _model.Nodes.GetById(joint.NodeId);
                         if (node == null) continue;
 
-                        var jointType = joint.IsSingleType() ? joint.GetSingleType() : ElementJointType.Not;
+                        var jointType = joint.IsSingleType() ? joint.GetSingleType() : ElementJointType.None;
 
                         // Joints of one type whose elements are all selected get a single label at
                         // the node; otherwise each matching element is labelled halfway between
@@ -1058,8 +1055,8 @@ namespace DALTEDOR.Model.Joints
 
                 }
 
-                Context.Get().FemApplication().PutMultipleTextByColor(jointPosStr.ToArray(), jointPos.ToArray(), DALTEDOR.FEMInterface.Enums.FemColor.RED);
-                Context.Get().FemApplication().PutMultipleTextByColor(elemPosStr.ToArray(), elemPos.ToArray(), DALTEDOR.FEMInterface.Enums.FemColor.BLUE);
+                Context.Get().FemApplication().PutMultipleTextByColor(jointPosStr.ToArray(), jointPos.ToArray(), DALTEDOR.FEMInterface.Enums.FemColor.Red);
+                Context.Get().FemApplication().PutMultipleTextByColor(elemPosStr.ToArray(), elemPos.ToArray(), DALTEDOR.FEMInterface.Enums.FemColor.Blue);
 
                 Context.Get().FemApplication().BringToTop(bringToFront);
             }
@@ -1296,7 +1293,7 @@ namespace DALTEDOR.Model.Joints
             //Find all nodes with JointType
             foreach (var node in model.Nodes)
             {
-                if (node.JointType == JointType.NotA)
+                if (node.JointType == JointType.None)
                 {
                     continue;
                 }
@@ -1366,10 +1363,10 @@ namespace DALTEDOR.Model.Joints
                 ElementJointType type = _fixedBeamElements[id];
                 // An element is fixed only when the break option for its own fixed type is
                 // enabled.
-                if (type == ElementJointType.Fixed2Dy & options.BreakJoint2Dy) return true;
-                if (type == ElementJointType.Fixed2Dz & options.BreakJoint2Dz) return true;
-                if (type == ElementJointType.Fixed2Du & options.Break2Du) return true;
-                if (type == ElementJointType.Fixed3D & options.BreakJoint3D) return true;
+                if (type == ElementJointType.Plate2Dy & options.BreakJoint2Dy) return true;
+                if (type == ElementJointType.Plate2Dz & options.BreakJoint2Dz) return true;
+                if (type == ElementJointType.Plate2Du & options.Break2Du) return true;
+                if (type == ElementJointType.Plate3D & options.BreakJoint3D) return true;
             }
 
             return false;

@@ -24,21 +24,21 @@ namespace DALTEDOR.Model.Plotter
 		private static readonly FemColor[] JointTypeBaseColors =
         {
             //none: white color
-	        FemColor.fc_white,
+	        FemColor.White,
             //1D: blue color 
-	        FemColor.fc_blue,
+	        FemColor.Blue,
             //2Dy and p2dy: green color
-	        FemColor.fc_green,
+	        FemColor.Green,
             //2Dz and p2dz: cyanColor color 
-	        FemColor.fc_cyan,
+	        FemColor.Aqua,
             //2Du and p2Du: red color
-	        FemColor.fc_red,
+	        FemColor.Red,
             //3D and p3D: darkgreen color
-	        FemColor.fc_darkgreen,
+	        FemColor.DarkGreen,
             //Friction: violetRed color
-	        FemColor.fc_mediumvioletred,
+	        FemColor.Purple,
             //B-P: Darkcyan color
-	        FemColor.fc_darkcyan
+	        FemColor.DarkBlue
         };
 
 		private readonly IModel _model;
@@ -78,7 +78,7 @@ namespace DALTEDOR.Model.Plotter
             }
             foreach (var item in allSelectedJonts)
             {
-                var colors = Context.Get().AppType == AppName.FEMAP ? FemColor.fc_black : GetBackgroundColor(item.Key);
+                var colors = Context.Get().AppType == AppName.Femap ? FemColor.Black : GetBackgroundColor(item.Key);
                 Context.Get().FemApplication().PutMultipleTextByColor(item.Value.Item1.ToArray(), item.Value.Item2.ToArray(), colors);
             }
 
@@ -90,12 +90,12 @@ namespace DALTEDOR.Model.Plotter
             switch (type)
             {
                 case JointType.None: return "";
-                case JointType.D1: return "1D";
-                case JointType.D2: return "2D";
-                case JointType.D3: return "3D";
-                case JointType.Friction: return "F";
-                case JointType.Bulky_Plate: return "B-P";
-                case JointType.User: return "User";
+                case JointType.Joint1D: return "1D";
+                case JointType.Joint2D: return "2D";
+                case JointType.Joint3D: return "3D";
+                case JointType.Free: return "F";
+                case JointType.PlateJoint: return "B-P";
+                case JointType.UserDefined: return "User";
                 default: return "";
             }
         }
@@ -276,18 +276,18 @@ namespace DALTEDOR.Model.Plotter
         {
             switch (type)
             {
-                case ElementJointType.D1: return "1D";
-                case ElementJointType.Dy2: return "2Du";
-                case ElementJointType.Py2: return "2Dy";
-                case ElementJointType.Pz2: return "2Dz";
-                case ElementJointType.D32: return "3D";
-                case ElementJointType.Py: return "P2Du";
-                case ElementJointType.Pyy: return "P2Dy";
-                case ElementJointType.Pzz: return "P2Dz";
-                case ElementJointType.PD3: return "P3D";
-                case ElementJointType.Bulky_Plate: return "B-P";
-                case ElementJointType.Friction: return "F";
-                case ElementJointType.User: return "User";
+                case ElementJointType.Joint1D: return "1D";
+                case ElementJointType.Joint2Du: return "2Du";
+                case ElementJointType.Joint2Dy: return "2Dy";
+                case ElementJointType.Joint2Dz: return "2Dz";
+                case ElementJointType.Joint3D: return "3D";
+                case ElementJointType.Plate2Du: return "P2Du";
+                case ElementJointType.Plate2Dy: return "P2Dy";
+                case ElementJointType.Plate2Dz: return "P2Dz";
+                case ElementJointType.Plate3D: return "P3D";
+                case ElementJointType.BeamPlate: return "B-P";
+                case ElementJointType.Free: return "F";
+                case ElementJointType.UserDefined: return "User";
                 case ElementJointType.None: return "None";
                 default: return "";
             }
@@ -377,9 +377,9 @@ namespace DALTEDOR.Model.Plotter
             var retDictionaryOfValues = new Dictionary<Tuple<ElementJointType, ElementJointType>, int>();
             var multi = 0;
 
-            for (var tempRow = ElementJointType.None; tempRow < ElementJointType.User; tempRow++)
+            for (var tempRow = ElementJointType.None; tempRow < ElementJointType.UserDefined; tempRow++)
             {
-                for (var tempCol = tempRow + 1; tempCol < ElementJointType.User; tempCol++)
+                for (var tempCol = tempRow + 1; tempCol < ElementJointType.UserDefined; tempCol++)
                 {
                     var item = new Tuple<ElementJointType, ElementJointType>(tempRow, tempCol);
                     retDictionaryOfValues.Add(item, multi);
@@ -394,11 +394,11 @@ namespace DALTEDOR.Model.Plotter
         {
             switch (type)
             {
-                case ElementJointType.User: return ElementJointType.Bulky_Plate;
-                case ElementJointType.Pyy: return ElementJointType.Py2;
-                case ElementJointType.Pzz: return ElementJointType.Pz2;
-                case ElementJointType.Py: return ElementJointType.Dy2;
-                case ElementJointType.PD3: return ElementJointType.D32;
+                case ElementJointType.UserDefined: return ElementJointType.BeamPlate;
+                case ElementJointType.Plate2Dy: return ElementJointType.Joint2Dy;
+                case ElementJointType.Plate2Dz: return ElementJointType.Joint2Dz;
+                case ElementJointType.Plate2Du: return ElementJointType.Joint2Du;
+                case ElementJointType.Plate3D: return ElementJointType.Joint3D;
                 default: return type;
             }
         }
@@ -415,33 +415,33 @@ namespace DALTEDOR.Model.Plotter
             switch (type)
             {
                 //none: white color
-                case ElementJointType.None: return FemColor.fc_white;
+                case ElementJointType.None: return FemColor.White;
                 //1D: blue color 
-                case ElementJointType.D1: return FemColor.fc_blue;
+                case ElementJointType.Joint1D: return FemColor.Blue;
                 //2Dy and p2dy: green color
-                case ElementJointType.Py2:
-                case ElementJointType.Pyy:
-                    return FemColor.fc_green;
+                case ElementJointType.Joint2Dy:
+                case ElementJointType.Plate2Dy:
+                    return FemColor.Green;
                 //2Dz and p2dz: cyanColor color 
-                case ElementJointType.Pz2:
-                case ElementJointType.Pzz:
-                    return FemColor.fc_cyan;
+                case ElementJointType.Joint2Dz:
+                case ElementJointType.Plate2Dz:
+                    return FemColor.Aqua;
                 //2Du and p2Du: red color
-                case ElementJointType.Dy2:
-                case ElementJointType.Py:
-                    return FemColor.fc_red;
+                case ElementJointType.Joint2Du:
+                case ElementJointType.Plate2Du:
+                    return FemColor.Red;
                 //3D and p3D: darkgreen color
-                case ElementJointType.D32:
-                case ElementJointType.PD3:
-                    return FemColor.fc_darkgreen;
+                case ElementJointType.Joint3D:
+                case ElementJointType.Plate3D:
+                    return FemColor.DarkGreen;
                 //B-P: darkdyan color
-                case ElementJointType.Bulky_Plate: return FemColor.fc_darkcyan;
+                case ElementJointType.BeamPlate: return FemColor.DarkBlue;
                 //User: darkcyan color
-                case ElementJointType.User: return FemColor.fc_darkcyan;
+                case ElementJointType.UserDefined: return FemColor.DarkBlue;
                 //Friction: mediumvioletred color
-                case ElementJointType.Friction: return FemColor.fc_mediumvioletred;
+                case ElementJointType.Free: return FemColor.Purple;
                 //incorrect value
-                default: return FemColor.fc_black;
+                default: return FemColor.Black;
             }
         }
 
@@ -450,21 +450,21 @@ namespace DALTEDOR.Model.Plotter
             switch (color)
             {
                 //none: white color
-                case FemColor.fc_white: return ElementJointType.None;
+                case FemColor.White: return ElementJointType.None;
                 //1D: blue color
-                case FemColor.fc_blue: return ElementJointType.D1;
+                case FemColor.Blue: return ElementJointType.Joint1D;
                 //2Dy and p2dy: green color
-                case FemColor.fc_green: return ElementJointType.Py2;
+                case FemColor.Green: return ElementJointType.Joint2Dy;
                 //2Dz and p2dz: cyanColor color
-                case FemColor.fc_cyan: return ElementJointType.Pz2;
+                case FemColor.Aqua: return ElementJointType.Joint2Dz;
                 //2Du and p2Du: red color
-                case FemColor.fc_red: return ElementJointType.Dy2;
+                case FemColor.Red: return ElementJointType.Joint2Du;
                 //3D and p3D: darkgreen color
-                case FemColor.fc_darkgreen: return ElementJointType.D32;
+                case FemColor.DarkGreen: return ElementJointType.Joint3D;
                 //B-P: darkcyan color
-                case FemColor.fc_darkcyan: return ElementJointType.Bulky_Plate;
+                case FemColor.DarkBlue: return ElementJointType.BeamPlate;
                 //Friction: mediumvioletred color
-                case FemColor.fc_mediumvioletred: return ElementJointType.Friction;
+                case FemColor.Purple: return ElementJointType.Free;
 
                 default: return ElementJointType.None;
             }
@@ -475,21 +475,21 @@ namespace DALTEDOR.Model.Plotter
             switch (type)
             {
                 //none: white color
-                case JointType.None: return FemColor.fc_white;
+                case JointType.None: return FemColor.White;
                 //1D: blue color 
-                case JointType.D1: return FemColor.fc_blue;
+                case JointType.Joint1D: return FemColor.Blue;
                 //2D: green color
-                case JointType.D2: return FemColor.fc_green;
+                case JointType.Joint2D: return FemColor.Green;
                 //3D: darkgreen color
-                case JointType.D3: return FemColor.fc_darkgreen;
+                case JointType.Joint3D: return FemColor.DarkGreen;
                 //B-P: Darkcyan color
-                case JointType.Bulky_Plate: return FemColor.fc_darkcyan;
+                case JointType.PlateJoint: return FemColor.DarkBlue;
                 //User: darkcyan color
-                case JointType.User: return FemColor.fc_darkcyan;
+                case JointType.UserDefined: return FemColor.DarkBlue;
                 //Friction: mediumvioletred color
-                case JointType.Friction: return FemColor.fc_mediumvioletred;
+                case JointType.Free: return FemColor.Purple;
                 //incorrect value
-                default: return FemColor.fc_black;
+                default: return FemColor.Black;
             }
         }
 
@@ -498,21 +498,21 @@ namespace DALTEDOR.Model.Plotter
             var jointsOnlySet = new EntitySet(_model.Elements.MaximumId, elementsIDs.ToArray());
             var elementsIdsHelper = new List<int>();
 
-            if (selectedTypes.Contains(ElementJointType.Dy2))
-                elementsIdsHelper.AddRange(_finder.GetElementsIdsByJointType(ElementJointType.Dy2));
-            if (selectedTypes.Contains(ElementJointType.Py2))
-                elementsIdsHelper.AddRange(_finder.GetElementsIdsByJointType(ElementJointType.Py2));
-            if (selectedTypes.Contains(ElementJointType.Pz2))
-                elementsIdsHelper.AddRange(_finder.GetElementsIdsByJointType(ElementJointType.Pz2));
-            if (selectedTypes.Contains(ElementJointType.Pyy))
-                elementsIdsHelper.AddRange(_finder.GetElementsIdsByJointType(ElementJointType.Pyy));
-            if (selectedTypes.Contains(ElementJointType.Pzz))
-                elementsIdsHelper.AddRange(_finder.GetElementsIdsByJointType(ElementJointType.Pzz));
-            if (selectedTypes.Contains(ElementJointType.Py))
-                elementsIdsHelper.AddRange(_finder.GetElementsIdsByJointType(ElementJointType.Py));
+            if (selectedTypes.Contains(ElementJointType.Joint2Du))
+                elementsIdsHelper.AddRange(_finder.GetElementsIdsByJointType(ElementJointType.Joint2Du));
+            if (selectedTypes.Contains(ElementJointType.Joint2Dy))
+                elementsIdsHelper.AddRange(_finder.GetElementsIdsByJointType(ElementJointType.Joint2Dy));
+            if (selectedTypes.Contains(ElementJointType.Joint2Dz))
+                elementsIdsHelper.AddRange(_finder.GetElementsIdsByJointType(ElementJointType.Joint2Dz));
+            if (selectedTypes.Contains(ElementJointType.Plate2Dy))
+                elementsIdsHelper.AddRange(_finder.GetElementsIdsByJointType(ElementJointType.Plate2Dy));
+            if (selectedTypes.Contains(ElementJointType.Plate2Dz))
+                elementsIdsHelper.AddRange(_finder.GetElementsIdsByJointType(ElementJointType.Plate2Dz));
+            if (selectedTypes.Contains(ElementJointType.Plate2Du))
+                elementsIdsHelper.AddRange(_finder.GetElementsIdsByJointType(ElementJointType.Plate2Du));
 
             
-            if (showRelevant != JointPlotShowAxes.NoAxes && elementsIdsHelper.Count > 0)
+            if (showRelevant != JointPlotShowAxes.None && elementsIdsHelper.Count > 0)
             {
                 elementsIdsHelper = elementsIdsHelper.Distinct().ToList();
                 var jointElements = _model.Elements.GetEntities(elementsIdsHelper);
@@ -544,14 +544,14 @@ namespace DALTEDOR.Model.Plotter
 
                         if (showRelevant == JointPlotShowAxes.OnlyRelevant)
                         {
-                            if (data.Type == ElementJointType.Py2 || data.Type == ElementJointType.Pyy)
+                            if (data.Type == ElementJointType.Joint2Dy || data.Type == ElementJointType.Plate2Dy)
                             {
                                 arrowsPositions.AddRange(p);
                                 arrowsVectors.AddRange(element.YAxis);
                                 arrowsLengths.Add(shapedProperty.ShapeA.Height * 1.2);
-                                arrowsColors.Add(ArrowColor.Yellow);
+                                arrowsColors.Add(ArrowColor.Green);
                             }
-                            if (data.Type == ElementJointType.Pz2 || data.Type == ElementJointType.Pzz)
+                            if (data.Type == ElementJointType.Joint2Dz || data.Type == ElementJointType.Plate2Dz)
                             {
                                 arrowsPositions.AddRange(p);
                                 arrowsVectors.AddRange(element.ZAxis);
@@ -564,33 +564,33 @@ namespace DALTEDOR.Model.Plotter
                         //y - one color only
                         if (showRelevant == JointPlotShowAxes.OnlyY)
                         {
-                            if (data.Type == ElementJointType.Py2 ||
-                                    data.Type == ElementJointType.Pz2 ||
-                                    data.Type == ElementJointType.Dy2 ||
-                                    data.Type == ElementJointType.Pyy ||
-                                    data.Type == ElementJointType.Pzz ||
-                                    data.Type == ElementJointType.Py)
+                            if (data.Type == ElementJointType.Joint2Dy ||
+                                    data.Type == ElementJointType.Joint2Dz ||
+                                    data.Type == ElementJointType.Joint2Du ||
+                                    data.Type == ElementJointType.Plate2Dy ||
+                                    data.Type == ElementJointType.Plate2Dz ||
+                                    data.Type == ElementJointType.Plate2Du)
                             {
                                 arrowsPositions.AddRange(p);
                                 arrowsVectors.AddRange(element.YAxis);
                                 arrowsLengths.Add(shapedProperty.ShapeA.Height * 1.2);
-                                arrowsColors.Add(ArrowColor.Yellow);
+                                arrowsColors.Add(ArrowColor.Green);
                             }         
                         }
 
                         if (showRelevant == JointPlotShowAxes.Both)
                         {
-                            if (data.Type == ElementJointType.Py2 || 
-                                data.Type == ElementJointType.Pz2 || 
-                                data.Type == ElementJointType.Dy2 ||
-                                data.Type == ElementJointType.Pyy || 
-                                data.Type == ElementJointType.Pzz || 
-                                data.Type == ElementJointType.Py)
+                            if (data.Type == ElementJointType.Joint2Dy || 
+                                data.Type == ElementJointType.Joint2Dz || 
+                                data.Type == ElementJointType.Joint2Du ||
+                                data.Type == ElementJointType.Plate2Dy || 
+                                data.Type == ElementJointType.Plate2Dz || 
+                                data.Type == ElementJointType.Plate2Du)
                             {
                                 arrowsPositions.AddRange(p);
                                 arrowsVectors.AddRange(element.YAxis);
                                 arrowsLengths.Add(shapedProperty.ShapeA.Height * 1.2);
-                                arrowsColors.Add(ArrowColor.Yellow);
+                                arrowsColors.Add(ArrowColor.Green);
                                 arrowsPositions.AddRange(p);
                                 arrowsVectors.AddRange(element.ZAxis);
                                 arrowsLengths.Add(shapedProperty.ShapeA.Height * 1.2);
@@ -647,7 +647,7 @@ namespace DALTEDOR.Model.Plotter
         {
             Context.Get().FemApplication().DeleteText();
             var keysList = new List<string>();
-            for (var type = ElementJointType.None; type <= ElementJointType.PD3; type++) 
+            for (var type = ElementJointType.None; type <= ElementJointType.Plate3D; type++) 
                 keysList.Add(GetJointTypeString(type));
             
             var valuesList = new List<ElementJointType>();
@@ -672,7 +672,7 @@ namespace DALTEDOR.Model.Plotter
             for (var i = 0; i < noNoneKeys.Count; i++)
             {
                 var multi = 100 / (noNoneKeys.Count + 1);
-                var point = new[] { multi * (i + 1), Context.Get().AppType == AppName.FEMAP ? currentTopLine : BottomLine, 0.0 };
+                var point = new[] { multi * (i + 1), Context.Get().AppType == AppName.Femap ? currentTopLine : BottomLine, 0.0 };
                 Context.Get().FemApplication().PutTextsOnScreen(new[] { noNoneKeys[i] }, point, new[] { GetBackgroundColor(noNoneUniqueValues[i]) });
             }
         }

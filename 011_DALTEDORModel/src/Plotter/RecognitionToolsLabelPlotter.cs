@@ -30,7 +30,7 @@ namespace DALTEDOR.Model.Plotter
                 {
                     case PlotLabelType.None:
                         return true;
-                    case PlotLabelType.Beams:
+                    case PlotLabelType.Members:
 
                         IEnumerable<ModelInterface.Beam_Member_Finders.ISubMember> modelBeams =
                             tools.BeamMemberFinder.LengthTorsional.GetMembersByElementsIdsAllInMember(resultMap.Keys.ToArray());
@@ -48,14 +48,14 @@ namespace DALTEDOR.Model.Plotter
                         IEnumerable<ModelInterface.Weld_Finder.IWeld> modelWelds = tools.WeldFinder.GetWeldsByElementsIdsAllInWeld(resultMap.Keys.ToArray());
                         PutLabelsForItems(tools.Model, modelWelds, labelOptions, resultMap, nf);
                         break;
-                    case PlotLabelType.MinAndMax:
+                    case PlotLabelType.MinMax:
                         DisplayLabel(tools.Model, maxPeak, FemColor.Red, labelOptions.FontSize, nf);
                         DisplayLabel(tools.Model, minPeak, FemColor.Blue, labelOptions.FontSize, nf);
                         break;
-                    case PlotLabelType.MaxOnly:
+                    case PlotLabelType.Max:
                         DisplayLabel(tools.Model, maxPeak, FemColor.Red, labelOptions.FontSize, nf);
                         break;
-                    case PlotLabelType.MinOnly:
+                    case PlotLabelType.Min:
                         DisplayLabel(tools.Model, minPeak, FemColor.Blue, labelOptions.FontSize, nf);
                         break;
                     default:
@@ -289,11 +289,11 @@ namespace DALTEDOR.Model.Plotter
         {
             switch (sectionType)
             {
-                case SectionType.SectionX:
+                case SectionType.Frame:
                     return labelOptions.IncludeSectionsX;
-                case SectionType.SectionY:
+                case SectionType.Longitudinal:
                     return labelOptions.IncludeSectionsY;
-                case SectionType.SectionZ:
+                case SectionType.Deck:
                     return labelOptions.IncludeSectionsZ;
                 default:
                     // Section types other than X, Y and Z are never labelled.

@@ -306,8 +306,8 @@ namespace DALTEDOR.Model.Plotter
             int[] nodesId = model.GetNodesByElements(ids);
 
             // The group-add call is skipped only for the Ansys2025 application type.
-            if(Context.Get().AppType != AppName.Ansys2025)
-                DALTEDOR.FEM.Context.Get().FemApplication().AddEntitiesToGroup(MeshType.Ele, nodesId, false);
+            if(Context.Get().AppType != AppName.Ansys)
+                DALTEDOR.FEM.Context.Get().FemApplication().AddEntitiesToGroup(MeshType.Node, nodesId, false);
             
             // The ID and value arrays are parallel, with one value per element ID.
             DALTEDOR.FEM.Context.Get().FemApplication().PlotElementGroups(112, vectorTitle, vectorTitle, ids.ToArray(), values.ToArray(), bringToFront);
@@ -351,8 +351,8 @@ namespace DALTEDOR.Model.Plotter
 
             int[] nodesId = model.GetNodesByElements(ids);
 
-            if(Context.Get().AppType != AppName.Ansys2025)
-                DALTEDOR.FEM.Context.Get().FemApplication().AddEntitiesToGroup(MeshType.Ele, nodesId, false);
+            if(Context.Get().AppType != AppName.Ansys)
+                DALTEDOR.FEM.Context.Get().FemApplication().AddEntitiesToGroup(MeshType.Node, nodesId, false);
 
             string vectorTitle = GetVectorTitle(MemberLabelType.LengthCriteria);
 

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using ModelInterface;
-using ModelInterface.Aperture;
 using ModelInterface.Node;
-using ModelInterface.Section;
 using ModelInterface.Selection;
 using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.Entities.Items;
-using DALTEDOR.Model.Recognition.Panel;
 using DALTEDOR.Model.Selection;
 using SharedResources.Message;
 
@@ -43,13 +40,13 @@ namespace DALTEDOR.Model.Recognition
             {
                 // Even slots hold the lower bounds and odd slots the upper bounds, in x, y, z
                 // order, and both bounds are inclusive.
-                conditionCoordinates.Operations[2 * i] = ComparisonOperation.MoreOrEqual;
-                conditionCoordinates.Operations[2 * i + 1] = ComparisonOperation.LessOrEqual;
+                conditionCoordinates.Operations[2 * i] = ComparisonOperation.MoreEqual;
+                conditionCoordinates.Operations[2 * i + 1] = ComparisonOperation.LessEqual;
             }
             conditionCoordinates.OperationValues[0] = xMin; conditionCoordinates.OperationValues[1] = xMax;
             conditionCoordinates.OperationValues[2] = yMin; conditionCoordinates.OperationValues[3] = yMax;
             conditionCoordinates.OperationValues[4] = zMin; conditionCoordinates.OperationValues[5] = zMax;
-            var ndList = conditionCoordinates.Entities(MeshType.Platform, new NodeIndexSelector(model), recognitionTools);
+            var ndList = conditionCoordinates.Entities(MeshType.Node, new NodeIndexSelector(model), recognitionTools);
             var result = new INode[ndList.Length];
             for (var j = 0; j <= result.Length - 1; j++)
             {

@@ -58,7 +58,7 @@ namespace DALTEDOR.Model.Recognition
                     // checkedNodes filter, so only new nodes grow the group.
                     var localIds = isOutlineOnly ? GetAttachedEntitiesOnFreeEdge(model, tmpNodes, elementsFilter)
                         .Where(nodeId => sourceNodesSet.Contains(nodeId) && !checkedNodes.Contains(nodeId)).ToArray()
-                        : GetAttachedEntities(model, tmpNodes, MeshType._1D).Where(nodeId => sourceNodesSet.Contains(nodeId) && !checkedNodes.Contains(nodeId)).ToArray();
+                        : GetAttachedEntities(model, tmpNodes, MeshType.Node).Where(nodeId => sourceNodesSet.Contains(nodeId) && !checkedNodes.Contains(nodeId)).ToArray();
 
                     tmpNodes.Clear();
 
@@ -96,7 +96,7 @@ namespace DALTEDOR.Model.Recognition
                 var elementInNode = model.Nodes.GetById(nodeId).Elements;
                 // A neighbour counts only when an element of this node lists the two nodes as
                 // adjacent. Diagonal corners of a quad do not count.
-                var localIds = GetAttachedEntities(model, nodeId.GetArray(), MeshType._1D).Where(x => sourceNodesSet.Contains(x) && elementInNode.Any(el => el.AreNodesNeighbours(x, nodeId))).ToList();
+                var localIds = GetAttachedEntities(model, nodeId.GetArray(), MeshType.Node).Where(x => sourceNodesSet.Contains(x) && elementInNode.Any(el => el.AreNodesNeighbours(x, nodeId))).ToList();
                 if (localIds.Count < 2)
                 {
                     getNodesWithSingleConnection.Add(nodeId);
@@ -133,7 +133,7 @@ namespace DALTEDOR.Model.Recognition
                     count = group.Count;
                     var localIds = isOutlineOnly ? GetAttachedEntitiesOnFreeEdge(model, tmpNodes, elementsFilter)
                         .Where(nodeId => sourceNodesSet.Contains(nodeId) && !checkedNodes.Contains(nodeId)).ToArray()
-                        : GetAttachedEntities(model, tmpNodes, MeshType._1D).Where(nodeId => sourceNodesSet.Contains(nodeId) && !checkedNodes.Contains(nodeId) && lastNode.Any(node => node.Elements.Any((x => x.AreNodesNeighbours(node.Id, nodeId))))).ToArray();
+                        : GetAttachedEntities(model, tmpNodes, MeshType.Node).Where(nodeId => sourceNodesSet.Contains(nodeId) && !checkedNodes.Contains(nodeId) && lastNode.Any(node => node.Elements.Any((x => x.AreNodesNeighbours(node.Id, nodeId))))).ToArray();
 
                     tmpNodes.Clear();
 
@@ -203,7 +203,7 @@ namespace DALTEDOR.Model.Recognition
 
 
                 // Nodes with no neighbour inside the group cannot bend and are skipped.
-                var attachedEntities = GetAttachedEntities(model, nodeId.GetArray(), MeshType._1D).Where(id => id != nodeId && groupSet.Contains(id)).ToArray();
+                var attachedEntities = GetAttachedEntities(model, nodeId.GetArray(), MeshType.Node).Where(id => id != nodeId && groupSet.Contains(id)).ToArray();
                 if (attachedEntities.Length == 0)
                 {
                     continue;
@@ -519,7 +519,7 @@ namespace DALTEDOR.Model.Recognition
                 while (count != group.Count)
                 {
                     count = group.Count;
-                    var localElements = model.Elements.GetEntities(GetOnlyConnectedEntities(model, group, MeshType._2D, elementsFilter)
+                    var localElements = model.Elements.GetEntities(GetOnlyConnectedEntities(model, group, MeshType.Element, elementsFilter)
                         .Where(elementId => !checkedElements.Contains(elementId)));
 
                     // Group corner nodes are worked out again each round because the group grows
@@ -613,7 +613,7 @@ namespace DALTEDOR.Model.Recognition
         /// </summary>
         public static IEnumerable<int> GetAttachedEntities(IModel model, IEnumerable<int> ids, MeshType meshType)
         {
-            if (meshType == MeshType._1D)
+            if (meshType == MeshType.Node)
             {
                 return model.GetCornerNodesByElements(model.GetElementsByNodes(ids));
             }
@@ -660,7 +660,7 @@ namespace DALTEDOR.Model.Recognition
                         var neighbourNodeSurfaceElements = new HashSet<int>(model.ElementsInNode[neighbour.Id]);
                         var thisNodeSurfaceElements = new HashSet<int>(model.ElementsInNode[nodeId]);
 
-                        var shellsIds = model.GetElementsByTopology(DaltedorElementTopology.Quadrilateral, neighbourNodeSurfaceElements.Intersect(thisNodeSurfaceElements).Where(elementsFilter.Contains));
+                        var shellsIds = model.GetElementsByTopology(DaltedorElementTopology.Plane, neighbourNodeSurfaceElements.Intersect(thisNodeSurfaceElements).Where(elementsFilter.Contains));
                         if (shellsIds.Count() == 1)
                         {
                             result.Add(nodeId);
@@ -1228,7 +1228,7 @@ namespace DALTEDOR.Model.Recognition
 
             var ids = new HashSet<int>(inputIds);
 
-            return meshType == MeshType._2D ? model.GetElementsByNodes(model.GetCornerNodesByElements(ids)).Where(id => !ids.Contains(id) && entitiesFilter.Contains(id)) : model.GetNodesByElements(model.GetElementsByNodes(ids)).Where(id => !ids.Contains(id) && entitiesFilter.Contains(id));
+            return meshType == MeshType.Element ? model.GetElementsByNodes(model.GetCornerNodesByElements(ids)).Where(id => !ids.Contains(id) && entitiesFilter.Contains(id)) : model.GetNodesByElements(model.GetElementsByNodes(ids)).Where(id => !ids.Contains(id) && entitiesFilter.Contains(id));
 
 
 
@@ -1313,7 +1313,7 @@ namespace DALTEDOR.Model.Recognition
                     var openNodes = element.GetCornerNodesIds().Where(cornerNode => model.ElementsInNode[cornerNode].Count(inputElementIds.Contains) == 1);
                     edgeNodes.AddRange(openNodes);
                 }
-                else if (element.DaltedorTopology == DaltedorElementTopology.Quadrilateral)
+                else if (element.DaltedorTopology == DaltedorElementTopology.Plane)
                 {
                     var cornerNodes = element.GetCornerNodes();
 
@@ -1321,7 +1321,7 @@ namespace DALTEDOR.Model.Recognition
                     {
                         int[] arr1 = model.ElementsInNode[cornerNodes[i].Id].Where(inputElementIds.Contains).ToArray();
                         int[] arr2 = (i != cornerNodes.Length - 1) ? model.ElementsInNode[cornerNodes[i + 1].Id].Where(inputElementIds.Contains).ToArray() : model.ElementsInNode[cornerNodes[0].Id].Where(inputElementIds.Contains).ToArray();
-                        var commonArray = model.GetElementsByTopology(DaltedorElementTopology.Quadrilateral, SharedResources.Extention.IntersectWith(arr1, arr2));
+                        var commonArray = model.GetElementsByTopology(DaltedorElementTopology.Plane, SharedResources.Extention.IntersectWith(arr1, arr2));
 
                         if (commonArray.Count() == 1)
                         {
@@ -1427,7 +1427,7 @@ namespace DALTEDOR.Model.Recognition
         {
             var result = new double[3];
             var elements = model.Elements.GetEntities(elementIds)
-                .Where(elem => elem.DaltedorTopology == DaltedorElementTopology.Quadrilateral).Cast<FemFaceElement>().ToArray();
+                .Where(elem => elem.DaltedorTopology == DaltedorElementTopology.Plane).Cast<FemFaceElement>().ToArray();
 
             if (elements.Length == 0) return result;
 
@@ -1537,7 +1537,7 @@ namespace DALTEDOR.Model.Recognition
                 while (true)
                 {
                     var beforeGroupAdd = idsInPath.Count;
-                    var attachedNodesToGroup = new HashSet<int>(GetOnlyConnectedEntities(model, idsInPath, MeshType._1D, cornerNodesHashSet));
+                    var attachedNodesToGroup = new HashSet<int>(GetOnlyConnectedEntities(model, idsInPath, MeshType.Node, cornerNodesHashSet));
                     if (attachedNodesToGroup.Count == 0)
                     {
                         break;
@@ -1684,7 +1684,7 @@ namespace DALTEDOR.Model.Recognition
                 {
                     var beforeGroupAdd = idsInPath.Count;
                     var attachedNodesToGroup =
-                        new HashSet<int>(GetOnlyConnectedEntities(model, idsInPath, MeshType._1D, cornerNodesHashSet));
+                        new HashSet<int>(GetOnlyConnectedEntities(model, idsInPath, MeshType.Node, cornerNodesHashSet));
                     if (attachedNodesToGroup.Count == 0)
                     {
                         break;
@@ -1821,7 +1821,7 @@ namespace DALTEDOR.Model.Recognition
                 while (true)
                 {
                     var beforeGroupAdd = idsInPath.Count;
-                    var attachedNodesToGroup = new HashSet<int>(GetOnlyConnectedEntities(model, idsInPath, MeshType._1D, cornerNodesHashSet));
+                    var attachedNodesToGroup = new HashSet<int>(GetOnlyConnectedEntities(model, idsInPath, MeshType.Node, cornerNodesHashSet));
                     if (attachedNodesToGroup.Count == 0)
                     {
                         break;
@@ -2168,7 +2168,7 @@ namespace DALTEDOR.Model.Recognition
             foreach (var element in model.Elements)
             {
                 List<INode> cornerNodes = element.Nodes;
-                if (element.DaltedorTopology != DaltedorElementTopology.Quadrilateral)
+                if (element.DaltedorTopology != DaltedorElementTopology.Plane)
                 {
                     continue;
                 }

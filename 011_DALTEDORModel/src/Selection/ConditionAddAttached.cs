@@ -18,7 +18,7 @@ namespace DALTEDOR.Model.Selection
         /// </summary>
         public override ConditionOperation Operation
         {
-            get => ConditionOperation.Plus;
+            get => ConditionOperation.Add;
             set {}
         }
 

@@ -30,17 +30,17 @@ namespace DALTEDOR.Model.Selection
 
 		private static readonly Dictionary<int, ShapeType> PropertyIdType = new Dictionary<int, ShapeType>
 		{
-			{ 1, ShapeType.CircularSolid },
-			{ 2, ShapeType.CircularTube },
-			{ 3, ShapeType.RectangularSolid },
-			{ 4, ShapeType.RectangularTube },
-			{ 5, ShapeType.Channel },
-			{ 6, ShapeType.IBeam },
-			{ 7, ShapeType.TBeam },
-			{ 8, ShapeType.AngleB },
-			{ 9, ShapeType.ZBeam },
-			{ 10, ShapeType.Hat },
-			{ 11, ShapeType.Unknown }
+			{ 1, ShapeType.CircularBarSection },
+			{ 2, ShapeType.CircularTubeSection },
+			{ 3, ShapeType.RectangularBarSection },
+			{ 4, ShapeType.RectangularTubeSection },
+			{ 5, ShapeType.ChannelSection },
+			{ 6, ShapeType.Ishape },
+			{ 7, ShapeType.Tshape },
+			{ 8, ShapeType.AngleSection },
+			{ 9, ShapeType.ZSection },
+			{ 10, ShapeType.AnsysHatSection },
+			{ 11, ShapeType.SectionUnknown }
 		};
 		#endregion
 		#region ICondition Members
@@ -52,7 +52,7 @@ namespace DALTEDOR.Model.Selection
 
 		public override ConditionType Type
 		{
-			get { return ConditionType.PropertyShape; }
+			get { return ConditionType.PropertyShapes; }
 		}
 
         public ConditionAnsysPropertyShape(IModel model):base(model)
@@ -90,14 +90,14 @@ namespace DALTEDOR.Model.Selection
         SetOperation(operation);
         var shapesIds = new List<int>();
         
-        if (shapeFamily.HasFlag(ShapeFamily.Circle)) shapesIds.Add(2);
+        if (shapeFamily.HasFlag(ShapeFamily.CircularBar)) shapesIds.Add(2);
         if (shapeFamily.HasFlag(ShapeFamily.CircularTube)) shapesIds.Add(4);
-        if (shapeFamily.HasFlag(ShapeFamily.Rectangle)) shapesIds.Add(6);
+        if (shapeFamily.HasFlag(ShapeFamily.RectangularBar)) shapesIds.Add(6);
         if (shapeFamily.HasFlag(ShapeFamily.RectangularTube)) shapesIds.Add(5);
         if (shapeFamily.HasFlag(ShapeFamily.Channel)) shapesIds.Add(8);
-        if (shapeFamily.HasFlag(ShapeFamily.IBeam)) shapesIds.Add(7);
-        if (shapeFamily.HasFlag(ShapeFamily.TBeam)) shapesIds.AddRange(new[] { 1 });
-        if (shapeFamily.HasFlag(ShapeFamily.LBeam)) shapesIds.AddRange(new[] { 3 });
+        if (shapeFamily.HasFlag(ShapeFamily.Ibeam)) shapesIds.Add(7);
+        if (shapeFamily.HasFlag(ShapeFamily.TeeShape)) shapesIds.AddRange(new[] { 1 });
+        if (shapeFamily.HasFlag(ShapeFamily.Angle)) shapesIds.AddRange(new[] { 3 });
 
         _objectIDs = shapesIds.ToArray();
     }
@@ -170,38 +170,38 @@ namespace DALTEDOR.Model.Selection
             // Chan1, Chan2 and Chan as well as itself.
             switch (type)
             {
-                case ShapeType.CircularSolid:
-                    return elemPropetyType == ShapeType.CBar || elemPropetyType == ShapeType.CircularSolid;
-                case ShapeType.CircularTube:
-                    return elemPropetyType == ShapeType.CTube || elemPropetyType == ShapeType.CircularTube;
-                case ShapeType.RectangularSolid:
-                    return elemPropetyType == ShapeType.RBar || elemPropetyType == ShapeType.RectangularSolid;
-                case ShapeType.RectangularTube:
-                    return elemPropetyType == ShapeType.Box || elemPropetyType == ShapeType.RectangularTube;
-                case ShapeType.Channel:
-                    return elemPropetyType == ShapeType.Chan1 || elemPropetyType == ShapeType.Chan2 ||
-                           elemPropetyType == ShapeType.Chan;
-                case ShapeType.IBeam:
-                    return elemPropetyType == ShapeType.HBeam || elemPropetyType == ShapeType.I1 || elemPropetyType == ShapeType.IBeam;
-                case ShapeType.TBeam:
-                    return elemPropetyType == ShapeType.Tee || elemPropetyType == ShapeType.TBeam ||
-                           elemPropetyType == ShapeType.T1 || elemPropetyType == ShapeType.T2;
-                case ShapeType.AngleB:
-                    return elemPropetyType == ShapeType.LBar || elemPropetyType == ShapeType.AngleB;
-                case ShapeType.ZBeam:
-                    return elemPropetyType == ShapeType.ZBeam || elemPropetyType == ShapeType.Zee;
-                case ShapeType.Hat:
-                    return elemPropetyType == ShapeType.HatSection || elemPropetyType == ShapeType.Hat ||
-                           elemPropetyType == ShapeType.Hat1 || elemPropetyType == ShapeType.DoubleHat;
-                case ShapeType.Unknown:
-                    return elemPropetyType == ShapeType.Unknown;
+                case ShapeType.CircularBarSection:
+                    return elemPropetyType == ShapeType.NastranRodSection || elemPropetyType == ShapeType.CircularBarSection;
+                case ShapeType.CircularTubeSection:
+                    return elemPropetyType == ShapeType.NastranTubeSection || elemPropetyType == ShapeType.CircularTubeSection;
+                case ShapeType.RectangularBarSection:
+                    return elemPropetyType == ShapeType.NastranBarSection || elemPropetyType == ShapeType.RectangularBarSection;
+                case ShapeType.RectangularTubeSection:
+                    return elemPropetyType == ShapeType.NastranBoxSection || elemPropetyType == ShapeType.RectangularTubeSection;
+                case ShapeType.ChannelSection:
+                    return elemPropetyType == ShapeType.NastranChan1Section || elemPropetyType == ShapeType.NastranChan2Section ||
+                           elemPropetyType == ShapeType.NastranChanSection;
+                case ShapeType.Ishape:
+                    return elemPropetyType == ShapeType.NastranHSection || elemPropetyType == ShapeType.NastranI1Section || elemPropetyType == ShapeType.Ishape;
+                case ShapeType.Tshape:
+                    return elemPropetyType == ShapeType.NastranTSection || elemPropetyType == ShapeType.Tshape ||
+                           elemPropetyType == ShapeType.NastranT1Section || elemPropetyType == ShapeType.NastranT2Section;
+                case ShapeType.AngleSection:
+                    return elemPropetyType == ShapeType.NastranLSection || elemPropetyType == ShapeType.AngleSection;
+                case ShapeType.ZSection:
+                    return elemPropetyType == ShapeType.ZSection || elemPropetyType == ShapeType.NastranZSection;
+                case ShapeType.AnsysHatSection:
+                    return elemPropetyType == ShapeType.HatSection || elemPropetyType == ShapeType.AnsysHatSection ||
+                           elemPropetyType == ShapeType.NastranHat1Section || elemPropetyType == ShapeType.NastranHatSection;
+                case ShapeType.SectionUnknown:
+                    return elemPropetyType == ShapeType.SectionUnknown;
                 // These types are never used as categories by PropertyIdType, so they only match
                 // through the exact equality check above.
-                case ShapeType.LBar:
-                case ShapeType.Tee:
+                case ShapeType.NastranLSection:
+                case ShapeType.NastranTSection:
                 case ShapeType.HatSection:
-                case ShapeType.Chan:
-                case ShapeType.Cross:
+                case ShapeType.NastranChanSection:
+                case ShapeType.NastranCrossSection:
                     break;
             }
             return false;

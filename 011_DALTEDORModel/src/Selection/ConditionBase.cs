@@ -6,9 +6,6 @@ using ModelInterface.Shape;
 namespace DALTEDOR.Model.Selection
 {
     using FEM;
-    using DALTEDOR.Model.Selection.FEMap;
-    using DALTEDOR.Model.Selection.Nx;
-    using DALTEDOR.Model.Selection.Ansys;
 
     /// <summary>
     /// Basic conditions of GroupSelection.
@@ -37,13 +34,13 @@ namespace DALTEDOR.Model.Selection
             {
                 switch (Operation)
                 {
-                    case ConditionOperation.Plus:
+                    case ConditionOperation.Add:
                         return " + ";
-                    case ConditionOperation.Minus:
+                    case ConditionOperation.Remove:
                         return " - ";
-                    case ConditionOperation.Multiply:
+                    case ConditionOperation.Reselect:
                         return " x ";
-                    case ConditionOperation.Invert:
+                    case ConditionOperation.Invertion:
                         return " R ";
                     default:
                         return "";
@@ -51,7 +48,7 @@ namespace DALTEDOR.Model.Selection
             }
         }
 
-        public virtual ConditionType Type => ConditionType.UserDefined;
+        public virtual ConditionType Type => ConditionType.None;
 
         #endregion
 

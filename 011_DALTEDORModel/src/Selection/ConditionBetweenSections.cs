@@ -27,7 +27,7 @@ namespace DALTEDOR.Model.Selection
         /// The operation is fixed as Replace; the setter ignores assignments, including those from
         /// Clone and Edit.
         /// </summary>
-        public override ConditionOperation Operation { get => ConditionOperation.Replace; set { } }
+        public override ConditionOperation Operation { get => ConditionOperation.Add; set { } }
         public IPanelFinderSection EndASection(IRecognitionTools recognitionTools) 
         {
             return recognitionTools.StiffenedPanelFinder.Sections.GetById(EndASectionId);
@@ -73,8 +73,8 @@ namespace DALTEDOR.Model.Selection
             var axis = GetAxis(endASection.Type);
             // Inclusive bounds widen the range by Tolerance and exclusive bounds narrow it. With A
             // at 10 and inclusion on, a centre at 9.9999995 still passes.
-            var firstComparison = IncludeEndASectionElements ? ComparisonOperation.GreaterOrEqual : ComparisonOperation.Greater;
-            var secondComparison = IncludeEndBSectionElements ? ComparisonOperation.LessOrEqual : ComparisonOperation.Less;
+            var firstComparison = IncludeEndASectionElements ? ComparisonOperation.MoreEqual : ComparisonOperation.More;
+            var secondComparison = IncludeEndBSectionElements ? ComparisonOperation.LessEqual : ComparisonOperation.Less;
             return Model.Elements.Where(x => NodeSatisfyCondition(x.GetCenterArray, axis, firstComparison, endASection.Coordinate) && NodeSatisfyCondition(x.GetCenterArray, axis, secondComparison, endBSection.Coordinate)).Select(x => x.Id).ToArray();
         }
 
@@ -84,13 +84,13 @@ namespace DALTEDOR.Model.Selection
             var result = Axis.X;
             switch (sectionType)
             {
-                case SectionType.X:
+                case SectionType.Frame:
                     result = Axis.X; ;
                     break;
-                case SectionType.Y:
+                case SectionType.Longitudinal:
                     result = Axis.Y;
                     break;
-                case SectionType.Z:
+                case SectionType.Deck:
                     result = Axis.Z;
                     break;
             }
@@ -102,7 +102,7 @@ namespace DALTEDOR.Model.Selection
             var elementIDs = GetElementIDs(recognitionTools);
             // For averaged-node meshes, the nodes of the selected elements are returned instead of
             // element ids.
-            if (meshType == MeshType.NodeListAvepoint)
+            if (meshType == MeshType.Node)
             {
                 return Model.GetNodesByElements(elementIDs);
             }
@@ -118,15 +118,15 @@ namespace DALTEDOR.Model.Selection
                     // The axis enum value is used directly as the index into the centre array, so
                     // X, Y and Z must be 0, 1 and 2.
                     return center[(int)axis] < coordinate - Tolerance;
-                case ComparisonOperation.Greater:
+                case ComparisonOperation.More:
                     return center[(int)axis] > coordinate + Tolerance;
-                case ComparisonOperation.LessOrEqual:
+                case ComparisonOperation.LessEqual:
                     return center[(int)axis] <= coordinate + Tolerance;
-                case ComparisonOperation.GreaterOrEqual:
+                case ComparisonOperation.MoreEqual:
                     return center[(int)axis] >= coordinate - Tolerance;
-                case ComparisonOperation.Outside:
+                case ComparisonOperation.NotEqual:
                     return !(coordinate - Tolerance < center[(int)axis]) || !(center[(int)axis] < coordinate + Tolerance);
-                case ComparisonOperation.Inside:
+                case ComparisonOperation.Equal:
                     return coordinate - Tolerance < center[(int)axis] && center[(int)axis] < coordinate + Tolerance;
                 default:
                     return false;

@@ -16,7 +16,6 @@ using DALTEDOR.Collections.Collections;
 using DALTEDOR.FEM;
 using DALTEDOR.Collections.Collections.Entity;
 using SharedResources;
-using SharedResources.Enums;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,7 +54,7 @@ namespace DALTEDOR.Model.Selection
 
         public ConditionObjectType ObjectType { get; set; }
 
-        public override ConditionType Type => ConditionType.ByText;
+        public override ConditionType Type => ConditionType.ConditionByText;
 
         // Fields
         private readonly List<IComponent> _componentsObjects = new List<IComponent>();
@@ -185,47 +184,47 @@ namespace DALTEDOR.Model.Selection
         {
             switch (ObjectType)
             {
-                case ConditionObjectType.Element:
+                case ConditionObjectType.Elements:
                     return Model.Elements.GetIds();
                 case ConditionObjectType.Material:
                     return Model.Materials.GetIds();
-                case ConditionObjectType.Property:
+                case ConditionObjectType.Prop:
                     return Model.Properties.GetIds();
                 case ConditionObjectType.Component:
                     return Model.Components.GetIds();
-                case ConditionObjectType.Node:
+                case ConditionObjectType.Nodes:
                     return Model.Nodes.GetIds();
                 case ConditionObjectType.Constraint:
                     return Model.Constraints.GetIds();
                 case ConditionObjectType.FemLoad:
                     return Model.FemapLoads.GetIds();
-                case ConditionObjectType.BeamMember:
+                case ConditionObjectType.BeamMembers:
                     return recognitionTools.BeamMemberFinder.BeamMembers.GetIds();
-                case ConditionObjectType.Weld:
+                case ConditionObjectType.SelectedWelds:
                     return recognitionTools.WeldFinder.Welds.GetIds();
-                case ConditionObjectType.Joint:
+                case ConditionObjectType.Joints:
                     return recognitionTools.JointFinder.Joints.Keys.ToArray();
-                case ConditionObjectType.PanelSection:
+                case ConditionObjectType.Sections:
                     return recognitionTools.StiffenedPanelFinder.Sections.GetIds();
-                case ConditionObjectType.BeamSection:
+                case ConditionObjectType.BeamSections:
                     return recognitionTools.BeamSectionsFinder.BeamSections.GetIds();
-                case ConditionObjectType.Connections:
+                case ConditionObjectType.SelectedConnections:
                     return recognitionTools.ConnectionFinder.Connections.GetIds();
 
                 // These object types have no ID collection here. An empty array makes GetIds
                 // resolve to nothing for them, whatever text was typed.
                 case ConditionObjectType.ElementType:
-                case ConditionObjectType.ElementShape:
+                case ConditionObjectType.ElementTopology:
                 case ConditionObjectType.Group:
-                case ConditionObjectType.AllWeldsIntersection:
+                case ConditionObjectType.AllWeldsintersection:
                 case ConditionObjectType.AllWeldsWithoutIntersection:
-                case ConditionObjectType.AllWeldsTip:
-                case ConditionObjectType.AllWeldsException:
-                case ConditionObjectType.AllWeldsExceptionFree:
-                case ConditionObjectType.SectionCustom:
-                case ConditionObjectType.SectionX:
-                case ConditionObjectType.SectionZ:
-                case ConditionObjectType.SectionY:
+                case ConditionObjectType.AllWeldsTips:
+                case ConditionObjectType.AllWeldsExceptions:
+                case ConditionObjectType.AllWeldsExceptionsAndFreeEdges:
+                case ConditionObjectType.SectionCustomObsolete:
+                case ConditionObjectType.SectionXObsolete:
+                case ConditionObjectType.SectionZObsolete:
+                case ConditionObjectType.SectionYObsolete:
                     return new int[0];
             }
             return new int[0];
@@ -244,7 +243,7 @@ namespace DALTEDOR.Model.Selection
             var resultString = "";
             // Elements and nodes are described by number. Other types are described by the single
             // item's title, or by a count and type name.
-            bool ignoreDesc = ObjectType == ConditionObjectType.Element || ObjectType == ConditionObjectType.Node;
+            bool ignoreDesc = ObjectType == ConditionObjectType.Elements || ObjectType == ConditionObjectType.Nodes;
             if (ignoreDesc)
             {
                 if (ids.Length == 1)
@@ -299,9 +298,9 @@ namespace DALTEDOR.Model.Selection
                     return numberText + Resources.Menu_Components;
                 case ConditionObjectType.Constraint:
                     return numberText + Resources.Menu_Constraints;
-                case ConditionObjectType.Element:
+                case ConditionObjectType.Elements:
                     return numberText + Resources.Selection_TypeElements;
-                case ConditionObjectType.ElementShape:
+                case ConditionObjectType.ElementTopology:
                     return numberText + Resources.Selector_Shapes;
                 case ConditionObjectType.ElementType:
                     return numberText + Resources.Selector_Types;
@@ -311,44 +310,44 @@ namespace DALTEDOR.Model.Selection
                     return numberText + Context.Get().GetGroupsTitle();
                 case ConditionObjectType.Material:
                     return numberText + Resources.Menu_Materials;
-                case ConditionObjectType.Node:
+                case ConditionObjectType.Nodes:
                     return numberText + Resources.Selection_TypeNodes;
-                case ConditionObjectType.Property:
+                case ConditionObjectType.Prop:
                     return numberText + Resources.Report_Properties;
-                case ConditionObjectType.SectionCustomShape:
+                case ConditionObjectType.PropertyShape:
                     return numberText + Resources.Selector_Shapes;
-                case ConditionObjectType.SectionX:
+                case ConditionObjectType.SectionXObsolete:
                     return numberText + Resources.Selector_SectionsX;
-                case ConditionObjectType.SectionY:
+                case ConditionObjectType.SectionYObsolete:
                     return numberText + Resources.Selector_SectionsY;
-                case ConditionObjectType.SectionZ:
+                case ConditionObjectType.SectionZObsolete:
                     return numberText + Resources.Selector_SectionsZ;
-                case ConditionObjectType.SectionCustom:
+                case ConditionObjectType.SectionCustomObsolete:
                     return numberText + Resources.Selector_SectionsCustom;
                 // The all-welds types return a fixed caption with no count.
-                case ConditionObjectType.AllWeldsIntersection:
+                case ConditionObjectType.AllWeldsintersection:
                     return Resources.AllWelds;
                 case ConditionObjectType.AllWeldsWithoutIntersection:
                     return Resources.Selector_All_Welds_Intersection;
-                case ConditionObjectType.AllWeldsTip:
+                case ConditionObjectType.AllWeldsTips:
                     return Resources.Selector_All_Welds_Without_Intersection;
-                case ConditionObjectType.AllWeldsException:
+                case ConditionObjectType.AllWeldsExceptions:
                     return Resources.Selector_All_Welds_Tips;
-                case ConditionObjectType.AllWeldsExceptionFree:
+                case ConditionObjectType.AllWeldsExceptionsAndFreeEdges:
                     return Resources.Selector_All_Welds_Exceptions;
-                case ConditionObjectType.AllWeldsExceptionBefore:
+                case ConditionObjectType.AllWeldsFreeEdges:
                     return Resources.Selector_All_Welds_Exceptions_Free_Edge;
-                case ConditionObjectType.BeamMember:
+                case ConditionObjectType.BeamMembers:
                     return numberText + Resources.BeamMembers;
-                case ConditionObjectType.BeamSection:
+                case ConditionObjectType.BeamSections:
                     return numberText + Resources.BeamSections;
-                case ConditionObjectType.Weld:
+                case ConditionObjectType.SelectedWelds:
                     return numberText + Resources.Welds;
-                case ConditionObjectType.Connections:
+                case ConditionObjectType.SelectedConnections:
                     return numberText + Resources.Connections;
-                case ConditionObjectType.Joint:
+                case ConditionObjectType.Joints:
                     return numberText + Resources.Joints;
-                case ConditionObjectType.PanelSection:
+                case ConditionObjectType.Sections:
                     return numberText + Resources.Report_Sections;
             }
             // Any object type not listed above reads as "-".
@@ -366,9 +365,9 @@ namespace DALTEDOR.Model.Selection
                     return Resources.Component;
                 case ConditionObjectType.Constraint:
                     return Resources.Menu_Constraints;
-                case ConditionObjectType.Element:
+                case ConditionObjectType.Elements:
                     return Resources.Element;
-                case ConditionObjectType.ElementShape:
+                case ConditionObjectType.ElementTopology:
                     return Resources.Report_Shape;
                 case ConditionObjectType.ElementType:
                     return Resources.Report_Type;
@@ -378,43 +377,43 @@ namespace DALTEDOR.Model.Selection
                     return Context.Get().GetSingleGroupTitle();
                 case ConditionObjectType.Material:
                     return Resources.Material;
-                case ConditionObjectType.Node:
+                case ConditionObjectType.Nodes:
                     return Resources.Menu_Node;
-                case ConditionObjectType.Property:
+                case ConditionObjectType.Prop:
                     return Resources.Prop;
-                case ConditionObjectType.SectionCustomShape:
+                case ConditionObjectType.PropertyShape:
                     return Resources.Report_Shape;
-                case ConditionObjectType.SectionX:
+                case ConditionObjectType.SectionXObsolete:
                     return Resources.PF_SectionX;
-                case ConditionObjectType.SectionY:
+                case ConditionObjectType.SectionYObsolete:
                     return Resources.PF_SectionY;
-                case ConditionObjectType.SectionZ:
+                case ConditionObjectType.SectionZObsolete:
                     return Resources.PF_SectionZ;
-                case ConditionObjectType.SectionCustom:
+                case ConditionObjectType.SectionCustomObsolete:
                     return Resources.PF_SectionCustom;
-                case ConditionObjectType.AllWeldsIntersection:
+                case ConditionObjectType.AllWeldsintersection:
                     return Resources.AllWelds;
                 case ConditionObjectType.AllWeldsWithoutIntersection:
                     return Resources.Selector_All_Welds_Intersection;
-                case ConditionObjectType.AllWeldsTip:
+                case ConditionObjectType.AllWeldsTips:
                     return Resources.Selector_All_Welds_Without_Intersection;
-                case ConditionObjectType.AllWeldsException:
+                case ConditionObjectType.AllWeldsExceptions:
                     return Resources.Selector_All_Welds_Tips;
-                case ConditionObjectType.AllWeldsExceptionFree:
+                case ConditionObjectType.AllWeldsExceptionsAndFreeEdges:
                     return Resources.Selector_All_Welds_Exceptions;
-                case ConditionObjectType.AllWeldsExceptionBefore:
+                case ConditionObjectType.AllWeldsFreeEdges:
                     return Resources.Selector_All_Welds_Exceptions_Free_Edge;
-                case ConditionObjectType.BeamMember:
+                case ConditionObjectType.BeamMembers:
                     return Resources.Beam_Member;
-                case ConditionObjectType.BeamSection:
+                case ConditionObjectType.BeamSections:
                     return Resources.BeamSection;
-                case ConditionObjectType.Weld:
+                case ConditionObjectType.SelectedWelds:
                     return Resources.Weld;
-                case ConditionObjectType.Connections:
+                case ConditionObjectType.SelectedConnections:
                     return Resources.Connections;
-                case ConditionObjectType.Joint:
+                case ConditionObjectType.Joints:
                     return Resources.Joint;
-                case ConditionObjectType.PanelSection:
+                case ConditionObjectType.Sections:
                     return Resources.Report_Section;
                 default:
                     return "-";
@@ -456,7 +455,7 @@ namespace DALTEDOR.Model.Selection
                         if (id < ElementTypesTitles.Length)
                             return ElementTypesTitles[id];
                         break;
-                    case ConditionObjectType.ElementShape:
+                    case ConditionObjectType.ElementTopology:
                         if (id < ElementTopologyTitles.Length)
                             return Resources.Topology + " '" + ElementTopologyTitles[id] + "'";
                         break;
@@ -465,7 +464,7 @@ namespace DALTEDOR.Model.Selection
                         if (material != null)
                             return material.EntityTypeIdTitle;
                         break;
-                    case ConditionObjectType.Property:
+                    case ConditionObjectType.Prop:
                         var property = Model.Properties.GetById(id);
                         if (property != null)
                             return property.EntityTypeIdTitle;
@@ -475,9 +474,9 @@ namespace DALTEDOR.Model.Selection
                         if (c != null)
                             return c.EntityTypeIdTitle;
                         break;
-                    case ConditionObjectType.Element:
+                    case ConditionObjectType.Elements:
                         return id.ToString();
-                    case ConditionObjectType.Node:
+                    case ConditionObjectType.Nodes:
                         return id.ToString();
                     case ConditionObjectType.Constraint:
                         var constr = Model.Constraints.GetById(id);
@@ -489,15 +488,15 @@ namespace DALTEDOR.Model.Selection
                         if (load != null)
                             return load.EntityTypeIdTitle;
                         break;
-                    case ConditionObjectType.PanelSection:
+                    case ConditionObjectType.Sections:
                         var f = recognitionTools.StiffenedPanelFinder.Sections.GetById(id);
                         if (f != null)
                             return f.IdTitle;
                         break;
-                    case ConditionObjectType.SectionCustom:
-                    case ConditionObjectType.SectionX:
-                    case ConditionObjectType.SectionZ:
-                    case ConditionObjectType.SectionY:
+                    case ConditionObjectType.SectionCustomObsolete:
+                    case ConditionObjectType.SectionXObsolete:
+                    case ConditionObjectType.SectionZObsolete:
+                    case ConditionObjectType.SectionYObsolete:
                         return Resources.Report_Section;
                     case ConditionObjectType.Group:
                         {
@@ -508,39 +507,39 @@ namespace DALTEDOR.Model.Selection
                             var group = groups.Single(g => g.Id == ids[0]);
                             return (group == null) ? string.Format(Resources.ObjectNotFound, Context.Get().GetSingleGroupTitle()) : group.EntityTypeIdTitle;
                         }
-                    case ConditionObjectType.AllWeldsIntersection:
+                    case ConditionObjectType.AllWeldsintersection:
                         return Resources.AllWelds;
                     case ConditionObjectType.AllWeldsWithoutIntersection:
                         return Resources.Selector_All_Welds_Intersection;
-                    case ConditionObjectType.AllWeldsTip:
+                    case ConditionObjectType.AllWeldsTips:
                         return Resources.Selector_All_Welds_Without_Intersection;
-                    case ConditionObjectType.AllWeldsException:
+                    case ConditionObjectType.AllWeldsExceptions:
                         return Resources.Selector_All_Welds_Tips;
-                    case ConditionObjectType.AllWeldsExceptionFree:
+                    case ConditionObjectType.AllWeldsExceptionsAndFreeEdges:
                         return Resources.Selector_All_Welds_Exceptions;
-                    case ConditionObjectType.AllWeldsExceptionBefore:
+                    case ConditionObjectType.AllWeldsFreeEdges:
                         return Resources.Selector_All_Welds_Exceptions_Free_Edge;
-                    case ConditionObjectType.BeamMember:
+                    case ConditionObjectType.BeamMembers:
                         var beamMember = recognitionTools.BeamMemberFinder.BeamMembers.GetById(id);
                         if (beamMember != null)
                             return beamMember.Title;
                         break;
-                    case ConditionObjectType.BeamSection:
+                    case ConditionObjectType.BeamSections:
                         var beamSection = recognitionTools.BeamSectionsFinder.BeamSections.FirstOrDefault(x => x.Id == id);
                         if (beamSection != null)
                             return beamSection.IdTitle;
                         break;
-                    case ConditionObjectType.Weld:
+                    case ConditionObjectType.SelectedWelds:
                         var weld = recognitionTools.WeldFinder.Welds.GetById(id);
                         if (weld != null)
                             return weld.IdTitle;
                         break;
-                    case ConditionObjectType.Connections:
+                    case ConditionObjectType.SelectedConnections:
                         var connection = recognitionTools.ConnectionFinder.Connections.GetById(id);
                         if (connection != null)
                             return connection.IdTitle;
                         break;
-                    case ConditionObjectType.Joint:
+                    case ConditionObjectType.Joints:
                         if (recognitionTools.JointFinder.Joints.TryGetValue(id, out var joint))
                             return joint.NodalDescription + " [" + joint.GetSingleTypeDescription() + "]";
                         break;
@@ -580,32 +579,32 @@ namespace DALTEDOR.Model.Selection
                     // These compare against the shared title tables in DaltedorConstants rather
                     // than the local arrays.
                     return ids.Length == DaltedorConstants.ElemTypesTitles.Length;
-                case ConditionObjectType.ElementShape:
+                case ConditionObjectType.ElementTopology:
                     return ids.Length == DaltedorConstants.ElemTopologyTitles.Length;
                 case ConditionObjectType.Material:
                     return ids.Length == Model.Materials.Count;
-                case ConditionObjectType.Property:
+                case ConditionObjectType.Prop:
                     return ids.Length == Model.Properties.Count;
-                case ConditionObjectType.Element:
+                case ConditionObjectType.Elements:
                     return ids.Length == Model.Elements.Count;
-                case ConditionObjectType.Node:
+                case ConditionObjectType.Nodes:
                     return ids.Length == Model.Nodes.Count;
 
                 // These types never report "all selected", even when every ID is typed.
-                case ConditionObjectType.SectionX:
-                case ConditionObjectType.SectionY:
-                case ConditionObjectType.SectionZ:
-                case ConditionObjectType.SectionCustom:
+                case ConditionObjectType.SectionXObsolete:
+                case ConditionObjectType.SectionYObsolete:
+                case ConditionObjectType.SectionZObsolete:
+                case ConditionObjectType.SectionCustomObsolete:
                 case ConditionObjectType.Component:
                 case ConditionObjectType.Group:
                 case ConditionObjectType.Constraint:
                 case ConditionObjectType.FemLoad:
-                case ConditionObjectType.BeamMember:
-                case ConditionObjectType.Weld:
-                case ConditionObjectType.Joint:
-                case ConditionObjectType.PanelSection:
-                case ConditionObjectType.BeamSection:
-                case ConditionObjectType.Connections:
+                case ConditionObjectType.BeamMembers:
+                case ConditionObjectType.SelectedWelds:
+                case ConditionObjectType.Joints:
+                case ConditionObjectType.Sections:
+                case ConditionObjectType.BeamSections:
+                case ConditionObjectType.SelectedConnections:
                     return false;
 
                 // An object type missing from both lists throws. Any new ConditionObjectType has
@@ -628,26 +627,26 @@ namespace DALTEDOR.Model.Selection
             {
                 case ConditionObjectType.Material:
                     return GetEntitiesByMaterial(meshType, ids);
-                case ConditionObjectType.Property:
+                case ConditionObjectType.Prop:
                     return GetEntitiesByProps(meshType, ids);
                 case ConditionObjectType.Component:
                     return GetEntitiesByComponents(meshType, ids);
-                case ConditionObjectType.Element:
+                case ConditionObjectType.Elements:
                     return GetElementIDs(meshType, ids);
-                case ConditionObjectType.Node:
+                case ConditionObjectType.Nodes:
                     return GetNodeIDs(meshType, ids);
                 case ConditionObjectType.Constraint:
                     return GetConstraintNodes(meshType, ids);
                 case ConditionObjectType.FemLoad:
                     return GetFemLoadNodes(meshType, ids);
-                case ConditionObjectType.PanelSection:
+                case ConditionObjectType.Sections:
                     {
                         // Sections are resolved to elements first. Nodes are derived from those
                         // elements only when nodes are asked for.
                         var result = recognitionTools.StiffenedPanelFinder.GetSectionsElements(Model, ids);
-                        return (meshType == MeshType.FemapNodes) ? Model.GetNodesByElements(result) : result;
+                        return (meshType == MeshType.Node) ? Model.GetNodesByElements(result) : result;
                     }
-                case ConditionObjectType.BeamMember:
+                case ConditionObjectType.BeamMembers:
                     {
                         // The finder or its collection may not have run yet. A missing one gives
                         // an empty selection rather than an exception.
@@ -655,46 +654,46 @@ namespace DALTEDOR.Model.Selection
                         if (!ok) return new int[0];
                         // Items can share elements or nodes, so the union is de-duplicated.
                         return recognitionTools.BeamMemberFinder.BeamMembers.GetEntities(ids).SelectMany(m =>
-                                                  meshType == MeshType.FemapElements ?
+                                                  meshType == MeshType.Element ?
                                                             m.ElementsIds.ToArray() :
                                                             m.GetAllNodesIds(Model)).Distinct().ToArray();
                     }
-                case ConditionObjectType.BeamSection:
+                case ConditionObjectType.BeamSections:
                     {
                         var ok = recognitionTools.BeamSectionsFinder?.BeamSections != null;
                         if (!ok) return new int[0];
                         var target = recognitionTools.BeamSectionsFinder.BeamSections.Where(x => ids.Contains(x.Id));
                         return target.SelectMany(m =>
-                                                  meshType == MeshType.FemapElements ?
+                                                  meshType == MeshType.Element ?
                                                              m.ElementIds.ToArray() :
                                                              Model.GetNodesByElements(m.ElementIds)).Distinct().ToArray();
                     }
-                case ConditionObjectType.Weld:
+                case ConditionObjectType.SelectedWelds:
                     {
                         var ok = recognitionTools.WeldFinder?.Welds != null;
                         if (!ok) return new int[0];
                         return recognitionTools.WeldFinder.Welds.GetEntities(ids).SelectMany(w =>
-                                                  meshType == MeshType.FemapElements ?
+                                                  meshType == MeshType.Element ?
                                                             w.ElementsIds.ToArray() :
                                                             w.NodeIDs.ToArray()).Distinct().ToArray();
                     }
-                case ConditionObjectType.Connections:
+                case ConditionObjectType.SelectedConnections:
                     {
                         var ok = recognitionTools.ConnectionFinder?.Connections != null;
                         if (!ok) return new int[0];
                         return recognitionTools.ConnectionFinder.Connections.GetEntities(ids).SelectMany(w =>
-                                                  meshType == MeshType.FemapElements ?
+                                                  meshType == MeshType.Element ?
                                                             w.ElementIDs.ToArray() :
                                                             w.JointNodes.ToArray()).Distinct().ToArray();
                     }
-                case ConditionObjectType.Joint:
+                case ConditionObjectType.Joints:
                     {
                         var ok = recognitionTools.JointFinder?.Joints != null;
                         if (!ok) return new int[0];
                         // Joints map to their element IDs when elements are asked for. Otherwise
                         // each joint maps to its single node.
                         return recognitionTools.JointFinder.Joints.Where(kvp => ids.Contains(kvp.Key)).SelectMany(j =>
-                            (meshType == MeshType.FemapElements) ? j.Value.GetElementIds() : new[] { j.Value.NodeId }
+                            (meshType == MeshType.Element) ? j.Value.GetElementIds() : new[] { j.Value.NodeId }
                         ).Distinct().ToArray();
                     }
             }
@@ -714,7 +713,7 @@ namespace DALTEDOR.Model.Selection
                 result.AddRange(constraint);
             }
 
-            return (meshType == MeshType.FemapNodes) ?
+            return (meshType == MeshType.Node) ?
                 result.ToArray() : Model.GetElementsByNodes(result).ToArray();
         }
 
@@ -740,7 +739,7 @@ namespace DALTEDOR.Model.Selection
 
             // The result is the union of both kinds, converted to the requested mesh type. For
             // nodes, these are the load nodes plus the nodes of the load elements.
-            if (meshType == MeshType.FemapNodes)
+            if (meshType == MeshType.Node)
             {
                 nodesList3.AddRange(Model.GetNodesByElements(elemsList3));
                 return nodesList3.ToArray();
@@ -755,23 +754,23 @@ namespace DALTEDOR.Model.Selection
         private int[] GetEntitiesByMaterial(MeshType meshType, int[] ids)
         {
             var temp = Model.GetElementsByMaterial(ids).ToArray();
-            return (meshType == MeshType.FemapElements) ? temp : Model.GetNodesByElements(temp);
+            return (meshType == MeshType.Element) ? temp : Model.GetNodesByElements(temp);
         }
 
         private int[] GetElementIDs(MeshType meshType, int[] ids)
         {
-            return (meshType == MeshType.FemapElements) ? ids : Model.GetNodesByElements(ids);
+            return (meshType == MeshType.Element) ? ids : Model.GetNodesByElements(ids);
         }
 
         private int[] GetNodeIDs(MeshType meshType, int[] ids)
         {
-            return (meshType == MeshType.FemapNodes) ? ids : Model.GetElementsByNodes(ids).ToArray();
+            return (meshType == MeshType.Node) ? ids : Model.GetElementsByNodes(ids).ToArray();
         }
 
         private int[] GetEntitiesByProps(MeshType meshType, int[] ids)
         {
             var temp = Model.GetElementsByProperty(ids);
-            return (meshType == MeshType.FemapNodes) ?
+            return (meshType == MeshType.Node) ?
                 Model.GetNodesByElements(temp).ToArray() : temp.ToArray();
         }
 
@@ -944,11 +943,11 @@ namespace DALTEDOR.Model.Selection
             {
                 case ConditionObjectType.Material:
                     return model.Materials.GetIds();
-                case ConditionObjectType.Property:
+                case ConditionObjectType.Prop:
                     return model.Properties.GetIds();
                 case ConditionObjectType.Component:
                     return model.Components.GetIds();
-                case ConditionObjectType.ElementShape:
+                case ConditionObjectType.ElementTopology:
                     return GetElementTopologyIds();
                 case ConditionObjectType.ElementType:
                     return GetElementTypesIds();
@@ -958,19 +957,19 @@ namespace DALTEDOR.Model.Selection
                     return model.Constraints.GetIds();
                 case ConditionObjectType.FemLoad:
                     return model.FemapLoads.GetIds();
-                case ConditionObjectType.Element:
+                case ConditionObjectType.Elements:
                     return model.Elements.GetIds();
-                case ConditionObjectType.PanelSection:
+                case ConditionObjectType.Sections:
                     return recognitionTools.StiffenedPanelFinder.Sections.GetIds();
-                case ConditionObjectType.BeamMember:
+                case ConditionObjectType.BeamMembers:
                     return recognitionTools.BeamMemberFinder.BeamMembers.GetIds();
-                case ConditionObjectType.BeamSection:
+                case ConditionObjectType.BeamSections:
                     return recognitionTools.BeamSectionsFinder.BeamSections.GetIds();
-                case ConditionObjectType.Weld:
+                case ConditionObjectType.SelectedWelds:
                     return recognitionTools.WeldFinder.Welds.GetIds();
-                case ConditionObjectType.Connections:
+                case ConditionObjectType.SelectedConnections:
                     return recognitionTools.ConnectionFinder.Connections.GetIds();
-                case ConditionObjectType.Joint:
+                case ConditionObjectType.Joints:
                     return recognitionTools.JointFinder.Joints.Keys.ToArray();
                 default:
                     return new int[0];
@@ -987,11 +986,11 @@ namespace DALTEDOR.Model.Selection
             {
                 case ConditionObjectType.Material:
                     return model.Materials.GetTitles();
-                case ConditionObjectType.Property:
+                case ConditionObjectType.Prop:
                     return model.Properties.GetTitles();
                 case ConditionObjectType.Component:
                     return model.Components.GetTitles();
-                case ConditionObjectType.ElementShape:
+                case ConditionObjectType.ElementTopology:
                     return ElementTopologyTitles;
                 case ConditionObjectType.ElementType:
                     return ElementTypesTitles;
@@ -1001,17 +1000,17 @@ namespace DALTEDOR.Model.Selection
                     return model.Constraints.GetTitles();
                 case ConditionObjectType.FemLoad:
                     return model.FemapLoads.GetTitles();
-                case ConditionObjectType.PanelSection:
+                case ConditionObjectType.Sections:
                     return recognitionTools.StiffenedPanelFinder.Sections.GetTitles();
-                case ConditionObjectType.BeamMember:
+                case ConditionObjectType.BeamMembers:
                     return recognitionTools.BeamMemberFinder.BeamMembers.GetTitles();
-                case ConditionObjectType.Weld:
+                case ConditionObjectType.SelectedWelds:
                     return recognitionTools.WeldFinder.Welds.GetTitles();
-                case ConditionObjectType.Connections:
+                case ConditionObjectType.SelectedConnections:
                     return recognitionTools.ConnectionFinder.Connections.GetTitles();
-                case ConditionObjectType.Joint:
+                case ConditionObjectType.Joints:
                     return recognitionTools.JointFinder.Joints.Select(kvp => kvp.Value.GetSingleTypeDescription()).ToArray();
-                case ConditionObjectType.BeamSection:
+                case ConditionObjectType.BeamSections:
                     return recognitionTools.BeamSectionsFinder.BeamSections.GetTitles();
                 default:
                     return new string[0];
@@ -1030,21 +1029,21 @@ namespace DALTEDOR.Model.Selection
             {
                 case ConditionType.Materials:
                     return GetCheckedItems(Model.Materials, ids);
-                case ConditionType.Properties:
+                case ConditionType.Props:
                     return GetCheckedItems(Model.Properties, ids);
                 case ConditionType.Components:
                     return GetCheckedItems(Model.Components, ids);
-                case ConditionType.FemLoads:
+                case ConditionType.FemLoad:
                     return GetCheckedItems(Model.FemapLoads, ids);
                 case ConditionType.Constraint:
                     return GetCheckedItems(Model.Constraints, ids);
-                case ConditionType.Panels:
+                case ConditionType.Sections:
                     return GetCheckedItems(recognitionTools.StiffenedPanelFinder.Sections, ids);
-                case ConditionType.ElementShape:
+                case ConditionType.ElementShapes:
                     return GetCheckShapeItems(ids);
-                case ConditionType.ElementType:
+                case ConditionType.ElementTypes:
                     return GetCheckedElementTypesItems(ids);
-                case ConditionType.Group:
+                case ConditionType.Groups:
                     return GetCheckedGroupItems(ids);
 
                 case ConditionType.BeamMembers:
@@ -1053,10 +1052,10 @@ namespace DALTEDOR.Model.Selection
                 case ConditionType.BeamSections:
                     return GetCheckedItems(recognitionTools.BeamSectionsFinder.BeamSections,
                          ids);
-                case ConditionType.Welds:
+                case ConditionType.SelectedWelds:
                     return GetCheckedItems(recognitionTools.WeldFinder.Welds,
                          ids);
-                case ConditionType.Connections:
+                case ConditionType.SelectedConnections:
                     return GetCheckedItems(recognitionTools.ConnectionFinder.Connections,
                         ids);
                 case ConditionType.Joints:
@@ -1146,10 +1145,10 @@ namespace DALTEDOR.Model.Selection
         {
             var collectionIds = GetCollectionIds(recognitionTools);
             var ids = GetIds(StringIds, collectionIds).ToArray();
-            if (ObjectType == ConditionObjectType.SectionX ||
-                ObjectType == ConditionObjectType.SectionY ||
-                ObjectType == ConditionObjectType.SectionZ ||
-                ObjectType == ConditionObjectType.SectionCustom)
+            if (ObjectType == ConditionObjectType.SectionXObsolete ||
+                ObjectType == ConditionObjectType.SectionYObsolete ||
+                ObjectType == ConditionObjectType.SectionZObsolete ||
+                ObjectType == ConditionObjectType.SectionCustomObsolete)
             {
                 if (recognitionTools.StiffenedPanelFinder.OldToNewSectionIds != null)
                 {
@@ -1165,7 +1164,7 @@ namespace DALTEDOR.Model.Selection
                     }
 
                     ids = newIds.ToArray();
-                    ObjectType = ConditionObjectType.PanelSection;
+                    ObjectType = ConditionObjectType.Sections;
                 }
             }
         }
@@ -1178,13 +1177,13 @@ namespace DALTEDOR.Model.Selection
         {
             switch (ObjectType)
             {
-                case ConditionObjectType.SectionX:
-                    return SectionType.X;
-                case ConditionObjectType.SectionY:
-                    return SectionType.Y;
-                case ConditionObjectType.SectionZ:
-                    return SectionType.Z;
-                case ConditionObjectType.SectionCustom:
+                case ConditionObjectType.SectionXObsolete:
+                    return SectionType.Frame;
+                case ConditionObjectType.SectionYObsolete:
+                    return SectionType.Longitudinal;
+                case ConditionObjectType.SectionZObsolete:
+                    return SectionType.Deck;
+                case ConditionObjectType.SectionCustomObsolete:
                     return SectionType.Custom;
             }
             return (SectionType)(-1);

@@ -128,7 +128,7 @@ namespace DALTEDOR.Model.Selection
                 }
             }
             int[] entities;
-            if (meshType == MeshType.ELEMENT)
+            if (meshType == MeshType.Element)
                 entities = result.ToArray();
             else entities = Model.GetNodesByElements(result.ToArray());
             return entities;

@@ -1,12 +1,8 @@
-using Collections.Numerics;
 using ModelInterface;
 using ModelInterface.Elements;
 using ModelInterface.Node;
 using ModelInterface.Selection;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Model.Properties;
-using DALTEDOR.Model.Selection.Extensions;
-using DALTEDOR.Units;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,8 +73,8 @@ namespace DALTEDOR.Model.Selection
         {
             if (HasSingleCondition(axis)) return false;
             return OperationValues[(int)axis * 2] == OperationValues[(int)axis * 2 + 1] &
-                   Operations[(int)axis * 2] != ComparisonOperation.GreaterEqual &
-                   Operations[(int)axis * 2 + 1] != ComparisonOperation.LowerEqual;
+                   Operations[(int)axis * 2] != ComparisonOperation.MoreEqual &
+                   Operations[(int)axis * 2 + 1] != ComparisonOperation.LessEqual;
         }
         public bool HasCondition(Axis axis)
         {
@@ -211,13 +207,13 @@ namespace DALTEDOR.Model.Selection
         {
             switch (compareOperation)
             {
-                case ComparisonOperation.Lower:
+                case ComparisonOperation.Less:
                     return node.Location.Xyz[(int)axis] < coordinate - Tolerance;
-                case ComparisonOperation.Greater:
+                case ComparisonOperation.More:
                     return node.Location.Xyz[(int)axis] > coordinate + Tolerance;
-                case ComparisonOperation.LowerEqual:
+                case ComparisonOperation.LessEqual:
                     return node.Location.Xyz[(int)axis] <= coordinate + Tolerance;
-                case ComparisonOperation.GreaterEqual:
+                case ComparisonOperation.MoreEqual:
                     return node.Location.Xyz[(int)axis] >= coordinate - Tolerance;
                 case ComparisonOperation.NotEqual:
                     // Boundaries are exclusive here, so a coordinate exactly at value plus or
@@ -303,11 +299,11 @@ namespace DALTEDOR.Model.Selection
             {
                 case ComparisonOperation.None:
                     return "";
-                case ComparisonOperation.Lower:
-                case ComparisonOperation.Greater:
+                case ComparisonOperation.Less:
+                case ComparisonOperation.More:
                     return "<";
-                case ComparisonOperation.LowerEqual:
-                case ComparisonOperation.GreaterEqual:
+                case ComparisonOperation.LessEqual:
+                case ComparisonOperation.MoreEqual:
                     return "<=";
                 case ComparisonOperation.Equal:
                     return "=";
@@ -323,13 +319,13 @@ namespace DALTEDOR.Model.Selection
             {
                 case ComparisonOperation.None:
                     return "";
-                case ComparisonOperation.Lower:
+                case ComparisonOperation.Less:
                     return "<";
-                case ComparisonOperation.Greater:
+                case ComparisonOperation.More:
                     return ">";
-                case ComparisonOperation.LowerEqual:
+                case ComparisonOperation.LessEqual:
                     return "<=";
-                case ComparisonOperation.GreaterEqual:
+                case ComparisonOperation.MoreEqual:
                     return ">=";
                 case ComparisonOperation.Equal:
                     return "=";

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using ModelInterface;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Collections.Collections.List;
 using SharedResources.Properties;
 using Context = DALTEDOR.FEM.Context;
 using IModel = ModelInterface.IModel;
@@ -23,7 +22,7 @@ namespace DALTEDOR.Model.Selection
 
         public override bool Editable { get { return true; } }
 
-        public override ModelInterface.Selection.ConditionType Type { get { return ModelInterface.Selection.ConditionType.GroupId; } }
+        public override ModelInterface.Selection.ConditionType Type { get { return ModelInterface.Selection.ConditionType.GroupsNew; } }
 
         public ConditionGroup(IModel model) : base(model) { }
 
@@ -176,7 +175,7 @@ namespace DALTEDOR.Model.Selection
             if (Groups.Length != cond?.Groups.Length) return false;
             // The key used here must match the key in IsSameGroup, or the dialog's check marks
             // would disagree with equality.
-            var difGroups = Context.Get().AppType == AppName.NX
+            var difGroups = Context.Get().AppType == AppName.Nx
                           ? Groups.Select(g => g.Title).Except(cond.Groups.Select(g => g.Title)).ToArray().Length
                           : Groups.Select(g => g.Id).Except(cond.Groups.Select(g => g.Id)).ToArray().Length;
             return difGroups == 0;
@@ -202,7 +201,7 @@ namespace DALTEDOR.Model.Selection
 
         private static Func<IEntityIdTitle, bool> IsSameGroup(IEntityIdTitle g)
         {
-            if (Context.Get().AppType == AppName.NX)
+            if (Context.Get().AppType == AppName.Nx)
                 return i => i.Title == g.Title;
             return i => i.Id == g.Id;
         }

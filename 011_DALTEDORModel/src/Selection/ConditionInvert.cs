@@ -1,6 +1,5 @@
 using ModelInterface;
 using ModelInterface.Selection;
-using DALTEDOR.Model.Selection.Extensions;
 using System.IO;
 
 namespace DALTEDOR.Model.Selection
@@ -17,7 +16,7 @@ namespace DALTEDOR.Model.Selection
         /// The setter ignores every assignment, so the operation always reads as Invert, including
         /// on clones.
         /// </summary>
-        public override ConditionOperation Operation { get => ConditionOperation.Invert; set { } }
+        public override ConditionOperation Operation { get => ConditionOperation.Invertion; set { } }
 
         public override ConditionType Type
         {

@@ -4,9 +4,7 @@ using System.IO;
 using System.Linq;
 using SharedResources.Properties;
 using ModelInterface;
-using ModelInterface.Constants;
 using ModelInterface.Shape;
-using DALTEDOR.Model.Creators;
 using ModelInterface.Property;
 using ModelInterface.Selection;
 
@@ -55,19 +53,19 @@ namespace DALTEDOR.Model.Selection
         {
             SetOperation(operation);
             var objectIDs = new List<int>();
-            if (shapeFamily.HasFlag(ShapeFamily.Rod))
+            if (shapeFamily.HasFlag(ShapeFamily.CircularBar))
                 objectIDs.Add(NastranShapeShift);
-            if (shapeFamily.HasFlag(ShapeFamily.Tube))
+            if (shapeFamily.HasFlag(ShapeFamily.CircularTube))
                 objectIDs.AddRange(new[] { 21, 31 });
-            if (shapeFamily.HasFlag(ShapeFamily.I))
+            if (shapeFamily.HasFlag(ShapeFamily.Ibeam))
                 objectIDs.AddRange(new[] { 18, 24, 26 });
-            if (shapeFamily.HasFlag(ShapeFamily.T))
+            if (shapeFamily.HasFlag(ShapeFamily.TeeShape))
                 objectIDs.AddRange(new[] { 19, 27, 29 });
-            if (shapeFamily.HasFlag(ShapeFamily.Box))
+            if (shapeFamily.HasFlag(ShapeFamily.RectangularTube))
                 objectIDs.Add(17);
-            if (shapeFamily.HasFlag(ShapeFamily.Cross))
+            if (shapeFamily.HasFlag(ShapeFamily.Angle))
                 objectIDs.AddRange(new[] { 20, 25, 30 });
-            if (shapeFamily.HasFlag(ShapeFamily.Curved))
+            if (shapeFamily.HasFlag(ShapeFamily.RectangularBar))
                 objectIDs.AddRange(new[] { 15 });
             if (shapeFamily.HasFlag(ShapeFamily.Channel))
                 objectIDs.AddRange(new[] { 22 });

@@ -63,7 +63,7 @@ namespace DALTEDOR.Model.Selection
         /// Shape and Type conditions store topology or type indexes rather than model entity IDs,
         /// so they are the only ones that do not count as ID-based.
         /// </summary>
-        public override bool IdBased => Type != ConditionType.Shape && Type != ConditionType.Type;
+        public override bool IdBased => Type != ConditionType.ElementShapes && Type != ConditionType.ElementTypes;
         /// <summary>
         /// ComponentId is only stored, cloned, saved and loaded here, and it has no effect on which
         /// entities are selected.
@@ -82,58 +82,58 @@ namespace DALTEDOR.Model.Selection
                 switch (ObjectType)
                 {
                     case ConditionObjectType.Component:
-                        return ConditionType.Component;
-                    case ConditionObjectType.Loads:
-                        return ConditionType.Loads;
-                    case ConditionObjectType.ConstraintSets:
-                        return ConditionType.ConstraintSets;
-                    case ConditionObjectType.Element:
-                        return ConditionType.Element;
-                    case ConditionObjectType.Topology:
-                        return ConditionType.Topology;
-                    case ConditionObjectType.Type:
-                        return ConditionType.Type;
+                        return ConditionType.Components;
+                    case ConditionObjectType.FemLoad:
+                        return ConditionType.FemLoad;
+                    case ConditionObjectType.Constraint:
+                        return ConditionType.Constraint;
+                    case ConditionObjectType.Elements:
+                        return ConditionType.Elements;
+                    case ConditionObjectType.PropertyShape:
+                        return ConditionType.PropertyShapes;
+                    case ConditionObjectType.ElementType:
+                        return ConditionType.ElementTypes;
                     case ConditionObjectType.Group:
-                        return ConditionType.Group;
+                        return ConditionType.Groups;
                     case ConditionObjectType.Material:
-                        return ConditionType.Material;
-                    case ConditionObjectType.Node:
-                        return ConditionType.Node;
-                    case ConditionObjectType.Property:
-                        return ConditionType.Property;
-                    case ConditionObjectType.Shape:
-                        return ConditionType.Shape;
-                    case ConditionObjectType.PanelSectionX:
-                    case ConditionObjectType.PanelSectionY:
-                    case ConditionObjectType.PanelSectionZ:
-                    case ConditionObjectType.PanelSectionNormalized:
-                        return ConditionType.StiffenedPanelSections;
+                        return ConditionType.Materials;
+                    case ConditionObjectType.Nodes:
+                        return ConditionType.Nodes;
+                    case ConditionObjectType.Prop:
+                        return ConditionType.Props;
+                    case ConditionObjectType.ElementTopology:
+                        return ConditionType.ElementShapes;
+                    case ConditionObjectType.SectionXObsolete:
+                    case ConditionObjectType.SectionYObsolete:
+                    case ConditionObjectType.SectionZObsolete:
+                    case ConditionObjectType.SectionCustomObsolete:
+                        return ConditionType.Sections;
                     case ConditionObjectType.AllWelds:
                         return ConditionType.AllWelds;
-                    case ConditionObjectType.AllWeldIntersections:
-                        return ConditionType.AllWeldIntersections;
-                    case ConditionObjectType.AllWeldWithoutIntersections:
-                        return ConditionType.AllWeldWithoutIntersections;
-                    case ConditionObjectType.AllWeldTips:
-                        return ConditionType.AllWeldTips;
-                    case ConditionObjectType.AllWeldExceptions:
-                        return ConditionType.AllWeldExceptions;
-                    case ConditionObjectType.AllWeldExceptionsFreeEdge:
-                        return ConditionType.AllWeldExceptionsFreeEdge;
-                    case ConditionObjectType.AllWeldToes:
-                        return ConditionType.AllWeldToes;
-                    case ConditionObjectType.BeamMember:
-                        return ConditionType.BeamMember;
-                    case ConditionObjectType.BeamSection:
-                        return ConditionType.BeamSection;
-                    case ConditionObjectType.Weld:
-                        return ConditionType.Weld;
-                    case ConditionObjectType.Connection:
-                        return ConditionType.Connection;
-                    case ConditionObjectType.Joint:
-                        return ConditionType.Joint;
-                    case ConditionObjectType.Section:
-                        return ConditionType.StiffenedPanelSections;
+                    case ConditionObjectType.AllWeldsintersection:
+                        return ConditionType.AllWeldsIntersection;
+                    case ConditionObjectType.AllWeldsWithoutIntersection:
+                        return ConditionType.AllWeldsWithoutIntersection;
+                    case ConditionObjectType.AllWeldsTips:
+                        return ConditionType.AllWeldsTips;
+                    case ConditionObjectType.AllWeldsExceptions:
+                        return ConditionType.AllWeldsExceptions;
+                    case ConditionObjectType.AllWeldsExceptionsAndFreeEdges:
+                        return ConditionType.AllWeldsExceptionsAndFreeEdges;
+                    case ConditionObjectType.AllWeldsFreeEdges:
+                        return ConditionType.AllWeldsFreeEdges;
+                    case ConditionObjectType.BeamMembers:
+                        return ConditionType.BeamMembers;
+                    case ConditionObjectType.BeamSections:
+                        return ConditionType.BeamSections;
+                    case ConditionObjectType.SelectedWelds:
+                        return ConditionType.SelectedWelds;
+                    case ConditionObjectType.SelectedConnections:
+                        return ConditionType.SelectedConnections;
+                    case ConditionObjectType.Joints:
+                        return ConditionType.Joints;
+                    case ConditionObjectType.Sections:
+                        return ConditionType.Sections;
                     default:
                         return (ConditionType)(-1);
                 }
@@ -189,7 +189,7 @@ namespace DALTEDOR.Model.Selection
         public override string GetDescription(bool skipFirstSign, IRecognitionTools recognitionTools)
         {
             string objTypeDescription = "";
-            if (ObjectType == ConditionObjectType.Element || ObjectType == ConditionObjectType.Node)
+            if (ObjectType == ConditionObjectType.Elements || ObjectType == ConditionObjectType.Nodes)
             {
                 if (ObjectIDs.Length == 1)
                     return (skipFirstSign ? "" : OperationToString) + " " + GetObjectTypeDescription() + " ID="
@@ -222,57 +222,57 @@ namespace DALTEDOR.Model.Selection
             {
                 case ConditionObjectType.Component:
                     return prefix + Resources.Menu_Components;
-                case ConditionObjectType.ConstraintSets:
+                case ConditionObjectType.Constraint:
                     return prefix + Resources.Menu_Constraints;
-                case ConditionObjectType.Element:
+                case ConditionObjectType.Elements:
                     return prefix + Resources.Selection_TypeElements;
-                case ConditionObjectType.Shape:
+                case ConditionObjectType.ElementTopology:
                     return prefix + Resources.Selector_Shapes;
-                case ConditionObjectType.Type:
+                case ConditionObjectType.ElementType:
                     return prefix + Resources.Selector_Types;
-                case ConditionObjectType.Loads:
+                case ConditionObjectType.FemLoad:
                     return prefix + Resources.Menu_FemLoads;
                 case ConditionObjectType.Group:
                     return prefix + Context.Get().GetGroupsTitle();
                 case ConditionObjectType.Material:
                     return prefix + Resources.Menu_Materials;
-                case ConditionObjectType.Node:
+                case ConditionObjectType.Nodes:
                     return prefix + Resources.Selection_TypeNodes;
-                case ConditionObjectType.Property:
+                case ConditionObjectType.Prop:
                     return prefix + Resources.Report_Properties;
-                case ConditionObjectType.Topology:
+                case ConditionObjectType.PropertyShape:
                     return prefix + Resources.Selector_Shapes;
-                case ConditionObjectType.PanelSectionX:
+                case ConditionObjectType.SectionXObsolete:
                     return prefix + Resources.Selector_SectionsX;
-                case ConditionObjectType.PanelSectionY:
+                case ConditionObjectType.SectionYObsolete:
                     return prefix + Resources.Selector_SectionsY;
-                case ConditionObjectType.PanelSectionZ:
+                case ConditionObjectType.SectionZObsolete:
                     return prefix + Resources.Selector_SectionsZ;
-                case ConditionObjectType.PanelSectionNormalized:
+                case ConditionObjectType.SectionCustomObsolete:
                     return prefix + Resources.Selector_SectionsCustom;
                 case ConditionObjectType.AllWelds:
                     return Resources.AllWelds;
-                case ConditionObjectType.AllWeldIntersections:
+                case ConditionObjectType.AllWeldsintersection:
                     return Resources.Selector_All_Welds_Intersection;
-                case ConditionObjectType.AllWeldWithoutIntersections:
+                case ConditionObjectType.AllWeldsWithoutIntersection:
                     return Resources.Selector_All_Welds_Without_Intersection;
-                case ConditionObjectType.AllWeldTips:
+                case ConditionObjectType.AllWeldsTips:
                     return Resources.Selector_All_Welds_Tips;
-                case ConditionObjectType.AllWeldExceptions:
+                case ConditionObjectType.AllWeldsExceptions:
                     return Resources.Selector_All_Welds_Exceptions;
-                case ConditionObjectType.AllWeldExceptionsFreeEdge:
+                case ConditionObjectType.AllWeldsExceptionsAndFreeEdges:
                     return Resources.Selector_All_Welds_Exceptions_Free_Edge;
-                case ConditionObjectType.BeamMember:
+                case ConditionObjectType.BeamMembers:
                     return prefix + Resources.BeamMembers;
-                case ConditionObjectType.BeamSection:
+                case ConditionObjectType.BeamSections:
                     return prefix + Resources.BeamSections;
-                case ConditionObjectType.Weld:
+                case ConditionObjectType.SelectedWelds:
                     return prefix + Resources.Welds;
-                case ConditionObjectType.Connection:
+                case ConditionObjectType.SelectedConnections:
                     return prefix + Resources.Connections;
-                case ConditionObjectType.Joint:
+                case ConditionObjectType.Joints:
                     return prefix + Resources.Joints;
-                case ConditionObjectType.Section:
+                case ConditionObjectType.Sections:
                     return prefix + Resources.Report_Sections;
             }
             return "-";
@@ -283,57 +283,57 @@ namespace DALTEDOR.Model.Selection
             {
                 case ConditionObjectType.Component:
                     return Resources.Component;
-                case ConditionObjectType.ConstraintSets:
+                case ConditionObjectType.Constraint:
                     return Resources.Menu_Constraints;
-                case ConditionObjectType.Element:
+                case ConditionObjectType.Elements:
                     return Resources.Element;
-                case ConditionObjectType.Shape:
+                case ConditionObjectType.ElementTopology:
                     return Resources.Report_Shape;
-                case ConditionObjectType.Type:
+                case ConditionObjectType.ElementType:
                     return Resources.Report_Type;
-                case ConditionObjectType.Loads:
+                case ConditionObjectType.FemLoad:
                     return Resources.FemLoad;
                 case ConditionObjectType.Group:
                     return Context.Get().GetSingleGroupTitle();
                 case ConditionObjectType.Material:
                     return Resources.Material;
-                case ConditionObjectType.Node:
+                case ConditionObjectType.Nodes:
                     return Resources.Menu_Node;
-                case ConditionObjectType.Property:
+                case ConditionObjectType.Prop:
                     return Resources.Prop;
-                case ConditionObjectType.Topology:
+                case ConditionObjectType.PropertyShape:
                     return Resources.Report_Shape;
-                case ConditionObjectType.PanelSectionX:
+                case ConditionObjectType.SectionXObsolete:
                     return Resources.PF_SectionX;
-                case ConditionObjectType.PanelSectionY:
+                case ConditionObjectType.SectionYObsolete:
                     return Resources.PF_SectionY;
-                case ConditionObjectType.PanelSectionZ:
+                case ConditionObjectType.SectionZObsolete:
                     return Resources.PF_SectionZ;
-                case ConditionObjectType.PanelSectionNormalized:
+                case ConditionObjectType.SectionCustomObsolete:
                     return Resources.PF_SectionCustom;
                 case ConditionObjectType.AllWelds:
                     return Resources.AllWelds;
-                case ConditionObjectType.AllWeldIntersections:
+                case ConditionObjectType.AllWeldsintersection:
                     return Resources.Selector_All_Welds_Intersection;
-                case ConditionObjectType.AllWeldWithoutIntersections:
+                case ConditionObjectType.AllWeldsWithoutIntersection:
                     return Resources.Selector_All_Welds_Without_Intersection;
-                case ConditionObjectType.AllWeldTips:
+                case ConditionObjectType.AllWeldsTips:
                     return Resources.Selector_All_Welds_Tips;
-                case ConditionObjectType.AllWeldExceptions:
+                case ConditionObjectType.AllWeldsExceptions:
                     return Resources.Selector_All_Welds_Exceptions;
-                case ConditionObjectType.AllWeldExceptionsFreeEdge:
+                case ConditionObjectType.AllWeldsExceptionsAndFreeEdges:
                     return Resources.Selector_All_Welds_Exceptions_Free_Edge;
-                case ConditionObjectType.BeamMember:
+                case ConditionObjectType.BeamMembers:
                     return Resources.Beam_Member;
-                case ConditionObjectType.BeamSection:
+                case ConditionObjectType.BeamSections:
                     return Resources.BeamSection;
-                case ConditionObjectType.Weld:
+                case ConditionObjectType.SelectedWelds:
                     return Resources.Weld;
-                case ConditionObjectType.Connection:
+                case ConditionObjectType.SelectedConnections:
                     return Resources.Connections;
-                case ConditionObjectType.Joint:
+                case ConditionObjectType.Joints:
                     return Resources.Joint;
-                case ConditionObjectType.Section:
+                case ConditionObjectType.Sections:
                     return Resources.Report_Section;
             }
             return "-";
@@ -357,12 +357,12 @@ namespace DALTEDOR.Model.Selection
             {
                 switch (ObjectType)
                 {
-                    case ConditionObjectType.Type:
+                    case ConditionObjectType.ElementType:
                         // Type IDs are zero-based indexes into ElementTypesTitles, which has 38
                         // entries, so any ID from 38 up falls through to an empty description.
                         if (id < 38) return ElementTypesTitles[id];
                         break;
-                    case ConditionObjectType.Shape:
+                    case ConditionObjectType.ElementTopology:
                         // Shape IDs are zero-based indexes into ElementTopologyTitles, which has
                         // 13 entries; ID 2 reads "Topology 'Tri, 3-noded'", and IDs from 13 up
                         // give an empty description.
@@ -372,7 +372,7 @@ namespace DALTEDOR.Model.Selection
                         var material = Model.Materials.GetById(id);
                         if (material != null) return material.EntityTypeIdTitle;
                         break;
-                    case ConditionObjectType.Property:
+                    case ConditionObjectType.Prop:
                         var property = Model.Properties.GetById(id);
                         if (property != null) return property.EntityTypeIdTitle;
                         break;
@@ -380,26 +380,26 @@ namespace DALTEDOR.Model.Selection
                         var component = Model.Components.GetById(id);
                         if (component != null) return component.EntityTypeIdTitle;
                         break;
-                    case ConditionObjectType.Element:
+                    case ConditionObjectType.Elements:
                         return id.ToString();
-                    case ConditionObjectType.Node:
+                    case ConditionObjectType.Nodes:
                         return id.ToString();
-                    case ConditionObjectType.ConstraintSets:
+                    case ConditionObjectType.Constraint:
                         var constraint = Model.Constraints.GetById(id);
                         if (constraint != null) return constraint.EntityTypeIdTitle;
                         break;
-                    case ConditionObjectType.Loads:
+                    case ConditionObjectType.FemLoad:
                         var femLoad = Model.FemapLoads.GetById(id);
                         if (femLoad != null) return femLoad.EntityTypeIdTitle;
                         break;
-                    case ConditionObjectType.Section:
+                    case ConditionObjectType.Sections:
                         var section = recognitionTools.StiffenedPanelFinder.Sections.GetById(id);
                         if (section != null) return section.IdTitle;
                         break;
-                    case ConditionObjectType.PanelSectionX:
-                    case ConditionObjectType.PanelSectionY:
-                    case ConditionObjectType.PanelSectionZ:
-                    case ConditionObjectType.PanelSectionNormalized:
+                    case ConditionObjectType.SectionXObsolete:
+                    case ConditionObjectType.SectionYObsolete:
+                    case ConditionObjectType.SectionZObsolete:
+                    case ConditionObjectType.SectionCustomObsolete:
                         return Resources.Report_Section;
                     case ConditionObjectType.Group:
                         // Groups come from the FEM application rather than the model, so a group
@@ -409,33 +409,33 @@ namespace DALTEDOR.Model.Selection
                         return group == null ? string.Format(Resources.ObjectNotFound, Context.Get().GetSingleGroupTitle()) : group.EntityTypeIdTitle;
                     case ConditionObjectType.AllWelds:
                         return Resources.AllWelds;
-                    case ConditionObjectType.AllWeldIntersections:
+                    case ConditionObjectType.AllWeldsintersection:
                         return Resources.Selector_All_Welds_Intersection;
-                    case ConditionObjectType.AllWeldWithoutIntersections:
+                    case ConditionObjectType.AllWeldsWithoutIntersection:
                         return Resources.Selector_All_Welds_Without_Intersection;
-                    case ConditionObjectType.AllWeldTips:
+                    case ConditionObjectType.AllWeldsTips:
                         return Resources.Selector_All_Welds_Tips;
-                    case ConditionObjectType.AllWeldExceptions:
+                    case ConditionObjectType.AllWeldsExceptions:
                         return Resources.Selector_All_Welds_Exceptions;
-                    case ConditionObjectType.AllWeldExceptionsFreeEdge:
+                    case ConditionObjectType.AllWeldsExceptionsAndFreeEdges:
                         return Resources.Selector_All_Welds_Exceptions_Free_Edge;
-                    case ConditionObjectType.BeamMember:
+                    case ConditionObjectType.BeamMembers:
                         var beamMember = recognitionTools.BeamMemberFinder.BeamMembers.GetById(id);
                         if (beamMember != null) return beamMember.Title;
                         break;
-                    case ConditionObjectType.BeamSection:
+                    case ConditionObjectType.BeamSections:
                         var beamSection = recognitionTools.BeamSectionsFinder.BeamSections.FirstOrDefault(x => x.Id == id);
                         if (beamSection != null) return beamSection.IdTitle;
                         break;
-                    case ConditionObjectType.Weld:
+                    case ConditionObjectType.SelectedWelds:
                         var weld = recognitionTools.WeldFinder.Welds.GetById(id);
                         if (weld != null) return weld.IdTitle;
                         break;
-                    case ConditionObjectType.Connection:
+                    case ConditionObjectType.SelectedConnections:
                         var connection = recognitionTools.ConnectionFinder.Connections.GetById(id);
                         if (connection != null) return connection.IdTitle;
                         break;
-                    case ConditionObjectType.Joint:
+                    case ConditionObjectType.Joints:
                         // Joints are keyed by ID in a dictionary, and the text is built from the
                         // nodal description plus the joint type.
                         if (recognitionTools.JointFinder.Joints.TryGetValue(id, out IComplexJoint joint))
@@ -472,32 +472,32 @@ namespace DALTEDOR.Model.Selection
         {
             switch (ObjectType)
             {
-                case ConditionObjectType.Type:
+                case ConditionObjectType.ElementType:
                     return ObjectIDs.Length == DaltedorConstants.ElemTypesTitles.Length;
-                case ConditionObjectType.Shape:
+                case ConditionObjectType.ElementTopology:
                     return ObjectIDs.Length == DaltedorConstants.ElemTopologyTitles.Length;
                 case ConditionObjectType.Material:
                     return ObjectIDs.Length == Model.Materials.Count;
-                case ConditionObjectType.Property:
+                case ConditionObjectType.Prop:
                     return ObjectIDs.Length == Model.Properties.Count;
-                case ConditionObjectType.Element:
+                case ConditionObjectType.Elements:
                     return ObjectIDs.Length == Model.Elements.Count;
-                case ConditionObjectType.Node:
+                case ConditionObjectType.Nodes:
                     return ObjectIDs.Length == Model.Nodes.Count;
                 case ConditionObjectType.Component:
                 case ConditionObjectType.Group:
-                case ConditionObjectType.ConstraintSets:
-                case ConditionObjectType.Loads:
-                case ConditionObjectType.PanelSectionX:
-                case ConditionObjectType.PanelSectionY:
-                case ConditionObjectType.PanelSectionZ:
-                case ConditionObjectType.PanelSectionNormalized:
-                case ConditionObjectType.BeamMember:
-                case ConditionObjectType.Weld:
-                case ConditionObjectType.Joint:
-                case ConditionObjectType.Section:
-                case ConditionObjectType.BeamSection:
-                case ConditionObjectType.Connection:
+                case ConditionObjectType.Constraint:
+                case ConditionObjectType.FemLoad:
+                case ConditionObjectType.SectionXObsolete:
+                case ConditionObjectType.SectionYObsolete:
+                case ConditionObjectType.SectionZObsolete:
+                case ConditionObjectType.SectionCustomObsolete:
+                case ConditionObjectType.BeamMembers:
+                case ConditionObjectType.SelectedWelds:
+                case ConditionObjectType.Joints:
+                case ConditionObjectType.Sections:
+                case ConditionObjectType.BeamSections:
+                case ConditionObjectType.SelectedConnections:
                     return false;
                 default: throw new ArgumentOutOfRangeException();
             }
@@ -513,50 +513,50 @@ namespace DALTEDOR.Model.Selection
             {
                 case ConditionObjectType.Material:
                     return GetEntitiesByMaterial(meshType);
-                case ConditionObjectType.Property:
+                case ConditionObjectType.Prop:
                     return GetEntitiesByProps(meshType);
                 case ConditionObjectType.Component:
                     return GetEntitiesByComponents(meshType);
-                case ConditionObjectType.Shape:
+                case ConditionObjectType.ElementTopology:
                     {
                         var idsEls = GetEntitiesByShapes();
-                        return (meshType == MeshType.Nodal ? Model.GetNodesByElements(idsEls) : idsEls);
+                        return (meshType == MeshType.Node ? Model.GetNodesByElements(idsEls) : idsEls);
                     }
-                case ConditionObjectType.Type:
+                case ConditionObjectType.ElementType:
                     {
                         var idsEls = GetEntitiesByTypes();
-                        return (meshType == MeshType.Nodal ? Model.GetNodesByElements(idsEls) : idsEls);
+                        return (meshType == MeshType.Node ? Model.GetNodesByElements(idsEls) : idsEls);
                     }
                 case ConditionObjectType.Group:
                     return GetEntitiesByGroups(meshType);
-                case ConditionObjectType.Element:
+                case ConditionObjectType.Elements:
                     return GetElementIDs(meshType);
-                case ConditionObjectType.Node:
+                case ConditionObjectType.Nodes:
                     return GetNodeIDs(meshType);
-                case ConditionObjectType.ConstraintSets:
+                case ConditionObjectType.Constraint:
                     return GetConstraintNodes(meshType);
-                case ConditionObjectType.Loads:
+                case ConditionObjectType.FemLoad:
                     return GetFemLoadNodes(meshType);
-                case ConditionObjectType.Section:
+                case ConditionObjectType.Sections:
                     {
                         var idsEls = recognitionTools.StiffenedPanelFinder.GetSectionsElements(Model, ObjectIDs);
-                        return (meshType == MeshType.Nodal ? Model.GetNodesByElements(idsEls) : idsEls);
+                        return (meshType == MeshType.Node ? Model.GetNodesByElements(idsEls) : idsEls);
                     }
                 case ConditionObjectType.AllWelds:
                     if (recognitionTools.WeldFinder == null) return new int[0];
                     return meshType == MeshType.Element
                         ? recognitionTools.WeldFinder.GetAllWeldsElements(Model).ToArray()
                         : recognitionTools.WeldFinder.GetAllWeldsNodes(Model).ToArray();
-                case ConditionObjectType.AllWeldIntersections:
+                case ConditionObjectType.AllWeldsintersection:
                     if (recognitionTools.WeldFinder == null) return new int[0];
                     return recognitionTools.WeldFinder.GetWeldsIntersections(meshType).ToArray();
-                case ConditionObjectType.AllWeldWithoutIntersections:
+                case ConditionObjectType.AllWeldsWithoutIntersection:
                     if (recognitionTools.WeldFinder == null) return new int[0];
                     return recognitionTools.WeldFinder.GetWeldsWithoutIntersections(Model, meshType).ToArray();
-                case ConditionObjectType.AllWeldTips:
+                case ConditionObjectType.AllWeldsTips:
                     if (recognitionTools.WeldFinder == null) return new int[0];
                     return recognitionTools.WeldFinder.GetWeldsTips(Model, meshType).ToArray();
-                case ConditionObjectType.AllWeldExceptionsFreeEdge:
+                case ConditionObjectType.AllWeldsExceptionsAndFreeEdges:
                     if (recognitionTools.WeldFinder == null) return new int[0];
                     // The free-edge exception set joins the weld exception elements with all
                     // free-edge elements of the model, and removes duplicates before any
@@ -564,30 +564,30 @@ namespace DALTEDOR.Model.Selection
                     var elIdsFree = recognitionTools.WeldFinder.GetAllWeldsExceptionsFreeEdge(Model);
                     elIdsFree.AddRange(RecognitionMethods.GetElementsFreeEdge(Model));
                     elIdsFree = elIdsFree.Distinct().ToList();
-                    return meshType == MeshType.Nodal ? Model.GetNodesByElements(elIdsFree) : elIdsFree.ToArray();
-                case ConditionObjectType.AllWeldExceptions:
+                    return meshType == MeshType.Node ? Model.GetNodesByElements(elIdsFree) : elIdsFree.ToArray();
+                case ConditionObjectType.AllWeldsExceptions:
                     if (recognitionTools.WeldFinder == null) return new int[0];
                     var elIds = recognitionTools.WeldFinder.WeldExceptionElementIds.ToArray();
-                    return meshType == MeshType.Nodal ? Model.GetNodesByElements(elIds) : elIds;
-                case ConditionObjectType.BeamMember:
+                    return meshType == MeshType.Node ? Model.GetNodesByElements(elIds) : elIds;
+                case ConditionObjectType.BeamMembers:
                     if (recognitionTools.BeamMemberFinder?.BeamMembers == null) return new int[0];
                     return recognitionTools.BeamMemberFinder.BeamMembers.GetEntities(ObjectIDs)
                         .SelectMany(m => meshType == MeshType.Element ? m.ElementsIds.ToArray() : m.GetAllNodesIds(Model)).Distinct().ToArray();
-                case ConditionObjectType.BeamSection:
+                case ConditionObjectType.BeamSections:
                     if (recognitionTools.BeamSectionsFinder?.BeamSections == null) return new int[0];
                     // Beam sections are matched with a linear search, because the collection is
                     // searched by Id rather than through GetEntities.
                     var vsections = recognitionTools.BeamSectionsFinder.BeamSections.Where(x => ObjectIDs.Contains(x.Id));
                     return vsections.SelectMany(m => meshType == MeshType.Element ? m.ElementIds.ToArray() : Model.GetNodesByElements(m.ElementIds)).Distinct().ToArray();
-                case ConditionObjectType.Weld:
+                case ConditionObjectType.SelectedWelds:
                     if (recognitionTools.WeldFinder?.Welds == null) return new int[0];
                     return recognitionTools.WeldFinder.Welds.GetEntities(ObjectIDs)
                         .SelectMany(w => meshType == MeshType.Element ? w.ElementsIds.ToArray() : w.NodeIDs.ToArray()).Distinct().ToArray();
-                case ConditionObjectType.Connection:
+                case ConditionObjectType.SelectedConnections:
                     if (recognitionTools.ConnectionFinder?.Connections == null) return new int[0];
                     return recognitionTools.ConnectionFinder.Connections.GetEntities(ObjectIDs)
                         .SelectMany(w => meshType == MeshType.Element ? w.ElementIDs.ToArray() : w.JointNodes.ToArray()).Distinct().ToArray();
-                case ConditionObjectType.Joint:
+                case ConditionObjectType.Joints:
                     if (recognitionTools.JointFinder?.Joints == null) return new int[0];
                     return recognitionTools.JointFinder.Joints.Where(kvp => ObjectIDs.Contains(kvp.Key)).
                         SelectMany(j => meshType == MeshType.Element ? j.Value.GetElementIds() : new int[] { j.Value.NodeId }).Distinct().ToArray();
@@ -628,7 +628,7 @@ namespace DALTEDOR.Model.Selection
             }
             // Node IDs from several constraint sets can repeat, because the list is not made
             // distinct.
-            return meshType == MeshType.Nodal ? nodeIds.ToArray() : Model.GetElementsByNodes(nodeIds).ToArray();
+            return meshType == MeshType.Node ? nodeIds.ToArray() : Model.GetElementsByNodes(nodeIds).ToArray();
         }
         /// <summary>
         /// A load can point at nodes and at elements. Each side is converted to the requested mesh
@@ -651,7 +651,7 @@ namespace DALTEDOR.Model.Selection
                 nodeIds.AddRange(nodeIdsPerConstraint.ToArray());
                 elementIds.AddRange(elementIdsPerConstraint.ToArray());
             }
-            if (meshType == MeshType.Nodal)
+            if (meshType == MeshType.Node)
             {
                 nodeIds.AddRange(Model.GetNodesByElements(elementIds));
                 return nodeIds.ToArray();
@@ -670,12 +670,12 @@ namespace DALTEDOR.Model.Selection
         }
         private int[] GetNodeIDs(MeshType meshType)
         {
-            return meshType == MeshType.Nodal ? ObjectIDs : Model.GetElementsByNodes(ObjectIDs).ToArray();
+            return meshType == MeshType.Node ? ObjectIDs : Model.GetElementsByNodes(ObjectIDs).ToArray();
         }
         private int[] GetEntitiesByProps(MeshType meshType)
         {
             var elementIDs = Model.GetElementsByProperty(ObjectIDs);
-            return meshType == MeshType.Nodal ? Model.GetNodesByElements(elementIDs).ToArray() : elementIDs.ToArray();
+            return meshType == MeshType.Node ? Model.GetNodesByElements(elementIDs).ToArray() : elementIDs.ToArray();
         }
         private int[] GetEntitiesByComponents(MeshType meshType)
         {
@@ -836,33 +836,33 @@ namespace DALTEDOR.Model.Selection
             {
                 case ConditionObjectType.Material:
                     return model.Materials.GetIds();
-                case ConditionObjectType.Property:
+                case ConditionObjectType.Prop:
                     return model.Properties.GetIds();
                 case ConditionObjectType.Component:
                     return model.Components.GetIds();
-                case ConditionObjectType.Shape:
+                case ConditionObjectType.ElementTopology:
                     return GetElementTopologyIds();
-                case ConditionObjectType.Type:
+                case ConditionObjectType.ElementType:
                     return GetElementTypesIds();
                 case ConditionObjectType.Group:
                     return GetGroupIds();
-                case ConditionObjectType.ConstraintSets:
+                case ConditionObjectType.Constraint:
                     return model.Constraints.GetIds();
-                case ConditionObjectType.Loads:
+                case ConditionObjectType.FemLoad:
                     return model.FemapLoads.GetIds();
-                case ConditionObjectType.Element:
+                case ConditionObjectType.Elements:
                     return model.Elements.GetIds();
-                case ConditionObjectType.Section:
+                case ConditionObjectType.Sections:
                     return recognitionTools.StiffenedPanelFinder.Sections.GetIds();
-                case ConditionObjectType.BeamMember:
+                case ConditionObjectType.BeamMembers:
                     return recognitionTools.BeamMemberFinder.BeamMembers.GetIds();
-                case ConditionObjectType.BeamSection:
+                case ConditionObjectType.BeamSections:
                     return recognitionTools.BeamSectionsFinder.BeamSections.GetIds();
-                case ConditionObjectType.Weld:
+                case ConditionObjectType.SelectedWelds:
                     return recognitionTools.WeldFinder.Welds.GetIds();
-                case ConditionObjectType.Connection:
+                case ConditionObjectType.SelectedConnections:
                     return recognitionTools.ConnectionFinder.Connections.GetIds();
-                case ConditionObjectType.Joint:
+                case ConditionObjectType.Joints:
                     return recognitionTools.JointFinder.Joints.Keys.ToArray();
                 default:
                     return new int[0];
@@ -874,31 +874,31 @@ namespace DALTEDOR.Model.Selection
             {
                 case ConditionObjectType.Material:
                     return model.Materials.GetTitles();
-                case ConditionObjectType.Property:
+                case ConditionObjectType.Prop:
                     return model.Properties.GetTitles();
                 case ConditionObjectType.Component:
                     return model.Components.GetTitles();
-                case ConditionObjectType.Shape:
+                case ConditionObjectType.ElementTopology:
                     return ElementTopologyTitles;
-                case ConditionObjectType.Type:
+                case ConditionObjectType.ElementType:
                     return ElementTypesTitles;
                 case ConditionObjectType.Group:
                     return GetGroupTitles();
-                case ConditionObjectType.ConstraintSets:
+                case ConditionObjectType.Constraint:
                     return model.Constraints.GetTitles();
-                case ConditionObjectType.Loads:
+                case ConditionObjectType.FemLoad:
                     return model.FemapLoads.GetTitles();
-                case ConditionObjectType.Section:
+                case ConditionObjectType.Sections:
                     return recognitionTools.StiffenedPanelFinder.Sections.GetTitles();
-                case ConditionObjectType.BeamMember:
+                case ConditionObjectType.BeamMembers:
                     return recognitionTools.BeamMemberFinder.BeamMembers.GetTitles();
-                case ConditionObjectType.Weld:
+                case ConditionObjectType.SelectedWelds:
                     return recognitionTools.WeldFinder.Welds.GetTitles();
-                case ConditionObjectType.Connection:
+                case ConditionObjectType.SelectedConnections:
                     return recognitionTools.ConnectionFinder.Connections.GetTitles();
-                case ConditionObjectType.Joint:
+                case ConditionObjectType.Joints:
                     return recognitionTools.JointFinder.Joints.Select(kvp => kvp.Value.GetSingleTypeDescription()).ToArray();
-                case ConditionObjectType.BeamSection:
+                case ConditionObjectType.BeamSections:
                     return recognitionTools.BeamSectionsFinder.BeamSections.GetTitles();
                 default:
                     return new string[0];
@@ -912,43 +912,43 @@ namespace DALTEDOR.Model.Selection
         {
             switch (Type)
             {
-                case ConditionType.Material:
+                case ConditionType.Materials:
                     return GetCheckedItems(Model.Materials);
-                case ConditionType.Property:
+                case ConditionType.Props:
                     return GetCheckedItems(Model.Properties);
-                case ConditionType.Component:
+                case ConditionType.Components:
                     return GetCheckedItems(Model.Components);
-                case ConditionType.Loads:
+                case ConditionType.FemLoad:
                     return GetCheckedItems(Model.FemapLoads);
-                case ConditionType.ConstraintSets:
+                case ConditionType.Constraint:
                     return GetCheckedItems(Model.Constraints);
-                case ConditionType.StiffenedPanelSections:
+                case ConditionType.Sections:
                     return GetCheckedItems(recognitionTools.StiffenedPanelFinder.Sections);
-                case ConditionType.Shape:
+                case ConditionType.ElementShapes:
                     return GetCheckShapeItems();
-                case ConditionType.Type:
+                case ConditionType.ElementTypes:
                     return GetCheckedElementTypesItems();
-                case ConditionType.Group:
+                case ConditionType.Groups:
                     return GetCheckedGroupItems();
-                case ConditionType.BeamMember:
+                case ConditionType.BeamMembers:
                     return GetCheckedItems((ICollectionId<IBeamMember>)recognitionTools.BeamMemberFinder.BeamMembers);
-                case ConditionType.BeamSection:
+                case ConditionType.BeamSections:
                     return GetCheckedItems(recognitionTools.BeamSectionsFinder.BeamSections);
-                case ConditionType.Weld:
+                case ConditionType.SelectedWelds:
                     return GetCheckedItems(recognitionTools.WeldFinder.Welds);
-                case ConditionType.Connection:
+                case ConditionType.SelectedConnections:
                     return GetCheckedItems(recognitionTools.ConnectionFinder.Connections);
-                case ConditionType.Joint:
+                case ConditionType.Joints:
                     return GetCheckedJoints(recognitionTools.JointFinder);
-                case ConditionType.Element:
-                case ConditionType.Node:
+                case ConditionType.Elements:
+                case ConditionType.Nodes:
                 case ConditionType.AllWelds:
-                case ConditionType.Section:
-                case ConditionType.AllWeldIntersections:
-                case ConditionType.AllWeldWithoutIntersections:
-                case ConditionType.AllWeldTips:
-                case ConditionType.AllWeldExceptions:
-                case ConditionType.AllWeldExceptionsFreeEdge:
+                case ConditionType.SectionsXObsolete:
+                case ConditionType.AllWeldsIntersection:
+                case ConditionType.AllWeldsWithoutIntersection:
+                case ConditionType.AllWeldsTips:
+                case ConditionType.AllWeldsExceptions:
+                case ConditionType.AllWeldsExceptionsAndFreeEdges:
                     break;
             }
             return new bool[0];
@@ -1050,9 +1050,9 @@ namespace DALTEDOR.Model.Selection
         /// </summary>
         public void ConvertSections(IRecognitionTools recognitionTools)
         {
-            if (ObjectType != ConditionObjectType.PanelSectionX && ObjectType != ConditionObjectType.PanelSectionY &&
-                ObjectType != ConditionObjectType.PanelSectionZ &&
-                ObjectType != ConditionObjectType.PanelSectionNormalized) return;
+            if (ObjectType != ConditionObjectType.SectionXObsolete && ObjectType != ConditionObjectType.SectionYObsolete &&
+                ObjectType != ConditionObjectType.SectionZObsolete &&
+                ObjectType != ConditionObjectType.SectionCustomObsolete) return;
             if (recognitionTools.StiffenedPanelFinder.OldToNewSectionIds == null) return;
             var sectionType = GetSectionTypeByObjectType();
             var vtIdsNew = new List<int>();
@@ -1068,20 +1068,20 @@ namespace DALTEDOR.Model.Selection
             ObjectIDs = vtIdsNew.ToArray();
             // The type changes only after the IDs are converted, because
             // GetSectionTypeByObjectType reads the old ObjectType to build each key.
-            ObjectType = ConditionObjectType.Section;
+            ObjectType = ConditionObjectType.Sections;
         }
         private SectionType GetSectionTypeByObjectType()
         {
             switch (ObjectType)
             {
-                case ConditionObjectType.PanelSectionX:
-                    return SectionType.X;
-                case ConditionObjectType.PanelSectionY:
-                    return SectionType.Y;
-                case ConditionObjectType.PanelSectionZ:
-                    return SectionType.Z;
-                case ConditionObjectType.PanelSectionNormalized:
-                    return SectionType.Normalized;
+                case ConditionObjectType.SectionXObsolete:
+                    return SectionType.Frame;
+                case ConditionObjectType.SectionYObsolete:
+                    return SectionType.Longitudinal;
+                case ConditionObjectType.SectionZObsolete:
+                    return SectionType.Deck;
+                case ConditionObjectType.SectionCustomObsolete:
+                    return SectionType.Custom;
             }
             // Only the four panel-section object types have a SectionType; every other type gets
             // -1, which matches no key in the conversion map.
@@ -1129,10 +1129,10 @@ namespace DALTEDOR.Model.Selection
         {
             switch (ObjectType)
             {
-                case ConditionObjectType.Node:
+                case ConditionObjectType.Nodes:
                     ObjectIDs = Model.Nodes.GetCommonIds(ObjectIDs).ToArray();
                     break;
-                case ConditionObjectType.Element:
+                case ConditionObjectType.Elements:
                     ObjectIDs = Model.Elements.GetCommonIds(ObjectIDs).ToArray();
                     break;
                 case ConditionObjectType.Component:

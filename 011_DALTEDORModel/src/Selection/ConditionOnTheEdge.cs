@@ -18,7 +18,7 @@ namespace DALTEDOR.Model.Selection
         public ConditionOnTheEdge(ModelInterface.IModel model) : base(model)
         {
             // A new condition starts with no operation.
-            Operation = ModelInterface.Selection.ConditionOperation.None;
+            Operation = ModelInterface.Selection.ConditionOperation.Add;
         }
 
         public ConditionOnTheEdge(ModelInterface.IModel model, ModelInterface.Selection.ConditionOperation operation) : base(model)
@@ -28,7 +28,7 @@ namespace DALTEDOR.Model.Selection
 
         public override bool Editable { get { return true; } }
 
-        public override ModelInterface.Selection.ConditionType Type { get { return ModelInterface.Selection.ConditionType.WithFreeEdge; } }
+        public override ModelInterface.Selection.ConditionType Type { get { return ModelInterface.Selection.ConditionType.OnTheEdge; } }
 
         public override bool AllSelected(MeshType meshType, IRecognitionTools recognitionTools)
         {
@@ -59,7 +59,7 @@ namespace DALTEDOR.Model.Selection
 
         public override int[] Entities(MeshType meshType, EntityIndexSelector entitySelector, IRecognitionTools recognitionTools)
         {
-            return meshType == MeshType.NODE ? GetNodeIDs() : GetElementIDs();
+            return meshType == MeshType.Node ? GetNodeIDs() : GetElementIDs();
         }
 
         private int[] GetElementIDs()
@@ -71,7 +71,7 @@ namespace DALTEDOR.Model.Selection
 
                 // Only quads are tested. Other topologies are never selected, even when they lie
                 // on a free edge.
-                if (element.DaltedorTopology != DaltedorElementTopology.QUAD)
+                if (element.DaltedorTopology != DaltedorElementTopology.Plane)
                 {
                     continue;
                 }
@@ -102,7 +102,7 @@ namespace DALTEDOR.Model.Selection
             {
                 var nodes = element.GetCornerNodes();
 
-                if (element.DaltedorTopology != DaltedorElementTopology.QUAD)
+                if (element.DaltedorTopology != DaltedorElementTopology.Plane)
                 {
                     continue;
                 }

@@ -45,7 +45,7 @@ namespace DALTEDOR.Model.Selection
 		{
 			get
 			{
-				return ConditionType.Plane;
+				return ConditionType.Planes;
 			}
 		}
 
@@ -70,11 +70,11 @@ namespace DALTEDOR.Model.Selection
 		{
 			switch(Plane)
 			{
-			case CoordinatePlane.XY:
+			case CoordinatePlane.Xy:
 				return Axis.Z;
-			case CoordinatePlane.XZ:
+			case CoordinatePlane.Xz:
 				return Axis.Y;
-			case CoordinatePlane.YZ:
+			case CoordinatePlane.Yz:
 				return Axis.X;
 			default:
 				return Axis.X;
@@ -154,11 +154,11 @@ namespace DALTEDOR.Model.Selection
 		{
 			switch (Plane)
 			{
-			case CoordinatePlane.XY:
+			case CoordinatePlane.Xy:
 				return "XY";
-			case CoordinatePlane.YZ:
+			case CoordinatePlane.Yz:
 				return "YZ";
-			case CoordinatePlane.XZ:
+			case CoordinatePlane.Xz:
 				return "XZ";
 			default:
 				return "";

@@ -20,7 +20,7 @@ namespace DALTEDOR.Model.Selection
     {
         public int[] ElementsIds { get; set; }    
 
-        public override ConditionType Type { get=> ConditionType.IdOfElementPlanes;  }
+        public override ConditionType Type { get=> ConditionType.PlanesOfElements;  }
         /// <summary>
         /// Tolerance is in degrees, applied to the angle between two normals.
         /// </summary>
@@ -41,7 +41,7 @@ namespace DALTEDOR.Model.Selection
         /// </summary>
         public override int[] Entities(MeshType meshType, EntityIndexSelector entitySelector, IRecognitionTools recognitionTools)
         {
-            return meshType == MeshType.Elements ? 
+            return meshType == MeshType.Element ? 
                 GetElementIDs() : 
                 GetNodeIDs();
         }
@@ -71,7 +71,7 @@ namespace DALTEDOR.Model.Selection
             // quads can seed the search.
             var elements=ElementsIds.
                 Select(id => Model.Elements.GetById(id))
-                .Where(e => e?.DaltedorTopology == DaltedorElementTopology.Quad).Cast<IFaceElement>().ToArray();
+                .Where(e => e?.DaltedorTopology == DaltedorElementTopology.Plane).Cast<IFaceElement>().ToArray();
             
             foreach (var faceElement in elements)
             {
@@ -83,7 +83,7 @@ namespace DALTEDOR.Model.Selection
             if (SelectAllPaltesWithNormals)
             {
                 var normals = elements.Select(e => e.GetNormal()).ToArray();
-                foreach (var element in Model.Elements.Where(e => e?.DaltedorTopology == DaltedorElementTopology.Quad).Cast<IFaceElement>())
+                foreach (var element in Model.Elements.Where(e => e?.DaltedorTopology == DaltedorElementTopology.Plane).Cast<IFaceElement>())
                 {
                     // Seeds are already in ids, so their normals need not be compared again.
                     if(ids.Contains(element.Id))
@@ -125,7 +125,7 @@ namespace DALTEDOR.Model.Selection
             var elements = nodes
                 .SelectMany(n => n.Elements)
                 .Distinct()
-                .Where(e => !checkedElemensts.Contains(e.Id) && e.DaltedorTopology == DaltedorElementTopology.Quad)
+                .Where(e => !checkedElemensts.Contains(e.Id) && e.DaltedorTopology == DaltedorElementTopology.Plane)
                 .Cast<IFaceElement>()
                 .Where(fe => IsNormalEqual(normal, fe.GetNormal()))
                 .ToList();

@@ -61,7 +61,7 @@ namespace DALTEDOR.Model.Selection
 
 		public override bool Editable => true;
 
-		public override ConditionType Type => ConditionType.PropertyShape;
+		public override ConditionType Type => ConditionType.PropertyShapes;
 
 		private int[] _objectIDs = new int[] {};
 
@@ -84,21 +84,21 @@ namespace DALTEDOR.Model.Selection
 		{
 			SetOperation(operation);
 			var shapes = new List<int>();
-			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.Bar))
+			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.CircularTube))
 				shapes.AddRange(new []{ 5, 16 });
-			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.Channel))
+			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.RectangularTube))
 				shapes.AddRange(new[] { 1, 21, 31 });
-			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.I))
+			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.Ibeam))
 				shapes.AddRange(new[] { 8, 18, 24, 26 });
-			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.L))
+			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.RectangularTube))
 				shapes.AddRange(new[] { 9, 19, 27, 29 });
-			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.Pipe))
+			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.Angle))
 				shapes.AddRange(new[] { 10, 17 });
-			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.T))
+			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.TeeShape))
 				shapes.AddRange(new[] { 11, 20, 25, 30 });
-			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.Cross))
+			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.CircularBar))
 				shapes.AddRange(new[] { 4, 15 });
-			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.Rectangle))
+			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.RectangularBar))
 				shapes.AddRange(new[] { 0, 22 });
 
 			if (shapes.Count > 0)

@@ -49,7 +49,7 @@ namespace DALTEDOR.Model.Selection
         };
 
 
-        public override ConditionType Type { get=>ConditionType.TypesOfProperty; }
+        public override ConditionType Type { get=>ConditionType.PropertyType; }
 
         public override string GetItemDescription(bool skipFirstSign, IRecognitionTools recognitionTools)
         {
@@ -100,24 +100,24 @@ namespace DALTEDOR.Model.Selection
         {
             List<int> list = new List<int>();
 
-            if (type == PropertyFamilyType.Beam)
+            if (type == PropertyFamilyType.Family0D)
             {
                 list.AddRange(new[] { 9, 22, 21 });
             }
-            if (type == PropertyFamilyType.Shell)
+            if (type == PropertyFamilyType.Family1D)
             {
                 list.AddRange(new[] { 11, 12, 23, 13, 10, 18, 14, 15, 16, 17, 19, 20 });
             }
-            if (type == PropertyFamilyType.Solid)
+            if (type == PropertyFamilyType.Family2D)
             {
                 list.AddRange(new[] { 2, 7, 6, 4, 3 });
             }
-            if (type == PropertyFamilyType.Mass)
+            if (type == PropertyFamilyType.Family3D)
             {
                 list.AddRange(new[] { 0, 1, 5 });
             }
 
-            if (type == PropertyFamilyType.Dedicated)
+            if (type == PropertyFamilyType.BarBeam)
             {
                 // Dedicated is a subset of Shell here (11, 12, 23, 13), so All relies on Distinct
                 // to remove the overlap.
@@ -126,11 +126,11 @@ namespace DALTEDOR.Model.Selection
 
             if (type == PropertyFamilyType.All)
             {
-                list.AddRange(GetNxTypesByFamilyType(PropertyFamilyType.Dedicated));
-                list.AddRange(GetNxTypesByFamilyType(PropertyFamilyType.Beam));
-                list.AddRange(GetNxTypesByFamilyType(PropertyFamilyType.Shell));
-                list.AddRange(GetNxTypesByFamilyType(PropertyFamilyType.Solid));
-                list.AddRange(GetNxTypesByFamilyType(PropertyFamilyType.Mass));
+                list.AddRange(GetNxTypesByFamilyType(PropertyFamilyType.BarBeam));
+                list.AddRange(GetNxTypesByFamilyType(PropertyFamilyType.Family0D));
+                list.AddRange(GetNxTypesByFamilyType(PropertyFamilyType.Family1D));
+                list.AddRange(GetNxTypesByFamilyType(PropertyFamilyType.Family2D));
+                list.AddRange(GetNxTypesByFamilyType(PropertyFamilyType.Family3D));
             }
 
             // Distinct removes duplicates that come from All combining overlapping families.
@@ -141,27 +141,27 @@ namespace DALTEDOR.Model.Selection
         {
             List<int> list = new List<int>();
 
-            if (type == PropertyFamilyType.Beam)
+            if (type == PropertyFamilyType.Family0D)
             {
                 list.AddRange(new[] { 7, 21, 25, 12, 24, 23, 28, 29 });
             }
 
-            if (type == PropertyFamilyType.Shell)
+            if (type == PropertyFamilyType.Family1D)
             {
                 list.AddRange(new[] { 4, 5, 13, 3, 0, 26, 14, 15, 16, 17 });
             }
 
-            if (type == PropertyFamilyType.Solid)
+            if (type == PropertyFamilyType.Family2D)
             {
                 list.AddRange(new[] { 1, 8, 10, 11, 6, 9, 20 });
             }
 
-            if (type == PropertyFamilyType.Mass)
+            if (type == PropertyFamilyType.Family3D)
             {
                 list.AddRange(new[] { 2, 19, 27 });
             }
 
-            if (type == PropertyFamilyType.Dedicated)
+            if (type == PropertyFamilyType.BarBeam)
             {
                 // Dedicated repeats three of the Shell values (3, 0, 14).
                 list.AddRange(new[] { 3, 0, 14 });
@@ -169,11 +169,11 @@ namespace DALTEDOR.Model.Selection
 
             if (type == PropertyFamilyType.All)
             {
-                list.AddRange(GetFemapTypesByFamilyType(PropertyFamilyType.Dedicated));
-                list.AddRange(GetFemapTypesByFamilyType(PropertyFamilyType.Beam));
-                list.AddRange(GetFemapTypesByFamilyType(PropertyFamilyType.Shell));
-                list.AddRange(GetFemapTypesByFamilyType(PropertyFamilyType.Solid));
-                list.AddRange(GetFemapTypesByFamilyType(PropertyFamilyType.Mass));
+                list.AddRange(GetFemapTypesByFamilyType(PropertyFamilyType.BarBeam));
+                list.AddRange(GetFemapTypesByFamilyType(PropertyFamilyType.Family0D));
+                list.AddRange(GetFemapTypesByFamilyType(PropertyFamilyType.Family1D));
+                list.AddRange(GetFemapTypesByFamilyType(PropertyFamilyType.Family2D));
+                list.AddRange(GetFemapTypesByFamilyType(PropertyFamilyType.Family3D));
             }
 
             return list.Distinct().ToArray();
@@ -183,34 +183,34 @@ namespace DALTEDOR.Model.Selection
         {
             List<int> list = new List<int>();
 
-            if (type == PropertyFamilyType.Beam)
+            if (type == PropertyFamilyType.Family0D)
             {
                 list.AddRange(new[] { 0 });
             }
 
             // For Ansys, Dedicated and Shell give the same single index, 1.
-            if (type == PropertyFamilyType.Shell||type==PropertyFamilyType.Dedicated)
+            if (type == PropertyFamilyType.Family1D||type==PropertyFamilyType.BarBeam)
             {
                 list.AddRange(new[] { 1 });
             }
 
-            if (type == PropertyFamilyType.Solid)
+            if (type == PropertyFamilyType.Family2D)
             {
                 list.AddRange(new[] { 2 });
             }
 
-            if (type == PropertyFamilyType.Mass)
+            if (type == PropertyFamilyType.Family3D)
             {
                 list.AddRange(new[] { 3 });
             }
 
             if (type == PropertyFamilyType.All)
             {
-                list.AddRange(GetAnsysTypesByFamilyType(PropertyFamilyType.Dedicated));
-                list.AddRange(GetAnsysTypesByFamilyType(PropertyFamilyType.Beam));
-                list.AddRange(GetAnsysTypesByFamilyType(PropertyFamilyType.Shell));
-                list.AddRange(GetAnsysTypesByFamilyType(PropertyFamilyType.Solid));
-                list.AddRange(GetAnsysTypesByFamilyType(PropertyFamilyType.Mass));
+                list.AddRange(GetAnsysTypesByFamilyType(PropertyFamilyType.BarBeam));
+                list.AddRange(GetAnsysTypesByFamilyType(PropertyFamilyType.Family0D));
+                list.AddRange(GetAnsysTypesByFamilyType(PropertyFamilyType.Family1D));
+                list.AddRange(GetAnsysTypesByFamilyType(PropertyFamilyType.Family2D));
+                list.AddRange(GetAnsysTypesByFamilyType(PropertyFamilyType.Family3D));
             }
 
             return list.Distinct().ToArray();
@@ -272,7 +272,7 @@ namespace DALTEDOR.Model.Selection
             // are first converted to that common type.
             var elements = Model.Elements.Where(element => propertyTypes.Contains(element.Property.Type)).Select(element=>element.Id).ToArray();
 
-            if(meshType==MeshType.Elements)
+            if(meshType==MeshType.Element)
                 return elements;
 
             return Model.GetNodesByElements(elements);
@@ -355,19 +355,19 @@ namespace DALTEDOR.Model.Selection
                 case NxAPI.Enums.NxPropertyType.PShell:
                     return FemPropertyType.Plate;
                 case NxAPI.Enums.NxPropertyType.PShear:
-                    return FemPropertyType.Shear;
+                    return FemPropertyType.ShearPanel;
                 case NxAPI.Enums.NxPropertyType.Laminate:
                     return FemPropertyType.Laminate;
                 case NxAPI.Enums.NxPropertyType.SolidLaminate:
                     return FemPropertyType.Link;
                 case NxAPI.Enums.NxPropertyType.PCompp:
-                    return FemPropertyType.Unknown;
+                    return FemPropertyType.None;
                 case NxAPI.Enums.NxPropertyType.PlPlane:
-                    return FemPropertyType.Unknown;
+                    return FemPropertyType.None;
                 case NxAPI.Enums.NxPropertyType.PPlane:
                     return FemPropertyType.PlaneStrain;
                 case NxAPI.Enums.NxPropertyType.PElas:
-                    return FemPropertyType.Unknown;
+                    return FemPropertyType.None;
                 case NxAPI.Enums.NxPropertyType.PRod:
                     return FemPropertyType.Rod;
                 case NxAPI.Enums.NxPropertyType.PBar:
@@ -377,23 +377,23 @@ namespace DALTEDOR.Model.Selection
                     return FemPropertyType.Beam;
                 case NxAPI.Enums.NxPropertyType.PBush:
                 case NxAPI.Enums.NxPropertyType.PBush1D:
-                    return FemPropertyType.Spring_Damper;
+                    return FemPropertyType.SpringDamper;
                 case NxAPI.Enums.NxPropertyType.PMass:
                     return FemPropertyType.Mass;
                 case NxAPI.Enums.NxPropertyType.PDamp:
-                    return FemPropertyType.Spring_Damper;
+                    return FemPropertyType.SpringDamper;
                 case NxAPI.Enums.NxPropertyType.PTube:
                     return FemPropertyType.Tube;
                 case NxAPI.Enums.NxPropertyType.PGap:
                     return FemPropertyType.Gap;
                 case NxAPI.Enums.NxPropertyType.PVisc:
-                    return FemPropertyType.Spring_Damper;
+                    return FemPropertyType.SpringDamper;
                 case NxAPI.Enums.NxPropertyType.PWeld:
                     return FemPropertyType.WeldFastener;
                 case NxAPI.Enums.NxPropertyType.PFast:
-                    return FemPropertyType.Unknown;
+                    return FemPropertyType.None;
                 case NxAPI.Enums.NxPropertyType.PBeam:
-                    return FemPropertyType.Unknown;
+                    return FemPropertyType.None;
                 default:
                     // Values outside the listed Nx types throw instead of being skipped.
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ModelInterface;
-using ModelInterface.Constants;
 using ModelInterface.Selection;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Model.Creators;
 
 namespace DALTEDOR.Model.Selection
 {
@@ -87,7 +85,7 @@ namespace DALTEDOR.Model.Selection
 
         public override ConditionType Type
         {
-            get { return ConditionType.Stiffeners; }
+            get { return ConditionType.ConditionStiffeners; }
         }
         
         public override bool AllSelected(MeshType meshType, IRecognitionTools recognitionTools)

@@ -5,9 +5,7 @@ using System.Linq;
 using SharedResources.Properties;
 using ModelInterface;
 using ModelInterface.Beam_Member_Finders;
-using ModelInterface.Constants;
 using ModelInterface.Selection;
-using DALTEDOR.Model.Creators;
 
 namespace DALTEDOR.Model.Selection
 {
@@ -26,7 +24,7 @@ namespace DALTEDOR.Model.Selection
         /// <summary>
         /// Zero is the default. It recognises no sub-members, so such a rule selects nothing.
         /// </summary>
-        private BeamMemberLengthType _type = BeamMemberLengthType.Zero;
+        private BeamMemberLengthType _type = BeamMemberLengthType.Custom;
 
         public ConditionSubMembers(IModel model) : base(model)
         {
@@ -68,7 +66,7 @@ namespace DALTEDOR.Model.Selection
                     return recognitionTools.BeamMemberFinder.LengthY.BeamMembers.SelectMany(m => m.SubMembers);
                 case BeamMemberLengthType.Z:
                     return recognitionTools.BeamMemberFinder.LengthZ.BeamMembers.SelectMany(m => m.SubMembers);
-                case BeamMemberLengthType.Zero:
+                case BeamMemberLengthType.Custom:
                     return new List<ModelInterface.Beam_Member_Finders.ISubMember>();
                 case BeamMemberLengthType.Torsional:
                     return recognitionTools.BeamMemberFinder.LengthTorsional.BeamMembers.SelectMany(m => m.SubMembers);
@@ -172,13 +170,13 @@ namespace DALTEDOR.Model.Selection
             switch (_type)
             {
                 case BeamMemberLengthType.Y:
-                    return ConditionType.SubmembersY;
+                    return ConditionType.SubMemberLengthY;
                 case BeamMemberLengthType.Z:
-                    return ConditionType.SubmembersZ;
-                case BeamMemberLengthType.Zero:
-                    return ConditionType.SubmembersZero;
+                    return ConditionType.SubMemberLengthZ;
+                case BeamMemberLengthType.Custom:
+                    return ConditionType.SubMemberLengthCustom;
                 case BeamMemberLengthType.Torsional:
-                    return ConditionType.SubmembersTorsional;
+                    return ConditionType.SubMemberLengthTorsional;
                 default:
                     throw new ArgumentOutOfRangeException();
             }

@@ -40,7 +40,7 @@ namespace DALTEDOR.Model.Selection
         {
             get
             {
-                return ConditionType.WeldFinderByRule;
+                return ConditionType.WeldsByRule;
             }
         }
 
@@ -88,11 +88,11 @@ namespace DALTEDOR.Model.Selection
             string result = RuleType.GetDescription();
 
             // Only the weld-ends and intersection rules show their sub-type in the text.
-            if (RuleType == ConditionWeldFinderRuleType.IncludeWeldEnds)
+            if (RuleType == ConditionWeldFinderRuleType.WeldEnds)
             {
                 result = result + " (" + WeldEndsType.GetDescription() + ")";
             }
-            if (RuleType == ConditionWeldFinderRuleType.IncludeWeldIntersections)
+            if (RuleType == ConditionWeldFinderRuleType.AllWeldsIntersection)
             {
                 result = result + " (" + WeldIntersectionType.GetDescription() + ")";
             }
@@ -150,7 +150,7 @@ namespace DALTEDOR.Model.Selection
 
                 // In this mode an end node that is also a weld intersection node is dropped, so
                 // only free ends remain.
-                if (WeldEndsType == WeldEndsType.EndsNotWeldAtIntersections)
+                if (WeldEndsType == WeldEndsType.FreeEnds)
                 {
                     var intersections = new HashSet<int>(recognitionTools.WeldFinder.GetWeldsIntersections(MeshType.Node));
                     nodesIDs = nodesIDs.Where(nodeId => !intersections.Contains(nodeId)).ToArray();
@@ -176,7 +176,7 @@ namespace DALTEDOR.Model.Selection
                 // This path turns intersection nodes into their elements. For a node mesh it then
                 // takes every node of those elements, so the result is wider than the intersection
                 // nodes alone.
-                if (WeldIntersectionType == WeldIntersectionType.DoesNotIncludeCornerPoints)
+                if (WeldIntersectionType == WeldIntersectionType.AllConnectedEntities)
                 {
                     var intersections = recognitionTools.WeldFinder.GetWeldsIntersections(MeshType.Node);
                     var intersectionElements = Model.GetElementsByNodes(intersections);
@@ -235,25 +235,25 @@ namespace DALTEDOR.Model.Selection
             // AllIntersectionWelds, for example, combines all welds, plate free edges and weld
             // exceptions.
             IsAllWeldsIncluded = (RuleType == ConditionWeldFinderRuleType.Custom || RuleType == ConditionWeldFinderRuleType.AllWelds)
-                || RuleType == ConditionWeldFinderRuleType.AllIntersectionWelds;
-            IsWeldTipsIncluded = (RuleType == ConditionWeldFinderRuleType.Custom || RuleType == ConditionWeldFinderRuleType.AllWeldTips)
-                || RuleType == ConditionWeldFinderRuleType.AllUnintersectionWeldTips;
-            IsPlateFreeEdgesIncluded = RuleType == ConditionWeldFinderRuleType.Custom || RuleType == ConditionWeldFinderRuleType.AllIntersectionWelds;
-            IsWeldExceptionsIncluded = (RuleType == ConditionWeldFinderRuleType.Custom || RuleType == ConditionWeldFinderRuleType.WeldExceptions)
-                || RuleType == ConditionWeldFinderRuleType.AllIntersectionWelds;
-            IsWeldEndsIncluded = (RuleType == ConditionWeldFinderRuleType.Custom || RuleType == ConditionWeldFinderRuleType.IncludeWeldEnds)
-                || RuleType == ConditionWeldFinderRuleType.AllUnintersectionWeldTips;
-            IsWeldIntersectionsIncluded = (RuleType == ConditionWeldFinderRuleType.Custom || RuleType == ConditionWeldFinderRuleType.IncludeWeldIntersections)
-                || RuleType == ConditionWeldFinderRuleType.AllUnintersectionWeldTips;
-            IsWeldPartsIncluded = (RuleType == ConditionWeldFinderRuleType.Custom || RuleType == ConditionWeldFinderRuleType.IncludeWeldParts)
-                || RuleType == ConditionWeldFinderRuleType.UnweldedWeldParts;
+                || RuleType == ConditionWeldFinderRuleType.AllWeldsExceptionsAndFreeEdges;
+            IsWeldTipsIncluded = (RuleType == ConditionWeldFinderRuleType.Custom || RuleType == ConditionWeldFinderRuleType.AllWeldsTips)
+                || RuleType == ConditionWeldFinderRuleType.WeldEndsIntersectionsAndTips;
+            IsPlateFreeEdgesIncluded = RuleType == ConditionWeldFinderRuleType.Custom || RuleType == ConditionWeldFinderRuleType.AllWeldsExceptionsAndFreeEdges;
+            IsWeldExceptionsIncluded = (RuleType == ConditionWeldFinderRuleType.Custom || RuleType == ConditionWeldFinderRuleType.AllWeldsExceptions)
+                || RuleType == ConditionWeldFinderRuleType.AllWeldsExceptionsAndFreeEdges;
+            IsWeldEndsIncluded = (RuleType == ConditionWeldFinderRuleType.Custom || RuleType == ConditionWeldFinderRuleType.WeldEnds)
+                || RuleType == ConditionWeldFinderRuleType.WeldEndsIntersectionsAndTips;
+            IsWeldIntersectionsIncluded = (RuleType == ConditionWeldFinderRuleType.Custom || RuleType == ConditionWeldFinderRuleType.AllWeldsIntersection)
+                || RuleType == ConditionWeldFinderRuleType.WeldEndsIntersectionsAndTips;
+            IsWeldPartsIncluded = (RuleType == ConditionWeldFinderRuleType.Custom || RuleType == ConditionWeldFinderRuleType.AllWeldedParts)
+                || RuleType == ConditionWeldFinderRuleType.AllNonWeldedParts;
 
             // The welded or unwelded choice is only set when parts are included. IncludeWeldParts
             // gives Welded and UnweldedWeldParts gives NonWelded; otherwise the previous value
             // stays.
             if (IsWeldPartsIncluded)
             {
-                WeldPartWeldedType = RuleType == ConditionWeldFinderRuleType.IncludeWeldParts
+                WeldPartWeldedType = RuleType == ConditionWeldFinderRuleType.AllWeldedParts
                     ? WeldPartWeldedType.Welded : 
                     WeldPartWeldedType.NonWelded;
             }

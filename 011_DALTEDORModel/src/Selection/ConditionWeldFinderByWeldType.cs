@@ -18,12 +18,12 @@ namespace DALTEDOR.Model.Selection
     {
         public override bool IdBased => false;
         public override bool Editable => true;
-        public override ConditionType Type => ConditionType.WeldsByWeldType;
+        public override ConditionType Type => ConditionType.WeldsByType;
 
-        public ComparisonOperation ComparisonOperation { get; set; } = ComparisonOperation.GreaterOrEqual;
+        public ComparisonOperation ComparisonOperation { get; set; } = ComparisonOperation.MoreEqual;
         public int WeldPartsCount { get; set; } = 2;
 
-        public ComparisonOperation ComparisonOperationAngle { get; set; } = ComparisonOperation.LowerOrEqual;
+        public ComparisonOperation ComparisonOperationAngle { get; set; } = ComparisonOperation.LessEqual;
         public double WeldPartsAngle { get; set; } = 3;
 
 
@@ -41,12 +41,12 @@ namespace DALTEDOR.Model.Selection
         /// This always builds a custom condition. The include flags are not set here, so they stay
         /// false and Entities returns no ids until the caller switches at least one on.
         /// </summary>
-        public ConditionWeldFinderByWeldType(IModel model, ConditionOperation operation, ComparisonOperation comparisonOperation = ComparisonOperation.GreaterOrEqual,
-            int weldpartsCount = 2, ComparisonOperation comparisonOperationAngle = ComparisonOperation.LowerOrEqual,
+        public ConditionWeldFinderByWeldType(IModel model, ConditionOperation operation, ComparisonOperation comparisonOperation = ComparisonOperation.MoreEqual,
+            int weldpartsCount = 2, ComparisonOperation comparisonOperationAngle = ComparisonOperation.LessEqual,
             double weldPartsAngle = 5) : base(model)
         {
             Operation = operation;
-            WeldByTypeConditionType = WeldByTypeConditionType.CustomCondition;
+            WeldByTypeConditionType = WeldByTypeConditionType.Custom;
             //conditions
             ComparisonOperation = comparisonOperation;
             WeldPartsCount = weldpartsCount;
@@ -76,7 +76,7 @@ namespace DALTEDOR.Model.Selection
         /// </summary>
         private string GetObjectTypeDescription()
         {
-            if (WeldByTypeConditionType == WeldByTypeConditionType.CustomCondition)
+            if (WeldByTypeConditionType == WeldByTypeConditionType.Custom)
                 return "Welds by Custom Type";
             return WeldByTypeConditionType.GetDescription();
         }
@@ -96,39 +96,39 @@ namespace DALTEDOR.Model.Selection
         public void SetWeldByTypeConditionType(WeldByTypeConditionType weldByTypeConditionType)
         {
             WeldByTypeConditionType = weldByTypeConditionType;
-            if (WeldByTypeConditionType == WeldByTypeConditionType.CustomCondition)
+            if (WeldByTypeConditionType == WeldByTypeConditionType.Custom)
                 return;
             IsWeldPartsAngleIncluded = true;
             IsWeldPartsCountIncluded = true;
 
             // For Butt, two parts meet almost in line, at 5 degrees or less.
-            if (WeldByTypeConditionType == WeldByTypeConditionType.Butt)
+            if (WeldByTypeConditionType == WeldByTypeConditionType.ButtWeld)
             {
-                ComparisonOperationAngle = ComparisonOperation.LowerOrEqual;
+                ComparisonOperationAngle = ComparisonOperation.LessEqual;
                 WeldPartsAngle = 5;
                 ComparisonOperation = ComparisonOperation.Equal;
                 WeldPartsCount = 2;
             }
             // For Corner, two parts meet at 85 degrees or more.
-            if (WeldByTypeConditionType == WeldByTypeConditionType.Corner)
+            if (WeldByTypeConditionType == WeldByTypeConditionType.LWeld)
             {
-                ComparisonOperationAngle = ComparisonOperation.GreaterOrEqual;
+                ComparisonOperationAngle = ComparisonOperation.MoreEqual;
                 WeldPartsAngle = 85;
                 ComparisonOperation = ComparisonOperation.Equal;
                 WeldPartsCount = 2;
             }
             // For Tee, three parts meet at 85 degrees or more.
-            if (WeldByTypeConditionType == WeldByTypeConditionType.Tee)
+            if (WeldByTypeConditionType == WeldByTypeConditionType.TWeld)
             {
-                ComparisonOperationAngle = ComparisonOperation.GreaterOrEqual;
+                ComparisonOperationAngle = ComparisonOperation.MoreEqual;
                 WeldPartsAngle = 85;
                 ComparisonOperation = ComparisonOperation.Equal;
                 WeldPartsCount = 3;
             }
             // For Cross, four parts meet at 85 degrees or more.
-            if (WeldByTypeConditionType == WeldByTypeConditionType.Cross)
+            if (WeldByTypeConditionType == WeldByTypeConditionType.CrossWeld)
             {
-                ComparisonOperationAngle = ComparisonOperation.GreaterOrEqual;
+                ComparisonOperationAngle = ComparisonOperation.MoreEqual;
                 WeldPartsAngle = 85;
                 ComparisonOperation = ComparisonOperation.Equal;
                 WeldPartsCount = 4;
@@ -178,7 +178,7 @@ namespace DALTEDOR.Model.Selection
             }
             // Advanced meshes select elements, others select nodes. Distinct is needed because
             // neighbouring welds can share the same element or node ids.
-            return meshType == MeshType.Advanced
+            return meshType == MeshType.Element
                 ? weldsByFEMEntityType.SelectMany(weld => weld.ElementsIds).Distinct().ToArray()
                 : weldsByFEMEntityType.SelectMany(weld => weld.NodeIDs).Distinct().ToArray();
         }
@@ -191,13 +191,13 @@ namespace DALTEDOR.Model.Selection
         {
             switch (ComparisonOperation)
             {
-                case ComparisonOperation.Greater:
+                case ComparisonOperation.More:
                     return weld.WeldParts.Count > WeldPartsCount;
-                case ComparisonOperation.GreaterOrEqual:
+                case ComparisonOperation.MoreEqual:
                     return weld.WeldParts.Count >= WeldPartsCount;
-                case ComparisonOperation.Lower:
+                case ComparisonOperation.Less:
                     return weld.WeldParts.Count < WeldPartsCount;
-                case ComparisonOperation.LowerOrEqual:
+                case ComparisonOperation.LessEqual:
                     return weld.WeldParts.Count <= WeldPartsCount;
                 case ComparisonOperation.Equal:
                     return weld.WeldParts.Count == WeldPartsCount;
@@ -215,13 +215,13 @@ namespace DALTEDOR.Model.Selection
         {
             switch (ComparisonOperationAngle)
             {
-                case ComparisonOperation.Greater:
+                case ComparisonOperation.More:
                     return weld.GetMaxPartsAngle(Model) > WeldPartsAngle;
-                case ComparisonOperation.GreaterOrEqual:
+                case ComparisonOperation.MoreEqual:
                     return weld.GetMaxPartsAngle(Model) >= WeldPartsAngle;
-                case ComparisonOperation.Lower:
+                case ComparisonOperation.Less:
                     return weld.GetMaxPartsAngle(Model) < WeldPartsAngle;
-                case ComparisonOperation.LowerOrEqual:
+                case ComparisonOperation.LessEqual:
                     return weld.GetMaxPartsAngle(Model) <= WeldPartsAngle;
                 case ComparisonOperation.Equal:
                     return weld.GetMaxPartsAngle(Model).IsEqual(WeldPartsAngle, 1e-10);
@@ -239,7 +239,7 @@ namespace DALTEDOR.Model.Selection
         public override object Clone()
         {
             ConditionWeldFinderByWeldType condition = new ConditionWeldFinderByWeldType(Model, Operation,
-                ComparisonOperation.GreaterOrEqual, 2, ComparisonOperation.LowerOrEqual, 5);
+                ComparisonOperation.MoreEqual, 2, ComparisonOperation.LessEqual, 5);
             condition.Edit(this);
             return condition;
         }

@@ -30,13 +30,13 @@ namespace DALTEDOR.Model.Selection
 
         public ConditionWeldFinderType WeldFinderType { get; set; }
 
-        public ComparisonOperation ComparisonOperation { get; set; } = ComparisonOperation.Greater_Or_Equal;
+        public ComparisonOperation ComparisonOperation { get; set; } = ComparisonOperation.MoreEqual;
 
         public double WeldPartsAngle { get; set; } = 3;
 
-        public ComparisonOperation ComparisonOperationAngle { get; set; } = ComparisonOperation.Less_Or_Equal;
+        public ComparisonOperation ComparisonOperationAngle { get; set; } = ComparisonOperation.LessEqual;
 
-        public override ConditionType Type => ConditionType.WeldFinder;
+        public override ConditionType Type => ConditionType.WeldRuleObsolete;
 
         #endregion
 
@@ -49,8 +49,8 @@ namespace DALTEDOR.Model.Selection
 
         public ConditionWeldFinderObsolete(IModel model, ConditionOperation operation,
             ConditionWeldFinderType weldFinderType,
-            ComparisonOperation comparisonOperation = ComparisonOperation.Greater_Or_Equal,
-            int weldpartsCount = 2, ComparisonOperation comparisonOperationAngle = ComparisonOperation.Less_Or_Equal,
+            ComparisonOperation comparisonOperation = ComparisonOperation.MoreEqual,
+            int weldpartsCount = 2, ComparisonOperation comparisonOperationAngle = ComparisonOperation.LessEqual,
             double weldPartsAngle = 3)
             : base(model)
         {
@@ -157,7 +157,7 @@ namespace DALTEDOR.Model.Selection
                 case ConditionWeldFinderType.AllWeldsExceptions:
                     return Resources.Selector_All_Welds_Exceptions;
 
-                case ConditionWeldFinderType.AllWeldsExceptionsFreeEdge:
+                case ConditionWeldFinderType.AllWeldsExceptionsAndFreeEdges:
                     return Resources.Selector_All_Welds_Exceptions_Free_Edge;
 
                 case ConditionWeldFinderType.AllWeldedParts:
@@ -169,7 +169,7 @@ namespace DALTEDOR.Model.Selection
                 case ConditionWeldFinderType.WeldPartsCount:
                     return $"{Resources.Selector_WeldPartsCount} {ComparisonOperation.GetDescription()} {WeldPartsCount}";
 
-                case ConditionWeldFinderType.WeldPartsAngle:
+                case ConditionWeldFinderType.AngleBetweenParts:
                     return $"{Resources.Selector_WeldPartsAngle} {ComparisonOperationAngle.GetDescription()} {WeldPartsAngle}";
 
                 default:
@@ -195,7 +195,7 @@ namespace DALTEDOR.Model.Selection
                 case ConditionWeldFinderType.AllWelds:
                     return recognitionTools.WeldFinder == null
                         ? new int[0]
-                        : meshType == MeshType.Elements
+                        : meshType == MeshType.Element
                             ? recognitionTools.WeldFinder.GetAllWeldsElements(Model).ToArray()
                             : recognitionTools.WeldFinder.GetAllWeldsNodes(Model).ToArray();
 
@@ -214,7 +214,7 @@ namespace DALTEDOR.Model.Selection
                         ? new int[0]
                         : recognitionTools.WeldFinder.GetWeldsTips(Model, meshType).ToArray();
 
-                case ConditionWeldFinderType.AllWeldsExceptionsFreeEdge:
+                case ConditionWeldFinderType.AllWeldsExceptionsAndFreeEdges:
                     if (recognitionTools.WeldFinder == null)
                     {
                         return new int[0];
@@ -226,7 +226,7 @@ namespace DALTEDOR.Model.Selection
                     elements.AddRange(GetElementsFreeEdge());
                     elements = elements.Distinct().ToList();
 
-                    return meshType == MeshType.Nodes ? Model.GetNodesByElements(elements) : elements.ToArray();
+                    return meshType == MeshType.Node ? Model.GetNodesByElements(elements) : elements.ToArray();
 
                 case ConditionWeldFinderType.AllWeldsExceptions:
                     if (recognitionTools.WeldFinder == null)
@@ -235,7 +235,7 @@ namespace DALTEDOR.Model.Selection
                     }
 
                     int[] exceptionElements = recognitionTools.WeldFinder.WeldExceptionElementIds.ToArray();
-                    return meshType == MeshType.Nodes ? Model.GetNodesByElements(exceptionElements) : exceptionElements;
+                    return meshType == MeshType.Node ? Model.GetNodesByElements(exceptionElements) : exceptionElements;
 
                 case ConditionWeldFinderType.AllWeldedParts:
                     if (recognitionTools.WeldFinder == null)
@@ -244,7 +244,7 @@ namespace DALTEDOR.Model.Selection
                     }
 
                     var allWeldedParts = recognitionTools.WeldFinder.GetAllWeldNonWeldedPartElements(true).ToArray();
-                    return meshType == MeshType.Nodes ? Model.GetNodesByElements(allWeldedParts) : allWeldedParts;
+                    return meshType == MeshType.Node ? Model.GetNodesByElements(allWeldedParts) : allWeldedParts;
 
                 case ConditionWeldFinderType.AllNonWeldedParts:
                     if (recognitionTools.WeldFinder == null)
@@ -253,7 +253,7 @@ namespace DALTEDOR.Model.Selection
                     }
 
                     var allNonWeldedParts = recognitionTools.WeldFinder.GetAllWeldNonWeldedPartElements(false).ToArray();
-                    return meshType == MeshType.Nodes ? Model.GetNodesByElements(allNonWeldedParts) : allNonWeldedParts;
+                    return meshType == MeshType.Node ? Model.GetNodesByElements(allNonWeldedParts) : allNonWeldedParts;
 
                 case ConditionWeldFinderType.WeldPartsCount:
                     if (recognitionTools.WeldFinder == null)
@@ -264,17 +264,17 @@ namespace DALTEDOR.Model.Selection
                     // A weld touches several elements and nodes and welds can share them, so the
                     // flattened ids are made distinct.
                     var weldsCount = recognitionTools.WeldFinder.Welds.Where(ConditionWeldPartsSatisfied);
-                    return meshType == MeshType.Elements ?
+                    return meshType == MeshType.Element ?
                          weldsCount.SelectMany(weld => weld.ElementsIds).Distinct().ToArray() :
                         weldsCount.SelectMany(weld => weld.NodeIDs).Distinct().ToArray();
-                case ConditionWeldFinderType.WeldPartsAngle:
+                case ConditionWeldFinderType.AngleBetweenParts:
                     if (recognitionTools.WeldFinder == null)
                     {
                         return new int[0];
                     }
 
                     var weldsAngle = recognitionTools.WeldFinder.Welds.Where(ConditionAngleSatisfied);
-                    return meshType == MeshType.Elements ?
+                    return meshType == MeshType.Element ?
                         weldsAngle.SelectMany(weld => weld.ElementsIds).Distinct().ToArray() :
                         weldsAngle.SelectMany(weld => weld.NodeIDs).Distinct().ToArray();
                     
@@ -294,11 +294,11 @@ namespace DALTEDOR.Model.Selection
             {
                 case ComparisonOperation.Less:
                     return weld.WeldParts.Count < WeldPartsCount;
-                case ComparisonOperation.Less_Or_Equal:
+                case ComparisonOperation.LessEqual:
                     return weld.WeldParts.Count <= WeldPartsCount;
-                case ComparisonOperation.Greater:
+                case ComparisonOperation.More:
                     return weld.WeldParts.Count > WeldPartsCount;
-                case ComparisonOperation.Greater_Or_Equal:
+                case ComparisonOperation.MoreEqual:
                     return weld.WeldParts.Count >= WeldPartsCount;
                 case ComparisonOperation.Equal:
                     return weld.WeldParts.Count == WeldPartsCount;
@@ -319,11 +319,11 @@ namespace DALTEDOR.Model.Selection
             {
                 case ComparisonOperation.Less:
                     return weld.GetMaxPartsAngle(Model) < WeldPartsAngle;
-                case ComparisonOperation.Less_Or_Equal:
+                case ComparisonOperation.LessEqual:
                     return weld.GetMaxPartsAngle(Model) <= WeldPartsAngle;
-                case ComparisonOperation.Greater:
+                case ComparisonOperation.More:
                     return weld.GetMaxPartsAngle(Model) > WeldPartsAngle;
-                case ComparisonOperation.Greater_Or_Equal:
+                case ComparisonOperation.MoreEqual:
                     return weld.GetMaxPartsAngle(Model) >= WeldPartsAngle;
                 case ComparisonOperation.Equal:
                     return weld.GetMaxPartsAngle(Model).IsEqual(WeldPartsAngle);
@@ -349,7 +349,7 @@ namespace DALTEDOR.Model.Selection
 
                 var nodes = element.GetCornerNodes();
 
-                if (element.DaltedorTopology != DaltedorElementTopology.Triangle)
+                if (element.DaltedorTopology != DaltedorElementTopology.Plane)
                 {
                     continue;
                 }

@@ -97,7 +97,7 @@ namespace DALTEDOR.Model.Selection
             // componentId.
             if (Conditions.Count != 1) return false;
 
-            if (Conditions[0].Type == ConditionType.Component)
+            if (Conditions[0].Type == ConditionType.Components)
             {
                 if (((ConditionObject)Conditions[0]).ObjectIDs.Length != 1) return false;
                 else return ((ConditionObject)Conditions[0]).ObjectIDs[0] == componentId;
@@ -112,7 +112,7 @@ namespace DALTEDOR.Model.Selection
         {
             if (Conditions.Count != 1) return false;
 
-            if (Conditions[0].Type == ConditionType.Section)
+            if (Conditions[0].Type == ConditionType.Sections)
             {
                 if (((ConditionObject)Conditions[0]).ObjectIDs.Length != 1) return false;
                 else return ((ConditionObject)Conditions[0]).ObjectIDs[0] == sectionId;
@@ -127,7 +127,7 @@ namespace DALTEDOR.Model.Selection
 
         public void AddEntities(int[] ids)
         {
-            var objectType = _meshType == MeshType.Element ? ConditionObjectType.Element : ConditionObjectType.Node;
+            var objectType = _meshType == MeshType.Element ? ConditionObjectType.Elements : ConditionObjectType.Nodes;
             Conditions.Add(new ConditionObject(Model, ConditionOperation.Add, ids, objectType));
             OnConditionAdded(Conditions[Conditions.Count - 1]);
             OnCountChanged();
@@ -135,7 +135,7 @@ namespace DALTEDOR.Model.Selection
 
         public void RemoveEntities(int[] ids)
         {
-            var objectType = _meshType == MeshType.Element ? ConditionObjectType.Element : ConditionObjectType.Node;
+            var objectType = _meshType == MeshType.Element ? ConditionObjectType.Elements : ConditionObjectType.Nodes;
             Conditions.Add(new ConditionObject(Model, ConditionOperation.Remove, ids, objectType));
             OnConditionAdded(Conditions[Conditions.Count - 1]);
             OnCountChanged();
@@ -149,13 +149,13 @@ namespace DALTEDOR.Model.Selection
         {
             var ids = Items();
             Conditions.Clear();
-            var objectType = _meshType == MeshType.Element ? ConditionObjectType.Element : ConditionObjectType.Node;
+            var objectType = _meshType == MeshType.Element ? ConditionObjectType.Elements : ConditionObjectType.Nodes;
             Conditions.Add(new ConditionObject(Model, ConditionOperation.Add, ids, objectType));
         }
 
         public void AddEntities(List<int> ids)
         {
-            var objectType = _meshType == MeshType.Element ? ConditionObjectType.Element : ConditionObjectType.Node;
+            var objectType = _meshType == MeshType.Element ? ConditionObjectType.Elements : ConditionObjectType.Nodes;
             Conditions.Add(new ConditionObject(Model, ConditionOperation.Add, ids.ToArray(), objectType));
             OnConditionAdded(Conditions[Conditions.Count - 1]);
             OnCountChanged();
@@ -184,7 +184,7 @@ namespace DALTEDOR.Model.Selection
 
         public void AddProperties(int[] propertyIDs)
         {
-            Conditions.Add(new ConditionObject(Model, ConditionOperation.Add, propertyIDs, ConditionObjectType.Property));
+            Conditions.Add(new ConditionObject(Model, ConditionOperation.Add, propertyIDs, ConditionObjectType.Prop));
             OnConditionAdded(Conditions[Conditions.Count - 1]);
             OnCountChanged();
         }
@@ -222,7 +222,7 @@ namespace DALTEDOR.Model.Selection
 
         private void PlatesElementsOperation(ConditionOperation operation, bool updateSelectionCount)
         {
-            Conditions.Add(new ConditionPropertyType(Model, operation, PropertyFamilyType.Plate));
+            Conditions.Add(new ConditionPropertyType(Model, operation, PropertyFamilyType.Family2D));
             if (updateSelectionCount)
             {
                 OnConditionAdded(Conditions[Conditions.Count - 1]);
@@ -242,7 +242,7 @@ namespace DALTEDOR.Model.Selection
 
         private void AddBeamBarElementsOperation(ConditionOperation operation)
         {
-            Conditions.Add(new ConditionPropertyType(Model, operation, PropertyFamilyType.BeamBar));
+            Conditions.Add(new ConditionPropertyType(Model, operation, PropertyFamilyType.BarBeam));
             OnConditionAdded(Conditions[Conditions.Count - 1]);
             OnCountChanged();
         }
@@ -422,7 +422,7 @@ namespace DALTEDOR.Model.Selection
                 return;
             }
             
-            var condition = new ConditionObject(Model, ConditionOperation.Add, nodeIDs, ConditionObjectType.Node);
+            var condition = new ConditionObject(Model, ConditionOperation.Add, nodeIDs, ConditionObjectType.Nodes);
             Conditions.Add(condition);
             OnConditionAdded(condition);
 
@@ -443,7 +443,7 @@ namespace DALTEDOR.Model.Selection
                 return;
             }
             
-            var condition = new ConditionObject(Model, operation, elementIDs, ConditionObjectType.Element);
+            var condition = new ConditionObject(Model, operation, elementIDs, ConditionObjectType.Elements);
             Conditions.Add(condition);
             OnConditionAdded(condition);
 
@@ -524,7 +524,7 @@ namespace DALTEDOR.Model.Selection
         public bool IsSingleComponent()
         {
             return Conditions.Count == 1
-                && Conditions[0].Type == ConditionType.Component
+                && Conditions[0].Type == ConditionType.Components
                 && IsComponent(Convert.ToInt32(((ConditionObject)Conditions[0]).ObjectIDs[0]));
         }
 
@@ -607,11 +607,11 @@ namespace DALTEDOR.Model.Selection
                             // The attached-entity conditions carry no IDs of their own. They
                             // expand whatever the conditions before them have selected, so their
                             // position in the list matters.
-                            if (condition.Type == ConditionType.AddDependent)
+                            if (condition.Type == ConditionType.AddAttached)
                             {
                                 AddAttached();
                             }
-                            else if (condition.Type == ConditionType.AddDependentByAllNodes)
+                            else if (condition.Type == ConditionType.AddAttachedByAllNodes)
                             {
                                 AddAttachedByAllNodes();
                             }
@@ -626,7 +626,7 @@ namespace DALTEDOR.Model.Selection
                         // Invert makes the selection every ID the index selector holds, minus what
                         // was selected before this step. It therefore depends on the index
                         // matching the current mesh type.
-                        case ConditionOperation.Invert:
+                        case ConditionOperation.Invertion:
                             var previousSelection = ModelMethods.Clone(_selection);
                             _selection.Clear();
                             _selection.AddRange(_entityIndexSelector.Ids);
@@ -1006,81 +1006,81 @@ namespace DALTEDOR.Model.Selection
                         case ConditionType.All:
                             condition = new ConditionAll(model);
                             break;
-                        case ConditionType.AddDependent:
+                        case ConditionType.AddAttached:
                             condition = new ConditionAddAttached(model);
                             break;
-                        case ConditionType.AddDependentByAllNodes:
+                        case ConditionType.AddAttachedByAllNodes:
                             condition = new ConditionAddAttachedByAllNodes(model);
                             break;
-                        case ConditionType.Component:
+                        case ConditionType.Components:
                             condition = new ConditionObject(model, ConditionObjectType.Component);
                             break;
                         case ConditionType.Coordinates:
                             condition = new ConditionCoordinates(model);
                             break;
-                        case ConditionType.Layer:
-                            condition = new ConditionObject(model, ConditionObjectType.Layer);
+                        case ConditionType.ElementTypes:
+                            condition = new ConditionObject(model, ConditionObjectType.ElementType);
                             break;
-                        case ConditionType.Shape:
-                            condition = new ConditionObject(model, ConditionObjectType.Shape);
+                        case ConditionType.ElementShapes:
+                            condition = new ConditionObject(model, ConditionObjectType.ElementTopology);
                             break;
-                        case ConditionType.Element:
-                            condition = new ConditionObject(model, ConditionObjectType.Element);
+                        case ConditionType.Elements:
+                            condition = new ConditionObject(model, ConditionObjectType.Elements);
                             break;
-                        case ConditionType.Node:
-                            condition = new ConditionObject(model, ConditionObjectType.Node);
+                        case ConditionType.Nodes:
+                            condition = new ConditionObject(model, ConditionObjectType.Nodes);
                             break;
-                        case ConditionType.Group:
+                        case ConditionType.Groups:
                             condition = new ConditionObject(model, ConditionObjectType.Group);
                             break;
-                        case ConditionType.GroupFinder:
+                        case ConditionType.GroupsNew:
                             condition = new ConditionGroup(model);
                             break;
-                        case ConditionType.CoordinatesPlane:
+                        case ConditionType.Planes:
                             condition = new ConditionPlane(model);
                             break;
                         case ConditionType.Invert:
                             condition = new ConditionInvert(model);
                             break;
-                        case ConditionType.Material:
+                        case ConditionType.Materials:
                             condition = new ConditionObject(model, ConditionObjectType.Material);
                             break;
-                        case ConditionType.NastranProperty:
-                            condition = new ConditionObject(model, ConditionObjectType.Property);
+                        case ConditionType.Props:
+                            condition = new ConditionObject(model, ConditionObjectType.Prop);
                             break;
-                        case ConditionType.PropertyShape:
+                        case ConditionType.PropertyShapes:
                             // The concrete shape condition depends on the running host
                             // application. An unknown host throws, which the catch below turns
                             // into a false return.
                             switch (Context.Get().AppType)
                             {
-                                case AppName.FEMAP:
+                                case AppName.Femap:
                                     condition = new ConditionPropertyShape(model);
                                     break;
-                                case AppName.NX:
+                                case AppName.Nx:
                                     condition = new ConditionNxPropertyShape(model);
                                     break;
-                                case AppName.ANSYS:
+                                case AppName.Ansys:
                                     condition = new ConditionAnsysPropertyShape(model);
                                     break;
                                 default:
                                     throw new ArgumentOutOfRangeException();
                             }
                             break;
-                        case ConditionType.ModelSymmetrycal:
-                            condition = new ConditionObject(model, ConditionObjectType.ModelSymmetry);
+                        case ConditionType.SectionsXObsolete:
+                            condition = new ConditionObject(model, ConditionObjectType.SectionXObsolete);
                             break;
-                        case ConditionType.PropertyFromPanel:
-                            condition = new ConditionObject(model, ConditionObjectType.PropertyFromPanel);
+                        case ConditionType.SectionsYObsolete:
+                            condition = new ConditionObject(model, ConditionObjectType.SectionYObsolete);
                             break;
-                        case ConditionType.PropertyComplexity:
-                            condition = new ConditionObject(model, ConditionObjectType.PropertyComplexity);
+                        case ConditionType.SectionsZObsolete:
+                            condition = new ConditionObject(model, ConditionObjectType.SectionZObsolete);
                             break;
-                        case ConditionType.Flatness:
-                            condition = new ConditionObject(model, ConditionObjectType.Flatness);
+                        case ConditionType.SectionsCustomObsolete:
+                            condition = new ConditionObject(model, ConditionObjectType.SectionCustomObsolete);
                             break;
-                        case ConditionType.Weldless:
-                            condition = new ConditionObject(model, ConditionObjectType.Weldless);
+                        case ConditionType.Constraint:
+                            condition = new ConditionObject(model, ConditionObjectType.Constraint);
                             break;
                         case ConditionType.FemLoadDefinition:
                             condition = new ConditionFemLoadDefinition(model);
@@ -1088,90 +1088,90 @@ namespace DALTEDOR.Model.Selection
                         case ConditionType.ConstraintDefinition:
                             condition = new ConditionConstraintDefinition(model);
                             break;
-                        case ConditionType.NodesPath:
-                            condition = new ConditionObject(model, ConditionObjectType.NodesPath);
+                        case ConditionType.FemLoad:
+                            condition = new ConditionObject(model, ConditionObjectType.FemLoad);
                             break;
                         case ConditionType.AllWelds:
                             condition = new ConditionObject(model, ConditionObjectType.AllWelds);
                             break;
-                        case ConditionType.WeldIntersection:
-                            condition = new ConditionObject(model, ConditionObjectType.WeldIntersection);
+                        case ConditionType.AllWeldsIntersection:
+                            condition = new ConditionObject(model, ConditionObjectType.AllWeldsintersection);
                             break;
-                        case ConditionType.WeldConnection:
-                            condition = new ConditionObject(model, ConditionObjectType.WeldConnection);
+                        case ConditionType.AllWeldsWithoutIntersection:
+                            condition = new ConditionObject(model, ConditionObjectType.AllWeldsWithoutIntersection);
                             break;
-                        case ConditionType.StructuralPlate:
-                            condition = new ConditionObject(model, ConditionObjectType.StructuralPlate);
+                        case ConditionType.AllWeldsTips:
+                            condition = new ConditionObject(model, ConditionObjectType.AllWeldsTips);
                             break;
-                        case ConditionType.MinDistanceWeld:
-                            condition = new ConditionObject(model, ConditionObjectType.MinDistanceWeld);
+                        case ConditionType.AllWeldsExceptionsAndFreeEdges:
+                            condition = new ConditionObject(model, ConditionObjectType.AllWeldsExceptionsAndFreeEdges);
                             break;
-                        case ConditionType.BoundaryConditions:
-                            condition = new ConditionObject(model, ConditionObjectType.BoundaryConditions);
+                        case ConditionType.AllWeldsExceptions:
+                            condition = new ConditionObject(model, ConditionObjectType.AllWeldsExceptions);
                             break;
-                        case ConditionType.WeldEnds:
-                            condition = new ConditionObject(model, ConditionObjectType.WeldEnds);
+                        case ConditionType.AllWeldsFreeEdges:
+                            condition = new ConditionObject(model, ConditionObjectType.AllWeldsFreeEdges);
                             break;
-                        case ConditionType.WeldFinder:
+                        case ConditionType.WeldRuleObsolete:
                             // Old inner conditions must be converted to the ConditionWeldFinderObsolete
-                            condition = new ConditionWeldFinderObsolete(model, ConditionOperation.Add, ConditionWeldFinderType.MinDistanceWelds,
-                                ComparisonOperation.GreaterCond, 2, ComparisonOperation.Equal, 3.0
+                            condition = new ConditionWeldFinderObsolete(model, ConditionOperation.Add, ConditionWeldFinderType.AllWeldsExceptionsAndFreeEdges,
+                                ComparisonOperation.More, 2, ComparisonOperation.Equal, 3.0
                                 );
                             break;
-                        case ConditionType.WeldFinderByRule:
+                        case ConditionType.WeldsByRule:
                             condition = new ConditionWeldFinderByRule(model, ConditionOperation.Add,
                                 ConditionWeldFinderRuleType.AllWelds
                                 );
                             break;
-                        case ConditionType.WeldFinderByWeldType:
+                        case ConditionType.WeldsByType:
                             condition = new ConditionWeldFinderByWeldType(model, ConditionOperation.Add,
-                                WeldByTypeConditionType.WeldIntersections
+                                WeldByTypeConditionType.LWeld
                                 );
                             break;
                         case ConditionType.OnTheEdge:
                             condition = new ConditionOnTheEdge(model);
                             break;
-                        case ConditionType.Stiffeners:
+                        case ConditionType.ConditionStiffeners:
                             condition = new ConditionStiffeners(model);
                             break;
-                        case ConditionType.ConnectedProperty:
+                        case ConditionType.ConnectedProperties:
                             condition = new ConditionConnectedProperties(model);
                             break;
-                        case ConditionType.PropertyByType:
+                        case ConditionType.PropertyType:
                             condition = new ConditionPropertyType(model);
                             break;
-                        case ConditionType.BoundaryCondition:
-                            condition = new ConditionObject(model, ConditionObjectType.BoundaryCondition);
+                        case ConditionType.BeamMembers:
+                            condition = new ConditionObject(model, ConditionObjectType.BeamMembers);
                             break;
-                        case ConditionType.CreatedSubpanels:
-                        case ConditionType.TopBounds:
-                        case ConditionType.BottomBounds:
-                        case ConditionType.PanelsBetweenSpacingBounds:
+                        case ConditionType.SubMemberLengthY:
+                        case ConditionType.SubMemberLengthZ:
+                        case ConditionType.SubMemberLengthTorsional:
+                        case ConditionType.SubMemberLengthCustom:
                             condition = new ConditionSubMembers(model);
                             break;
-                        case ConditionType.Weld:
-                            condition = new ConditionObject(model, ConditionObjectType.Weld);
+                        case ConditionType.SelectedWelds:
+                            condition = new ConditionObject(model, ConditionObjectType.SelectedWelds);
                             break;
-                        case ConditionType.Connection:
-                            condition = new ConditionObject(model, ConditionObjectType.Connection);
+                        case ConditionType.SelectedConnections:
+                            condition = new ConditionObject(model, ConditionObjectType.SelectedConnections);
                             break;
-                        case ConditionType.StructuralAssembly:
-                            condition = new ConditionObject(model, ConditionObjectType.StructuralAssembly);
+                        case ConditionType.Joints:
+                            condition = new ConditionObject(model, ConditionObjectType.Joints);
                             break;
-                        case ConditionType.Section:
-                            condition = new ConditionObject(model, ConditionObjectType.Section);
+                        case ConditionType.Sections:
+                            condition = new ConditionObject(model, ConditionObjectType.Sections);
                             break;
-                        case ConditionType.SectionByType:
-                            condition = new ConditionObject(model, ConditionObjectType.SectionByType);
+                        case ConditionType.BeamSections:
+                            condition = new ConditionObject(model, ConditionObjectType.BeamSections);
                             break;
                         case ConditionType.BetweenSections:
                             condition = new ConditionBetweenSections(model);
                             break;
-                        case ConditionType.BetweenPlanes:
+                        case ConditionType.PlanesOfElements:
                             condition = new ConditionPlanesOfElements(model);
                             break;
-                        case ConditionType.ObjectsByTextField:
-                            condition = new ConditionByText(model, ConditionObjectType.Shape);
+                        case ConditionType.ConditionByText:
+                            condition = new ConditionByText(model, ConditionObjectType.ElementTopology);
                             break;
                         // Unknown type codes still construct a base condition so the stream stays
                         // aligned for the conditions that follow.
@@ -1185,7 +1185,7 @@ namespace DALTEDOR.Model.Selection
 
                     // Group conditions stored as plain object IDs are rebuilt as ConditionGroup
                     // with the same operation. Titles are left empty because only IDs were stored.
-                    if (condition.Type == ConditionType.Group)
+                    if (condition.Type == ConditionType.Groups)
                     {
                         if (condition is ConditionObject condit)
                         {
@@ -1199,27 +1199,27 @@ namespace DALTEDOR.Model.Selection
                     // with fixed comparison settings. Only the operation and the mapped finder
                     // type carry over, and the stored IDs are not used.
                     if (condition.Type == ConditionType.AllWelds
-                        || condition.Type == ConditionType.BoundaryConditions
-                        || condition.Type == ConditionType.MinDistanceWeld
-                        || condition.Type == ConditionType.WeldIntersection
-                        || condition.Type == ConditionType.StructuralPlate
-                        || condition.Type == ConditionType.WeldConnection
+                        || condition.Type == ConditionType.AllWeldsExceptions
+                        || condition.Type == ConditionType.AllWeldsExceptionsAndFreeEdges
+                        || condition.Type == ConditionType.AllWeldsIntersection
+                        || condition.Type == ConditionType.AllWeldsTips
+                        || condition.Type == ConditionType.AllWeldsWithoutIntersection
                         )
                     {
                         if (condition is ConditionObject condit)
                         {
                             condition = new ConditionWeldFinderObsolete(model, condition.Operation, ConvertWeldConditions(condition.Type),
-                                ComparisonOperation.GreaterCond, 2, ComparisonOperation.Equal, 3.0);
+                                ComparisonOperation.More, 2, ComparisonOperation.Equal, 3.0);
                         }
                     }
 
                     // Checked against the type read from the stream, not the possibly replaced
                     // condition. The as-cast skips conversion when the condition is not an object
                     // condition.
-                    if (conditionType == ConditionType.ModelSymmetrycal
-                        || conditionType == ConditionType.PropertyFromPanel
-                        || conditionType == ConditionType.PropertyComplexity
-                        || conditionType == ConditionType.Flatness)
+                    if (conditionType == ConditionType.SectionsXObsolete
+                        || conditionType == ConditionType.SectionsYObsolete
+                        || conditionType == ConditionType.SectionsZObsolete
+                        || conditionType == ConditionType.SectionsCustomObsolete)
                     {
                         var condit = condition as ConditionObject;
                         condit?.ConvertSections(RecognitionTools);
@@ -1254,16 +1254,16 @@ namespace DALTEDOR.Model.Selection
             {
                 case ConditionType.AllWelds:
                     return ConditionWeldFinderType.AllWelds;
-                case ConditionType.WeldIntersection:
-                    return ConditionWeldFinderType.WeldIntersections;
-                case ConditionType.WeldConnection:
-                    return ConditionWeldFinderType.Connection;
-                case ConditionType.StructuralPlate:
-                    return ConditionWeldFinderType.StructuralPlates;
-                case ConditionType.MinDistanceWeld:
-                    return ConditionWeldFinderType.MinDistanceWelds;
-                case ConditionType.BoundaryConditions:
-                    return ConditionWeldFinderType.BoundaryCondition;
+                case ConditionType.AllWeldsIntersection:
+                    return ConditionWeldFinderType.AllWeldsIntersection;
+                case ConditionType.AllWeldsWithoutIntersection:
+                    return ConditionWeldFinderType.AllWeldsWithoutIntersection;
+                case ConditionType.AllWeldsTips:
+                    return ConditionWeldFinderType.AllWeldsTips;
+                case ConditionType.AllWeldsExceptionsAndFreeEdges:
+                    return ConditionWeldFinderType.AllWeldsExceptionsAndFreeEdges;
+                case ConditionType.AllWeldsExceptions:
+                    return ConditionWeldFinderType.AllWeldsExceptions;
                 default:
                     return ConditionWeldFinderType.AllWelds;
             }
@@ -1448,10 +1448,10 @@ namespace DALTEDOR.Model.Selection
             }
 
             var condition = new ConditionObject(
-                Model: Model, 
-                Operation: ConditionOperation.Add, 
-                Objs: new int[] { section.Id }, 
-                ObjectType: ConditionObjectType.Section);
+                model: Model, 
+                operation: ConditionOperation.Add, 
+                objectIDs: new int[] { section.Id }, 
+                objectType: ConditionObjectType.Sections);
             Conditions.Add(condition);
         }
 
@@ -1464,10 +1464,10 @@ namespace DALTEDOR.Model.Selection
             }
 
             var condition = new ConditionObject(
-                Model: Model,
-                Operation: ConditionOperation.Add,
-                Objs: sections.Select(section => section.Id).ToArray(),
-                ObjectType: ConditionObjectType.Section);
+                model: Model, 
+                operation: ConditionOperation.Add,
+                objectIDs: sections.Select(section => section.Id).ToArray(),
+                objectType: ConditionObjectType.Sections);
             Conditions.Add(condition);
         }
 
@@ -1480,10 +1480,10 @@ namespace DALTEDOR.Model.Selection
             }
 
             var condition = new ConditionObject(
-                Model: Model,
-                Operation: ConditionOperation.Add,
-                Objs: welds.Select(weld => weld.Id).ToArray(),
-                ObjectType: ConditionObjectType.Weld);
+                model: Model, 
+                operation: ConditionOperation.Add,
+                objectIDs: welds.Select(weld => weld.Id).ToArray(),
+                objectType: ConditionObjectType.SelectedWelds);
             Conditions.Add(condition);
         }
 
@@ -1496,10 +1496,10 @@ namespace DALTEDOR.Model.Selection
             }
 
             var condition = new ConditionObject(
-                Model: Model,
-                Operation: ConditionOperation.Add,
-                Objs: connections.Select(connection => connection.Id).ToArray(),
-                ObjectType: ConditionObjectType.Connection);
+                model: Model, 
+                operation: ConditionOperation.Add,
+                objectIDs: connections.Select(connection => connection.Id).ToArray(),
+                objectType: ConditionObjectType.SelectedConnections);
             Conditions.Add(condition);
         }
 
@@ -1530,19 +1530,19 @@ namespace DALTEDOR.Model.Selection
         public void AddAllWelds()
         {
             AddCondition(new ConditionWeldFinderObsolete(Model, ConditionOperation.Add, ConditionWeldFinderType.AllWelds, 
-                ComparisonOperation.GreaterCond, 2, ComparisonOperation.Equal, 3.0));
+                ComparisonOperation.More, 2, ComparisonOperation.Equal, 3.0));
         }
 
         public void AddAllWeldsIntersections()
         {
             AddCondition(new ConditionWeldFinderObsolete(Model, ConditionOperation.Add, 
-                ConditionWeldFinderType.WeldIntersections,
-                ComparisonOperation.GreaterCond, 2, ComparisonOperation.Equal, 3.0));
+                ConditionWeldFinderType.AllWeldsIntersection,
+                ComparisonOperation.More, 2, ComparisonOperation.Equal, 3.0));
         }
 
         public void RemoveProperties(int[] supportedPropIds)
         {
-            AddCondition(new ConditionObject(Model, ConditionOperation.Remove, supportedPropIds, ConditionObjectType.Property));
+            AddCondition(new ConditionObject(Model, ConditionOperation.Remove, supportedPropIds, ConditionObjectType.Prop));
         }
 
         /// <summary>

@@ -39,22 +39,24 @@ namespace DALTEDOR.Model.SelectionListCondition
     {
       switch (type)
       {
-        case SelectionListConditionType.Materials:
+        case SelectionListConditionType.AllMaterials:
           return new SelectionListConditionAllMaterials(structuralModel);
-        case SelectionListConditionType.Properties:
+        case SelectionListConditionType.AllProperties:
           return new SelectionListConditionAllProperties(structuralModel);
-        case SelectionListConditionType.Topology:
+        case SelectionListConditionType.SelectionRule:
           return new SelectionListConditionSelectionRule(structuralModel);
         case SelectionListConditionType.Components:
           return new SelectionListConditionComponents(structuralModel);
-        case SelectionListConditionType.BeamMembers:
+        case SelectionListConditionType.BeamMembersOnSelection:
           // The BeamMembers type always gives the BeamMembers variant.
           return new SelectionListConditionBeamMembersOnSelection(structuralModel,
             BeamMembersType.BeamMembers);
-        case SelectionListConditionType.Welds:
+        case SelectionListConditionType.WeldsOnSelection:
           return new SelectionListConditionWeldsOnSelection(structuralModel);
-        case SelectionListConditionType.Sections:
+        case SelectionListConditionType.SectionsOnSelection:
           return new SelectionListConditionSectionsOnSelection(structuralModel);
+        case SelectionListConditionType.ConnectionsOnSelection:
+          return new SelectionListConditionConnectionsOnSelection(structuralModel);
       }
 
       // Any type not listed above throws, so every new type needs a case added here.

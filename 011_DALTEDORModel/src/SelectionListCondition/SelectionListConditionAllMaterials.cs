@@ -1,3 +1,4 @@
+using System;
 using ModelInterface;
 using ModelInterface.Material;
 using ModelInterface.Model;
@@ -7,7 +8,6 @@ using DALTEDOR.Model.Selection;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using ModelInterface.Group;
 using DALTEDOR.Model.Enums;
 using SharedResources;
 using SharedResources.Properties;
@@ -16,7 +16,7 @@ namespace DALTEDOR.Model.SelectionListCondition
 {
   public class SelectionListConditionAllMaterials : SelectionListConditionAllEntities<IMaterial>
   {
-    public override SelectionListConditionType Type => SelectionListConditionType.Materials;
+    public override SelectionListConditionType Type => SelectionListConditionType.AllMaterials;
 
     public override ICollectionIdTitle<IMaterial> AllEntities =>
       StructuralModel.Model.Materials;

@@ -5,7 +5,6 @@ using System.Linq;
 using ModelInterface;
 using ModelInterface.Elements;
 using ModelInterface.Model;
-using ModelInterface.Person;
 using ModelInterface.Property;
 using ModelInterface.Save;
 using ModelInterface.SelectionListCondition;
@@ -61,7 +60,7 @@ namespace DALTEDOR.Model.SelectionListCondition
 			foreach (IProperty entity in entities)
 			{
 				// The rule is always built as Solid whatever meshType is passed in.
-				SelectionRule newSelection = new SelectionRule(StructuralModel, MeshType.Solid);
+				SelectionRule newSelection = new SelectionRule(StructuralModel, MeshType.Element);
 				newSelection.AddProperties(entity.Id.GetArray());
 				selections.Add(newSelection);
 			}

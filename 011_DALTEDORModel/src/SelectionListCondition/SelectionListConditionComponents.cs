@@ -118,7 +118,7 @@ namespace DALTEDOR.Model.SelectionListCondition
           foreach (var id in conditionObject.ObjectIDs)
           {
             var group = new SelectionRule(StructuralModel, meshType);
-            var newCondition = new ConditionObject(StructuralModel.Model, ConditionOperation.Same,
+            var newCondition = new ConditionObject(StructuralModel.Model, ConditionOperation.Add,
               id.GetArray(), conditionObject.ObjectType);
             group.Conditions.Add(newCondition);
             entitiesSelections.Add(group);
@@ -130,7 +130,7 @@ namespace DALTEDOR.Model.SelectionListCondition
           // add component to selection list
           var componentSelection = new SelectionRule(StructuralModel, meshType);
           var componentCondition = new ConditionObject(StructuralModel.Model,
-            ConditionOperation.Same, new[] { component.Id },
+            ConditionOperation.Add, new[] { component.Id },
             ConditionObjectType.Component);
           componentSelection.Conditions.Add(componentCondition);
 

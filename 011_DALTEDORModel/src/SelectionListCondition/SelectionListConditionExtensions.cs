@@ -76,7 +76,7 @@ namespace DALTEDOR.Model.SelectionListCondition
 		private static string GetDescriptionCommon(IEnumerable<ISelectionListCondition> list)
 		{
 			if(list == null) return Resources.Empty;
-			List<ISelectionRule> selections = list.GetSelections(MeshType.Solid).ToList();
+			List<ISelectionRule> selections = list.GetSelections(MeshType.Element).ToList();
 			if(selections.Count == 1)
 			{
 				return selections[0].GetShortTitle;

@@ -28,11 +28,11 @@ namespace DALTEDOR.Model.SelectionListCondition
 			Selection = selection.Clone();
 		}
 
-		public SelectionListConditionSelectionRule(IStructuralModel structuralModel) : this(structuralModel, MeshType.Solid)
+		public SelectionListConditionSelectionRule(IStructuralModel structuralModel) : this(structuralModel, MeshType.Element)
 		{
 			// Replaces the rule made by the chained constructor with an identical Solid all-items
 			// rule.
-			Selection = new SelectionRule(structuralModel, MeshType.Solid);
+			Selection = new SelectionRule(structuralModel, MeshType.Element);
 			Selection.AddAll();
 		}
 
@@ -84,7 +84,7 @@ namespace DALTEDOR.Model.SelectionListCondition
 			if(!base.LoadData(binaryReader, structuralModel)) return false;
 			// A fresh Solid rule is created even when no rule was saved, so Selection is never
 			// null after loading.
-			Selection = new SelectionRule(structuralModel, MeshType.Solid);
+			Selection = new SelectionRule(structuralModel, MeshType.Element);
 			var hasSelection = binaryReader.ReadBoolean();
 			if (hasSelection)
 			{

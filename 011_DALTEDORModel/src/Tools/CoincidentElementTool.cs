@@ -89,60 +89,60 @@ namespace DALTEDOR.Model.Tools
                 {
                     switch (x)
                     {
-                        case ElementTopology.Line:
+                        case ElementTopology.Beam:
                             if (countMatch > 1)
                                 isCoincidentElements = true;
                             break;
-                        case ElementTopology.Tri:
+                        case ElementTopology.TriPlate:
                             if (countMatch > 2)
                                 isCoincidentElements = true;
                             break;
-                        case ElementTopology.Tri6:
+                        case ElementTopology.TriPlate6:
                             if (countMatch > 5)
                                 isCoincidentElements = true;
                             break;
-                        case ElementTopology.Quad:
+                        case ElementTopology.QuadPlate:
                             if (countMatch > 3)
                                 isCoincidentElements = true;
                             break;
-                        case ElementTopology.Quad8:
+                        case ElementTopology.QuadPlate8:
                             if (countMatch > 7)
                                 isCoincidentElements = true;
                             break;
-                        case ElementTopology.Tet:
+                        case ElementTopology.Tetra4:
                             if (countMatch > 3)
                                 isCoincidentElements = true;
                             break;
-                        case ElementTopology.Penta:
+                        case ElementTopology.Weld:
                             if (countMatch > 5)
                                 isCoincidentElements = true;
                             break;
-                        case ElementTopology.Hexa:
+                        case ElementTopology.Brick:
                             if (countMatch > 7)
                                 isCoincidentElements = true;
                             break;
                         // A Bar counts as coincident when it shares even a single node.
-                        case ElementTopology.Bar:
+                        case ElementTopology.Point:
                             if (countMatch > 0)
                                 isCoincidentElements = true;
                             break;
-                        case ElementTopology.Tet10:
+                        case ElementTopology.Tetra10:
                             if (countMatch > 9)
                                 isCoincidentElements = true;
                             break;
-                        case ElementTopology.Penta15:
+                        case ElementTopology.Weld15:
                             if (countMatch > 14)
                                 isCoincidentElements = true;
                             break;
-                        case ElementTopology.Hexa20:
+                        case ElementTopology.Brick20:
                             if (countMatch > 19)
                                 isCoincidentElements = true;
                             break;
-                        case ElementTopology.Pyramid:
+                        case ElementTopology.Piramid5:
                             if (countMatch > 4)
                                 isCoincidentElements = true;
                             break;
-                        case ElementTopology.Pyramid13:
+                        case ElementTopology.Piramid13:
                             if (countMatch > 12)
                                 isCoincidentElements = true;
                             break;
@@ -160,8 +160,8 @@ namespace DALTEDOR.Model.Tools
 
         private static bool IsOneOfElementTetraider(IElement element1, IElement element2)
         {
-            bool is1Element = ((element1.Topology == ElementTopology.Tet) || (element1.Topology == ElementTopology.Tet10));
-            bool is2Element = ((element2.Topology == ElementTopology.Tet) || (element2.Topology == ElementTopology.Tet10));
+            bool is1Element = ((element1.Topology == ElementTopology.Tetra4) || (element1.Topology == ElementTopology.Tetra10));
+            bool is2Element = ((element2.Topology == ElementTopology.Tetra4) || (element2.Topology == ElementTopology.Tetra10));
             return is1Element || is2Element;
         }
 

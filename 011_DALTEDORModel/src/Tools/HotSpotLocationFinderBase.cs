@@ -1,17 +1,10 @@
 using System;
 using System.Collections.Generic;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Collections.Collections.FEM;
-using DALTEDOR.FEM.Interface.Query;
-using DALTEDOR.Logs;
 using ModelInterface;
-using ModelInterface.Element;
 using ModelInterface.HotSpotLocationFinder;
 using ModelInterface.Node;
-using ModelInterface.Part_Interface;
 using ModelInterface.Weld_Finder;
-using Mesh_ = DALTEDOR.Collections.Collections.FEM.Mesh_;
-using ISet = ModelInterface.ElementSet.ISet;
 using System.Linq;
 using HslKey = System.Tuple<int, int>;
 

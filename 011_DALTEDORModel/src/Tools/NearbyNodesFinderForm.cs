@@ -1,7 +1,5 @@
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Collections.Collections.FEM;
 using DALTEDOR.FEM;
-using DALTEDOR.Model.Tools.TipSupport;
 using ModelInterface;
 using ModelInterface.HotSpotLocationFinder;
 using ModelInterface.Weld_Finder;
@@ -9,8 +7,6 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using Mesh_ = DALTEDOR.Collections.Collections.FEM.Mesh_;
-using DALTEDOR.Model.Tools.HotSpotSupport;
 using System.Collections.Generic;
 
 namespace DALTEDOR.Model.Tools
@@ -56,7 +52,7 @@ namespace DALTEDOR.Model.Tools
             // The returned list always starts with the chosen node itself, so the picked node is
             // highlighted along with its adjacent nodes.
             List<IAdjacentNode> adjacentNodes = HotSpotLocationFinder.GetAllHotSpotNodesIdsForWeldNode(chosenNodeId);
-            Context.Get().FemApplication().HighlightEntities(MeshType.Nodes, adjacentNodes.Select(cn=>cn.Id).ToArray(), null);
+            Context.Get().FemApplication().HighlightEntities(MeshType.Node, adjacentNodes.Select(cn=>cn.Id).ToArray(), null);
         }
  
         private void btnPopulate_Click(object sender, EventArgs e)
@@ -253,7 +249,7 @@ namespace DALTEDOR.Model.Tools
                 }
             }
 
-            Context.Get().FemApplication().HighlightEntities(MeshType.Nodes, nearbyWeldNodeNodesList.ToArray(), null);
+            Context.Get().FemApplication().HighlightEntities(MeshType.Node, nearbyWeldNodeNodesList.ToArray(), null);
         }
         #endregion
 

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Collections.Collections.FEM;
 using ModelInterface;
 using ModelInterface.HotSpotLocationFinder;
 using ModelInterface.Node;
 using ModelInterface.Weld_Finder;
-using Mesh_ = DALTEDOR.Collections.Collections.FEM.Mesh_;
 
 namespace DALTEDOR.Model.Tools
 {

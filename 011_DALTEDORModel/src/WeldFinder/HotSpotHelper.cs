@@ -2,7 +2,6 @@ using Common.Geometry;
 using Entity;
 using ModelInterface;
 using ModelInterface.Elements;
-using ModelInterface.Features.Fem_Formulation;
 using ModelInterface.Node;
 using ModelInterface.Weld_Finder;
 using DALTEDOR.Collections.Collections.Entity;
@@ -36,7 +35,7 @@ namespace DALTEDOR.Model.WeldFinder
                         }
                     }
                     break;
-                case DaltedorElementTopology.Plate:
+                case DaltedorElementTopology.Plane:
                     // The plate is grown by its thickness into a solid so the point test works on
                     // a volume rather than a mid-surface.
                     var nodePointDataList = PlateHelper.SpreadPlateNodesByThickness(element as IFaceElement);
@@ -61,7 +60,7 @@ namespace DALTEDOR.Model.WeldFinder
                         return true;
                     }
                     break;
-                case DaltedorElementTopology.Solid:
+                case DaltedorElementTopology.Volume:
                     // Solid elements that do not expose IFaceElement give false.
                     var face = element as IFaceElement;
                     if (face == null)

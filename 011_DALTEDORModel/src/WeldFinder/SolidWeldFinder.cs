@@ -1,4 +1,3 @@
-using Collections.Dictionary;
 using Common;
 using ModelInterface;
 using System;
@@ -9,7 +8,6 @@ using ModelInterface.Elements;
 using ModelInterface.Node;
 using ModelInterface.Weld_Finder;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Model.Model.Weld_Finder;
 
 namespace DALTEDOR.Model.WeldFinder
 {
@@ -26,8 +24,8 @@ namespace DALTEDOR.Model.WeldFinder
 
         public List<WeldSolid> Find(ISelectionRule selection, IProgressPercentCallback callBack)
         {
-            var faceElements = Model.Elements.GetEntities(selection.Items(MeshType.FiniteElement))
-                .Where(e => e.DaltedorTopology == DaltedorElementTopology.Solid)
+            var faceElements = Model.Elements.GetEntities(selection.Items(MeshType.Element))
+                .Where(e => e.DaltedorTopology == DaltedorElementTopology.Volume)
                 .OfType<FemFaceElement>().ToArray();
             if (!faceElements.Any())
                 return new List<WeldSolid>();

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using ModelInterface.Elements;
-using ModelWeld;
 using DALTEDOR.Model;
 using Common;
 using ModelInterface.Polygon;
-using Utils.Extensions;
-using DALTEDOR.Model.Elements;
 
 namespace DALTEDOR.Model.WeldFinder
 {

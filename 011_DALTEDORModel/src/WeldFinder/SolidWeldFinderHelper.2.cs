@@ -68,7 +68,7 @@ namespace DALTEDOR.Model.WeldFinder
             foreach (var weldPartSolid in list)
             {
                 // Nodes are highlighted part by part after the whole set has been plotted.
-                Context.Get().FemApplication().HighlightEntities(MeshType.Nodes, weldPartSolid.NodeIds, null);
+                Context.Get().FemApplication().HighlightEntities(MeshType.Node, weldPartSolid.NodeIds, null);
             }
         }
 

@@ -48,7 +48,7 @@ namespace DALTEDOR.Model.WeldFinder
 			double tMaxDiagonalLength = double.MinValue;
 
 			List<INode> weldNodeObjects = model.Nodes.GetEntities(mergedTuple.Item1.NodeIDs);
-			double[] commonCenter = model.GetNodesAverageCoordinate(mergedTuple.Item1.NodeIDs, ModelInterface.MeshType.Ansys);
+			double[] commonCenter = model.GetNodesAverageCoordinate(mergedTuple.Item1.NodeIDs, ModelInterface.MeshType.Node);
 			foreach (var tNode in weldNodeObjects)
 			{
 				double tDist = Vector.Length(tNode.Xyz, commonCenter);

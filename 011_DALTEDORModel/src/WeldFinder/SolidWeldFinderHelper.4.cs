@@ -4,15 +4,12 @@ using ModelInterface.Node;
 using ModelInterface.Weld_Finder;
 using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.Model.Recognition;
-using DALTEDOR.Model.Weld;
 using SharedResources;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using DALTEDOR.Model.Model.Weld;
 using System.Xml.Linq;
 using ModelInterface.Elements;
-using DALTEDOR.Model.Constant;
 
 namespace DALTEDOR.Model.WeldFinder
 {
@@ -26,11 +23,11 @@ namespace DALTEDOR.Model.WeldFinder
             // p1, p2 and p3 span the reference plane, which contains the weld line and the plane
             // normal. All projections below use this plane.
             var p3 = (new Location(p1) + new Location(planeNormal) * -1).Xyz;
-            var projectedPoint = notConnectedNode.Xyz.ProjectPointOnLine(p1, p2);
-            var vectorPerpendicular = new Location(notConnectedNode.Xyz.GetVectorOfTwoPoints(projectedPoint));
+            var projectedPoint = RecognitionMethods.ProjectPointOnLine(notConnectedNode.Xyz, p1, p2);
+            var vectorPerpendicular = new Location(Vector.GetVectorOfTwoPoints(notConnectedNode.Xyz, projectedPoint));
             var vectorParallelToThePart = (notConnectedNode.Location - new Location(p1)).Xyz;
             Vector.NormalizeVector(ref vectorParallelToThePart);
-            var dotParallel = vectorPerpendicular.Xyz.GetDotProduct3D(vectorParallelToThePart);
+            var dotParallel = Vector.GetDotProduct3D(vectorPerpendicular.Xyz, vectorParallelToThePart);
             // The sign is chosen so the perpendicular agrees with the direction from p1 towards
             // the unconnected node. Every later direction test relies on this orientation.
             if (dotParallel < 0)
@@ -40,7 +37,7 @@ namespace DALTEDOR.Model.WeldFinder
             }
             // Half the unconnected node's offset from the weld line. An offset of 40 allows
             // candidates at most 20 off the reference plane.
-            var maxDistanceFromCenter = vectorPerpendicular.Xyz.Length() / 2;
+            var maxDistanceFromCenter = Vector.Length(vectorPerpendicular.Xyz) / 2;
             var maxPartsCruveDiameter = double.MinValue;
             var nodesList = model.Nodes.GetEntities(mergedTupple[0].Item1.NodeIDs);
             var center = model.GetNodesAverageCoordinate(mergedTupple[0].Item1.NodeIDs);
@@ -49,7 +46,7 @@ namespace DALTEDOR.Model.WeldFinder
                 // The largest rounded distance of a weld node from the weld nodes' centroid.
                 // Projections onto the weld line farther than this from the centroid fall outside
                 // the weld's extent.
-                var distance = node.Xyz.Length(center);
+                var distance = Vector.Length(node.Xyz, center);
                 if (distance > maxPartsCruveDiameter)
                 {
                     maxPartsCruveDiameter = distance.Round();
@@ -96,7 +93,7 @@ namespace DALTEDOR.Model.WeldFinder
                         {
                             continue;
                         }
-                        var projectedPoint1 = projectedPoint2.ProjectPointOnLine(p1, p2);
+                        var projectedPoint1 = RecognitionMethods.ProjectPointOnLine(projectedPoint2, p1, p2);
                         var distanceFromCenter = Vector.Length(projectedPoint1, center).Round();
                         if (distanceFromCenter > maxPartsCruveDiameter)
                         {
@@ -154,7 +151,7 @@ namespace DALTEDOR.Model.WeldFinder
                         var faceCenterLoc = model.GetNodesAverageCoordinate(faceNodes.Select(n => n.Id));
                         var projectedOnTheSurface = Vector.ProjectPointOnSurface(p1, p2, p3, faceCenterLoc);
                         var extendedVector = (new Location(faceCenterLoc) - new Location(projectedOnTheSurface)).Xyz;
-                        var angleExtendedFromPlaneNormal = extendedVector.AngleBetweenVectorsInDegrees(planeNormal).Round();
+                        var angleExtendedFromPlaneNormal = Vector.AngleBetweenVectorsInDegrees(extendedVector, planeNormal).Round();
                         // Face centres on the plane-normal side of the reference plane are
                         // ignored; only faces on the opposite side can be picked.
                         if (angleExtendedFromPlaneNormal < 90)
@@ -224,7 +221,7 @@ namespace DALTEDOR.Model.WeldFinder
                     {
                         var nodeAdded = model.Nodes.GetById(addedNode);
                         // first we have to project the node to the line1
-                        var weldNodePL = nodeAdded.Xyz.ProjectPointOnLine(p1, p2);
+                        var weldNodePL = RecognitionMethods.ProjectPointOnLine(nodeAdded.Xyz, p1, p2);
                         var weldNodePLDistance = (Vector.Length(weldNodePL, nodeAdded.Xyz)).Round();
                         if (weldNodePLDistance.IsNotZero(10e-11) && weldNodePLDistance <= maxPartsCenterDistance)
                         {
@@ -253,7 +250,7 @@ namespace DALTEDOR.Model.WeldFinder
                 {
                     var initialNode = model.Nodes.GetById(addedNode).Xyz.Round();
                     var initialPoint = Vector.ProjectPointOnSurface(p1, p2, p3, initialNode);
-                    var initialOrigin = initialPoint.ProjectPointOnLine(p1, p2);
+                    var initialOrigin = RecognitionMethods.ProjectPointOnLine(initialPoint, p1, p2);
                     var initialVector = (new Location(initialOrigin) - new Location(initialPoint)).Xyz;
                     var initialDistance = (Vector.Length(initialNode, initialOrigin)).Round();
                     var angleOfPerpendicular = Vector.AngleBetweenVectorsInDegrees(initialVector, planeNormal);
@@ -278,7 +275,7 @@ namespace DALTEDOR.Model.WeldFinder
                         continue;
                     }
                     var cowde = Vector.AngleBetweenVectorsInDegrees(extendedVector1, vectorPerpendicular.Xyz);
-                    if (extendedVector1.Length() > 0.0001 && cowde > 90)
+                    if (Vector.Length(extendedVector1) > 0.0001 && cowde > 90)
                     {
                         // it means it is in skewed direction so we should get rid of this node
                         notFinalElements.Add(addedNode);
@@ -317,7 +314,7 @@ namespace DALTEDOR.Model.WeldFinder
             minVal = minVal.Round();
             maxVal = maxVal.Round();
             var vectorMinMax = Vector.GetVectorOfTwoPoints(minVal, maxVal);
-            var vectorPlanar = vectorMinMax.CrossProductVector3D(planeNormal);
+            var vectorPlanar = Vector.CrossProductVector3D(vectorMinMax, planeNormal);
             Vector.NormalizeVector(ref vectorPlanar);
             var normalVector = vectorPerpendicular.Xyz.CloneArray(); ;
             Vector.NormalizeVector(ref normalVector);
@@ -384,7 +381,7 @@ namespace DALTEDOR.Model.WeldFinder
                     }
                 }
                 // we need to first check if the direction is compatible with the normal of the part
-                var clo = tubeState.GetVectorOfTwoPoints(tube).Round();
+                var clo = Vector.GetVectorOfTwoPoints(tubeState, tube).Round();
                 // An element whose centre lies on the negative side of the perpendicular is
                 // dropped. The dot test is skipped when the centre sits on the plane.
                 if (clo.Length().IsNotZero(10e-11))

@@ -2,7 +2,6 @@ using Common;
 using ModelInterface;
 using ModelInterface.Node;
 using ModelInterface.Weld_Finder;
-using DALTEDOR.Model.Command.ModelCheck.Metrics;
 using DALTEDOR.Model.Recognition;
 using System;
 using System.Collections.Generic;

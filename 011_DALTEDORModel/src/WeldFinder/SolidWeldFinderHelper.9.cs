@@ -6,16 +6,12 @@ using Entity.Groups;
 using ModelInterface;
 using ModelInterface.Elements;
 using ModelInterface.Enums;
-using ModelInterface.Group;
 using ModelInterface.Model;
 using ModelInterface.Node;
 using ModelInterface.Polygon;
-using ModelInterface.Properties;
-using ModelInterface.Section;
 using ModelInterface.Weld_Finder;
 using SharedResources;
 using Entity.Elements;
-using Entity.Sections;
 using DALTEDOR.Model.Recognition;
 
 namespace DALTEDOR.Model.WeldFinder
@@ -175,7 +171,7 @@ namespace DALTEDOR.Model.WeldFinder
                     var neightboringSolidIds = currentFaceNodes.SelectMany(id => model.ElementsInNode[id].Where(solidElementsSet.Contains)).Distinct().ToArray();
 
                     var currentNormal = solid.NormalToFace(item);
-                    var listOfAllConnectedSolidElementWithFreeFaces = (model as IMesh).Elements.GetEntities(neightboringSolidIds).Where(e => e.DaltedorTopology == DaltedorElementTopology.Solid).OfType<IFaceElement>().ToArray();
+                    var listOfAllConnectedSolidElementWithFreeFaces = (model as IMesh).Elements.GetEntities(neightboringSolidIds).Where(e => e.DaltedorTopology == DaltedorElementTopology.Volume).OfType<IFaceElement>().ToArray();
 
                     var listForAnalysis = new List<IFaceElement>();
 
@@ -233,17 +229,17 @@ namespace DALTEDOR.Model.WeldFinder
                             // Projects the edge middle onto the line joining the two face centres.
                             // The direction from the edge middle to that point shows which side
                             // the solids lie on.
-                            var projected = new Node.Location(nodeOfEdge.Xyz.ProjectPointOnLine( nodesAverage, otherNodeAverage));
+                            var projected = new ModelInterface.Node.Location(RecognitionMethods.ProjectPointOnLine(nodeOfEdge.Xyz, nodesAverage, otherNodeAverage));
                             var directionToCenter = (projected - nodeOfEdge).Xyz;
-                            directionToCenter.NormalizeVector();
+                            Vector.NormalizeVector(ref directionToCenter);
 
                             // The sum of the two face normals points toward the side the two faces
                             // open to.
-                            var directionOfOutherSideNormals = (new Node.Location(curNormal) + new Node.Location(currentNormal)).Xyz;
-                            directionOfOutherSideNormals.NormalizeVector();
+                            var directionOfOutherSideNormals = (new ModelInterface.Node.Location(curNormal) + new ModelInterface.Node.Location(currentNormal)).Xyz;
+                            Vector.NormalizeVector(ref directionOfOutherSideNormals);
 
                             var angle = Vector.AngleBetweenVectorsInDegrees(currentNormal, curNormal);
-                            var angleBetweenNormalAndCenter = directionToCenter.GetDotProduct3D(directionOfOutherSideNormals);
+                            var angleBetweenNormalAndCenter = Vector.GetDotProduct3D(directionToCenter, directionOfOutherSideNormals);
 
                             // Despite its name, this holds a dot product, not an angle. A negative
                             // value means the normals open away from the centre line, so the pair

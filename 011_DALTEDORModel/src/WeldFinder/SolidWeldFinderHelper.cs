@@ -1,29 +1,15 @@
 using ModelInterface;
 using ModelInterface.Elements;
-using ModelInterface.MEngine.Commands;
 using ModelInterface.Node;
 using ModelInterface.Weld_Finder;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Model.FemModel;
-using DALTEDOR.Model.FemModel.MEngine.Commands.ModelCommands;
 using DALTEDOR.Model.Recognition;
 using SharedResources;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DALTEDOR.Plotting.PlotModelElement;
-using Element = ModelInterface.Elements.Element;
-using PlotElementsType = DALTEDOR.Plotting.Commands.PlotCommands.PlotElementsType;
 using Common;
-using DALTEDOR.Model.WeldFinder.TargetNodeGroupVec0;
-using DALTEDOR.Model.WeldFinder.TargetNodeGroupsCG;
-using DALTEDOR.Plotting.PlotModelNode;
-using DALTEDOR.Plotting.Commands.AssemblyATTs;
-using DALTEDOR.Plotting.Commands.PlotCommands;
-using DALTEDOR.Plotting.PlotEntities.PlotNodes;
-using DALTEDOR.Collections.Collections.Lists;
 using Tuple = System.Tuple;
-using static Entity.Enums.EnumsOfEntity;
 
 namespace DALTEDOR.Model.WeldFinder
 {
@@ -44,9 +30,9 @@ namespace DALTEDOR.Model.WeldFinder
             HashSet<int> itemsId = new HashSet<int>((IEnumerable<int>)selection.Items());
             // Only elements with Face topology that are also FemFaceElement instances are kept.
             // Any other selected entity is dropped here and takes no further part.
-            Entity.Elements.FemFaceElement[] selectedFaceElements = model.Elements.GetEntities((IEnumerable<int>)itemsId).Where<IElement>((Func<IElement, bool>)(e => e.DaltedorTopology == DaltedorElementTopology.Face)).OfType<Entity.Elements.FemFaceElement>().ToArray<Entity.Elements.FemFaceElement>();
+            global::Entity.Elements.FemFaceElement[] selectedFaceElements = model.Elements.GetEntities((IEnumerable<int>)itemsId).Where<IElement>((Func<IElement, bool>)(e => e.DaltedorTopology == DaltedorElementTopology.Plane)).OfType<global::Entity.Elements.FemFaceElement>().ToArray<global::Entity.Elements.FemFaceElement>();
 
-            if (!((IEnumerable<Entity.Elements.FemFaceElement>)selectedFaceElements).Any<Entity.Elements.FemFaceElement>())
+            if (!((IEnumerable<global::Entity.Elements.FemFaceElement>)selectedFaceElements).Any<global::Entity.Elements.FemFaceElement>())
             {
                 return new List<WeldSolid>();
             }
@@ -55,14 +41,14 @@ namespace DALTEDOR.Model.WeldFinder
                 List<WeldSolid> solidWeldsList = new List<WeldSolid>();
                 // This set of selected face element ids acts as the element filter for every later
                 // connectivity query. The queries therefore stay inside the selection.
-                HashSet<int> nonLinearFaceElementsList = new HashSet<int>(((IEnumerable<Entity.Elements.FemFaceElement>)selectedFaceElements).Select<Entity.Elements.FemFaceElement, int>((Func<Entity.Elements.FemFaceElement, int>)(e => ((EntityId)e).Id)));
+                HashSet<int> nonLinearFaceElementsList = new HashSet<int>(((IEnumerable<global::Entity.Elements.FemFaceElement>)selectedFaceElements).Select<global::Entity.Elements.FemFaceElement, int>((Func<global::Entity.Elements.FemFaceElement, int>)(e => ((EntityId)e).Id)));
                 // Returns one wrapper per weld element and face, and fills weldNodes through the
                 // out parameter. Every later step relies on weldNodes, so this call must come
                 // first.
                 HashSet<SolidWeldElementWrapper> sweWrappers = GetAllWeldNodesAndRelatedSolidElements(model, wfSettings.AngleBetweenElementsOfOnePropertyAsWeld, selectedFaceElements, nonLinearFaceElementsList, out HashSet<int> weldNodes);
                 HashSet<int> weldElements = new HashSet<int>(sweWrappers.Select<SolidWeldElementWrapper, int>((Func<SolidWeldElementWrapper, int>)(s => s.SolidElement.Id)));
 
-                foreach (Entity.Elements.FemFaceElement nonLinearElement in (Entity.Elements.FemFaceElement[])selectedFaceElements)
+                foreach (global::Entity.Elements.FemFaceElement nonLinearElement in (global::Entity.Elements.FemFaceElement[])selectedFaceElements)
                 {
                     // Elements that already count as weld elements are skipped. A selected element
                     // gets a free-face wrapper here only when it has no wrapper from the weld
@@ -279,7 +265,7 @@ namespace DALTEDOR.Model.WeldFinder
                         }
                     }
 
-                    HashSet<int> freeFaceNodesIds = new HashSet<int>(((IEnumerable<Entity.Elements.FemFaceElement>)selectedFaceElements).SelectMany<Entity.Elements.FemFaceElement, int>((Func<Entity.Elements.FemFaceElement, IEnumerable<int>>)(s => s.GetAllFreeFaceNodeIds(model.ElementsInNode))));
+                    HashSet<int> freeFaceNodesIds = new HashSet<int>(((IEnumerable<global::Entity.Elements.FemFaceElement>)selectedFaceElements).SelectMany<global::Entity.Elements.FemFaceElement, int>((Func<global::Entity.Elements.FemFaceElement, IEnumerable<int>>)(s => s.GetAllFreeFaceNodeIds(model.ElementsInNode))));
 
                     // The filter groups are built from selection corner nodes that do not lie on
                     // any free face, joined with all weld nodes. Each connected group is then

@@ -29,7 +29,7 @@ namespace DALTEDOR.Model.WeldFinder
 
         public float MinimumYield { get; set; }
 
-        public virtual WeldTopologyType WeldTopologyType => WeldTopologyType.LineAndSurface;
+        public virtual WeldTopologyType WeldTopologyType => WeldTopologyType.Shell;
 
         public float MinimumTensile { get; set; }
 
@@ -148,7 +148,7 @@ namespace DALTEDOR.Model.WeldFinder
             {
                 // Check if first node is adjacent to last
                 var intersect =
-                    new HashSet<int>(model.GetAttachedEntities(NodeIDs[nodeIndex].GetArray()).Intersect(NodeIDs));
+                    new HashSet<int>(RecognitionMethods.GetAttachedEntities(model, NodeIDs[nodeIndex].GetArray(), MeshType.Node).Intersect(NodeIDs));
 
                 if (intersect.Contains(NodeIDs[NodeIDs.Count - 1]))
                 {
@@ -168,7 +168,7 @@ namespace DALTEDOR.Model.WeldFinder
             {
                 // Check if first node is adjacent to last
                 var intersect =
-                    new HashSet<int>(model.GetAttachedEntities(NodeIDs[nodeIndex].GetArray()).Intersect(NodeIDs));
+                    new HashSet<int>(RecognitionMethods.GetAttachedEntities(model, NodeIDs[nodeIndex].GetArray(), MeshType.Node).Intersect(NodeIDs));
 
                 if (intersect.Contains(NodeIDs[0]))
                 {
@@ -1555,9 +1555,9 @@ namespace DALTEDOR.Model.WeldFinder
                         }
                         // A single-sided fillet draws only one side. Left uses the top
                         // (plus-normal) points; any other side uses the bottom points.
-                        if (weldPart.WeldType == WeldType.FilletSingleSymmetric)
+                        if (weldPart.WeldType == WeldType.SingleFillet)
                         {
-                            FillResultForDraw(color, weldPart.SingleFilletWeldSide == SingleFilletWeldSide.Left ? pointsTopListByNodes : pointsBottomListByNodes, result);
+                            FillResultForDraw(color, weldPart.SingleFilletWeldSide == SingleFilletWeldSide.PlusY ? pointsTopListByNodes : pointsBottomListByNodes, result);
                         }
                         else
                         {
@@ -1619,7 +1619,7 @@ namespace DALTEDOR.Model.WeldFinder
 
                     // Each quad takes points in the order current j-1, previous j-1, previous j,
                     // current j, giving a consistent winding across the band.
-                    var drawEntityInfo = new DrawEntityInfo { Color = color, Type = DrawEntityType.Face, Points = new List<double[]> { prevPoint, prevPointList, iNPrev, iNCurr } };
+                    var drawEntityInfo = new DrawEntityInfo { Color = color, Type = DrawEntityType.Quad4, Points = new List<double[]> { prevPoint, prevPointList, iNPrev, iNCurr } };
                     result.Add(drawEntityInfo);
 
                     prevPoint = iNCurr;
@@ -1634,7 +1634,7 @@ namespace DALTEDOR.Model.WeldFinder
             // Rings with more than three points are drawn as filled faces. With h set and both r
             // and s set, a ring has four points; with only one of r or s, it has three and is
             // drawn as wireframe.
-            DrawEntityInfo drawEntityInfo = new DrawEntityInfo { Color = color, Type = listCurrent.Count > 3 ? DrawEntityType.Face : DrawEntityType.Wireframe, Points = listCurrent };
+            DrawEntityInfo drawEntityInfo = new DrawEntityInfo { Color = color, Type = listCurrent.Count > 3 ? DrawEntityType.Quad4 : DrawEntityType.Tria3, Points = listCurrent };
             return drawEntityInfo;
         }
         #endregion

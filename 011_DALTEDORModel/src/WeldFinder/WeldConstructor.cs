@@ -1,7 +1,6 @@
-using DALTEDOR.ModelInterface;
-using DALTEDOR.ModelInterface.Element;
-using DALTEDOR.ModelInterface.Node;
 using System;
+using ModelInterface;
+using ModelInterface.Node;
 
 namespace DALTEDOR.Model.WeldFinder
 {

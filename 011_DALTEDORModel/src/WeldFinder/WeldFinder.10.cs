@@ -7,7 +7,6 @@ using DALTEDOR.Entities.Items;
 using DALTEDOR.FEMInterface.Enums;
 using ModelInterface;
 using ModelInterface.Elements;
-using ModelInterface.Entity;
 using ModelInterface.Node;
 using ModelInterface.Weld_Finder;
 using DALTEDOR.Collections.Collections.Entity;
@@ -181,7 +180,7 @@ namespace DALTEDOR.Model.WeldFinder
             DALTEDOR.FEM.Context.Get().FemApplication().DeleteText();
             // Colours line up by position with stringList2, so both arrays must keep the same
             // length and order.
-            FemColor[] colors = { FemColor.Black, FemColor.Cyan_Light, FemColor.Pink };
+            FemColor[] colors = { FemColor.Black, FemColor.LightBlue, FemColor.LightPink };
             labels.SetDefaultColors(colors);
             var plotRes = labels.Plot(stateValues.ToArray(), elementIds.ToArray(), stringList2, !isFromReport);
             if (isTextLabels)
@@ -239,7 +238,7 @@ namespace DALTEDOR.Model.WeldFinder
             var labels = new LabelPlotter(model);
             string[] stringList2 = { "No Hot Spot", "Valid Mesh", "Invalid Mesh" };
 
-            FemColor[] colors = { FemColor.White, FemColor.Cyan_Light, FemColor.Pink };
+            FemColor[] colors = { FemColor.White, FemColor.LightBlue, FemColor.LightPink };
             labels.SetDefaultColors(colors);
             DALTEDOR.FEM.Context.Get().FemApplication().DeleteText();
             var plotRes = labels.Plot(stateValues.ToArray(), elementIds.ToArray(), stringList2, !isFromReport);
@@ -282,7 +281,7 @@ namespace DALTEDOR.Model.WeldFinder
 
             // In this plot the colour order differs from the other hot-spot plots: "No Hot Spot"
             // is shown in cyan and "Same Element" in white.
-            FemColor[] colors = { FemColor.Cyan_Light, FemColor.White, FemColor.Pink };
+            FemColor[] colors = { FemColor.LightBlue, FemColor.White, FemColor.LightPink };
             labels.SetDefaultColors(colors);
             DALTEDOR.FEM.Context.Get().FemApplication().DeleteText();
             var plotRes = labels.Plot(stateValues.ToArray(), elementIds.ToArray(), stringList2, !isFromReport);
@@ -390,7 +389,7 @@ namespace DALTEDOR.Model.WeldFinder
                 var currentWelds = weldParts.Select(wp => wp.ParentWeld).Distinct().ToList();
                 foreach (var weld in currentWelds)
                 {
-                    var entities = (weld as Weld)?.GetDrawPlotData(model, FemColor.PastelLilac);
+                    var entities = (weld as Weld)?.GetDrawPlotData(model, FemColor.Purple);
                     if (entities!=null)
                     {
                         drawInfos.AddRange(entities);
@@ -430,30 +429,30 @@ namespace DALTEDOR.Model.WeldFinder
                 new FEMInterface.DrawEntityInfo()
                 {
                     Color = color,
-                    Type = FEMInterface.DrawEntityType.Polygon,
+                    Type = FEMInterface.DrawEntityType.Quad4,
                     Points = new List<double[]>(){pnt1,pnt2,pnt3,pnt4} },
                 new FEMInterface.DrawEntityInfo()
                 {
-                    Color = color,Type = FEMInterface.DrawEntityType.Polygon,
+                    Color = color,Type = FEMInterface.DrawEntityType.Quad4,
                     Points = new List<double[]>(){pnt1,pnt5,pnt6,pnt2} },
                 new FEMInterface.DrawEntityInfo()
                 {
-                    Color = color,Type = FEMInterface.DrawEntityType.Polygon,
+                    Color = color,Type = FEMInterface.DrawEntityType.Quad4,
                     Points = new List<double[]>(){pnt2,pnt6,pnt7,pnt3} },
                 new FEMInterface.DrawEntityInfo()
                 {
                     Color = color,
-                    Type = FEMInterface.DrawEntityType.Polygon,
+                    Type = FEMInterface.DrawEntityType.Quad4,
                     Points = new List<double[]>(){pnt3,pnt7,pnt8,pnt4} },
                 new FEMInterface.DrawEntityInfo()
                 {
                     Color = color,
-                    Type = FEMInterface.DrawEntityType.Polygon,
+                    Type = FEMInterface.DrawEntityType.Quad4,
                     Points = new List<double[]>(){pnt4,pnt8,pnt5,pnt1} },
                 new FEMInterface.DrawEntityInfo()
                 {
                     Color = color,
-                    Type = FEMInterface.DrawEntityType.Polygon,
+                    Type = FEMInterface.DrawEntityType.Quad4,
                     Points = new List<double[]>(){pnt5,pnt6,pnt7,pnt8} },
             };
         }

@@ -12,9 +12,7 @@ using ModelInterface;
 using ModelInterface.Elements;
 using ModelInterface.Node;
 using ModelInterface.Property;
-using ModelInterface.DaltedorContext;
 using ModelInterface.Weld_Finder;
-using DALTEDOR.Model.Model;
 using SharedResources.Message;
 
 namespace DALTEDOR.Model.WeldFinder
@@ -50,7 +48,7 @@ namespace DALTEDOR.Model.WeldFinder
 
                 // A pair whose properties both exist is still reported when either of them is not
                 // Thin.
-                if (property1.Type != FemPropertyType.Thin || property2.Type != FemPropertyType.Thin)
+                if (property1.Type != FemPropertyType.Plate || property2.Type != FemPropertyType.Plate)
                 {
                     nonWeldedErrors = true;
                 }

@@ -165,13 +165,13 @@ namespace DALTEDOR.Model.WeldFinder
 		{
 			double[] weldNode1Xyz = model.Nodes.GetById(mergedTupple[0].Item1.NodeIDs[0]).Xyz;
 			double[] weldNode2Xyz = model.Nodes.GetById(mergedTupple[0].Item1.NodeIDs[1]).Xyz;
-			double[] weldNode1Xyz2 = (new Node.Location(weldNode1Xyz) + new Node.Location(planeNormal) * (-1))
+			double[] weldNode1Xyz2 = (new ModelInterface.Node.Location(weldNode1Xyz) + new ModelInterface.Node.Location(planeNormal) * (-1))
 				.Xyz;
 
 			double[] projWeldNotConnectedNode = RecognitionMethods.ProjectPointOnLine(notConnectedNode.Xyz, weldNode1Xyz, weldNode2Xyz);			
-			Node.Location vectorNotConnectedNode = new Node.Location(Vector.GetVectorOfTwoPoints(notConnectedNode.Xyz, projWeldNotConnectedNode));
+			ModelInterface.Node.Location vectorNotConnectedNode = new ModelInterface.Node.Location(Vector.GetVectorOfTwoPoints(notConnectedNode.Xyz, projWeldNotConnectedNode));
 
-			double[] vectorWeldNode1 = (notConnectedNode.Location - new Node.Location(weldNode1Xyz)).Xyz;
+			double[] vectorWeldNode1 = (notConnectedNode.Location - new ModelInterface.Node.Location(weldNode1Xyz)).Xyz;
 			Vector.NormalizeVector(ref vectorWeldNode1);
 			double dotProduct = Vector.GetDotProduct3D(vectorNotConnectedNode.Xyz, vectorWeldNode1);
 			// The vector is flipped so it always points from the weld toward the side of
@@ -336,7 +336,7 @@ namespace DALTEDOR.Model.WeldFinder
                     double[] checkedNode = model.Nodes.GetById(nodeId).Xyz;
 					double[] projectedPointOnSurface = Vector.ProjectPointOnSurface(weldNode1Xyz, weldNode2Xyz, weldNode1Xyz2, checkedNode);
 					double[] projCheckedNode = RecognitionMethods.ProjectPointOnLine(projectedPointOnSurface, weldNode1Xyz, weldNode2Xyz);
-					double[] vectorProjNode = (new Node.Location(projCheckedNode) - new Node.Location(projectedPointOnSurface)).Xyz;
+					double[] vectorProjNode = (new ModelInterface.Node.Location(projCheckedNode) - new ModelInterface.Node.Location(projectedPointOnSurface)).Xyz;
 					// A node whose plane projection falls on the weld line gives no direction and
 					// is rejected.
 					if (Vector.Length(vectorProjNode).IsZero(1e-10))
@@ -391,8 +391,8 @@ namespace DALTEDOR.Model.WeldFinder
 			double[] weldNodeTup2StXyz = model.Nodes.GetById(mergedTupple[1].Item1.NodeIDs[0]).Xyz;
 			double[] weldNodeTup2NdXyz = model.Nodes.GetById(mergedTupple[1].Item1.NodeIDs[1]).Xyz;
 
-			Node.Location vectorNotConnectedNode = new Node.Location(Vector.GetSurfaceNormal(weldNode1Xyz, weldNode2Xyz, weldNodeTup2StXyz));
-			double[] vectorWeldNode1 = (notConnectedNode.Location - new Node.Location(weldNode1Xyz)).Xyz;
+			ModelInterface.Node.Location vectorNotConnectedNode = new ModelInterface.Node.Location(Vector.GetSurfaceNormal(weldNode1Xyz, weldNode2Xyz, weldNodeTup2StXyz));
+			double[] vectorWeldNode1 = (notConnectedNode.Location - new ModelInterface.Node.Location(weldNode1Xyz)).Xyz;
 			Vector.NormalizeVector(ref vectorWeldNode1);
 			double dotProduct = Vector.GetDotProduct3D(vectorNotConnectedNode.Xyz, vectorWeldNode1);
 			if (dotProduct < 0)
@@ -530,7 +530,7 @@ namespace DALTEDOR.Model.WeldFinder
 						continue;
 					}
 
-					double[] vectorExNodeProjNode = (new Node.Location(exNode) - new Node.Location(prOnSur)).Xyz;
+					double[] vectorExNodeProjNode = (new ModelInterface.Node.Location(exNode) - new ModelInterface.Node.Location(prOnSur)).Xyz;
 					// Weld nodes and nodes lying in the plane are accepted without the side test.
 					if (weldNodes.Contains(nodeId) || Vector.Length(vectorExNodeProjNode).IsZero(1e-10))
 					{

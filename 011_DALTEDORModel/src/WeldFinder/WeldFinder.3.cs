@@ -2,10 +2,8 @@ using Common;
 using FemapAPI;
 using ModelInterface;
 using ModelInterface.Node;
-using ModelInterface.Weld;
 using ModelInterface.Weld_Finder;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Model.Al;
 using DALTEDOR.Model.Recognition;
 using SharedResources;
 using System;
@@ -15,7 +13,7 @@ using System.Windows.Forms;
 
 namespace DALTEDOR.Model.WeldFinder
 {
-    public class WeldFinder : EntityIdTitle, IWeldFinder
+    public partial class WeldFinder : EntityIdTitle, IWeldFinder
     {
         /// <summary>
         /// Groups seams whose first-element normals are parallel within 5 degrees, either way
@@ -41,7 +39,7 @@ namespace DALTEDOR.Model.WeldFinder
                     continue;
                 }
 
-                double[] nodesAverageCoordinate = model.GetNodesAverageCoordinate(weldPart.Item1.NodeIDs, MeshType.MidMesh);
+                double[] nodesAverageCoordinate = model.GetNodesAverageCoordinate(weldPart.Item1.NodeIDs, MeshType.Node);
 
                 Tuple<IWeld, SolidWeldElementWrapper[]> mergedParallelPart = null;
                 // The index is marked first, so neither the inner loop nor later outer iterations
@@ -91,8 +89,8 @@ namespace DALTEDOR.Model.WeldFinder
                         }
                         else
                         {
-                            double[] nodesAverageCoordinateA = model.GetNodesAverageCoordinate(mergedParallelPart.Item1.NodeIDs, MeshType.MidMesh);
-                            double[] nodesAverageCoordinateB = model.GetNodesAverageCoordinate(weldPartb.Item1.NodeIDs, MeshType.MidMesh);
+                            double[] nodesAverageCoordinateA = model.GetNodesAverageCoordinate(mergedParallelPart.Item1.NodeIDs, MeshType.Node);
+                            double[] nodesAverageCoordinateB = model.GetNodesAverageCoordinate(weldPartb.Item1.NodeIDs, MeshType.Node);
                             double[] vOfJoin2Mergerpart = Vector.GetVectorOfTwoPoints(nodesAverageCoordinateA, nodesAverageCoordinate);
                             double[] vOfJoin2Midpart = Vector.GetVectorOfTwoPoints(nodesAverageCoordinateB, nodesAverageCoordinate);
 
@@ -118,7 +116,7 @@ namespace DALTEDOR.Model.WeldFinder
                     }
                 }
 
-                double[] passPointOfMainLineA = model.GetNodesAverageCoordinate(weldPart.Item1.NodeIDs, MeshType.MidMesh);
+                double[] passPointOfMainLineA = model.GetNodesAverageCoordinate(weldPart.Item1.NodeIDs, MeshType.Node);
 
                 float minDistance = float.MaxValue;
                 float maxDistance = float.MinValue;
@@ -128,7 +126,7 @@ namespace DALTEDOR.Model.WeldFinder
 
                 foreach (Tuple<IWeld, SolidWeldElementWrapper[]> weldPartBPassingThroughRegion in mergedSelectedPart)
                 {
-                    double[] passPointOfMainLineB3 = model.GetNodesAverageCoordinate(weldPartBPassingThroughRegion.Item1.NodeIDs, MeshType.MidMesh);
+                    double[] passPointOfMainLineB3 = model.GetNodesAverageCoordinate(weldPartBPassingThroughRegion.Item1.NodeIDs, MeshType.Node);
 
                     double[] projectedPoint = RecognitionMethods.ProjectPointOnLine(passPointOfMainLineB3, linePoint1.Xyz, linePoint2.Xyz);
 
@@ -150,7 +148,7 @@ namespace DALTEDOR.Model.WeldFinder
                 for (int k = 0; k < mergedSelectedPart.Count; k++)
                 {
                     Tuple<IWeld, SolidWeldElementWrapper[]> weldPartBPassingThroughRegion = mergedSelectedPart[k];
-                    double[] passPointOfMainLineB3 = model.GetNodesAverageCoordinate(weldPartBPassingThroughRegion.Item1.NodeIDs, MeshType.MidMesh);
+                    double[] passPointOfMainLineB3 = model.GetNodesAverageCoordinate(weldPartBPassingThroughRegion.Item1.NodeIDs, MeshType.Node);
 
                     double[] projectedPoint = RecognitionMethods.ProjectPointOnLine(passPointOfMainLineB3, linePoint1.Xyz, linePoint2.Xyz);
                     double distance = Vector.Length(passPointOfMainLineB3, projectedPoint);
@@ -201,7 +199,7 @@ namespace DALTEDOR.Model.WeldFinder
                         for (int i = 0; i < parallelConnectedWeld.Count - 1; i++)
                         {
                             Tuple<IWeld, SolidWeldElementWrapper[]> weldItemA = parallelConnectedWeld[i];
-                            double[] weldAIAx2TranslatedToWeldAx1 = model.GetNodesAverageCoordinate(weldItemA.Item1.NodeIDs, MeshType.MidMesh);
+                            double[] weldAIAx2TranslatedToWeldAx1 = model.GetNodesAverageCoordinate(weldItemA.Item1.NodeIDs, MeshType.Node);
 
                             for (int j = (i + 1); j < parallelConnectedWeld.Count; j++)
                             {
@@ -229,12 +227,12 @@ namespace DALTEDOR.Model.WeldFinder
                 for (int i = 0; i < parallelConnectedWelds.Count - 1; i++)
                 {
                     List<Tuple<IWeld, SolidWeldElementWrapper[]>> weldItemA = parallelConnectedWelds[i];
-                    double[] weldAIAx2TranslatedToWeldAx1 = model.GetNodesAverageCoordinate(weldItemA[0].Item1.NodeIDs, MeshType.MidMesh);
+                    double[] weldAIAx2TranslatedToWeldAx1 = model.GetNodesAverageCoordinate(weldItemA[0].Item1.NodeIDs, MeshType.Node);
 
                     for (int j = (i + 1); j < parallelConnectedWelds.Count; j++)
                     {
                         List<Tuple<IWeld, SolidWeldElementWrapper[]>> weldItemB = parallelConnectedWelds[j];
-                        double[] weldBIAx1 = model.GetNodesAverageCoordinate(weldItemB[0].Item1.NodeIDs, MeshType.MidMesh);
+                        double[] weldBIAx1 = model.GetNodesAverageCoordinate(weldItemB[0].Item1.NodeIDs, MeshType.Node);
 
                         double distance = Vector.Length(weldAIAx2TranslatedToWeldAx1, weldBIAx1);
                         if (distance > maxCenterDistance)
@@ -309,13 +307,13 @@ namespace DALTEDOR.Model.WeldFinder
                             bool hasDistanceDifference = false;
                             foreach (Tuple<IWeld, SolidWeldElementWrapper[]> exiItem in existing)
                             {
-                                double[] exiCenter = model.GetNodesAverageCoordinate(exiItem.Item1.NodeIDs, MeshType.MidMesh);
+                                double[] exiCenter = model.GetNodesAverageCoordinate(exiItem.Item1.NodeIDs, MeshType.Node);
                                 double[] exiProjectedPoint = RecognitionMethods.ProjectPointOnLine(exiCenter, linePoint1.Xyz, linePoint2.Xyz);
                                 double exiDistance = Vector.Length(exiCenter, exiProjectedPoint);
 
                                 foreach (Tuple<IWeld, SolidWeldElementWrapper[]> meregItem in mereging)
                                 {
-                                    double[] meregeItemAverageCoord = model.GetNodesAverageCoordinate(meregItem.Item1.NodeIDs, MeshType.MidMesh);
+                                    double[] meregeItemAverageCoord = model.GetNodesAverageCoordinate(meregItem.Item1.NodeIDs, MeshType.Node);
 
                                     double[] meregngPartProjectedPoint2 = RecognitionMethods.ProjectPointOnLine(meregeItemAverageCoord, linePoint1.Xyz, linePoint2.Xyz);
                                     double dolta = Vector.Length(meregeItemAverageCoord, meregngPartProjectedPoint2);
@@ -415,7 +413,7 @@ namespace DALTEDOR.Model.WeldFinder
                     double[] partBNormal = connectedWelds[j].Item2.FirstOrDefault().GetNormal();
                     double angleParts = Vector.AngleBetweenVectorsInDegrees(parentNormal, partBNormal);
 
-                    Location nodesAverageCoordinate = new Location(model.GetNodesAverageCoordinate(connectedWelds[j].Item1.NodeIDs, MeshType.MidMesh));
+                    Location nodesAverageCoordinate = new Location(model.GetNodesAverageCoordinate(connectedWelds[j].Item1.NodeIDs, MeshType.Node));
                     double distanceToLine = RecognitionMethods.PointToLineDistance(node1.Location, node2.Location, nodesAverageCoordinate);
 
                     // The seam itself and seams with the same node set are left out of the
@@ -435,7 +433,7 @@ namespace DALTEDOR.Model.WeldFinder
                         continue;
                     }
 
-                    double[] nodesAverageCoordinateA = model.GetNodesAverageCoordinate(connectedWelds[j].Item1.NodeIDs, MeshType.MidMesh);
+                    double[] nodesAverageCoordinateA = model.GetNodesAverageCoordinate(connectedWelds[j].Item1.NodeIDs, MeshType.Node);
                     double[] passPointOfMainLine = RecognitionMethods.ProjectPointOnLine(nodesAverageCoordinateA, node1.Xyz, node2.Xyz);
                     double[] vJ2passPointOfMainLine = Vector.GetVectorOfTwoPoints(nodesAverageCoordinateA, passPointOfMainLine);
 
@@ -468,7 +466,7 @@ namespace DALTEDOR.Model.WeldFinder
                         for (int j = 0; j < addedList.Count; j++)
                         {
                             Tuple<IWeld, SolidWeldElementWrapper[]> tuple = addedList[j];
-                            Location parallelNodes = new Location(model.GetNodesAverageCoordinate(tuple.Item1.NodeIDs, MeshType.MidMesh));
+                            Location parallelNodes = new Location(model.GetNodesAverageCoordinate(tuple.Item1.NodeIDs, MeshType.Node));
                             double distanceToLine = RecognitionMethods.PointToLineDistance(node1.Location, node2.Location, parallelNodes);
                             // Every candidate lying exactly at the nearest distance is taken, so
                             // equidistant opposite seams all join one group.

@@ -1,20 +1,10 @@
 using Entity;
-using Entity.Abstractions;
-using Entity.Attributes;
 using Entity.Elements;
-using Entity.Weld_Finder;
-using Entity.Weld_Finder.AxisWeldTypes;
-using Entity.Weld_Finder.BaseWeldTypes;
-using Entity.Weld_Finder.StandartWeldTypes;
-using EntityInterface.EntityInterface;
 using ModelInterface;
-using ModelInterface.Applicability_Task;
 using ModelInterface.Elements;
 using ModelInterface.Weld_Finder;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Model.ModelEntity;
 using DALTEDOR.Model.Recognition;
-using DALTEDOR.Model.Weld_Finder_Comparing;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
@@ -182,7 +172,7 @@ namespace DALTEDOR.Model.WeldFinder
                 
                     var normalVectorOfSolid = solid.NormalToFace(faceNumber);
 
-                    var surfaceEls = model.Elements.GetEntities(commonElementsIds).Where(e => e.DaltedorTopology == DaltedorElementTopology.Face).OfType<IFaceElement>().ToArray();
+                    var surfaceEls = model.Elements.GetEntities(commonElementsIds).Where(e => e.DaltedorTopology == DaltedorElementTopology.Plane).OfType<IFaceElement>().ToArray();
 
                     List<IFaceElement> freeSurfaceEls = new List<IFaceElement>();
 
@@ -211,7 +201,7 @@ namespace DALTEDOR.Model.WeldFinder
                         }
                     }
 
-                    var sourceCoordinates = model.GetNodesAverageCoordinate(nodes, MeshType.Any);
+                    var sourceCoordinates = model.GetNodesAverageCoordinate(nodes, MeshType.Node);
 
                     foreach(var freeSurface in freeSurfaceEls)
                     {
@@ -250,7 +240,7 @@ namespace DALTEDOR.Model.WeldFinder
                             // shared edge.
                             var middlePoint = (n1.Location + n2.Location) / 2;
 
-                            var coords = model.GetNodesAverageCoordinate(halfNodeId, MeshType.Any);
+                            var coords = model.GetNodesAverageCoordinate(halfNodeId, MeshType.Node);
 
                             // The point is projected onto the line from the solid face centre to
                             // the partner face centre. The vector from the edge midpoint to that
@@ -348,7 +338,7 @@ namespace DALTEDOR.Model.WeldFinder
                     previousGroup = group.Count;
 
                     var candidateNodes = RecognitionMethods
-                        .GetAttachedEntities(model, groupForLastIteration, MeshType.Any)
+                        .GetAttachedEntities(model, groupForLastIteration, MeshType.Node)
                         .Where(nodeId => sourceNodesSet.Contains(nodeId) && !checkedNodes.Contains(nodeId) && nodeId != referneceNodeId)
                         .ToArray();
                     var elsByCandidates = model.Elements.GetEntities(model.GetElementsByNodes(candidateNodes).Where(elementsFilter.Contains)).OfType<IFaceElement>();

@@ -4,11 +4,10 @@ using Common;
 using ModelInterface;
 using ModelInterface.Elements;
 using ModelInterface.Model;
+using ModelInterface.Node;
 using ModelInterface.Weld_Finder;
 using DALTEDOR.FEM;
 using DALTEDOR.Model.Recognition;
-using DALTEDOR.View;
-using DALTEDOR.View.SolidSetView;
 using SharedResources;
 using System;
 using System.Collections;
@@ -56,7 +55,7 @@ namespace DALTEDOR.Model.WeldFinder
                 {
                     lastCount = elementGroup.Count;
                     List<IElement> attachedElements = model.Elements.GetEntities(
-                        RecognitionMethods.GetOnlyConnectedEntities(model, elementGroup, MeshType.Solid,
+                        RecognitionMethods.GetOnlyConnectedEntities(model, elementGroup, MeshType.Element,
                             elementsFilter)
                         .Where(connectedId => !checkedElements.Contains(connectedId)));
 
@@ -157,7 +156,7 @@ namespace DALTEDOR.Model.WeldFinder
                 {
                     if (!(model.Elements.GetById(elementId) is IFaceElement element))
                         continue;
-                    HashSet<int> commonWeldElementIds = new HashSet<int>(model.GetAttachedEntities(element.Id.GetArray(), MeshType.Solid).Where(includedElements.Contains));
+                    HashSet<int> commonWeldElementIds = new HashSet<int>(RecognitionMethods.GetAttachedEntities(model, element.Id.GetArray(), MeshType.Element).Where(includedElements.Contains));
 
                     // Maps each neighbouring included solid to the free-face numbers recorded for
                     // it in solidsWithFreeFaces.
@@ -387,7 +386,7 @@ namespace DALTEDOR.Model.WeldFinder
             {
                 if (model.ConnectionRegions.Count == 0)
                     return;
-                var masterRegions = model.Connectors.Where(c => c.MasterRegion.MeshType == MeshType.Shell);
+                var masterRegions = model.Connectors.Where(c => c.MasterRegion.MeshType == MeshType.Element);
                 foreach (IFemConnector connector in masterRegions)
                 {
                     // Splits the master region's border into separately connected node chains, one
@@ -414,9 +413,9 @@ namespace DALTEDOR.Model.WeldFinder
                 {
                     // Only contact sources that resolve to elements are used. Other selection
                     // types are skipped.
-                    if (connector.SourceType != AnsysSelectionInfoType.Element &&
-                        connector.SourceType != AnsysSelectionInfoType.Line &&
-                        connector.SourceType != AnsysSelectionInfoType.Area &&
+                    if (connector.SourceType != AnsysSelectionInfoType.MeshElements &&
+                        connector.SourceType != AnsysSelectionInfoType.Edge &&
+                        connector.SourceType != AnsysSelectionInfoType.Face &&
                         connector.SourceType != AnsysSelectionInfoType.Body)
                     {
                         continue;

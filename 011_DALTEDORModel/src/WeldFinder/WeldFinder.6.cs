@@ -1,30 +1,20 @@
 using Common;
 using ModelInterface;
-using ModelInterface.GeometrySurface;
 using ModelInterface.Model;
 using ModelInterface.Node;
-using ModelInterface.DaltedorEnums;
 using ModelInterface.Weld_Finder;
 using DALTEDOR.ApplicationLevel;
 using DALTEDOR.Collections.Collections;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Entities.Helpers;
 using DALTEDOR.Entities.Items;
 using DALTEDOR.FEM;
-using DALTEDOR.Geometry.CollisionDetection;
-using DALTEDOR.Geometry.Primitives;
-using DALTEDOR.Model.Items;
 using DALTEDOR.Model.Recognition;
-using DALTEDOR.Model.SheetMetal;
-using DALTEDOR.Model.WeldFinder.Items;
 using SharedResources.Message;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using ModelInterface.Elements;
 using ModelInterface.Enums;
-using DALTEDOR.Model.WeldFinder.Items.Curves;
-using static DALTEDOR.Model.WeldFinder.Items.Weld;
 using FEMContext = DALTEDOR.FEM.Context;
 
 namespace DALTEDOR.Model.WeldFinder
@@ -113,7 +103,7 @@ namespace DALTEDOR.Model.WeldFinder
                     // otherwise the single topology decides.
                     if (geometryTypes.Length > 1)
                     {
-                        if (geometryTypes.Contains(DaltedorElementTopology.Solid))
+                        if (geometryTypes.Contains(DaltedorElementTopology.Volume))
                             weldsToBeAdd.Add(new WeldSolid(currentAmountId, $"Weld {currentAmountId}", elements, nodesGroup.ToList()));
                         else
                             weldsToBeAdd.Add(new Weld(currentAmountId, $"Weld {currentAmountId}", elements, nodesGroup.ToList()));
@@ -122,7 +112,7 @@ namespace DALTEDOR.Model.WeldFinder
                     {
                         // geometryTypes cannot be empty here unless a group has no elements; that
                         // case would throw and be caught by the logger below.
-                        if (geometryTypes[0] == DaltedorElementTopology.Solid)
+                        if (geometryTypes[0] == DaltedorElementTopology.Volume)
                             weldsToBeAdd.Add(new WeldSolid(currentAmountId, $"Weld {currentAmountId}", elements, nodesGroup.ToList()));
                         else
                             weldsToBeAdd.Add(new Weld(currentAmountId, $"Weld {currentAmountId}", elements, nodesGroup.ToList()));
@@ -153,7 +143,7 @@ namespace DALTEDOR.Model.WeldFinder
                     weldsToBeAdd[i].UpdateTitle(model.Model, WeldFinderSettings.WeldDefaultTitle);
                     weldsToBeAdd[i].AnalyzeParameters(model.Model, WeldFinderSettings.SetAllPartsWeldedIfDifferentPropertyIds, checkedElements);
 
-                    if (weldsToBeAdd[i].WeldTopologyType == WeldTopologyType.Volumetric)
+                    if (weldsToBeAdd[i].WeldTopologyType == WeldTopologyType.Solid)
                     {
                         // When a volumetric weld gets no parts from analysis, one part covering
                         // the whole weld is added and the analysis runs again so the parameters

@@ -13,9 +13,7 @@ using DALTEDOR.FEM;
 using DALTEDOR.FEMInterface;
 using SharedResources.Message;
 using IMesh = ModelInterface.IMesh;
-using DALTEDOR.Collections.Collections.Weakly;
 using Common;
-using ModelInterface.Elements.Nodes;
 
 namespace DALTEDOR.Model.WeldFinder
 {
@@ -32,7 +30,7 @@ namespace DALTEDOR.Model.WeldFinder
                 return;
             }
 
-            Context.Get().FemApplication().PreviewHighlightEntities(MeshType.Element, selectedElementIds, DisplayMethod.Shading);
+            Context.Get().FemApplication().PreviewHighlightEntities(MeshType.Element, selectedElementIds, DisplayMethod.Highlight);
         }
 
         /// <summary>
@@ -459,7 +457,7 @@ namespace DALTEDOR.Model.WeldFinder
                     //if one of elements is in weld selection - all elements will be checked for this column
                     //this is to include middle elements between columns in weld
                     List<int> elementsID = 
-                        GetElementsFromNodesByElementsType(model, commonCornerIDs[0], commonCornerIDs[1], DaltedorElementTopology.Unknown).
+                        GetElementsFromNodesByElementsType(model, commonCornerIDs[0], commonCornerIDs[1], DaltedorElementTopology.None).
                         Select(adjacentElement => adjacentElement.Id).
                         Where(weldSelectionSet.Contains).
                         ToList();
@@ -501,7 +499,7 @@ namespace DALTEDOR.Model.WeldFinder
         private IElement[] GetElementsFromNodesByElementsType(IModel model, int firstNodeId, int secondNodeId, DaltedorElementTopology elementTopology)
         {
             var elementIDs = model.ElementsInNode[firstNodeId].Intersect(model.ElementsInNode[secondNodeId]).ToList();
-            if (elementTopology == DaltedorElementTopology.Unknown)
+            if (elementTopology == DaltedorElementTopology.None)
             {
                 return model.Elements.GetEntities(elementIDs).ToArray();
             }

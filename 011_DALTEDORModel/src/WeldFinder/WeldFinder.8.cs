@@ -6,13 +6,8 @@ using ModelInterface;
 using ModelInterface.Weld_Finder;
 using DALTEDOR.ApplicationLevel;
 using DALTEDOR.Model;
-using DALTEDOR.Model.Elements;
-using DALTEDOR.Common.ExtensionMethods;
 using ModelInterface.Elements;
 using Common;
-using Common.Interfaces;
-using ModelInterface.Exceptions;
-using DALTEDOR.Entities.AdditionalTypes;
 using DALTEDOR.Entities.Items;
 
 namespace DALTEDOR.Model.WeldFinder
@@ -245,7 +240,7 @@ namespace DALTEDOR.Model.WeldFinder
                 var currentEl = model.Elements.GetById(panelElements[i]);
                 // Only flat face elements are tested; line elements and curved faces are skipped
                 // and never add edges.
-                if (!(currentEl is IFaceElement face) || face.DaltedorTopology != DaltedorElementTopology.Flat) continue;
+                if (!(currentEl is IFaceElement face) || face.DaltedorTopology != DaltedorElementTopology.Plane) continue;
                 double[] normal = face.GetNormal();
                 var cornerNodes = face.CornerNodesCount;
 

@@ -200,56 +200,56 @@ namespace DALTEDOR.Model.WeldFinder
             // when showWeldPartThroat is set.
             switch (plotType)
             {
-                case WeldFinderPlotType.WeldId:
-                case WeldFinderPlotType.Color:
+                case WeldFinderPlotType.ColorsOnly:
+                case WeldFinderPlotType.WeldsInColors:
                     Plot(model, selectedWelds, isFromReport, false);
                     break;
-                case WeldFinderPlotType.Numbers:
+                case WeldFinderPlotType.ColorsAndLabelsOfIds:
                     Plot(model, selectedWelds, isFromReport, true);
                     break;
-                case WeldFinderPlotType.WeldLength:
+                case WeldFinderPlotType.ColorsAndLabelsOfLengths:
                     PlotLength(model, selectedWelds, isFromReport, true);
                     break;
-                case WeldFinderPlotType.ThroatThickness:
+                case WeldFinderPlotType.ColorsAndLabelsOfThicknesses:
                     PlotThroatThickness(model, selectedWelds, isFromReport, true);
                     break;
                 case WeldFinderPlotType.WeldParts:
                     result = PlotWeldParts(model, selectedWelds, isFromReport);
                     break;
-                case WeldFinderPlotType.WeldedNotWelded:
+                case WeldFinderPlotType.WeldedNonWelded:
                     result = PlotWeldedNotWelded(model, selectedWelds, isWeldIdsLabelsOnWeldedPlot, isFromReport);
                     break;
                 case WeldFinderPlotType.WeldTypes:
-                case WeldFinderPlotType.WeldTypes_4_21_5:
+                case WeldFinderPlotType.WeldTypesAndLabelsOfValues:
                     result = PlotWeldPartTypes(model, selectedWelds, isFromReport);
                     break;
-                case WeldFinderPlotType.AlgoritmCoordinateSystem:
+                case WeldFinderPlotType.CoordynateSystem:
                     // This plots the weld-parts view itself, then draws arrows on top of it.
                     PlotPartCoordinateSystems(model, selectedWelds.SelectMany(x => x.WeldParts).ToList());
                     break;
-                case WeldFinderPlotType.Algoritm2:
+                case WeldFinderPlotType.WeldPartThroat:
                     var elemIds = selectedWelds.SelectMany(weld => weld.ElementsIds).Distinct().ToList();
                     // Algoritm2 shows only the weld elements and does not draw a group plot. The
                     // throat overlay is always added.
-                    FemContext.Get().FemApplication().PreviewEntities(MeshType.ELEMENTS, elemIds, new Entity.PreviewOptions { EntityIds = elemIds, PopupFemApp = false});
+                    FemContext.Get().FemApplication().PreviewEntities(MeshType.Element, elemIds, new global::Entity.PreviewOptions { EntityIds = elemIds, PopupFemApp = false});
                     AddToPlotWeldPartThroat(model, selectedWelds);
                     FemContext.Get().FemApplication().BringToTop(bringToTop: true);
                     return result;
-                case WeldFinderPlotType.Algoritm2NotWelded:
+                case WeldFinderPlotType.WeldedNonWeldedAndThroat:
                     result = PlotWeldedNotWelded(model, selectedWelds, isWeldIdsLabelsOnWeldedPlot, isFromReport);
                     AddToPlotWeldPartThroat(model, selectedWelds);
                     FemContext.Get().FemApplication().BringToTop(bringToTop: true);
                     return result;
-                case WeldFinderPlotType.AlgoritmHotSpotIsRefPointRelatedToThickness:
+                case WeldFinderPlotType.ReferencePointDistanceRelatedToThickness:
                     return PlotHotSpotIsRefPointRelatedToThickness(model, selectedWelds.SelectMany(x => x.WeldParts).Where(x=> x!=null).ToList(), false,  isFromReport);
-                case WeldFinderPlotType.AlgoritmHotSpotMeshType:
+                case WeldFinderPlotType.MeshValidityState:
                     return PlotHotSpotMeshState(model, selectedWelds.SelectMany(x => x.WeldParts).Where(x=> x!=null).ToList(), false, isFromReport);
-                case WeldFinderPlotType.AlgoritmHotSpotLocationsOnElement:
+                case WeldFinderPlotType.ReferencePointInSameElements:
                     return PlotHotSpotLocationsInSameElement(model, selectedWelds.SelectMany(x => x.WeldParts).Where(x=> x!=null).ToList(), false, isFromReport);
-                case WeldFinderPlotType.AlgoritmHotSpotWeldPartPlotForAboveDirection:
+                case WeldFinderPlotType.WeldPartsAndReferencePoints:
                     PlotHotSpotLocations(model, selectedWelds.SelectMany(x => x.WeldParts).Where(x=> x!=null).ToList(), true, false, isFromReport, isShow1: false);
                     break;
-                case WeldFinderPlotType.AlgoritmHotSpotWeldPartPlotForBelowDirection:
+                case WeldFinderPlotType.WeldPartsAndReferencePointsAndThroat:
                     // Unlike the above-direction case, isFromReport is not passed here, and false
                     // is used in its place.
                     PlotHotSpotLocations(model, selectedWelds.SelectMany(x => x.WeldParts).Where(x=> x!=null).ToList(), true, true, false, isShow1: false);
@@ -260,10 +260,10 @@ namespace DALTEDOR.Model.WeldFinder
             {
                 // The elements are previewed only for this plot type. The other types have already
                 // drawn their own plot in the switch.
-                if (plotType == WeldFinderPlotType.ColorByWeld)  //Color by Weld
+                if (plotType == WeldFinderPlotType.WeldsInColors)  //Color by Weld
                 {
                     var elemIds = selectedWelds.SelectMany(weld => weld.ElementsIds).Distinct().ToList();
-                    FemContext.Get().FemApplication().PreviewEntities(MeshType.ELEMENTS, elemIds, new Entity.PreviewOptions { EntityIds = elemIds, PopupFemApp = false });
+                    FemContext.Get().FemApplication().PreviewEntities(MeshType.Element, elemIds, new global::Entity.PreviewOptions { EntityIds = elemIds, PopupFemApp = false });
                 }
                 AddToPlotWeldPartThroat(model, selectedWelds);
                 FemContext.Get().FemApplication().BringToTop(bringToTop: true);
@@ -278,7 +278,7 @@ namespace DALTEDOR.Model.WeldFinder
             {
                 // Only welds of the concrete Weld type supply draw data. Any other IWeld is
                 // skipped, leaving no gap or error.
-                var drawPlotData = (weld as Weld)?.GetDrawPlotData(model, FemColor.WHITE_9);
+                var drawPlotData = (weld as Weld)?.GetDrawPlotData(model, FemColor.White);
                 if (drawPlotData != null)
                 {
                     list.AddRange(drawPlotData);
@@ -324,15 +324,15 @@ namespace DALTEDOR.Model.WeldFinder
                     // The first vector is drawn red, the second black and the third blue.
                     if (i == 0)
                     {
-                        listColor.Add(ArrowColor.RED);
+                        listColor.Add(ArrowColor.Red);
                     }
                     else if (i == 1)
                     {
-                        listColor.Add(ArrowColor.BLACK);
+                        listColor.Add(ArrowColor.Green);
                     }
                     else if (i == 2)
                     {
-                        listColor.Add(ArrowColor.BLUE);
+                        listColor.Add(ArrowColor.Blue);
                     }
                     i++;
                 }

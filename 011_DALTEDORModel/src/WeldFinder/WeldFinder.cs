@@ -27,7 +27,7 @@ namespace DALTEDOR.Model.WeldFinder
 
         public IWeldFinderSettings WeldFinderSettings { get; set; }
 
-        public override Collections.Enums.EntityType EntityType => Collections.Enums.EntityType.WeldFinder;
+        public override Collections.Enums.EntityType EntityType => Collections.Enums.EntityType.Wf;
 
         public bool ContainsUserModifiedParts()
         {
@@ -53,10 +53,10 @@ namespace DALTEDOR.Model.WeldFinder
         {
             switch (weldsActionType)
             {
-                case RecogntionPreRemoveAction.None:
+                case RecogntionPreRemoveAction.RemoveAll:
                     Welds.Clear();
                     break;
-                case RecogntionPreRemoveAction.ClearAll:
+                case RecogntionPreRemoveAction.KeepModified:
                     // Under ClearAll only welds with no user-modified parts are removed, so user
                     // edits survive a new search; under None every weld is cleared.
                     List<int> weldsUserDefined = Welds.Where(weld => weld.ContainsUserModifiedParts() == false).Select(weld => weld.Id).Distinct().ToList();
@@ -85,9 +85,9 @@ namespace DALTEDOR.Model.WeldFinder
                 // Elements already owned by the kept welds are subtracted from a clone of the
                 // selection, so a new search never assigns them to a second weld and the stored
                 // selection stays unchanged.
-                selection.Conditions.Add(new ConditionObject(model, ConditionOperation.Difference,
+                selection.Conditions.Add(new ConditionObject(model, ConditionOperation.Exclude,
                     Welds.SelectMany(w => w.ElementsIds).Distinct().ToArray(),
-                    ConditionObjectType.Element));
+                    ConditionObjectType.Elements));
                 AddWeldsBySelectionCallBack(model, callBack, isFromPanelFinder, findWeldsOnContacts, selection);
             }
             catch (Exception e)
@@ -291,7 +291,7 @@ namespace DALTEDOR.Model.WeldFinder
         {
             HashSet<int> selectedElements = new HashSet<int>(selection.Items());
             FemFaceElement[] faceElements = model.Elements.GetEntities(selectedElements)
-                .Where(e => e.DaltedorTopology == DaltedorElementTopology.Solid)
+                .Where(e => e.DaltedorTopology == DaltedorElementTopology.Volume)
                 .OfType<FemFaceElement>()
                 .ToArray();
 

@@ -105,25 +105,25 @@ namespace DALTEDOR.Model.WeldFinder
 
             switch (plotType)
             {
-                case WeldFinderPlotType.WeldIds:
+                case WeldFinderPlotType.ColorsOnly:
                     WeldFinderPlotter.Plot(model, selectedWelds, isFromReport, false);
                     break;
-                case WeldFinderPlotType.TextWeldIds:
+                case WeldFinderPlotType.ColorsAndLabelsOfIds:
                     WeldFinderPlotter.Plot(model, selectedWelds, isFromReport, true);
                     break;
-                case WeldFinderPlotType.Lengths:
+                case WeldFinderPlotType.ColorsAndLabelsOfLengths:
                     WeldFinderPlotter.PlotLength(model, selectedWelds, isFromReport, true);
                     break;
-                case WeldFinderPlotType.ThroatThickness:
+                case WeldFinderPlotType.ColorsAndLabelsOfThicknesses:
                     WeldFinderPlotter.PlotThroatThickness(model, selectedWelds, isFromReport, true);
                     break;
                 case WeldFinderPlotType.WeldParts:
                     result = WeldFinderPlotter.PlotWeldParts(model, selectedWelds, isFromReport);
                     break;
-                case WeldFinderPlotType.WeldedUnweldedElements:
+                case WeldFinderPlotType.WeldedNonWelded:
                     result = WeldFinderPlotter.PlotWeldedNotWelded(model, selectedWelds, isWeldIdsLabelsOnWeldedPlot, isFromReport);
                     break;
-                case WeldFinderPlotType.WeldPartTypes:
+                case WeldFinderPlotType.WeldTypes:
                     result = PlotWeldPartTypes(model, selectedWelds, isFromReport);
                     break;
                 default:
@@ -137,7 +137,7 @@ namespace DALTEDOR.Model.WeldFinder
                 {
                     List<int> neededElemIds = selectedWelds.SelectMany(weld => weld.ElementsIds).Distinct().ToList();
                     Context.Get().FemApplication()
-                        .PreviewEntities(MeshType.Original2D, neededElemIds, new PreviewOptions() { EntityIds = neededElemIds, PopupFemApp = false });
+                        .PreviewEntities(MeshType.Element, neededElemIds, new PreviewOptions() { EntityIds = neededElemIds, PopupFemApp = false });
                 }
                 AddToPlotWeldPartThroat(model, selectedWelds);
                 Context.Get().FemApplication().BringToTop(true);
@@ -319,7 +319,7 @@ namespace DALTEDOR.Model.WeldFinder
                 {
                     //ADD TEXT FOR THIS WELD PART
                     texts.Add(welds[i].WeldParts[j].LengthDescription);
-                    coords.AddRange(model.GetNodesAverageCoordinate(welds[i].WeldParts[j].ElementIds, MeshType.Original2D));
+                    coords.AddRange(model.GetNodesAverageCoordinate(welds[i].WeldParts[j].ElementIds, MeshType.Element));
 
                     //GET THE NUMBER OF ELEMENTS IN THIS WELD PART
                     List<int> currentElements = welds[i].WeldParts[j].ElementIds;
@@ -353,7 +353,7 @@ namespace DALTEDOR.Model.WeldFinder
                     if (!wPart.IsWelded)
                         continue;
                     texts.Add(wPart.ThroatThickness.ToString());
-                    coords.AddRange(model.GetNodesAverageCoordinate(wPart.ElementIds, MeshType.Original2D));
+                    coords.AddRange(model.GetNodesAverageCoordinate(wPart.ElementIds, MeshType.Element));
                 }
 
                 List<int> elements = welds[i].ElementsIds;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DALTEDOR.Collections.Collections.PropertyEditing;
 using ModelInterface;
 using ModelInterface.Weld_Finder;
 using SharedResources.Properties;

@@ -11,22 +11,13 @@ using ModelInterface;
 using ModelInterface.Elements;
 using ModelInterface.HotSpotLocationFinder;
 using ModelInterface.Node;
-using ModelInterface.Node.Enum;
 using ModelInterface.Weld_Finder;
 using DALTEDOR.Collections.Collections;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Model.ModelHelpers;
 using SharedResources;
 using SharedResources.Properties;
 using ModelInterface.Property;
 using DALTEDOR.Model.Tools;
-using AccessToFemap;
-using ExtensionClassLibrary;
-using ModelInterface.Materials;
-using ModelInterface.Matireal;
-using DALTEDOR.Model.Welds;
-using Element = DALTEDOR.Model.Elements.Element;
-using Node = DALTEDOR.Model.Node.Node;
 
 namespace DALTEDOR.Model.WeldFinder
 {
@@ -68,7 +59,7 @@ namespace DALTEDOR.Model.WeldFinder
 
 		public float WeldPartUserDefinedThickness { get; set; } = -1f;
 
-		public WeldType WeldType { get; set; } = WeldType.NONE;
+		public WeldType WeldType { get; set; } = WeldType.None;
 
 		private double[] _origin = new double[3];
 		public double[] Origin { get { return _origin; } }
@@ -126,15 +117,15 @@ namespace DALTEDOR.Model.WeldFinder
 			{
 				switch (WeldType)
 				{
-					case WeldType.NONE:
+					case WeldType.None:
 						return "None";
-					case WeldType.DOUBLE_WITH_FULL_PENETRATION:
+					case WeldType.DoubleFullPenetration:
 						return "Double full penetration";
-					case WeldType.DOUBLE_WITH_PARTIAL_PENETRATION:
+					case WeldType.DoublePartialPenetration:
 						return "Double partial penetration";
-					case WeldType.DOUBLE_WITH_FILLETS:
+					case WeldType.DoubleFillet:
 						return "Double fillet";
-					case WeldType.SINGLE_WITH_FILLET:
+					case WeldType.SingleFillet:
 						return "Single fillet";
 					default:
 						return "";
@@ -148,7 +139,7 @@ namespace DALTEDOR.Model.WeldFinder
 			{
 				switch (WeldType)
 				{
-					case WeldType.SINGLE_WITH_FILLET:
+					case WeldType.SingleFillet:
 						return SingleFilletWeldSide.GetDescription();
 					default:
 						return "";
@@ -337,8 +328,8 @@ namespace DALTEDOR.Model.WeldFinder
 			}
 			GetCoordinateSystem(model);
 			Length = (float)CalculateLength(model, weldedNodeIds);
-			WeldPartOriginalThickness = (float)GetWeldPartThickness(model, MinMaxType.MIN);
-			float value = (float)GetWeldPartThickness(model, MinMaxType.MAX);
+			WeldPartOriginalThickness = (float)GetWeldPartThickness(model, MinMaxType.Min);
+			float value = (float)GetWeldPartThickness(model, MinMaxType.Max);
 			_isSingleThickness = WeldPartOriginalThickness.IsEqual(value);
 			CalculateOrigin(model, weldedNodeIds);
 			UpdateTitle();
@@ -346,7 +337,7 @@ namespace DALTEDOR.Model.WeldFinder
 
 		public void ShiftOriginOnNeighborPartsThickness(IModel model)
 		{
-			if (ParentWeld.WeldTopologyType == WeldTopologyType.WELD_ON_PLATES)
+			if (ParentWeld.WeldTopologyType == WeldTopologyType.Shell)
 			{
 				IWeldPart[] perpendWeldParts = ParentWeld.GetPerpendicularWeldParts(this, model).ToArray();
 				float medianThickness = perpendWeldParts.Length != 0 ? perpendWeldParts.Average(wp => wp.WeldPartOriginalThickness) / 2 : 0;
@@ -361,7 +352,7 @@ namespace DALTEDOR.Model.WeldFinder
 		{
 			// The origin is the average of the weld nodes, plus the average plate-offset vector
 			// (normal times offset) of the face elements that have a non-zero offset.
-			double[] weldOrigin = model.GetNodesAverageCoordinate(weldedNodeIds, ModelInterface.MeshType.Displasment);
+			double[] weldOrigin = model.GetNodesAverageCoordinate(weldedNodeIds, ModelInterface.MeshType.Node);
 
 			//смещение узлов сварки из-за плоскостности элементов
 			Vector[] planeWeldOffsets = model.Elements.GetEntities(ElementIds)
@@ -408,7 +399,7 @@ namespace DALTEDOR.Model.WeldFinder
 		{
 			IsUserModified = false;
 			IsUserDefinedLength = false;
-			WeldType = WeldType.NONE;
+			WeldType = WeldType.None;
 			R = 0;
 			S = 0;
 			H = 0;
@@ -471,7 +462,7 @@ namespace DALTEDOR.Model.WeldFinder
 			// the thickness is 0.
 			if (thicknessValue.Count == 0)
 				return 0;
-			if (minMaxType == MinMaxType.MAX)
+			if (minMaxType == MinMaxType.Max)
 				return thicknessValue.Max();
 			return thicknessValue.Min();
 		}
@@ -666,7 +657,7 @@ namespace DALTEDOR.Model.WeldFinder
 		{
 			// Parts that are not welded need no dimensions and always count as set.
 			if (!IsWelded) return true;
-			return WeldType != WeldType.NONE
+			return WeldType != WeldType.None
 				&& ThroatThickness.IsNotZero()
 				&& Length.IsNotZero();
 		}
@@ -710,7 +701,7 @@ namespace DALTEDOR.Model.WeldFinder
 
 		public void RefreshAutomaticOptions(IModel model)
 		{
-			float value = (float)GetWeldPartThickness(model, MinMaxType.MAX);
+			float value = (float)GetWeldPartThickness(model, MinMaxType.Max);
 			_isSingleThickness = WeldPartOriginalThickness.IsEqual(value);
 		}
 
@@ -725,15 +716,15 @@ namespace DALTEDOR.Model.WeldFinder
 			{
 				problematicWeldsCount++;
 			}
-			WeldPartOriginalThickness = (float)GetWeldPartThickness(model, MinMaxType.MIN);
-			float value = (float)GetWeldPartThickness(model, MinMaxType.MAX);
+			WeldPartOriginalThickness = (float)GetWeldPartThickness(model, MinMaxType.Min);
+			float value = (float)GetWeldPartThickness(model, MinMaxType.Max);
 			_isSingleThickness = WeldPartOriginalThickness.IsEqual(value);
 		}
 
 		public void UpdateParameters(IModel model)
 		{
-			WeldPartOriginalThickness = (float)GetWeldPartThickness(model, MinMaxType.MIN);
-			float value = (float)GetWeldPartThickness(model, MinMaxType.MAX);
+			WeldPartOriginalThickness = (float)GetWeldPartThickness(model, MinMaxType.Min);
+			float value = (float)GetWeldPartThickness(model, MinMaxType.Max);
 			_isSingleThickness = WeldPartOriginalThickness.IsEqual(value);
 		}
 
@@ -944,18 +935,18 @@ namespace DALTEDOR.Model.WeldFinder
 			// For a single fillet, the leg H only applies on the face where the weld actually
 			// sits. That face depends on SingleFilletWeldSide and on whether the second csys axis
 			// points along the element normal. The other face gets no offset.
-			if (WeldType == WeldType.SINGLE_WITH_FILLET)
+			if (WeldType == WeldType.SingleFillet)
 			{
 				var partCurrentVector = Vector.AngleBetweenVectorsInDegrees(CoordinateSystemVectors[1], partialProjectionVector) < 90;
 				if (partCurrentVector)//для односторонней угловой сварки, слипшихся деталей
 				{
-					if (isBottomProjectionDirection) lineOffset = SingleFilletWeldSide == SingleFilletWeldSide.FRONT ? H : 0;
-					else lineOffset = SingleFilletWeldSide == SingleFilletWeldSide.FRONT ? 0 : H;
+					if (isBottomProjectionDirection) lineOffset = SingleFilletWeldSide == SingleFilletWeldSide.PlusY ? H : 0;
+					else lineOffset = SingleFilletWeldSide == SingleFilletWeldSide.PlusY ? 0 : H;
 				}
 				else
 				{
-					if (!isBottomProjectionDirection) lineOffset = SingleFilletWeldSide == SingleFilletWeldSide.FRONT ? H : 0;
-					else lineOffset = SingleFilletWeldSide == SingleFilletWeldSide.FRONT ? 0 : H;
+					if (!isBottomProjectionDirection) lineOffset = SingleFilletWeldSide == SingleFilletWeldSide.PlusY ? H : 0;
+					else lineOffset = SingleFilletWeldSide == SingleFilletWeldSide.PlusY ? 0 : H;
 				}
 			}
 			locations.Add(new Location(Vector.MovePointAlongVector(neutralVector, lineOrtStartNodesCoordinates, HotSpotParameters.PointData1.Distance * thickness + currentThickness + lineOffset)));

@@ -6,10 +6,8 @@ using Common;
 using Entity.Elements;
 using ModelInterface;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Weld_Finder;
 using ModelInterface.Node;
 using ModelInterface.Polygon;
-using DALTEDOR.Model.WeldParamManagement;
 using ModelInterface.Weld_Finder;
 using ModelInterface.Elements;
 using SharedResources;
@@ -56,7 +54,7 @@ namespace DALTEDOR.Model.WeldFinder
             if (_elementIdToFaceId == null)
             {
                 _elementIdToFaceId = new Dictionary<int, List<int>>();
-                var solidElements = model.Elements.GetEntities(ElementIds).Where(e => e.DaltedorTopology == DaltedorElementTopology.Solid).OfType<FemFaceElement>().ToArray();
+                var solidElements = model.Elements.GetEntities(ElementIds).Where(e => e.DaltedorTopology == DaltedorElementTopology.Volume).OfType<FemFaceElement>().ToArray();
                 // If none of the part's elements are solid, nothing is cached. The empty
                 // dictionary stays in place, so every later call also returns empty.
                 if (!solidElements.Any())
@@ -198,7 +196,7 @@ namespace DALTEDOR.Model.WeldFinder
                     var currentStep = 0.0;
                     while (checkedNodes.Count != ids.Length)
                     {
-                        var candidates = RecognitionMethods.GetAttachedEntities(model, checkedNodes).Where(id =>
+                        var candidates = RecognitionMethods.GetAttachedEntities(model, checkedNodes, MeshType.Node).Where(id =>
                             !checkedNodes.Contains(id)).Intersect(ids).ToArray();
                         // Stops when the rest of the group cannot be reached through attached
                         // entities, so that part of the group is left out of the length.

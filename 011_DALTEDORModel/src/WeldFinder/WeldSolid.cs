@@ -20,7 +20,7 @@ namespace DALTEDOR.Model.WeldFinder
     /// </summary>
     public class WeldSolid : Weld
     {
-        public override WeldTopologyType WeldTopologyType => WeldTopologyType.solid;
+        public override WeldTopologyType WeldTopologyType => WeldTopologyType.Solid;
 
         public WeldSolid(int id, string title, List<int> ids, List<int> weldNodeIDs) : base(id, title, ids, weldNodeIDs)
         {
@@ -425,7 +425,7 @@ namespace DALTEDOR.Model.WeldFinder
             }
             else
             {
-                HashSet<int> attachedEntities = new HashSet<int>(RecognitionMethods.GetAttachedEntities(model, NodeIDs[nodeIndex].GetArray(), MeshType.node).Intersect(NodeIDs));
+                HashSet<int> attachedEntities = new HashSet<int>(RecognitionMethods.GetAttachedEntities(model, NodeIDs[nodeIndex].GetArray(), MeshType.Node).Intersect(NodeIDs));
                 if (attachedEntities.Contains(NodeIDs[NodeIDs.Count - 1]))
                 {
                     nodes.Add(NodeIDs[NodeIDs.Count - 1]);
@@ -440,7 +440,7 @@ namespace DALTEDOR.Model.WeldFinder
             }
             else
             {
-                HashSet<int> attachedEntities = new HashSet<int>(RecognitionMethods.GetAttachedEntities(model, NodeIDs[nodeIndex].GetArray(), MeshType.node).Intersect(NodeIDs));
+                HashSet<int> attachedEntities = new HashSet<int>(RecognitionMethods.GetAttachedEntities(model, NodeIDs[nodeIndex].GetArray(), MeshType.Node).Intersect(NodeIDs));
                 if (attachedEntities.Contains(NodeIDs[0]))
                 {
                     nodes.Add(NodeIDs[0]);
@@ -453,7 +453,7 @@ namespace DALTEDOR.Model.WeldFinder
         /// Builds the fillet outline for every welded part with a leg H and with S or R nonzero,
         /// one polyline per seam node on each element.
         /// </summary>
-        public override IEnumerable<DrawEntityInfo> GetDrawPlotData(IModel model, FemColor color = FemColor.transparentGreen)
+        public override IEnumerable<DrawEntityInfo> GetDrawPlotData(IModel model, FemColor color = FemColor.LightGreen)
         {
             var result = new List<DrawEntityInfo>();
             var nodesSet = new HashSet<int>(NodeIDs);
@@ -549,9 +549,9 @@ namespace DALTEDOR.Model.WeldFinder
 
                         // A single fillet draws only one side, chosen by SingleFilletWeldSide.
                         // Other weld types draw both sides.
-                        if (weldPart.WeldType == WeldType.singleFillet)
+                        if (weldPart.WeldType == WeldType.SingleFillet)
                         {
-                            FillResultForDraw(color, weldPart.SingleFilletWeldSide == SingleFilletWeldSide.BottomPlate ?
+                            FillResultForDraw(color, weldPart.SingleFilletWeldSide == SingleFilletWeldSide.MinusY ?
                                 largePoints : smallPoints, result);
                         }
                         else

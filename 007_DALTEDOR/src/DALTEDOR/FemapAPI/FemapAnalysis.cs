@@ -17,13 +17,11 @@ namespace DALTEDOR.FemapAPI
     {
         private readonly FemapManager _femapManager;
         private readonly IFemapResultProcessor _resultProcessor;
-        private readonly int _version;
 
         public FemapAnalysis(FemapManager femapManager, IFemapResultProcessor resultProcessor, int version)
         {
             _femapManager = femapManager;
             _resultProcessor = resultProcessor;
-            _version = version;
         }
 
         /// <summary>

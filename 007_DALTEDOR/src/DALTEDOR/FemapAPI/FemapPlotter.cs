@@ -22,8 +22,6 @@ namespace DALTEDOR.FemapAPI
     {
         private readonly FemapEntityWriter _entityWriter;
         private readonly FemapViewManager _viewManager;
-        private readonly int _version;
-        private readonly bool _embed;
         private readonly FemapManager _femapManager;
         private readonly IFemapResultProcessor _resultProcessor;
 
@@ -31,8 +29,6 @@ namespace DALTEDOR.FemapAPI
         {
             _entityWriter = entityWriter;
             _viewManager = viewManager;
-            _version = version;
-            _embed = embed;
             _femapManager = femapManager;
             _resultProcessor = resultProcessor;
         }

@@ -10,12 +10,10 @@ namespace DALTEDOR.FemapAPI
     public class FemapSelector : FemapBase
     {
         private readonly model _femap;
-        private readonly bool _embed;
 
         public FemapSelector(model femap, bool embed)
         {
             _femap = femap;
-            _embed = embed;
         }
 
         public int SelectEntity(zDataType type, string title)

@@ -16,13 +16,11 @@ namespace DALTEDOR.FemapAPI
     public class FemapTools : FemapBase
     {
         private readonly model _femap;
-        private readonly int _version;
         private static readonly List<string> CreatedToolbars = new List<string>();
 
         public FemapTools(model femap, int version)
         {
             _femap = femap;
-            _version = version;
         }
 
         private Set ToSet(IEnumerable<int> ids)

@@ -18,17 +18,13 @@ namespace DALTEDOR.FemapAPI
     {
         private readonly model _femap;
         private readonly FemapManager _femapManager;
-        private readonly IFemapResultProcessor _resultProcessor;
         private readonly bool _embed;
-        private readonly int _version;
 
         public FemapViewManager(model femap, FemapManager femapManager, IFemapResultProcessor resultProcessor, bool embed, int version)
         {
             _femap = femap;
             _femapManager = femapManager;
-            _resultProcessor = resultProcessor;
             _embed = embed;
-            _version = version;
         }
 
         /// <summary>

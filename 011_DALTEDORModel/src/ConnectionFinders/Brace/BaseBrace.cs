@@ -3,7 +3,6 @@ using System.Globalization;
 using System.IO;
 using DALTEDOR.Collections.Collections.Entity;
 using SharedResources.Properties;
-using DALTEDOR.Model.ConnectionFinders.Joint;
 using ModelInterface;
 using ModelInterface.ConnectionFinders.Braces;
 using ModelInterface.ConnectionFinders.Connections;
@@ -167,7 +166,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Brace
             }
         }
 
-        public virtual BraceElementType Type => BraceElementType.Unknown;
+        public virtual BraceElementType Type => BraceElementType.None;
 
         #region CTor
 
@@ -251,7 +250,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Brace
             BraceAngle = bReader.ReadDouble();
             // Reads one share for each classification value up to X, matching the three written by
             // Save.
-            for (BraceClassificationType i = 0; i <= BraceClassificationType.X; i++)
+            for (BraceClassificationType i = 0; i <= BraceClassificationType.Cross; i++)
             {
                 BraceTypesPercentage[(int)i] = bReader.ReadDouble();
             }

@@ -6,7 +6,6 @@ using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.Model.ConnectionFinder.Connection;
 using SharedResources.Properties;
 using DALTEDOR.Model.ConnectionFinders.Chord;
-using DALTEDOR.Model.ConnectionFinders.Joint;
 using ModelInterface;
 using ModelInterface.ConnectionFinders.Braces;
 using ModelInterface.ConnectionFinders.Connections;
@@ -30,7 +29,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Brace
         /// Reports CircularTube, so Create for that type yields a BraceCircularTube rather than
         /// this class.
         /// </summary>
-        public override BraceElementType Type { get => BraceElementType.CircularTube ; }
+        public override BraceElementType Type { get => BraceElementType.CHS ; }
         public bool IsLoadTransfer = true;
         public double ResistanceCoefficient = 0.9;
         /// <summary>
@@ -247,7 +246,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Brace
             // From file version 3610 the three shares are stored directly, one double each.
             if (ApplicationSession.GetInstance().FileVersion >= 3610)
             {
-                for (BraceClassificationType i = 0; i <= BraceClassificationType.X; i++)
+                for (BraceClassificationType i = 0; i <= BraceClassificationType.Cross; i++)
                 {
                     BraceTypesPercentage[(int)i] = bReader.ReadDouble();
                 }
@@ -346,9 +345,9 @@ namespace DALTEDOR.Model.ConnectionFinders.Brace
         {
             switch (type)
             {
-                case BraceElementType.CircularTube:
+                case BraceElementType.CHS:
                     return new BraceCircularTube();
-                case BraceElementType.RectangularTube:
+                case BraceElementType.RHS:
                     return new BraceRectangularTube();
                 case BraceElementType.IBeam:
                     return new BraceIBeam();

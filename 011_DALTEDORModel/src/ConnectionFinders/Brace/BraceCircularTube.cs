@@ -51,7 +51,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Brace
 
         #region HollowBrace Implementation
 
-        public override BraceElementType Type => BraceElementType.CircularTube;
+        public override BraceElementType Type => BraceElementType.CHS;
 
         public double LFormula { get; set; }
 

@@ -20,7 +20,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Brace
         public double Width { get; set; }
         public double Thickness { get; set; }
 
-        public override BraceElementType Type => BraceElementType.RectangularTube;
+        public override BraceElementType Type => BraceElementType.RHS;
 
         public BraceRectangularTube()
         {

@@ -3,13 +3,11 @@ using Entity.Shapes;
 using ModelInterface;
 using ModelInterface.ConnectionFinders.Braces;
 using ModelInterface.ConnectionFinders.Chords;
-using ModelInterface.CoordinateSystem;
 using ModelInterface.Elements;
 using ModelInterface.Geometry;
 using ModelInterface.Property;
 using ModelInterface.Shape;
 using DALTEDOR.Collections.Collections;
-using DALTEDOR.Model.Elements.Beams;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,7 +43,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Chord
 
         public virtual ChordElementType Type
         {
-            get { return ChordElementType.Default; }
+            get { return ChordElementType.None; }
         }
 
         public List<IShapeElement> Elements

@@ -1,7 +1,6 @@
 using Common;
 using Entity.Shapes;
 using ModelInterface;
-using ModelInterface.CommonInterface;
 using ModelInterface.ConnectionFinders.Braces;
 using ModelInterface.ConnectionFinders.Chords;
 using ModelInterface.Elements;
@@ -32,7 +31,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Chord
 
         public override ChordElementType Type
         {
-            get { return ChordElementType.CircularTube; }
+            get { return ChordElementType.CHS; }
         }
 
         /// <summary>
@@ -698,8 +697,8 @@ namespace DALTEDOR.Model.ConnectionFinders.Chord
         {
             switch (type)
             {
-                case ChordElementType.CircularTube: return new ChordCircularTube();
-                case ChordElementType.RectangularTube: return new ChordRectangularTube();
+                case ChordElementType.CHS: return new ChordCircularTube();
+                case ChordElementType.RHS: return new ChordRectangularTube();
                 case ChordElementType.IBeam: return new ChordIBeam();
 
                 default:

@@ -32,7 +32,7 @@ public class ChordCircularTube : BaseChord, IChordCircularTube
     // PROPERTIES
     // ====================================================================================================
 
-    public override ChordElementType Type => ChordElementType.CircularTube;
+    public override ChordElementType Type => ChordElementType.CHS;
 
     public double CanThickness
     {

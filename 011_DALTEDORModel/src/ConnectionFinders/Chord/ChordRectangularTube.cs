@@ -20,7 +20,7 @@ public class ChordRectangularTube : BaseChord, IChordRectangularTube, ISize
     public double Height { get; set; }
     public double Width { get; set; }
     public double Thickness { get; set; }
-    public override ChordElementType Type => ChordElementType.RectangularTube;
+    public override ChordElementType Type => ChordElementType.RHS;
 
     // ====================================================================================================
     // METHODS

@@ -1,6 +1,5 @@
 using ModelInterface;
 using DALTEDOR.Collections.Collections;
-using DALTEDOR.Collections.Collections.Utilities;
 using ModelInterface.ConnectionFinders.Braces;
 using ModelInterface.ConnectionFinders.Chords;
 using ModelInterface.ConnectionFinders.Connections;

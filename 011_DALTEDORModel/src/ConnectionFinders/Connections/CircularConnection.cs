@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using ModelInterface.ConnectionFinders.Connections;
-using DALTEDOR.Model.Entities.ConnectionsFinder.Chord;
 using DALTEDOR.Model.ConnectionFinders.Brace;
 using DALTEDOR.Model.ConnectionFinders.Chord;
 using DALTEDOR.Collections.Collections.Entity;
@@ -13,15 +12,12 @@ using ModelInterface.ConnectionFinders.Chords;
 using ModelInterface.Elements;
 using ModelInterface.Property;
 using DALTEDOR.Entities.Geometric_Calculations;
-using Plane = Common.Plane;
 using Entity.Shapes;
 using Entity.Props;
 using SharedResources.Message;
 using ModelInterface.Node;
-using Common.Math;
 using DALTEDOR.ApplicationLevel;
 using System.Windows.Forms;
-using SharedResources.Creators;
 
 namespace DALTEDOR.Model.ConnectionFinders.Connections
 {
@@ -31,7 +27,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
     public class CircularConnection : HollowConnection<BraceCircularTube, ChordCircularTube>
     {
         public override ConnectionType ConnectionType =>
-                                        ConnectionType.TypeXCircular;
+                                        ConnectionType.CircularOnly;
 
         public CircularConnection(
             int id, string title, string description, List<int> elementIDs, HashSet<int> jointNodes) :
@@ -596,7 +592,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                     chordStartNodeCandidates.RemoveAt(i);
                     continue;
                 }
-                if (chordStartNodeCandidates[i].Property.Type != FemPropertyType.PROD & chordStartNodeCandidates[i].Property.Type != FemPropertyType.PBEAM)
+                if (chordStartNodeCandidates[i].Property.Type != FemPropertyType.Rod & chordStartNodeCandidates[i].Property.Type != FemPropertyType.Beam)
                 {
                     chordStartNodeCandidates.RemoveAt(i);
                 }
@@ -768,7 +764,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                     chordEndNodeCandidates.RemoveAt(i);
                     continue;
                 }
-                if (chordEndNodeCandidates[i].Property.Type != FemPropertyType.PROD & chordEndNodeCandidates[i].Property.Type != FemPropertyType.PBEAM)
+                if (chordEndNodeCandidates[i].Property.Type != FemPropertyType.Rod & chordEndNodeCandidates[i].Property.Type != FemPropertyType.Beam)
                 {
                     chordEndNodeCandidates.RemoveAt(i);
                 }

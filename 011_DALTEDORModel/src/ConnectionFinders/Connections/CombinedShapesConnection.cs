@@ -372,13 +372,13 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                 // Braces of any other section type are dropped here and get no entry in bs.
                 switch(braces[i].Property?.ShapeA?.DaltedorSectionType)
                 {
-                    case DaltedorShapeType.Tube:
+                    case DaltedorShapeType.RectangularTube:
                         bs.Add(new BraceCircularTube(braces[i], bracesAngles[i], this));
                         break;
-                    case DaltedorShapeType.Pipe:
+                    case DaltedorShapeType.CircleTube:
                         bs.Add(new BraceRectangularTube(braces[i], bracesAngles[i], this));
                         break;
-                    case DaltedorShapeType.I:
+                    case DaltedorShapeType.Ibeam:
                         bs.Add(new BraceIBeam(braces[i], bracesAngles[i], this));
                         break;
                 }
@@ -387,13 +387,13 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
             //Chord
             switch(chord[0].Property?.ShapeA?.DaltedorSectionType)
             {
-                case DaltedorShapeType.Tube:
+                case DaltedorShapeType.RectangularTube:
                     Chord = new ChordCircularTube(chord);
                     break;
-                case DaltedorShapeType.Pipe:
+                case DaltedorShapeType.CircleTube:
                     Chord = new ChordRectangularTube(chord);
                     break;
-                case DaltedorShapeType.I:
+                case DaltedorShapeType.Ibeam:
                     Chord = new ChordIBeam(chord);
                     break;
             }

@@ -1,22 +1,15 @@
 using DALTEDOR.Collections.Collections.Entity;
 using ModelInterface.Property;
-using Model.ModelItems;
 using System.Collections.Generic;
 using Common;
-using CommonInterfaces.ConnectionFinder;
 using ModelInterface;
 using DALTEDOR.Model.ConnectionFinders.Brace;
 using System;
-using ModelInterface.CurveMesh;
 using ModelInterface.ConnectionFinders.Chords;
 using ModelInterface.ConnectionFinders.Braces;
 using ModelInterface.ConnectionFinders.Connections;
-using Common.Mesh;
-using Helper.Model;
-using LicenseCrypting;
 using DALTEDOR.Model.Recognition;
 using System.IO;
-using Model.Modifiers.ModelModifier;
 using System.Linq;
 using System.Xml.Linq;
 using ModelInterface.Node;
@@ -42,7 +35,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
         public bool IsOutOfPlaneOverlap = false;
 
         public override bool IsConstantOverlappingSet { get; set; }
-        public override ConnectionType ConnectionType => ConnectionType.NONE;
+        public override ConnectionType ConnectionType => ConnectionType.None;
 
         public override HashSet<int> JointNodes
         {
@@ -1062,7 +1055,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                 var current = model.Elements.GetById(inputElements[i]);
                 if (current == null)
                     continue;
-                if (current.Property.Type == FemPropertyType.BEAM || current.Property.Type == FemPropertyType.BAR)
+                if (current.Property.Type == FemPropertyType.Beam || current.Property.Type == FemPropertyType.Bar)
                 {
                     filtered.Add(inputElements[i]);
                 }

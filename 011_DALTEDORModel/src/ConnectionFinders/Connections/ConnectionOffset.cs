@@ -27,7 +27,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
         /// <summary>
         /// Gets the connection type.
         /// </summary>
-        public override ConnectionType ConnectionType => ConnectionType.Offset;
+        public override ConnectionType ConnectionType => ConnectionType.CircularOnly;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ConnectionOffset"/> class.
@@ -560,8 +560,8 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                 // After RemoveAt, index i points at the next element. If i was the last index, the
                 // line below goes out of range.
                 if (intersectionOftheEndNodeElements[i].Property == null) intersectionOftheEndNodeElements.RemoveAt(i);
-                if (intersectionOftheEndNodeElements[i].Property.Type != FemPropertyType.Shape &
-                        intersectionOftheEndNodeElements[i].Property.Type != FemPropertyType.Structural)
+                if (intersectionOftheEndNodeElements[i].Property.Type != FemPropertyType.Beam &
+                        intersectionOftheEndNodeElements[i].Property.Type != FemPropertyType.Bar)
                 {
                     intersectionOftheEndNodeElements.RemoveAt(i);
                 }
@@ -583,7 +583,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
 
                 if (currentElem == null) return true;
 
-                var angle = nextChordElem.GetXAxis().AngleBetweenVectorsInDegrees(currentElem.GetXAxis());
+                var angle = Vector.AngleBetweenVectorsInDegrees(nextChordElem.GetXAxis(), currentElem.GetXAxis());
 
                 // The two elements must be near collinear: within chordMaximumAngle of 0 or of 180
                 // degrees.
@@ -640,14 +640,14 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                         List<double> distancesCuttingPointTOEndZone = new List<double>();
                         for (int i = 0; i <= pointsOfIntersectionOfBraces.Count - 1; i++)
                         {
-                            distancesCuttingPointTOEndZone.Add(pointsOfIntersectionOfBraces[i].Length(endNode.Xyz));
+                            distancesCuttingPointTOEndZone.Add(Vector.Length(pointsOfIntersectionOfBraces[i], endNode.Xyz));
 
-                            double[] chordVector = pointsOfIntersectionOfBraces[i].GetVectorOfTwoPoints(endNode.Xyz);
+                            double[] chordVector = Vector.GetVectorOfTwoPoints(pointsOfIntersectionOfBraces[i], endNode.Xyz);
                             INode braceCornerNode = model.Nodes.GetById(allBraces[i].EndNodeId);
-                            double[] braceVector = pointsOfIntersectionOfBraces[i].GetVectorOfTwoPoints(braceCornerNode.GetXyzOffset(allBraces[i].EndNodeOffset));
+                            double[] braceVector = Vector.GetVectorOfTwoPoints(pointsOfIntersectionOfBraces[i], braceCornerNode.GetXyzOffset(allBraces[i].EndNodeOffset));
                             // The angle is in radians. bc = R / tan of the acute angle is the
                             // distance along the chord to the brace's crown.
-                            double intersectionAngle = chordVector.AngleBetweenVectors(braceVector);//radians
+                            double intersectionAngle = Vector.AngleBetweenVectors(chordVector, braceVector);//radians
                             if (intersectionAngle > (Math.PI / 2.0))
                             {
                                 // For an obtuse angle the crown lies past the crossing, so bc is
@@ -705,7 +705,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                     IShapeElement curElem = intersectionOftheEndNodeElements[i];
                     if (curElem == null) continue;
 
-                    var angle = nextChordElem.GetXAxis().AngleBetweenVectorsInDegrees(curElem.GetXAxis());
+                    var angle = Vector.AngleBetweenVectorsInDegrees(nextChordElem.GetXAxis(), curElem.GetXAxis());
 
                     if (!(angle <= chordMaximumAngle | angle >= (180 - chordMaximumAngle))) continue;
 
@@ -740,8 +740,8 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
             for (int i = intersectionOfStartNodeElements.Count - 1; i >= 0; i -= 1)
             {
                 if (intersectionOfStartNodeElements[i].Property == null) intersectionOfStartNodeElements.RemoveAt(i);
-                if (intersectionOfStartNodeElements[i].Property.Type != FemPropertyType.Shape &
-                        intersectionOfStartNodeElements[i].Property.Type != FemPropertyType.Structural)
+                if (intersectionOfStartNodeElements[i].Property.Type != FemPropertyType.Beam &
+                        intersectionOfStartNodeElements[i].Property.Type != FemPropertyType.Bar)
                 {
                     intersectionOfStartNodeElements.RemoveAt(i);
                 }
@@ -761,7 +761,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
 
                 if (currentElem == null) return true;
 
-                var angle = nextChordElem.GetXAxis().AngleBetweenVectorsInDegrees(currentElem.GetXAxis());
+                var angle = Vector.AngleBetweenVectorsInDegrees(nextChordElem.GetXAxis(), currentElem.GetXAxis());
 
                 if (angle <= chordMaximumAngle | angle >= (180 - chordMaximumAngle))
                 {
@@ -810,16 +810,16 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                         List<double> distancesCuttingPointTOEndZone = new List<double>();
                         for (int i = 0; i <= pointsOfIntersectionOfBraces.Count - 1; i++)
                         {
-                            distancesCuttingPointTOEndZone.Add(pointsOfIntersectionOfBraces[i].Length(startNode.Xyz));
+                            distancesCuttingPointTOEndZone.Add(Vector.Length(pointsOfIntersectionOfBraces[i], startNode.Xyz));
 
-                            double[] vectorChord = pointsOfIntersectionOfBraces[i].GetVectorOfTwoPoints(startNode.Xyz);
+                            double[] vectorChord = Vector.GetVectorOfTwoPoints(pointsOfIntersectionOfBraces[i], startNode.Xyz);
                             INode braceEndNode = model.Nodes.GetById(allBraces[i].EndNodeId);
-                            double[] vectorBrace = pointsOfIntersectionOfBraces[i].GetVectorOfTwoPoints(braceEndNode.GetXyzOffset(allBraces[i].EndNodeOffset));
+                            double[] vectorBrace = Vector.GetVectorOfTwoPoints(pointsOfIntersectionOfBraces[i], braceEndNode.GetXyzOffset(allBraces[i].EndNodeOffset));
 
-                            vectorChord.NormalizeVector();
-                            vectorBrace.NormalizeVector();
+                            Vector.NormalizeVector(ref vectorChord);
+                            Vector.NormalizeVector(ref vectorBrace);
 
-                            double angInterection = vectorChord.AngleBetweenVectors(vectorBrace);//radians
+                            double angInterection = Vector.AngleBetweenVectors(vectorChord, vectorBrace);//radians
                             if (angInterection > (Math.PI / 2))
                             {
                                 double bc = Math.Abs(this.Chord.Radius / Math.Tan(Math.PI - angInterection));
@@ -867,7 +867,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                     IShapeElement curElem = intersectionOfStartNodeElements[i];
                     if (curElem == null) return true;
 
-                    var angle = nextChordElem.GetXAxis().AngleBetweenVectorsInDegrees(curElem.GetXAxis());
+                    var angle = Vector.AngleBetweenVectorsInDegrees(nextChordElem.GetXAxis(), curElem.GetXAxis());
 
                     if (!(angle <= chordMaximumAngle | angle >= (180 - chordMaximumAngle))) continue;
 
@@ -903,18 +903,18 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                 double[] endOffset = new double[3];
                 CalculateStartEndChordOffsets(model, ref startOffset, ref endOffset, this.Chord.CanStartNodeId, this.Chord.CanEndNodeId, this.Chord.GetCanElementsIDs());
 
-                double sideAC = pointsOfBracesIntersections[i].Length(startNode.GetXyzOffset(startOffset));
-                double sideBC = pointsOfBracesIntersections[i].Length(endNode.GetXyzOffset(endOffset));
+                double sideAC = Vector.Length(pointsOfBracesIntersections[i], startNode.GetXyzOffset(startOffset));
+                double sideBC = Vector.Length(pointsOfBracesIntersections[i], endNode.GetXyzOffset(endOffset));
 
-                double[] vectorBC = endNode.GetXyzOffset(endOffset).GetVectorOfTwoPoints(pointsOfBracesIntersections[i]);
-                double[] vectorAC = startNode.GetXyzOffset(startOffset).GetVectorOfTwoPoints(pointsOfBracesIntersections[i]);
+                double[] vectorBC = Vector.GetVectorOfTwoPoints(endNode.GetXyzOffset(endOffset), pointsOfBracesIntersections[i]);
+                double[] vectorAC = Vector.GetVectorOfTwoPoints(startNode.GetXyzOffset(startOffset), pointsOfBracesIntersections[i]);
 
                 INode braceNode = model.Nodes.GetById(upperBraces[i].EndNodeId);
                 double[] braceOffset = upperBraces[i].EndNodeOffset;
-                double[] vectorBrace = braceNode.GetXyzOffset(braceOffset).GetVectorOfTwoPoints(pointsOfBracesIntersections[i]);
+                double[] vectorBrace = Vector.GetVectorOfTwoPoints(braceNode.GetXyzOffset(braceOffset), pointsOfBracesIntersections[i]);
 
-                double canWithBraceAngle = vectorAC.AngleBetweenVectors(vectorBrace);
-                double canWithBraceIntersectionlAngle = vectorBC.AngleBetweenVectors(vectorBrace);
+                double canWithBraceAngle = Vector.AngleBetweenVectors(vectorAC, vectorBrace);
+                double canWithBraceIntersectionlAngle = Vector.AngleBetweenVectors(vectorBC, vectorBrace);
                 // If one angle is undefined, for example because the crossing point equals a can
                 // end, it is taken as π minus the other angle.
                 if ((double.IsNaN(canWithBraceAngle) | double.IsInfinity(canWithBraceAngle)) & !(double.IsNaN(canWithBraceIntersectionlAngle) | double.IsInfinity(canWithBraceIntersectionlAngle)))
@@ -1212,8 +1212,8 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                     // The vectors are built in decimal, then the angle is changed back to double.
                     decimal[] chordVector = { (decimal)(chordStartNode.X + chordStartOffset[0] - (chordEndNode.X + chordEndOffset[0])), (decimal)(chordStartNode.Y + chordStartOffset[1] - (chordEndNode.Y + chordEndOffset[1])), (decimal)(chordStartNode.Z + chordStartOffset[2] - (chordEndNode.Z + chordEndOffset[2])) };
                     decimal[] braceVector = { (decimal)(connectionNode.X + connectionNodeOffset[0] - (braceNode.X + braceNodeOffset[0])), (decimal)(connectionNode.Y + connectionNodeOffset[1] - (braceNode.Y + braceNodeOffset[1])), (decimal)(connectionNode.Z + connectionNodeOffset[2] - (braceNode.Z + braceNodeOffset[2])) };
-                    braces[j].BraceAngle = (double)chordVector.AngleBetweenVectorsInDegrees(braceVector);
-                    braces[j].BraceAngleOriginal = (double)chordVector.AngleBetweenVectorsInDegrees(braceVector);
+                    braces[j].BraceAngle = (double)Vector.AngleBetweenVectorsInDegrees(chordVector, braceVector);
+                    braces[j].BraceAngleOriginal = (double)Vector.AngleBetweenVectorsInDegrees(chordVector, braceVector);
                     isUsed[j] = true;
                 }
 

@@ -172,14 +172,14 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                 // declared type; the catch turns that into a logged zero.
                 switch (connectionType)
                 {
-                    case ConnectionType.Circular:
+                    case ConnectionType.CircularOnly:
                         return CalculateCircularConnectionOffsets(model, brace1, brace2, (BaseChord)chord, jointNodes);
-                    case ConnectionType.Combined:
+                    case ConnectionType.CombinedShapes:
                         return CalculateCombinedConnection(model, brace1, brace2, chord, jointNodes);
-                    case ConnectionType.Rectangular:
+                    case ConnectionType.RectangularBoxOnly:
                         return CalculateRectangularConnection(model, (BraceRectangularTube)brace1,
                             (BraceRectangularTube)brace2, (ChordRectangularTube)chord, jointNodes);
-                    case ConnectionType.CombinedTop:
+                    case ConnectionType.IbeamOnly:
                         return CalculateCombinedConnection(model, brace1, brace2, chord, jointNodes);
                     // Unsupported connection types return 0, which reads the same as a zero gap.
                     default:

@@ -12,7 +12,6 @@ using SChord = DALTEDOR.Model.ConnectionFinders.Chord.ChordIBeam;
 using SBrace = DALTEDOR.Model.ConnectionFinders.Brace.BraceIBeam;
 using ModelInterface.Elements;
 using ModelInterface.Node;
-using Common.Extensions;
 using ModelInterface.ConnectionFinders.Chords;
 using ModelInterface.Property;
 
@@ -24,7 +23,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
   /// </summary>
   public class IbeamConnection : Connection<SBrace, SChord>
   {
-    public override ConnectionType ConnectionType { get => ConnectionType.IBeams; }
+    public override ConnectionType ConnectionType { get => ConnectionType.IbeamOnly; }
 
     public IbeamConnection(int id, string title, string description, List<int> elementIDs, HashSet<int> jointNodes) : base(id, title, description, elementIDs, jointNodes)
     {

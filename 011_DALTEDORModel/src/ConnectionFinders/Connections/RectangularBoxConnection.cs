@@ -35,7 +35,7 @@ public class RectangularBoxConnection : HollowConnection<BraceRectangularTube, C
     #endregion
 
     #region Properties
-    public override ConnectionType ConnectionType => ConnectionType.RectangularBox;
+    public override ConnectionType ConnectionType => ConnectionType.RectangularBoxOnly;
     #endregion
 
     #region Methods

@@ -47,10 +47,10 @@ namespace DALTEDOR.Model.SelectionListCondition.RecognitionTools
         {
             switch (BeamMembersType)
             {
-                case BeamMembersType.SubMembersLengthY: return BeamMemberLengthType.LengthY;
-                case BeamMembersType.SubMembersLengthZ: return BeamMemberLengthType.LengthZ;
-                case BeamMembersType.SubMembersLengthTorsional: return BeamMemberLengthType.LengthTorsional;
-                default: return  BeamMemberLengthType.SubMember; 
+                case BeamMembersType.SubMembersLengthY: return BeamMemberLengthType.Y;
+                case BeamMembersType.SubMembersLengthZ: return BeamMemberLengthType.Z;
+                case BeamMembersType.SubMembersLengthTorsional: return BeamMemberLengthType.Torsional;
+                default: return  BeamMemberLengthType.Custom; 
             }
         }
 
@@ -74,7 +74,7 @@ namespace DALTEDOR.Model.SelectionListCondition.RecognitionTools
                 // element id.
                 if(member.ParentId != 0)
                 {
-                    var subMemberCondition = new ConditionSubMembers(StructuralModel.Model,ConditionOperation.Unite, new[] { member },
+                    var subMemberCondition = new ConditionSubMembers(StructuralModel.Model,ConditionOperation.Add, new[] { member },
                         lengthType);
                     newSelection.AddCondition(subMemberCondition);
                     yield return newSelection;
@@ -86,7 +86,7 @@ namespace DALTEDOR.Model.SelectionListCondition.RecognitionTools
                     // one.
                     newSelection = new SelectionRule(StructuralModel, meshType);
                     var beamCondition = new ConditionObject(StructuralModel.Model,
-                        ConditionOperation.Unite, new[] { member.Id }, ConditionObjectType.BEAM_ELEMENTS);
+                        ConditionOperation.Add, new[] { member.Id }, ConditionObjectType.BeamMembers);
                     newSelection.AddCondition(beamCondition);
                     yield return newSelection;
                     

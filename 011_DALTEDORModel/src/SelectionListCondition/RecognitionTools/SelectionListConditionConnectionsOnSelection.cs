@@ -44,7 +44,7 @@ namespace DALTEDOR.Model.SelectionListCondition.RecognitionTools
 			{
 				var newSelection = new SelectionRule(StructuralModel, meshType);
 				// Each connection gets its own rule so it is listed as a separate selection.
-				newSelection.AddCondition(new ConditionObject(StructuralModel.Model, ConditionOperation.AddItems, connection.Id.GetArray(), ConditionObjectType.Connection), true);
+				newSelection.AddCondition(new ConditionObject(StructuralModel.Model, ConditionOperation.Add, connection.Id.GetArray(), ConditionObjectType.SelectedConnections), true);
 				yield return newSelection;
 			}
 		}

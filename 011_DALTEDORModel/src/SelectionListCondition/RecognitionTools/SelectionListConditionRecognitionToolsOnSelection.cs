@@ -4,6 +4,7 @@ using System.IO;
 using Common;
 using DALTEDOR.Collections.Collections.Entity;
 using ModelInterface;
+using ModelInterface.SelectionListCondition;
 
 namespace DALTEDOR.Model.SelectionListCondition.RecognitionTools
 {

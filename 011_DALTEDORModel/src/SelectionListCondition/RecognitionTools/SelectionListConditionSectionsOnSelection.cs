@@ -48,7 +48,7 @@ namespace DALTEDOR.Model.SelectionListCondition.RecognitionTools
                 // Each rule holds one section by its id, so every section becomes its own
                 // selection rule.
                 var panelConditions = new ConditionObject(StructuralModel.Model,
-                    ConditionOperation.Unite, section.Id.GetArray(), ConditionObjectType.SECTION);
+                    ConditionOperation.Add, section.Id.GetArray(), ConditionObjectType.Sections);
                 newSelection.AddCondition(panelConditions);
                 yield return newSelection;
             }

@@ -47,7 +47,7 @@ namespace DALTEDOR.Model.SelectionListCondition.RecognitionTools
 			{
 				var newSelection = new SelectionRule(StructuralModel, meshType);
 				// Each weld gets its own rule so it is listed as a separate selection.
-				newSelection.AddCondition(new ConditionObject(StructuralModel.Model, ConditionOperation.AddItems, weld.Id.GetArray(), ConditionObjectType.Weld), true);
+				newSelection.AddCondition(new ConditionObject(StructuralModel.Model, ConditionOperation.Add, weld.Id.GetArray(), ConditionObjectType.SelectedWelds), true);
 				yield return newSelection;
 			}
 		}
