@@ -20,6 +20,8 @@ namespace Entity
 
         public JointType JointType { get; set; }
 
+        public DaltedorNodeTopology DaltedorTopology { get; set; }
+
         /// <summary>
         /// Only the full constructor creates this list; after the parameterless constructor it
         /// stays null until Edit.

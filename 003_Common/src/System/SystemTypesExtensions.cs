@@ -91,10 +91,6 @@ namespace System
         {
             return Math.Round(value, digits);
         }
-        public static double[] Round(this double[] values, int digits = 6)
-        {
-            return values.Select(value => Math.Round(value, digits)).ToArray();
-        }
         public static float Round(this float value, int digits)
         {
             // Rounds by formatting with the current culture and parsing the text back.

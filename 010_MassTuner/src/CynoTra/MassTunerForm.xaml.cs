@@ -59,6 +59,7 @@ namespace CynoTra
             this.InitializeComponent();
             _vm = new MassTunerFormViewModel();
             DataContext = _vm;
+            _vm.ParentWindow = this;
             _vm.RequestClose += VmOnRequestClose;
         }
         

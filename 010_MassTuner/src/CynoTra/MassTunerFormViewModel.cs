@@ -3,7 +3,7 @@ using DALTEDOR.Model;
 using ModelInterface;
 using MassTuner;
 using MassTuner.Properties;
-using SharedResources.Properties;
+using Resources = SharedResources.Properties.Resources;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -54,7 +54,7 @@ namespace DALTEDOR.Model.ConnectionFinders
             _recognitionTools = recognitionTools;
             // The default selection covers all model entities, so FindConnections searches every
             // node until Settings is changed.
-            Settings = new ConnectionFinderSettings(SelectionRule.GetAllEntitiesSelection(recognitionTools.Model, recognitionTools));
+            Settings = new ConnectionFinderSettings(SelectionRule.GetAllEntitiesSelection(recognitionTools.Model, recognitionTools, MeshType.Node));
         }
         /// <summary>
         /// Find all connections, which are in Model satisfying requirements from Settings.

@@ -52,7 +52,7 @@ namespace DALTEDOR.Model.Joints
         {
             if (this.Elements.Count == 0)
             {
-                // An empty joint reports Element as its type, the same value used as the "no type"
+                // An empty joint reports None as its type, the same value used as the "no type"
                 // marker elsewhere in this class.
                 return ElementJointType.None;
             }
@@ -139,7 +139,7 @@ namespace DALTEDOR.Model.Joints
                 if (elemIDs.Contains(iJointData.Id))
                 {
                     // ElementJointType.None serves as the "nothing seen yet" marker, so an
-                    // entry whose own type is Element never fixes the type and is skipped in the
+                    // entry whose own type is None never fixes the type and is skipped in the
                     // comparison.
                     if (elementJointType == ElementJointType.None)
                     {
@@ -183,7 +183,7 @@ namespace DALTEDOR.Model.Joints
                     {
                         elem_type_string.Append(iJointData.Id.ToString() + "[" + iJointData.GetTypeDescription() + "] ");
                         // Clearing the pair makes the method return the per-element list, e.g.
-                        // "12[T] 15[V] ", instead of a single description once two types differ.
+                        // "12[2Dy] 15[3D] ", instead of a single description once two types differ.
                         elementPair = null;
                     }
                 }
@@ -269,7 +269,7 @@ namespace DALTEDOR.Model.Joints
             {
                 this.Elements.RemoveAt(elementsToRemove[i]);
             }
-            // A single remaining element does not form a joint unless it is a distortion entry, so
+            // A single remaining element does not form a joint unless it is a free (beam end) entry, so
             // the list is emptied.
             if (Elements.Count == 1 && Elements[0].Type != ElementJointType.Free)
             {
@@ -287,7 +287,7 @@ namespace DALTEDOR.Model.Joints
                 return JointType.None;
             }
             // The checks run in order and each needs every element to match, so a mix across
-            // groups, such as T with Q, falls through to None.
+            // groups, such as 2Dy with 3D, falls through to None.
             if (this.Elements.All(e => e.Type == ElementJointType.Free))
             {
                 return JointType.Free;

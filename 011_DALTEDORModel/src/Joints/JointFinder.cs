@@ -230,7 +230,7 @@ namespace DALTEDOR.Model.Joints
             }
 
 
-            // A free beam end becomes Auto, but a constrained beam end is left without a joint.
+            // A free beam end becomes Free, but a constrained beam end is left without a joint.
             if (IsOneBeamOnlyConnectedToNode(allElementInNode, lineElements))
             {
                 return _constraintNodes.ContainsKey(nodeId) ? JointType.None : JointType.Free;
@@ -921,7 +921,7 @@ namespace DALTEDOR.Model.Joints
 
                 int[] recognitionElements = GetRecognitionElementsIds();
 
-                // For Abaqus the recognition elements are not added to a group.
+                // For Ansys the recognition elements are not added to a group.
                 if (Context.Get().AppType != AppName.Ansys)
                     Context.Get().FemApplication().AddEntitiesToGroup(MeshType.Element, recognitionElements, true);
 

@@ -78,7 +78,7 @@ namespace DALTEDOR.Model.PanelFinders
 
         public override EntityType EntityType
         {
-            get { return EntityType.Section; }
+            get { return EntityType.PanelFinder; }
         }
 
         public override string EntityTypeDescription
@@ -145,24 +145,24 @@ namespace DALTEDOR.Model.PanelFinders
                 // lower, so Type's integer value picks the axis (e.g. value 1 uses slots 2 and 3).
                 // The limits are Coordinate minus and plus the tolerance, so with "<=" and ">=" as
                 // written the window is only non-empty if the tolerance is negative or zero.
-                coordinatesCondition.Operations[2 * (int)this.Type] = ComparisonOperation.LessThanOrEqualsTo;
+                coordinatesCondition.Operations[2 * (int)this.Type] = ComparisonOperation.LessEqual;
                 coordinatesCondition.OperationValues[2 * (int)this.Type] =
                     this.Coordinate - recognitionTools.PanelFinderObsoleteObsolete.CoordinateTolerance;
-                coordinatesCondition.Operations[2 * (int)this.Type + 1] = ComparisonOperation.GreaterThanOrEqualsTo;
+                coordinatesCondition.Operations[2 * (int)this.Type + 1] = ComparisonOperation.MoreEqual;
                 coordinatesCondition.OperationValues[2 * (int)this.Type + 1] =
                     this.Coordinate + recognitionTools.PanelFinderObsoleteObsolete.CoordinateTolerance;
-                var elements = coordinatesCondition.Entities(MeshType.Elements, new ElementIndexSelector(model), recognitionTools);
+                var elements = coordinatesCondition.Entities(MeshType.Element, new ElementIndexSelector(model), recognitionTools);
                 var elementsSecondSelectionNominated = elementsFamily2D.GetCommonIDs(elements).ToArray();
                 // An arbitrary selection has no plane normal, so the coordinate window result is
                 // returned without the orientation filter.
-                if (this.Type == SectionType.ArbitrarySelection)
+                if (this.Type == SectionType.Custom)
                     return elementsSecondSelectionNominated;
                 // Only the direction of this vector matters for the angle test; with Coordinate
                 // equal to zero it becomes a zero vector and the angle has no defined direction.
                 double[] findingNormalToThisVector = { this.Coordinate, 0, 0 };
-                if (this.Type == SectionType.NodesY)
+                if (this.Type == SectionType.Longitudinal)
                     findingNormalToThisVector = new double[] { 0, this.Coordinate, 0 };
-                if (this.Type == SectionType.NodesZ)
+                if (this.Type == SectionType.Deck)
                     findingNormalToThisVector = new double[] { 0, 0, this.Coordinate };
                 List<int> validIds = new List<int>();
                 foreach (int elementId in elementsSecondSelectionNominated)
@@ -339,18 +339,18 @@ namespace DALTEDOR.Model.PanelFinders
             string title = sectionDefaultTitle + " " + this.Id;
             switch (Type)
             {
-                case SectionType.NodesX:
+                case SectionType.Frame:
                     // The coordinate is rounded to two decimals for the title, e.g. 1234.5678
                     // gives "(X = 1234.57)"; the number format follows the current culture.
                     this.Title = title + " (X = " + Math.Round(this.Coordinate, 2) + ")";
                     break;
-                case SectionType.NodesY:
+                case SectionType.Longitudinal:
                     this.Title = title + " (Y = " + Math.Round(this.Coordinate, 2) + ")";
                     break;
-                case SectionType.NodesZ:
+                case SectionType.Deck:
                     this.Title = title + " (Z = " + Math.Round(this.Coordinate, 2) + ")";
                     break;
-                case SectionType.ArbitrarySelection:
+                case SectionType.Custom:
                     // An arbitrary selection section needs a non-null Selection here.
                     this.Title = title + " (" + this.Selection.Title + ")";
                     break;

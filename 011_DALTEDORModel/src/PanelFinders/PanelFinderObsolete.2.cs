@@ -1,20 +1,14 @@
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Model.Panels;
 using DALTEDOR.Model.Selection;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 using ModelInterface;
-using ModelInterface.Panels;
 using ModelInterface.Selection;
 using ModelInterface.Elements;
-using ModelInterface.Nodes;
-using ModelInterface.Loadings;
-using ModelInterface.Authoring;
 using SharedResources;
 using DALTEDOR.Collections.Collections;
-using ModelInterface.Properties;
 using Common;
 
 namespace DALTEDOR.Model.PanelFinders
@@ -91,7 +85,7 @@ namespace DALTEDOR.Model.PanelFinders
                         // the two groups.
                         var currentNodesIDsGroupBothInPlate = currentNodesIDsGroup.Where(currentGroupCorners.Contains);
 
-                        var elementsToCombineWith = model.GetElementsByNodesByTopology(currentNodesIDsGroupBothInPlate, DaltedorElementTopology.QUAD).ToArray();
+                        var elementsToCombineWith = model.GetElementsByNodesByTopology(currentNodesIDsGroupBothInPlate, DaltedorElementTopology.Plane).ToArray();
 
                         if (elementsToCombineWith.Length == 0)
                             continue;
@@ -250,7 +244,7 @@ namespace DALTEDOR.Model.PanelFinders
         {
             SelectionRule selection = (SelectionRule)Selection.Clone();
 
-            selection.AddCondition(new ConditionPropertyType(model, ConditionOperation.EQUAL, PropertyFamilyType.PLATE), true);
+            selection.AddCondition(new ConditionPropertyType(model, ConditionOperation.Add, PropertyFamilyType.Family2D), true);
 
             // With UseSelection set, the plate filter is applied to the elements already in the
             // current selection.
@@ -259,7 +253,7 @@ namespace DALTEDOR.Model.PanelFinders
                 selection.ReselectElements(this.Selection.Items(), true);
             }
 
-            return selection.Items(MeshType.ELEMENT);
+            return selection.Items(MeshType.Element);
         }
 
         public string[] GetAllSectionsTitles()
@@ -471,7 +465,7 @@ namespace DALTEDOR.Model.PanelFinders
         {
             var result = new PanelFinderObsolete((SelectionRule)Selection.Clone());
 
-            for (SectionType stype = SectionType.SECTION; (int)stype <= (int)SectionType.CUSTOM; stype++)
+            for (SectionType stype = SectionType.Frame; (int)stype <= (int)SectionType.Custom; stype++)
             {
                 for (int is_ = 0; is_ <= Sections(stype).Count - 1; is_++)
                 {

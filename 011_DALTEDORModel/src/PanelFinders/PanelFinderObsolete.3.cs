@@ -35,7 +35,7 @@ namespace DALTEDOR.Model.PanelFinders
 			ClearPanelsPlates(SectionsZ, keepUserDefined);
 			ClearPanelsPlates(SectionsCustom, keepUserDefined);
 
-			callBack?.SetTaskName(Convert.ToString(Properties.Resources.PF_SearchSections));
+			callBack?.SetTaskName(Convert.ToString(SharedResources.Properties.Resources.PF_SearchSections));
 
 			callBack
 				?.SetGeneralNumberOfTask(SectionsX.Count + SectionsY.Count + SectionsZ.Count + SectionsCustom.Count);
@@ -44,28 +44,28 @@ namespace DALTEDOR.Model.PanelFinders
 			var count = 0;
 
 			Msg.Simple(string.Format(
-				Convert.ToString(Properties.Resources.PF_SectionSearchStarted),
-				Properties.Resources.Selector_SectionsX),
-				MessageColor.Yellow, MessageStyle.Italic);
+				Convert.ToString(SharedResources.Properties.Resources.PF_SectionSearchStarted),
+				SharedResources.Properties.Resources.Selector_SectionsX),
+				MessageColor.Orange, MessageStyle.Italic);
 			var type2DsProperty =
-				new ConditionPropertyType(model, sdm.ConditionOperation.Include,
-					sdm.PropertyFamilyType.ThinShell);
+				new ConditionPropertyType(model, sdm.ConditionOperation.Add,
+					sdm.PropertyFamilyType.Family2D);
 			// The thin-shell element set is built once and shared by every section, so each
 			// section only narrows this set and does not query the model again.
 			var shells = new EntitySet(type2DsProperty.Entities(MeshType.Element,
 				new ElementIndexSelector(model), Selection.RecognitionTools));
 			for (var i = 0; i <= SectionsX.Count - 1; i++)
 			{
-				callBack?.SetSubTaskName(string.Format(Convert.ToString(Properties.Resources.PF_Analyzing),
+				callBack?.SetSubTaskName(string.Format(Convert.ToString(SharedResources.Properties.Resources.PF_Analyzing),
 					SectionsX[i].EntityTypeIdTitle));
-				FindPlatesByTypeCallBack(SectionType.X, model, SectionsX[i], callBack, shells,
+				FindPlatesByTypeCallBack(SectionType.Frame, model, SectionsX[i], callBack, shells,
 					userWantedElements,
 					ref errMessage, keepUserDefined);
 				// An abort stops the whole search, and later section groups are not visited.
 				// Plates already found for earlier sections are kept.
 				if (callBack?.IsAborting == true)
 				{
-					Msg.Errors(Convert.ToString(Properties.Resources.PF_SearchSectionsStopped));
+					Msg.Errors(Convert.ToString(SharedResources.Properties.Resources.PF_SearchSectionsStopped));
 					return;
 				}
 
@@ -80,25 +80,25 @@ namespace DALTEDOR.Model.PanelFinders
 			}
 
 			Msg.Simple(string.Format(
-				Convert.ToString(Properties.Resources.PF_SectionSearchFinished),
-				Properties.Resources.Selector_SectionsX),
-				MessageColor.Yellow, MessageStyle.Italic);
+				Convert.ToString(SharedResources.Properties.Resources.PF_SectionSearchFinished),
+				SharedResources.Properties.Resources.Selector_SectionsX),
+				MessageColor.Orange, MessageStyle.Italic);
 
 			Msg.Simple(string.Format(
-				Convert.ToString(Properties.Resources.PF_SectionSearchStarted),
-				Properties.Resources.Selector_SectionsY),
-				MessageColor.Yellow, MessageStyle.Italic);
+				Convert.ToString(SharedResources.Properties.Resources.PF_SectionSearchStarted),
+				SharedResources.Properties.Resources.Selector_SectionsY),
+				MessageColor.Orange, MessageStyle.Italic);
 			for (var i = 0; i <= SectionsY.Count - 1; i++)
 			{
-				callBack?.SetSubTaskName(string.Format(Convert.ToString(Properties.Resources.PF_Analyzing),
+				callBack?.SetSubTaskName(string.Format(Convert.ToString(SharedResources.Properties.Resources.PF_Analyzing),
 					SectionsY[i].EntityTypeIdTitle));
-				FindPlatesByTypeCallBack(SectionType.Y, model, SectionsY[i], callBack, shells,
+				FindPlatesByTypeCallBack(SectionType.Longitudinal, model, SectionsY[i], callBack, shells,
 					userWantedElements,
 					ref errMessage, keepUserDefined);
 
 				if (callBack?.IsAborting == true)
 				{
-					Msg.Errors(Convert.ToString(Properties.Resources.PF_SearchSectionsStopped));
+					Msg.Errors(Convert.ToString(SharedResources.Properties.Resources.PF_SearchSectionsStopped));
 					return;
 				}
 
@@ -109,24 +109,24 @@ namespace DALTEDOR.Model.PanelFinders
 			}
 
 			Msg.Simple(string.Format(
-				Convert.ToString(Properties.Resources.PF_SectionSearchFinished),
-				Properties.Resources.Selector_SectionsY),
-				MessageColor.Yellow, MessageStyle.Italic);
+				Convert.ToString(SharedResources.Properties.Resources.PF_SectionSearchFinished),
+				SharedResources.Properties.Resources.Selector_SectionsY),
+				MessageColor.Orange, MessageStyle.Italic);
 
 			Msg.Simple(string.Format(
-				Convert.ToString(Properties.Resources.PF_SectionSearchStarted),
-				Properties.Resources.Selector_SectionsZ),
-				MessageColor.Yellow, MessageStyle.Italic);
+				Convert.ToString(SharedResources.Properties.Resources.PF_SectionSearchStarted),
+				SharedResources.Properties.Resources.Selector_SectionsZ),
+				MessageColor.Orange, MessageStyle.Italic);
 			for (var i = 0; i <= SectionsZ.Count - 1; i++)
 			{
-				callBack?.SetSubTaskName(string.Format(Convert.ToString(Properties.Resources.PF_Analyzing),
+				callBack?.SetSubTaskName(string.Format(Convert.ToString(SharedResources.Properties.Resources.PF_Analyzing),
 					SectionsZ[i].EntityTypeIdTitle));
-				FindPlatesByTypeCallBack(SectionType.Z, model, SectionsZ[i], callBack, shells,
+				FindPlatesByTypeCallBack(SectionType.Deck, model, SectionsZ[i], callBack, shells,
 					userWantedElements,
 					ref errMessage, keepUserDefined);
 				if (callBack?.IsAborting == true)
 				{
-					Msg.Errors(Convert.ToString(Properties.Resources.PF_SearchSectionsStopped));
+					Msg.Errors(Convert.ToString(SharedResources.Properties.Resources.PF_SearchSectionsStopped));
 					return;
 				}
 
@@ -138,26 +138,26 @@ namespace DALTEDOR.Model.PanelFinders
 			}
 
 			Msg.Simple(string.Format(
-				Convert.ToString(Properties.Resources.PF_SectionSearchFinished),
-				Properties.Resources.Selector_SectionsZ),
-				MessageColor.Yellow, MessageStyle.Italic);
+				Convert.ToString(SharedResources.Properties.Resources.PF_SectionSearchFinished),
+				SharedResources.Properties.Resources.Selector_SectionsZ),
+				MessageColor.Orange, MessageStyle.Italic);
 
 			Msg.Simple(string.Format(
-				Convert.ToString(Properties.Resources.PF_SectionSearchStarted),
-				Properties.Resources.Selector_SectionsCustom),
-				MessageColor.Yellow, MessageStyle.Italic);
+				Convert.ToString(SharedResources.Properties.Resources.PF_SectionSearchStarted),
+				SharedResources.Properties.Resources.Selector_SectionsCustom),
+				MessageColor.Orange, MessageStyle.Italic);
 			for (var i = 0; i <= SectionsCustom.Count - 1; i++)
 			{
-				callBack?.SetSubTaskName(string.Format(Convert.ToString(Properties.Resources.PF_Analyzing),
+				callBack?.SetSubTaskName(string.Format(Convert.ToString(SharedResources.Properties.Resources.PF_Analyzing),
 					SectionsCustom[i].EntityTypeIdTitle));
 				// Custom sections are passed as SectionType.All, and this sends them to the corner
 				// search that handles arbitrary orientations.
-				FindPlatesByTypeCallBack(SectionType.All, model, SectionsCustom[i], callBack, shells,
+				FindPlatesByTypeCallBack(SectionType.Custom, model, SectionsCustom[i], callBack, shells,
 					userWantedElements,
 					ref errMessage, keepUserDefined);
 				if (callBack?.IsAborting == true)
 				{
-					Msg.Errors(Convert.ToString(Properties.Resources.PF_SearchSectionsStopped));
+					Msg.Errors(Convert.ToString(SharedResources.Properties.Resources.PF_SearchSectionsStopped));
 					return;
 				}
 
@@ -169,9 +169,9 @@ namespace DALTEDOR.Model.PanelFinders
 			}
 
 			Msg.Simple(string.Format(
-				Convert.ToString(Properties.Resources.PF_SectionSearchFinished),
-				Properties.Resources.Selector_SectionsCustom),
-				MessageColor.Yellow, MessageStyle.Italic);
+				Convert.ToString(SharedResources.Properties.Resources.PF_SectionSearchFinished),
+				SharedResources.Properties.Resources.Selector_SectionsCustom),
+				MessageColor.Orange, MessageStyle.Italic);
 		}
 
 		/// <summary>
@@ -195,122 +195,122 @@ namespace DALTEDOR.Model.PanelFinders
 			switch (sectionType)
 			{
 				case SectionType.None:
-					for (var i = 0; i <= Sections(SectionType.X).Count - 1; i++)
+					for (var i = 0; i <= Sections(SectionType.Frame).Count - 1; i++)
 					{
-						framesCoords.Add(Sections(SectionType.X)[i].Coordinate);
+						framesCoords.Add(Sections(SectionType.Frame)[i].Coordinate);
 					}
 
-					for (var i = 0; i <= Sections(SectionType.Y).Count - 1; i++)
+					for (var i = 0; i <= Sections(SectionType.Longitudinal).Count - 1; i++)
 					{
-						longsCoords.Add(Sections(SectionType.Y)[i].Coordinate);
+						longsCoords.Add(Sections(SectionType.Longitudinal)[i].Coordinate);
 					}
 
-					for (var i = 0; i <= Sections(SectionType.Z).Count - 1; i++)
+					for (var i = 0; i <= Sections(SectionType.Deck).Count - 1; i++)
 					{
-						decksCoords.Add(Sections(SectionType.Z)[i].Coordinate);
+						decksCoords.Add(Sections(SectionType.Deck)[i].Coordinate);
 					}
 
 					break;
-				case SectionType.X:
+				case SectionType.Frame:
 					// The lists for the other two directions are opened with the model minimum and
 					// closed with the model maximum after the loops, so each one spans the whole
 					// model. The frame list gets only interior frames.
 					longsCoords.Add(Math.Round(xyzMin[1], 6));
 					decksCoords.Add(Math.Round(xyzMin[2], 6));
-					for (var i = 0; i <= Sections(SectionType.X).Count - 1; i++)
+					for (var i = 0; i <= Sections(SectionType.Frame).Count - 1; i++)
 					{
 						// For a frame section, interior coordinates that equal the rounded model
 						// extents are skipped here, because the extents themselves are added once
 						// before and after the loops. This keeps the boundary from being listed
 						// twice.
-						if (Sections(SectionType.X)[i].Coordinate != Math.Round(xyzMax[0], 6) &&
-							Sections(SectionType.X)[i].Coordinate != Math.Round(xyzMin[0], 6))
+						if (Sections(SectionType.Frame)[i].Coordinate != Math.Round(xyzMax[0], 6) &&
+							Sections(SectionType.Frame)[i].Coordinate != Math.Round(xyzMin[0], 6))
 						{
-							framesCoords.Add(Sections(SectionType.X)[i].Coordinate);
+							framesCoords.Add(Sections(SectionType.Frame)[i].Coordinate);
 						}
 					}
 
-					for (var i = 0; i <= Sections(SectionType.Y).Count - 1; i++)
+					for (var i = 0; i <= Sections(SectionType.Longitudinal).Count - 1; i++)
 					{
-						if (Sections(SectionType.Y)[i].Coordinate != Math.Round(xyzMax[1], 6) &&
-							Sections(SectionType.Y)[i].Coordinate != Math.Round(xyzMin[1], 6))
+						if (Sections(SectionType.Longitudinal)[i].Coordinate != Math.Round(xyzMax[1], 6) &&
+							Sections(SectionType.Longitudinal)[i].Coordinate != Math.Round(xyzMin[1], 6))
 						{
-							longsCoords.Add(Sections(SectionType.Y)[i].Coordinate);
+							longsCoords.Add(Sections(SectionType.Longitudinal)[i].Coordinate);
 						}
 					}
 
-					for (var i = 0; i <= Sections(SectionType.Z).Count - 1; i++)
+					for (var i = 0; i <= Sections(SectionType.Deck).Count - 1; i++)
 					{
-						if (Sections(SectionType.Z)[i].Coordinate != Math.Round(xyzMax[2], 6) &&
-							Sections(SectionType.Z)[i].Coordinate != Math.Round(xyzMin[2], 6))
+						if (Sections(SectionType.Deck)[i].Coordinate != Math.Round(xyzMax[2], 6) &&
+							Sections(SectionType.Deck)[i].Coordinate != Math.Round(xyzMin[2], 6))
 						{
-							decksCoords.Add(Sections(SectionType.Z)[i].Coordinate);
+							decksCoords.Add(Sections(SectionType.Deck)[i].Coordinate);
 						}
 					}
 
 					longsCoords.Add(Math.Round(xyzMax[1], 6));
 					decksCoords.Add(Math.Round(xyzMax[2], 6));
 					break;
-				case SectionType.Y:
+				case SectionType.Longitudinal:
 					framesCoords.Add(Math.Round(xyzMin[0], 6));
 					decksCoords.Add(Math.Round(xyzMin[2], 6));
-					for (var i = 0; i <= Sections(SectionType.X).Count - 1; i++)
+					for (var i = 0; i <= Sections(SectionType.Frame).Count - 1; i++)
 					{
-						if (Sections(SectionType.X)[i].Coordinate != Math.Round(xyzMax[0], 6) &&
-							Sections(SectionType.X)[i].Coordinate != Math.Round(xyzMin[0], 6))
+						if (Sections(SectionType.Frame)[i].Coordinate != Math.Round(xyzMax[0], 6) &&
+							Sections(SectionType.Frame)[i].Coordinate != Math.Round(xyzMin[0], 6))
 						{
-							framesCoords.Add(Sections(SectionType.X)[i].Coordinate);
+							framesCoords.Add(Sections(SectionType.Frame)[i].Coordinate);
 						}
 					}
 
-					for (var i = 0; i <= Sections(SectionType.Y).Count - 1; i++)
+					for (var i = 0; i <= Sections(SectionType.Longitudinal).Count - 1; i++)
 					{
-						if (Sections(SectionType.Y)[i].Coordinate != Math.Round(xyzMax[1], 6) &&
-							Sections(SectionType.Y)[i].Coordinate != Math.Round(xyzMin[1], 6))
+						if (Sections(SectionType.Longitudinal)[i].Coordinate != Math.Round(xyzMax[1], 6) &&
+							Sections(SectionType.Longitudinal)[i].Coordinate != Math.Round(xyzMin[1], 6))
 						{
-							longsCoords.Add(Sections(SectionType.Y)[i].Coordinate);
+							longsCoords.Add(Sections(SectionType.Longitudinal)[i].Coordinate);
 						}
 					}
 
-					for (var i = 0; i <= Sections(SectionType.Z).Count - 1; i++)
+					for (var i = 0; i <= Sections(SectionType.Deck).Count - 1; i++)
 					{
-						if (Sections(SectionType.Z)[i].Coordinate != Math.Round(xyzMax[2], 6) &&
-							Sections(SectionType.Z)[i].Coordinate != Math.Round(xyzMin[2], 6))
+						if (Sections(SectionType.Deck)[i].Coordinate != Math.Round(xyzMax[2], 6) &&
+							Sections(SectionType.Deck)[i].Coordinate != Math.Round(xyzMin[2], 6))
 						{
-							decksCoords.Add(Sections(SectionType.Z)[i].Coordinate);
+							decksCoords.Add(Sections(SectionType.Deck)[i].Coordinate);
 						}
 					}
 
 					framesCoords.Add(Math.Round(xyzMax[0], 6));
 					decksCoords.Add(Math.Round(xyzMax[2], 6));
 					break;
-				case SectionType.Z:
+				case SectionType.Deck:
 					framesCoords.Add(Math.Round(xyzMin[0], 6));
 					longsCoords.Add(Math.Round(xyzMin[1], 6));
-					for (var i = 0; i <= Sections(SectionType.X).Count - 1; i++)
+					for (var i = 0; i <= Sections(SectionType.Frame).Count - 1; i++)
 					{
-						if (Sections(SectionType.X)[i].Coordinate != Math.Round(xyzMax[0], 6) &&
-							Sections(SectionType.X)[i].Coordinate != Math.Round(xyzMin[0], 6))
+						if (Sections(SectionType.Frame)[i].Coordinate != Math.Round(xyzMax[0], 6) &&
+							Sections(SectionType.Frame)[i].Coordinate != Math.Round(xyzMin[0], 6))
 						{
-							framesCoords.Add(Sections(SectionType.X)[i].Coordinate);
+							framesCoords.Add(Sections(SectionType.Frame)[i].Coordinate);
 						}
 					}
 
-					for (var i = 0; i <= Sections(SectionType.Y).Count - 1; i++)
+					for (var i = 0; i <= Sections(SectionType.Longitudinal).Count - 1; i++)
 					{
-						if (Sections(SectionType.Y)[i].Coordinate != Math.Round(xyzMax[1], 6) &&
-							Sections(SectionType.Y)[i].Coordinate != Math.Round(xyzMin[1], 6))
+						if (Sections(SectionType.Longitudinal)[i].Coordinate != Math.Round(xyzMax[1], 6) &&
+							Sections(SectionType.Longitudinal)[i].Coordinate != Math.Round(xyzMin[1], 6))
 						{
-							longsCoords.Add(Sections(SectionType.Y)[i].Coordinate);
+							longsCoords.Add(Sections(SectionType.Longitudinal)[i].Coordinate);
 						}
 					}
 
-					for (var i = 0; i <= Sections(SectionType.Z).Count - 1; i++)
+					for (var i = 0; i <= Sections(SectionType.Deck).Count - 1; i++)
 					{
-						if (Sections(SectionType.Z)[i].Coordinate != Math.Round(xyzMax[2], 6) &&
-							Sections(SectionType.Z)[i].Coordinate != Math.Round(xyzMin[2], 6))
+						if (Sections(SectionType.Deck)[i].Coordinate != Math.Round(xyzMax[2], 6) &&
+							Sections(SectionType.Deck)[i].Coordinate != Math.Round(xyzMin[2], 6))
 						{
-							decksCoords.Add(Sections(SectionType.Z)[i].Coordinate);
+							decksCoords.Add(Sections(SectionType.Deck)[i].Coordinate);
 						}
 					}
 
@@ -331,7 +331,7 @@ namespace DALTEDOR.Model.PanelFinders
 			ref string errMessage,
 			bool keepuserDefinedPlates)
 		{
-			callBack?.SetTaskName(Convert.ToString(Properties.Resources.PF_SearchPlates));
+			callBack?.SetTaskName(Convert.ToString(SharedResources.Properties.Resources.PF_SearchPlates));
 
 			//очистка платей
 			if (!panel.ClearAllPlates(keepuserDefinedPlates)) return;
@@ -356,7 +356,7 @@ namespace DALTEDOR.Model.PanelFinders
 			List<int>[] results = null;
 			//определение группами границ борта
 			cell2Ds.AddCondition(new ConditionPropertyType(model, sdm.ConditionOperation.Exclude,
-				sdm.PropertyFamilyType.ThinShell), true);
+				sdm.PropertyFamilyType.Family2D), true);
 			// If no elements are left after the selection and the property condition, there is
 			// nothing to split, and the method returns before allocating anything.
 			var edgelemchecked = cell2Ds.Items();
@@ -390,8 +390,8 @@ namespace DALTEDOR.Model.PanelFinders
 						if (panel.Plates.Count + list.Count >= 3)
 						{
 							errMessage = string.Format(
-								Convert.ToString(Properties.Resources.DALTEDOR_NotLicensedCountLimited),
-								Properties.Resources.Report_Plates);
+								Convert.ToString(SharedResources.Properties.Resources.DALTEDOR_NotLicensedCountLimited),
+								SharedResources.Properties.Resources.Report_Plates);
 							break;
 						}
 					}
@@ -407,7 +407,7 @@ namespace DALTEDOR.Model.PanelFinders
 					//создание инстанса платы
 					var nodesList = new List<int>();
 					var nodesAngle = new List<float>();
-					if (sectionType != SectionType.All)
+					if (sectionType != SectionType.Custom)
 					{
 						// X, Y and Z sections use the original corner search, and custom sections
 						// use the newer one with an empty extra border list.
@@ -453,7 +453,7 @@ namespace DALTEDOR.Model.PanelFinders
 					// in the same order as nodesList.
 					var P = model.Nodes.GetEntities(nodesList)
 						.SelectMany(node => node.Xyz).ToList();
-					var pl = new PanelMember(platenum, Properties.Resources.PF_Plate + " " + platenum,
+					var pl = new PanelMember(platenum, SharedResources.Properties.Resources.PF_Plate + " " + platenum,
 						baseElements[i].ToArray(), nodesList, P, nodesAngle, (float)plLenght, (float)plHeight,
 						planeNormal, panel, "");
 					pl.CorrectTitle(model);

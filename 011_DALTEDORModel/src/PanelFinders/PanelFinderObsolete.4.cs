@@ -154,7 +154,7 @@ namespace DALTEDOR.Model.PanelFinders
                 if (elem == null) continue;
                 // Only linear and parabolic plates take part. Other element ids in panelElements
                 // are ignored.
-                if (elem.Property.Type == FemPropertyType.PlateLinear || elem.Property.Type == FemPropertyType.PlateParabolic)
+                if (elem.Property.Type == FemPropertyType.Plate || elem.Property.Type == FemPropertyType.Laminate)
                 {
                     panelElementsIDs.Add(elem.Id);
                 }
@@ -195,11 +195,11 @@ namespace DALTEDOR.Model.PanelFinders
                 int ambitusNodesCount;
                 // Parabolic elements use only their corner nodes, on the assumption that corner
                 // nodes come first in Nodes, so edges run from corner to corner.
-                if (panelElement.Topology == ElementTopology.TriangleLinear || panelElement.Topology == ElementTopology.TriangleParabolic)
+                if (panelElement.Topology == ElementTopology.TriPlate || panelElement.Topology == ElementTopology.TriPlate6)
                 {
                     ambitusNodesCount = 3;
                 }
-                else if (panelElement.Topology == ElementTopology.QuadrangleLinear || panelElement.Topology == ElementTopology.QuadrangleParabolic)
+                else if (panelElement.Topology == ElementTopology.QuadPlate || panelElement.Topology == ElementTopology.QuadPlate8)
                 {
                     ambitusNodesCount = 4;
                 }

@@ -4,7 +4,6 @@ using System.Linq;
 using DALTEDOR.Collections;
 using DALTEDOR.Collections.Collections;
 
-using ModelInterface.Attributes;
 using DALTEDOR.FEM;
 using SharedResources;
 using ModelInterface;
@@ -137,7 +136,7 @@ namespace DALTEDOR.Model.PanelFinders
                         // Only bends within [MinimumCornerAngle, 180 - MinimumCornerAngle] count
                         // as corners. With a minimum of 10, 90 is kept, while 175 (nearly
                         // straight) and 5 are dropped.
-                        if (angle >= PanelFinderObsolete.MinimumCornerAngle && angle <= (180 - PanelFinderObsolete.MinimumCornerAngle))
+                        if (angle >= MinimumCornerAngle && angle <= (180 - MinimumCornerAngle))
                         {
                             cornerNodes.Add(b.Id);
                             cornerAngles.Add((float)angle);
@@ -342,7 +341,7 @@ namespace DALTEDOR.Model.PanelFinders
                     }
                     else
                     {
-                        if ((angle >= PanelFinderObsolete.MinimumCornerAngle) && (angle <= (180 - PanelFinderObsolete.MinimumCornerAngle)))
+                        if ((angle >= MinimumCornerAngle) && (angle <= (180 - MinimumCornerAngle)))
                         {
                             cornerNodes.Add(b.Id);
                             cornerAngles.Add((float)angle);
@@ -579,10 +578,10 @@ namespace DALTEDOR.Model.PanelFinders
                 case ModelInterface.PlatesLabelType.None:
                     return SharedResources.Properties.Resources.PF_PlatesColors;
 
-                case ModelInterface.PlatesLabelType.PlateId:
+                case ModelInterface.PlatesLabelType.Ids:
                     return SharedResources.Properties.Resources.PF_PlatesIDs;
 
-                case ModelInterface.PlatesLabelType.Corners:
+                case ModelInterface.PlatesLabelType.CornerNumbers:
                     return SharedResources.Properties.Resources.PF_PlatesNumberofCorners;
 
                 case ModelInterface.PlatesLabelType.Dimensions:

@@ -1,15 +1,11 @@
+using DALTEDOR.Collections.Collections.Entity;
 using System.Collections.Generic;
 using System.Linq;
 using ModelInterface;
 using DALTEDOR.Collections.Collections;
-using DALTEDOR.Drawing;
 using DALTEDOR.FEM;
-using DALTEDOR.Model.Attributes;
-using Sections;
-using Section = ModelInterface.Section;
 using DALTEDOR.Model.Selection;
 using System;
-using DALTEDOR.Model.Elements;
 using SharedResources.Properties;
 
 namespace DALTEDOR.Model.PanelFinders
@@ -86,7 +82,7 @@ namespace DALTEDOR.Model.PanelFinders
                         // The section label is placed at the section's own coordinate in the first
                         // slot, with the second and third slots taken from the node average of the
                         // section's first plate, whether or not that plate was listed.
-                        double[] coord = model.GetNodesAverageCoordinate(SectionsX[x].Plates[0].ElementIDs, MeshType.Structural);
+                        double[] coord = model.GetNodesAverageCoordinate(SectionsX[x].Plates[0].ElementIDs, MeshType.Element);
                         coodinates.Add(SectionsX[x].Coordinate);
                         coodinates.Add(coord[1]);
                         coodinates.Add(coord[2]);
@@ -122,7 +118,7 @@ namespace DALTEDOR.Model.PanelFinders
 
                     if (!SectionsY[y].IsUserSelection)
                     {
-                        double[] coord = model.GetNodesAverageCoordinate(SectionsY[y].Plates[0].ElementIDs, MeshType.Structural);
+                        double[] coord = model.GetNodesAverageCoordinate(SectionsY[y].Plates[0].ElementIDs, MeshType.Element);
                         coodinates.Add(SectionsY[y].Coordinate);
                         coodinates.Add(coord[1]);
                         coodinates.Add(coord[2]);
@@ -158,7 +154,7 @@ namespace DALTEDOR.Model.PanelFinders
                     texts.Add(Resources.Report_Section + " " + SectionsZ[z].Id);
                     if (!SectionsZ[z].IsUserSelection)
                     {
-                        double[] coord = model.GetNodesAverageCoordinate(SectionsZ[z].Plates[0].ElementIDs, MeshType.Structural);
+                        double[] coord = model.GetNodesAverageCoordinate(SectionsZ[z].Plates[0].ElementIDs, MeshType.Element);
                         coodinates.Add(SectionsZ[z].Coordinate);
                         coodinates.Add(coord[1]);
                         coodinates.Add(coord[2]);
@@ -334,7 +330,7 @@ namespace DALTEDOR.Model.PanelFinders
             // added text.
             int[] elements;
 
-            if (labelType == PlatesLabelType.Quantity)
+            if (labelType == PlatesLabelType.CornerNumbers)
             {
                 for (int i = 0; i < plates.Count; i++)
                 {
@@ -356,7 +352,7 @@ namespace DALTEDOR.Model.PanelFinders
                     count += 1;
                 }
             }
-            else if (labelType == PlatesLabelType.Dimension)
+            else if (labelType == PlatesLabelType.Dimensions)
             {
                 for (int i = 0; i < plates.Count; i++)
                 {
@@ -378,7 +374,7 @@ namespace DALTEDOR.Model.PanelFinders
                     count += 1;
                 }
             }
-            else if (labelType == PlatesLabelType.UseID)
+            else if (labelType == PlatesLabelType.Ids)
             {
                 // Distinct parent section IDs, used only to decide whether plate IDs need a
                 // section prefix.
@@ -442,7 +438,7 @@ namespace DALTEDOR.Model.PanelFinders
         /// </revisions>
         private void ApplyView()
         {
-            Context.Get().FemApplication().ApplyView(12, LegendModeNew.Divided);
+            Context.Get().FemApplication().ApplyView(12, LegendModeNew.UserDefined);
         }
     #endregion
 
@@ -552,7 +548,7 @@ namespace DALTEDOR.Model.PanelFinders
             // All Get methods collect the element IDs of matching plates, add them to a
             // structural-mesh selection, and return its entities. An empty input gives an empty
             // selection.
-            Selection.Selection selection = new Selection.Selection(model, MeshType.Structural);
+            Selection.Selection selection = new Selection.Selection(model, MeshType.Element);
             List<int> sel = new List<int>();
             for (int i = 0; i <= selectedSections.Count - 1; i++)
             {
@@ -582,7 +578,7 @@ namespace DALTEDOR.Model.PanelFinders
         /// </revisions>
         public int[] GetAllFourCorneredPlates(IModel model, List<IPanelBuckling> selectedSections)
         {
-            Selection.Selection selection = new Selection.Selection(model, MeshType.Structural);
+            Selection.Selection selection = new Selection.Selection(model, MeshType.Element);
             List<int> sel = new List<int>();
             for (int i = 0; i <= selectedSections.Count - 1; i++)
             {
@@ -613,7 +609,7 @@ namespace DALTEDOR.Model.PanelFinders
         /// </revisions>
         public int[] GetAllPlatesUndefined(IModel model, List<IPanelBuckling> selectedSections)
         {
-            Selection.Selection selection = new Selection.Selection(model, MeshType.Structural);
+            Selection.Selection selection = new Selection.Selection(model, MeshType.Element);
             List<int> sel = new List<int>();
             
             for (int i = 0; i <= selectedSections.Count - 1; i++)
@@ -649,7 +645,7 @@ namespace DALTEDOR.Model.PanelFinders
         /// </revisions>
         public int[] GetPlatesUndefined(IModel model, CollectionIdTitleNoEvents<IPanelMember> plates) 
         {
-            Selection.Selection selection = new Selection.Selection(model, MeshType.Structural);
+            Selection.Selection selection = new Selection.Selection(model, MeshType.Element);
             List<int> sel = new List<int>();
             for (int i = 0; i <= plates.Count - 1; i++)
             {
@@ -674,7 +670,7 @@ namespace DALTEDOR.Model.PanelFinders
         /// </revisions>
         public int[] GetNotQuadrangularPlatesOnly(IModel model, CollectionIdTitleNoEvents<IPanelMember> plates)
         {
-            Selection.Selection selection = new Selection.Selection(model, MeshType.Structural);
+            Selection.Selection selection = new Selection.Selection(model, MeshType.Element);
             List<int> sel = new List<int>();
             for (int i = 0; i <= plates.Count - 1; i++)
             {
@@ -701,7 +697,7 @@ namespace DALTEDOR.Model.PanelFinders
         /// </revisions>
         public int[] GetQuadrangularPlatesOnly(IModel model, CollectionIdTitleNoEvents<IPanelMember> plates)
         {
-            Selection.Selection selection = new Selection.Selection(model, MeshType.Structural);
+            Selection.Selection selection = new Selection.Selection(model, MeshType.Element);
             List<int> sel = new List<int>();
             for (int i = 0; i <= plates.Count - 1; i++)
             {
@@ -731,7 +727,7 @@ namespace DALTEDOR.Model.PanelFinders
         /// </revisions>
         public int[] GetAllNotRectangularPlates(IModel model, List<IPanelBuckling> selectedSections)
         {
-            Selection.Selection selection = new Selection.Selection(model, MeshType.Structural);
+            Selection.Selection selection = new Selection.Selection(model, MeshType.Element);
             List<int> sel = new List<int>();
             for (int i = 0; i <= selectedSections.Count - 1; i++)
             {
@@ -760,7 +756,7 @@ namespace DALTEDOR.Model.PanelFinders
         /// </revisions>
         public int[] GetNotRectangularPlatesOnly(IModel model, CollectionIdTitleNoEvents<IPanelMember> plates)
         {
-            Selection.Selection selection = new Selection.Selection(model, MeshType.Structural);
+            Selection.Selection selection = new Selection.Selection(model, MeshType.Element);
             List<int> sel = new List<int>();
             for (int i = 0; i <= plates.Count - 1; i++)
             {
@@ -786,7 +782,7 @@ namespace DALTEDOR.Model.PanelFinders
         /// </revisions>
         public int[] GetAllRectangularPlates(IModel model, List<IPanelBuckling> selectedSections)
         {
-            Selection.Selection selection = new Selection.Selection(model, MeshType.Structural);
+            Selection.Selection selection = new Selection.Selection(model, MeshType.Element);
             List<int> sel = new List<int>();
             for (int i = 0; i <= selectedSections.Count - 1; i++)
             {
@@ -814,7 +810,7 @@ namespace DALTEDOR.Model.PanelFinders
         /// </revisions>
         public int[] GetRectangularPlatesOnly(IModel model, CollectionIdTitleNoEvents<IPanelMember> plates)
         {
-            Selection.Selection selection = new Selection.Selection(model, MeshType.Structural);
+            Selection.Selection selection = new Selection.Selection(model, MeshType.Element);
             List<int> sel = new List<int>();
             for (int i = 0; i <= plates.Count - 1; i++)
             {
@@ -843,7 +839,7 @@ namespace DALTEDOR.Model.PanelFinders
         /// </revisions>
         public int[] GetAllPlatesByCornersNumber(IModel model, int cornersCount, List<IPanelBuckling> selectedSections)
         {
-            Selection.Selection selection = new Selection.Selection(model, MeshType.Structural);
+            Selection.Selection selection = new Selection.Selection(model, MeshType.Element);
             List<int> sel = new List<int>();
             for (int i = 0; i <= selectedSections.Count - 1; i++)
             {
@@ -876,7 +872,7 @@ namespace DALTEDOR.Model.PanelFinders
         /// </revisions>
         public int[] GetPlatesByCornersNumber(IModel model, CollectionIdTitleNoEvents<IPanelMember> plates, int cornersCount)
         {
-            Selection.Selection selection = new Selection.Selection(model, MeshType.Structural);
+            Selection.Selection selection = new Selection.Selection(model, MeshType.Element);
             List<int> sel = new List<int>();
             for (int i = 0; i <= plates.Count - 1; i++)
             {

@@ -4,10 +4,6 @@ using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.Entities.Items;
 using DALTEDOR.FEM;
 using DALTEDOR.Model.Entity;
-using DALTEDOR.Model.Entity.Load;
-using DALTEDOR.Model.Mesh.Element;
-using DALTEDOR.Model.Mesh.Mesh;
-using DALTEDOR.Model.Mesh.Node;
 using DALTEDOR.Model.Selection;
 using SharedResources;
 using SharedResources.Message;
@@ -19,11 +15,8 @@ using DALTEDOR.Model.PanelFinders;
 using ModelInterface;
 using ModelInterface.Component;
 using ModelInterface.Elements;
-using ModelInterface.Entity;
 using ModelInterface.Material;
-using ModelInterface.Mesh;
 using ModelInterface.Node;
-using ModelInterface.Section;
 using ModelInterface.Selection;
 using ModelInterface.View;
 
@@ -74,7 +67,7 @@ namespace DALTEDOR.Model.PanelFinders
         public int[] GetSectionsElements(IModel model, int[] ids, SectionType type)
 		{
 			List<int> panelsElements = new List<int>();
-			ConditionPropertyType conditioner = new ConditionPropertyType(model, ConditionOperation.Include, PropertyFamilyType.Material);
+			ConditionPropertyType conditioner = new ConditionPropertyType(model, ConditionOperation.Add, PropertyFamilyType.Family2D);
 			// The set of elements with a material property is built once and passed to every
 			// section.
 			EntitySet materialHighlightEntities = new EntitySet(conditioner.Entities(MeshType.Element, new ElementIndexSelector(model), Selection.RecognitionTools).ToList());
@@ -103,7 +96,7 @@ namespace DALTEDOR.Model.PanelFinders
 		{
 			List<int> panelsElements = new List<int>();
 			ConditionPropertyType conditioner =
-				new ConditionPropertyType(model, ConditionOperation.Include, PropertyFamilyType.Material);
+				new ConditionPropertyType(model, ConditionOperation.Add, PropertyFamilyType.Family2D);
 			EntitySet materialHighlightEntities =
 				new EntitySet(conditioner.Entities(MeshType.Element, new ElementIndexSelector(model),
 					Selection.RecognitionTools).ToList());
@@ -317,7 +310,7 @@ namespace DALTEDOR.Model.PanelFinders
 			var cornerAngles = new List<float>();
 			// Straight sections use the other corner search, here with an empty list of extra
 			// borders.
-			if (panel.Type != SectionType.Straight)
+			if (panel.Type != SectionType.Custom)
 				SearchPanelCornerNodesAndAngles(model, plateElements.ToArray(), nodesBorders, cornerNodes, cornerAngles);
 			else
 				SearchPanelCornerNodesAndAnglesNew(model, plateElements.ToArray(), nodesBorders, new List<int>[0], cornerNodes, cornerAngles);
@@ -459,7 +452,7 @@ namespace DALTEDOR.Model.PanelFinders
 				var cornerNode = new List<int>();
 				var cornerAngles = new List<float>();
 
-				if (panel.Type != SectionType.Straight)
+				if (panel.Type != SectionType.Custom)
 					SearchPanelCornerNodesAndAngles(model, plateElements[panelsCount].ToArray(), nodeMatrix, cornerNode, cornerAngles);
 				else
 					SearchPanelCornerNodesAndAnglesNew(model, plateElements[panelsCount].ToArray(), nodeMatrix, null, cornerNode, cornerAngles);
@@ -529,7 +522,7 @@ namespace DALTEDOR.Model.PanelFinders
 
 			//Определение перечня всех элементов конструкции
 			ConditionPropertyType conditioner =
-				new ConditionPropertyType(model, ConditionOperation.Include, PropertyFamilyType.Material);
+				new ConditionPropertyType(model, ConditionOperation.Add, PropertyFamilyType.Family2D);
 			EntitySet materialHighlightEntities =
 				new EntitySet(conditioner.Entities(MeshType.Element, new ElementIndexSelector(model),
 					Selection.RecognitionTools).ToList());
@@ -622,12 +615,12 @@ namespace DALTEDOR.Model.PanelFinders
 
 				// counter is accumulated by UpdateElements across all sections through the ref
 				// argument.
-				ApplicationSession.GetInstance().DaltedorMessenger.DisplayInformationMessage(counter.ToString() + " section(s) were updated");
+				DaltedorMessenger.DisplayInformationMessage(counter.ToString() + " section(s) were updated");
 			}
 			catch (Exception ex)
 			{
 				// Any failure is logged and shown; sections updated before it keep their update.
-				ApplicationSession.GetInstance().Logger.Log(ex);
+				Logger.Log(ex);
 				Msg.Errors(ex.Message);
 			}
 		}

@@ -153,11 +153,11 @@ namespace DALTEDOR.Model.PanelFinders
         {
             switch (sectionType)
             {
-                case SectionType.X:
+                case SectionType.Frame:
                     return SectionsX;
-                case SectionType.Y:
+                case SectionType.Longitudinal:
                     return SectionsY;
-                case SectionType.Z:
+                case SectionType.Deck:
                     return SectionsZ;
                 case SectionType.Custom:
                     return SectionsCustom;
@@ -188,11 +188,11 @@ namespace DALTEDOR.Model.PanelFinders
         {
             switch (sectionType)
             {
-                case SectionType.X:
+                case SectionType.Frame:
                     return SectionsX;
-                case SectionType.Y:
+                case SectionType.Longitudinal:
                     return SectionsY;
-                case SectionType.Z:
+                case SectionType.Deck:
                     return SectionsZ;
                 case SectionType.Custom:
                     return SectionsCustom;
@@ -208,11 +208,11 @@ namespace DALTEDOR.Model.PanelFinders
         {
             switch (sectionType)
             {
-                case SectionType.X:
+                case SectionType.Frame:
                     return AddSectionX(coord);
-                case SectionType.Y:
+                case SectionType.Longitudinal:
                     return AddSectionY(coord);
-                case SectionType.Z:
+                case SectionType.Deck:
                     return AddSectionZ(coord);
                 default:
                     return false;
@@ -236,7 +236,7 @@ namespace DALTEDOR.Model.PanelFinders
             SectionsX.Add(new PanelBuckling(
                                       SectionsX.FollowingId,
                                       _panelDefaultTitles[0] + " " + SectionsX.FollowingId + " (X = " + Math.Round(coord, 2) + ")",
-                                      coord, null, false, SectionType.X, ""));
+                                      coord, null, false, SectionType.Frame, ""));
             return true;
         }
 
@@ -253,7 +253,7 @@ namespace DALTEDOR.Model.PanelFinders
             SectionsY.Add(new PanelBuckling(
                     SectionsY.FollowingId,
                     _panelDefaultTitles[1] + " " + Convert.ToString(SectionsY.FollowingId) + " (Y = " + Math.Round(coord, 2) + ")",
-                    coord, null, false, SectionType.Y, ""));
+                    coord, null, false, SectionType.Longitudinal, ""));
             return true;
         }
 
@@ -270,7 +270,7 @@ namespace DALTEDOR.Model.PanelFinders
             SectionsZ.Add(new PanelBuckling(
                                       SectionsZ.FollowingId,
                                       _panelDefaultTitles[2] + " " + Convert.ToString(SectionsZ.FollowingId) + " (Z = " + Math.Round(coord, 2) + ")",
-                                      coord, null, false, SectionType.Z, ""));
+                                      coord, null, false, SectionType.Deck, ""));
             return true;
         }
 
@@ -293,9 +293,9 @@ namespace DALTEDOR.Model.PanelFinders
             selectionFilter.Add(UseSelection ? Selection.Items() : model.Elements.GetIds());
 
             double[] pureOrientationPlane = new[] { 1.0, 0.0, 0.0 };   // section X
-            if (sectionType == SectionType.Y)
+            if (sectionType == SectionType.Longitudinal)
                 pureOrientationPlane = new[] { 0.0, 1.0, 0.0 }; // section Y
-            if (sectionType == SectionType.Z)
+            if (sectionType == SectionType.Deck)
                 pureOrientationPlane = new[] { 0.0, 0.0, 1.0 }; // section Z
 
             foreach (var ent in ids)
@@ -309,7 +309,7 @@ namespace DALTEDOR.Model.PanelFinders
 
                 // Skips plates whose nodes do not share this axis coordinate within
                 // CoordinateTolerance.
-                if (!element.IsCoordinateConstant(sectionType, CoordinateTolerance))
+                if (!element.IsCoordinateConstant((Axis)sectionType, CoordinateTolerance))
                     continue;
 
                 double[] normale = element.GetNormal();
@@ -392,15 +392,15 @@ namespace DALTEDOR.Model.PanelFinders
             // get x sections
             List<int> countXByCoord = new List<int>();
             // All three coordinate scans run before any section is added.
-            var xCoords = GetSectionCoordinates(model, SectionType.X, ref countXByCoord);
+            var xCoords = GetSectionCoordinates(model, SectionType.Frame, ref countXByCoord);
 
             // get y sections
             List<int> countYByCoord = new List<int>();
-            var yCoords = GetSectionCoordinates(model, SectionType.Y, ref countYByCoord);
+            var yCoords = GetSectionCoordinates(model, SectionType.Longitudinal, ref countYByCoord);
 
             // get z sections
             List<int> countZByCoord = new List<int>();
-            var zCoords = GetSectionCoordinates(model, SectionType.Z, ref countZByCoord);
+            var zCoords = GetSectionCoordinates(model, SectionType.Deck, ref countZByCoord);
 
             progress?.SetTaskName("Search sections X");
 
@@ -602,7 +602,7 @@ namespace DALTEDOR.Model.PanelFinders
                         firstRun = false;
                         int[] neighboorsIds = model.GetElementsByNodesByTopology(
                                                                 model.GetCornerNodesByElements(customSectionsGroupsIds),
-                                                                DaltedorElementTopology.Quad4Membrane)
+                                                                DaltedorElementTopology.Plane)
                                                                    .Where(elementId => customSectionsGroupsIds.Contains(elementId) == false).ToArray(); // elements at a distance 0 from selection
 
                         // select only common from model groups by current group !!! wery important
@@ -688,7 +688,7 @@ namespace DALTEDOR.Model.PanelFinders
                         firstRun = false;
                         int[] neighboorsIds = model.GetElementsByNodesByTopology(
                                                           model.GetCornerNodesByElements(currentGroup),
-                                                          DaltedorElementTopology.Quad4Membrane)
+                                                          DaltedorElementTopology.Plane)
                                                           .Except(currentGroup)
                                                           .ToArray(); // elements at a distance 0 from selection
 

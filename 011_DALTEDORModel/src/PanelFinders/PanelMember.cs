@@ -10,11 +10,8 @@ using CommonInterfaces;
 using Entity;
 using ModelInterface.Elements;
 using System.Linq;
-using DALTEDOR.NetPrimitives.Extensions;
-using DALTEDOR.Collections.ExtendedTypes;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Xml.Linq;
-using SharedResources.Messages;
 using DALTEDOR.Entities.Items;
 using SharedResources;
 using System.Globalization;
@@ -241,7 +238,7 @@ namespace DALTEDOR.Model.PanelFinders
         }
         #endregion
 
-        public override EntityType EntityType => EntityType.PANEL_SUBELEMENT;
+        public override EntityType EntityType => EntityType.Plate;
 
         #region Thickness
 
@@ -769,19 +766,19 @@ namespace DALTEDOR.Model.PanelFinders
 
             switch (ParentSection.Type)
             {
-                case SectionType.YFormer:
+                case SectionType.Frame:
                     this.Title = str + " (Y = " + Math.Round(centerCoord[1], 2).ToString() + "; Z = " +
                                  Math.Round(centerCoord[2], 2).ToString() + ")";
                     break;
-                case SectionType.XFormer:
+                case SectionType.Longitudinal:
                     this.Title = str + " (X = " + Math.Round(centerCoord[0], 2) + "; Z = " +
                                  Math.Round(centerCoord[2], 2) + ")";
                     break;
-                case SectionType.XStringer:
+                case SectionType.Deck:
                     this.Title = str + " (X = " + Math.Round(centerCoord[0], 2) + "; Y = " +
                                  Math.Round(centerCoord[1], 2) + ")";
                     break;
-                case SectionType.Pillar:
+                case SectionType.Custom:
                     this.Title = str + " (X = " + Math.Round(centerCoord[0], 2) + "; Y = " +
                                  Math.Round(centerCoord[1], 2) + "; Z = " + Math.Round(centerCoord[2], 2) + ")";
                     break;

@@ -1,3 +1,4 @@
+using System;
 using ModelInterface;
 using ModelInterface.Node;
 using ModelInterface.Property;
@@ -109,6 +110,17 @@ public class PanelFinderBeamGirder : EntityIdTitle, IPanelFinderGirder
         EndNodeId = ids[ids.Count - 1];
     }
 
+    /// <summary>
+    /// Length is the straight distance between the end nodes, which must be set first.
+    /// </summary>
+    public void CalculateGirderParameters(IModel model)
+    {
+        INode? startNode = model.Nodes.GetById(StartNodeId);
+        INode? endNode = model.Nodes.GetById(EndNodeId);
+        if (startNode == null || endNode == null) return;
+        Length = System.Math.Sqrt(System.Math.Pow(endNode.X - startNode.X, 2) + System.Math.Pow(endNode.Y - startNode.Y, 2) + System.Math.Pow(endNode.Z - startNode.Z, 2));
+    }
+
     public void CorrectTitle(IModel model)
     {
         // A user title is never overwritten by the generated name.
@@ -180,7 +192,7 @@ public class PanelFinderBeamGirder : EntityIdTitle, IPanelFinderGirder
         return true;
     }
 
-    public double[] GetCenterCoord(IModel model) => model.GetNodesAverageCoordinate(Elements, MeshType.OriginalMesh);
+    public double[] GetCenterCoord(IModel model) => model.GetNodesAverageCoordinate(Elements, MeshType.Element);
 
     public void UpdateElements(IModel model, ref bool isChanged, IPanelFinderSettings settings)
     {

@@ -43,7 +43,7 @@ namespace DALTEDOR.Model.PanelFindersNew
     /// <summary>
     /// The dummy kind is always PanelFinderGirder, so this always yields Resources.PF_Stiffener.
     /// </summary>
-    public override string EntityTypeDescription => (StiffenerOrGirderDummy == PanelFinderStiffenerOrGirder.PanelFinderStiffener) ? Resources.PF_Girder : Resources.PF_Stiffener;
+    public override string EntityTypeDescription => (StiffenerOrGirderDummy == PanelFinderStiffenerOrGirder.Girder) ? Resources.PF_Girder : Resources.PF_Stiffener;
 
     public float? LengthUser
     {
@@ -197,9 +197,9 @@ namespace DALTEDOR.Model.PanelFindersNew
     /// <summary>
     /// A recognized girder is reported as bulb, and anything else as beam.
     /// </summary>
-    public PanelFinderStiffenerSubType StiffenerSubType => StiffenerOrGirderRecognized == PanelFinderStiffenerOrGirder.PanelFinderGirder ? PanelFinderStiffenerSubType.panelFinderBulb : PanelFinderStiffenerSubType.panelFinderBeam;
+    public PanelFinderStiffenerSubType StiffenerSubType => StiffenerOrGirderRecognized == PanelFinderStiffenerOrGirder.Girder ? PanelFinderStiffenerSubType.BeamGirder : PanelFinderStiffenerSubType.BeamStiffener;
 
-    public PanelFinderStiffenerOrGirder StiffenerOrGirderDummy => PanelFinderStiffenerOrGirder.PanelFinderGirder;
+    public PanelFinderStiffenerOrGirder StiffenerOrGirderDummy => PanelFinderStiffenerOrGirder.Girder;
 
     public PanelFinderStiffenerOrGirder StiffenerOrGirderRecognized { get; set; }
 
@@ -400,7 +400,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
     public double[] GetCenterCoord(IModel model)
     {
-      return model.GetNodesAverageCoordinate(Elements, MeshType.ModeShapes);
+      return model.GetNodesAverageCoordinate(Elements, MeshType.Element);
     }
 
     public string GetCenterCoordindateDescription(IModel model)
@@ -707,7 +707,7 @@ namespace DALTEDOR.Model.PanelFindersNew
       {
         throw new ExceptionCalculationError($"{plate.IdTitle} from section {plate.OwnerSection.IdTitle} does not have elements");
       }
-      var idsRelated = RecognitionMethods.GetOnlyConnectedEntities(model, ElementsIds, MeshType.ModeShapes, new HashSet<int>(plate.ElementsIds)).ToList();
+      var idsRelated = RecognitionMethods.GetOnlyConnectedEntities(model, ElementsIds, MeshType.Element, new HashSet<int>(plate.ElementsIds)).ToList();
 
       return idsRelated;
     }
@@ -753,7 +753,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
       // Because the dummy kind is fixed to girder, the automatic title always starts with
       // "Stiffener".
-      var text = StiffenerOrGirderDummy == PanelFinderStiffenerOrGirder.PanelFinderGirder ? "Stiffener" : "Girder";
+      var text = StiffenerOrGirderDummy == PanelFinderStiffenerOrGirder.Girder ? "Stiffener" : "Girder";
       Title = $"{text} {OwnerSection.Id}.{OwnerPanel.Id}.{Id}";
 
       if (includeCenterCoordinate)

@@ -222,8 +222,8 @@ namespace DALTEDOR.Model.PanelFindersNew
                         stiffenerLine.Points.Add(lineNodeA[j + 1].Xyz);
                         stiffenerLine.Points.Add(lineNodeB[j + 1].Xyz);
                         stiffenerLine.Points.Add(lineNodeB[j].Xyz);
-                        stiffenerLine.Type = DrawEntityType.Quad;
-                        stiffenerLine.Color = FemColor.Fuchsia;
+                        stiffenerLine.Type = DrawEntityType.Quad4;
+                        stiffenerLine.Color = FemColor.Purple;
                         dummyStiffenersDraws.Add(stiffenerLine);
 
                     }
@@ -260,7 +260,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                     // next to a panel line node can end a dummy stiffener.
                     switch (borderNodeType)
                     {
-                        case PanelFinderBorderType.PlateInPanel:
+                        case PanelFinderBorderType.ThicknessBorder:
                             break;
                         default:
                             dummyStiffenerEndNodeIds.Add(borderNode);
@@ -485,7 +485,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             // not analysed again.
             var platesElementsSet = new HashSet<int>(Plates.SelectMany(plate => plate.ElementsIds));
             var notAddedPlateElements = ElementsIds
-                .Where(t => !platesElementsSet.Contains(t) && model.Elements.GetById(t)?.DaltedorTopology == DaltedorElementTopology.Surface)
+                .Where(t => !platesElementsSet.Contains(t) && model.Elements.GetById(t)?.DaltedorTopology == DaltedorElementTopology.Plane)
                 .ToList();
             if (notAddedPlateElements.Count == 0)
             {
@@ -711,7 +711,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                         : 0;
 
                     var candidateEndNodesSet = new HashSet<int>(RecognitionMethods.GetLineElementSetStartEndNode(model, stiffenerCandidate));
-                    var attachedGroupElements = RecognitionMethods.GetOnlyConnectedEntities(model, stiffenerCandidate, MeshType._2DMesh, allGirdersEdgeIds);
+                    var attachedGroupElements = RecognitionMethods.GetOnlyConnectedEntities(model, stiffenerCandidate, MeshType.Element, allGirdersEdgeIds);
                     var attachedElements = attachedGroupElements.Where(elementId => !model.Elements.GetById(elementId).GetCornerNodesIds()
                         .Intersect(candidateEndNodesSet).Any()).ToArray();
 
@@ -1177,28 +1177,28 @@ namespace DALTEDOR.Model.PanelFindersNew
                     if (indexA == -1)
                     {
                         borders[nodeA].Add(nodeB);
-                        borderTypes[nodeA].Add(PanelFinderBorderType.Dummy);
+                        borderTypes[nodeA].Add(PanelFinderBorderType.BeamBorder);
                     }
                     else
                     {
                         // An existing border of type Exiting or BeamMemberDummy keeps its type.
                         // Every other existing border on the dummy line is retyped to Dummy.
-                        if (borderTypes[nodeA][indexA] != PanelFinderBorderType.Exiting &&
-                            borderTypes[nodeA][indexA] != PanelFinderBorderType.BeamMemberDummy)
-                            borderTypes[nodeA][indexA] = PanelFinderBorderType.Dummy;
+                        if (borderTypes[nodeA][indexA] != PanelFinderBorderType.PredefinedGirderBorder &&
+                            borderTypes[nodeA][indexA] != PanelFinderBorderType.BeamBorder)
+                            borderTypes[nodeA][indexA] = PanelFinderBorderType.BeamBorder;
                     }
 
                     var indexB = borders[nodeB].IndexOf(nodeA);
                     if (indexB == -1)
                     {
                         borders[nodeB].Add(nodeA);
-                        borderTypes[nodeB].Add(PanelFinderBorderType.Dummy);
+                        borderTypes[nodeB].Add(PanelFinderBorderType.BeamBorder);
                     }
                     else
                     {
-                        if (borderTypes[nodeB][indexB] != PanelFinderBorderType.Exiting &&
-                            borderTypes[nodeB][indexB] != PanelFinderBorderType.BeamMemberDummy)
-                            borderTypes[nodeB][indexB] = PanelFinderBorderType.Dummy;
+                        if (borderTypes[nodeB][indexB] != PanelFinderBorderType.PredefinedGirderBorder &&
+                            borderTypes[nodeB][indexB] != PanelFinderBorderType.BeamBorder)
+                            borderTypes[nodeB][indexB] = PanelFinderBorderType.BeamBorder;
                     }
                 }           
             }

@@ -5,13 +5,10 @@ using System.Linq;
 using System.Text;
 using ModelInterface;
 using ModelInterface.Elements;
-using ModelInterface.EquationReader.Functions.Planar.Curves;
 using ModelInterface.Node;
 using ModelInterface.Property;
-using ModelInterface.Section;
 using ModelInterface.Material;
 using ModelInterface.Stiffened_Panel_Finder;
-using DALTEDOR.Model.Analysis;
 using DALTEDOR.Model.Recognition;
 using SharedResources;
 using SharedResources.Properties;
@@ -327,7 +324,7 @@ namespace DALTEDOR.Model.PanelFindersNew
         /// <summary>
         /// Тип сущности
         /// </summary>
-        public override EntityType EntityType => EntityType.PlatePF;
+        public override EntityType EntityType => EntityType.Plate;
 
         /// <summary>
         /// Исходная изотропная толщина
@@ -1398,7 +1395,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
         public double[] GetCenterCoord(IModel model)
         {
-            return model.GetNodesAverageCoordinate(ElementsIds, MeshType.Femap);
+            return model.GetNodesAverageCoordinate(ElementsIds, MeshType.Element);
         }
 
         /// <summary>
@@ -1410,22 +1407,22 @@ namespace DALTEDOR.Model.PanelFindersNew
             // Sections of other types keep the title without coordinates.
             switch (OwnerSection?.Type)
             {
-                case SectionType.Bulkhead:
+                case SectionType.Frame:
                     {
                         Title = $"{Title} (Y = {coord[1].Round(2)}; Z = {coord[2].Round(2)})";
                         break;
                     }
-                case SectionType.Deck:
+                case SectionType.Longitudinal:
                     {
                         Title = $"{Title} (X = {coord[0].Round(2)}; Z = {coord[2].Round(2)})";
                         break;
                     }
-                case SectionType.Platform:
+                case SectionType.Deck:
                     {
                         Title = $"{Title} (X = {coord[0].Round(2)}; Y= {coord[1].Round(2)})";
                         break;
                     }
-                case SectionType.Rack:
+                case SectionType.Custom:
                     {
                         Title = $"{Title} [{coord[0].Round(2)}; {coord[1].Round(2)}; {coord[2].Round(2)}]";
                         break;

@@ -131,6 +131,17 @@ namespace DALTEDOR.Model.PanelFindersNew
             }
         }
 
+        /// <summary>
+        /// Length is the straight distance between the end nodes, which must be set first.
+        /// </summary>
+        public void CalculateGirderParameters(IModel model)
+        {
+            INode startNode = model.Nodes.GetById(StartNodeId);
+            INode endNode = model.Nodes.GetById(EndNodeId);
+            if (startNode == null || endNode == null) return;
+            Length = Math.Sqrt(Math.Pow(endNode.X - startNode.X, 2) + Math.Pow(endNode.Y - startNode.Y, 2) + Math.Pow(endNode.Z - startNode.Z, 2));
+        }
+
         public void CorrectTitle(IModel model)
         {
             // A user-chosen title is kept; only automatic titles are rebuilt, e.g. section 2,

@@ -172,7 +172,7 @@ namespace DALTEDOR.Model.PanelFindersNew
         /// <summary>
         /// Подтип нашивки подкрепления
         /// </summary>
-        public PanelFinderStiffenerSubType StiffenerSubType => StiffenerOrGirderRecognized == PanelFinderStiffenerOrGirder.Stiffener ? PanelFinderStiffenerSubType.Web : PanelFinderStiffenerSubType.Flange;
+        public PanelFinderStiffenerSubType StiffenerSubType => StiffenerOrGirderRecognized == PanelFinderStiffenerOrGirder.Stiffener ? PanelFinderStiffenerSubType.PlateStiffener : PanelFinderStiffenerSubType.PlateGirder;
 
         /// <summary>
         /// Заглушка - всегда Стрингер
@@ -279,7 +279,7 @@ namespace DALTEDOR.Model.PanelFindersNew
         public void CalculateFirstLastNodeId(IModel model)
         {
             HashSet<int> localElements = new HashSet<int>(ElementsIds);
-            List<PanelEdge> edges = PanelFinderRecognitionMethods.GetAllEdges(model, localElements);
+            List<PanelEdge> edges = PanelFinderRecognitionMethods.GetAllEdges(model, localElements, 3);
             HashSet<int> panelNodesLocal = new HashSet<int>(model.GetCornerNodesByElements(OwnerPanel.ElementsIds));
 
             // Keep only the edges whose every node is a corner node of the owner panel's elements.

@@ -11,8 +11,6 @@ using ModelInterface.Stiffened_Panel_Finder;
 using Entity.Props;
 using SharedResources;
 using DALTEDOR.Model;
-using DALTEDOR.Model.Elements;
-using DALTEDOR.Model.Properties;
 using DALTEDOR.Model.Recognition;
 using DALTEDOR.Model.Selection;
 
@@ -30,7 +28,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 				IElement element = model.Elements.GetById(id);
 				if (element == null) continue;
 
-				if (element.Property.Type == FemPropertyType.PSHELL || element.Property.Type == FemPropertyType.PSHELL_2P) panelElementsIds.Add(element.Id);
+				if (element.Property.Type == FemPropertyType.Plate || element.Property.Type == FemPropertyType.Laminate) panelElementsIds.Add(element.Id);
 			}
 
 			// When no shell plate is selected, borders and borderTypes keep their incoming values,
@@ -69,11 +67,11 @@ namespace DALTEDOR.Model.PanelFindersNew
 					{
 						// An edge shared with a girder element is recorded as a Girder border and
 						// no angle, thickness or property test is run for it.
-						if (CheckPredefinedBorder(model, borders, borderTypes, girderIds, id2, id1, PanelFinderBorderType.Girder)) continue;
+						if (CheckPredefinedBorder(model, borders, borderTypes, girderIds, id2, id1, PanelFinderBorderType.PredefinedGirderBorder)) continue;
 					}
 					else if (cornerNodesOfStiffener.Contains(id2) && cornerNodesOfStiffener.Contains(id1))
 					{
-						if (CheckPredefinedBorder(model, borders, borderTypes, stiffenerIds, id2, id1, PanelFinderBorderType.Stiffener)) continue;
+						if (CheckPredefinedBorder(model, borders, borderTypes, stiffenerIds, id2, id1, PanelFinderBorderType.BeamBorder)) continue;
 					}
 
 					FindBordersForTwoNodesCustomType(model, borders, borderTypes, girderIds, e, id2, id1, userSelectionSet, sectionElementsSet, splitPlateIfDifferentThickness, splitPlateIfDifferentPropertyIds, maximumAngleBetweenInclinedSections);
@@ -114,7 +112,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 					// type through SetBorder's priority rule.
 					if (line?.Property is ILineProperty || line?.Property is FemLinePlotOnly)
 					{
-						SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.Stiffener);
+						SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.BeamBorder);
 						continue;
 					}
 
@@ -128,7 +126,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 						// degrees make a border, while 10 or 170 do not.
 						if ((planeNormalAngle >= maximumAngleBetweenInclinedSections) && (planeNormalAngle <= (180 - maximumAngleBetweenInclinedSections)))
 						{
-							SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.BorderAngle);
+							SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.PlateBorder);
 							continue;
 						}
 					}
@@ -140,7 +138,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 					var angle = Vector.AngleBetweenVectorsInDegrees(sectionNormal, connectedPlate.GetNormal());
 					if ((angle >= maximumAngleBetweenInclinedSections) && (angle <= (180 - maximumAngleBetweenInclinedSections)))
 					{
-						SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.BorderAngle);
+						SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.PlateBorder);
 						continue;
 					}
 
@@ -149,7 +147,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 					// outside the section, so the edge is an outer border of the section.
 					if (secondSectionElementIds.Length == 1)
 					{
-						SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.Common);
+						SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.FreeEdge);
 						continue;
 					}
 
@@ -168,16 +166,16 @@ namespace DALTEDOR.Model.PanelFindersNew
 						// thicknesses are equal, so one edge never gets both types.
 						if (splitPlateIfDifferentThickness && leftPlateThickness.IsNotEqual(rightPlateThickness))
 						{
-							SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.DifferentThickness);
+							SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.ThicknessBorder);
 						}
 						else if (splitPlateIfDifferentPropertyIds && (element.Property.Id != rightPlate.Property.Id) && leftPlateThickness.IsEqual(rightPlateThickness))
 						{
-							SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.DifferentPropertyId);
+							SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.DifferentPropertyBorder);
 						}
 					}
 					else
 					{
-						SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.BorderAngle);
+						SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.PlateBorder);
 					}
 				}
 			}
@@ -190,7 +188,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 					return;
 				}
 
-				SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.Common);
+				SetBorder(borders, borderTypes, nodeId2, nodeId1, PanelFinderBorderType.FreeEdge);
 			}
 		}
 
@@ -212,9 +210,9 @@ namespace DALTEDOR.Model.PanelFindersNew
 				//Опрделение границы между секциями по углу между плоскостями или по разнице номера свойства имеет более высокий приоритет
 				var currentBorderType = borderTypes[nodeId2][index];
 
-				if (currentBorderType == PanelFinderBorderType.Common || borderType == PanelFinderBorderType.BorderAngle)
+				if (currentBorderType == PanelFinderBorderType.FreeEdge || borderType == PanelFinderBorderType.PlateBorder)
 				{
-					if (currentBorderType != PanelFinderBorderType.Girder)
+					if (currentBorderType != PanelFinderBorderType.PredefinedGirderBorder)
 					{
 						borderTypes[nodeId2][index] = borderType;
 					}	
@@ -232,9 +230,9 @@ namespace DALTEDOR.Model.PanelFindersNew
 				//Опрделение границы между секциями по углу между плоскостями или по разнице номера свойства имеет более высокий приоритет
 				var currentBorderType = borderTypes[nodeId1][index];
 
-				if (currentBorderType == PanelFinderBorderType.Common || borderType == PanelFinderBorderType.BorderAngle)
+				if (currentBorderType == PanelFinderBorderType.FreeEdge || borderType == PanelFinderBorderType.PlateBorder)
 				{
-					if (currentBorderType != PanelFinderBorderType.Girder)
+					if (currentBorderType != PanelFinderBorderType.PredefinedGirderBorder)
 					{
 						borderTypes[nodeId1][index] = borderType;
 					}
@@ -246,9 +244,9 @@ namespace DALTEDOR.Model.PanelFindersNew
 			out List<PanelFinderBorderType>[] borderTypes, IPanelFinderSection section, HashSet<int> userSelectionSet,
 			IRecognitionTools recognitionTools)
 		{
-			ISelectionRule selectionRule = new SelectionRule(model, recognitionTools, MeshType._3d);
+			ISelectionRule selectionRule = new SelectionRule(model, recognitionTools, MeshType.Element);
 			var sectionElementIds = section.GetSectionElementIds(model, recognitionTools, panelFinderSettings.CoordinateTolerance,
-				panelFinderSettings.MaximumAngleBetweenFlatSections, model.GetElementsByResultType(ResultElementType.PANEL_LAYER).ToHashSet());
+				panelFinderSettings.MaximumAngleBetweenFlatSections, model.GetElementsByResultType(ResultElementType.Solid).ToHashSet());
 			selectionRule.AddElements(sectionElementIds);
 			if (panelFinderSettings.UseSelection)
 			{
@@ -284,7 +282,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 		{
 			for (int i = 0; i < extraBorders.BordersGroups.Count; i++)
 			{
-				if (extraBorders.BordersGroupsTypes[i] == PanelFinderBorderType.NotDefined) continue;
+				if (extraBorders.BordersGroupsTypes[i] == PanelFinderBorderType.FreeEdge) continue;
 
 				// Groups with fewer than two nodes add nothing, since the loop needs a next node.
 				for (int j = 0; j <= extraBorders.BordersGroups[i].Count() - 2; j++)
@@ -303,7 +301,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
 		public static int[] GetAttachedNodes(IModel model, List<int> attachedNodesTo, IRecognitionTools recognitionTools)
 		{
-			var selectionRule = new SelectionRule(model, recognitionTools, MeshType._0d);
+			var selectionRule = new SelectionRule(model, recognitionTools, MeshType.Node);
 			selectionRule.AddNodes(attachedNodesTo.ToArray());
 			selectionRule.AddCondition(new ConditionAddAttached(model));
 			int[] nodeIds = selectionRule.Items();
@@ -321,7 +319,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 			var elementsFilter = new HashSet<int>(inputElements);
 			var edges = new List<PanelEdge>();
 			var outlineEdges = new HashSet<int>(RecognitionMethods.GetOutlineFreeEdges(model, inputElements));
-			var connectedNodesGroupsCommonEdgeLineElement = RecognitionMethods.GetConnectedNodesGroups(model, outlineEdges, elementsFilter);
+			var connectedNodesGroupsCommonEdgeLineElement = RecognitionMethods.GetConnectedNodesGroups(model, outlineEdges, elementsFilter, true);
 			foreach (var connectedNodesGroup in connectedNodesGroupsCommonEdgeLineElement)
 			{
 				if (connectedNodesGroup.Length < 2) continue;
@@ -648,7 +646,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 			for (int i = 0; i < allGirders.Length; i++)
 			{
 				var otherStiffener = allGirders[i];
-				if (otherStiffener.StiffenerOrGirderRecognized == PanelFinderStiffenerOrGirder.Frame) continue;
+				if (otherStiffener.StiffenerOrGirderRecognized == PanelFinderStiffenerOrGirder.Girder) continue;
 				if (stiffener.Id == otherStiffener.Id) continue;
 				var otherSnNodes = girdersNodes[i];
 				if (otherSnNodes.Contains(stiffener.StartNodeId) || otherSnNodes.Contains(stiffener.EndNodeId))

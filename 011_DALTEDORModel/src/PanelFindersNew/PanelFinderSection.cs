@@ -52,7 +52,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             set => base.Title = value;
         }
 
-        public override EntityType EntityType => EntityType.Section;
+        public override EntityType EntityType => EntityType.NewPanelFinder;
         
         public override string EntityTypeDescription => Resources.Report_Section;
         
@@ -122,9 +122,9 @@ namespace DALTEDOR.Model.PanelFindersNew
             // index 2 * (int)Type and 2 * (int)Type + 1. For example, a Type value of 1 sets
             // indexes 2 and 3. The band is inclusive: Coordinate 10 with tolerance 0.5 keeps
             // elements whose coordinate lies in [9.5, 10.5].
-            condition.Operations[2 * (int)this.Type] = ComparisonOperation.GE;
+            condition.Operations[2 * (int)this.Type] = ComparisonOperation.MoreEqual;
             condition.OperationValues[2 * (int)this.Type] = this.Coordinate - coordinateTolerance;
-            condition.Operations[2 * (int)this.Type + 1] = ComparisonOperation.LE;
+            condition.Operations[2 * (int)this.Type + 1] = ComparisonOperation.LessEqual;
             condition.OperationValues[2 * (int)this.Type + 1] = this.Coordinate + coordinateTolerance;
 
             selection.AddCondition(condition);
@@ -143,12 +143,12 @@ namespace DALTEDOR.Model.PanelFindersNew
             // The normal is the section axis scaled by Coordinate. Only its direction matters to
             // the angle computed below.
             var normal = new double[] { this.Coordinate, 0, 0 };
-            if (this.Type == SectionType.XZ)
+            if (this.Type == SectionType.Longitudinal)
             {
                 normal = new double[] { 0, this.Coordinate, 0 };
             }
 
-            if (this.Type == SectionType.XY)
+            if (this.Type == SectionType.Deck)
             {
                 normal = new double[] { 0, 0, this.Coordinate };
             }
@@ -332,11 +332,11 @@ namespace DALTEDOR.Model.PanelFindersNew
             }
 
             Context.Get().FemApplication()
-                .ApplyView((int)AnalysisTools.ViewType.Axonometric, LegendModeNew.InfinityOrFreeRedBlueColorMap);
+                .ApplyView((int)AnalysisTools.ViewType.Axonometric, LegendModeNew.UserDefined);
             // Panels open a new view. The other plots draw with NewOnCurrent into the view that is
             // current.
             Context.Get().FemApplication().PlotElementGroups((int)FemView.New, "Plates Dimensions",
-                "Assembly Plot", ids.ToArray(), colors.ToArray());
+                "Assembly Plot", ids.ToArray(), colors.ToArray(), true);
         }
 
         public void PlotAllPlates(IModel model)
@@ -355,9 +355,9 @@ namespace DALTEDOR.Model.PanelFindersNew
             }
 
             Context.Get().FemApplication()
-                .ApplyView((int)AnalysisTools.ViewType.Axonometric, LegendModeNew.InfinityOrFreeRedBlueColorMap);
+                .ApplyView((int)AnalysisTools.ViewType.Axonometric, LegendModeNew.UserDefined);
             Context.Get().FemApplication().PlotElementGroups((int)FemView.NewOnCurrent, "Plates Dimensions",
-                "Assembly Plot", ids.ToArray(), colors.ToArray());
+                "Assembly Plot", ids.ToArray(), colors.ToArray(), true);
         }
 
         public void ClearAllPanelsItems()
@@ -390,9 +390,9 @@ namespace DALTEDOR.Model.PanelFindersNew
             }
 
             Context.Get().FemApplication()
-                .ApplyView((int)AnalysisTools.ViewType.Axonometric, LegendModeNew.InfinityOrFreeRedBlueColorMap);
+                .ApplyView((int)AnalysisTools.ViewType.Axonometric, LegendModeNew.UserDefined);
             Context.Get().FemApplication().PlotElementGroups((int)FemView.NewOnCurrent, "Plates Dimensions",
-                "Assembly Plot", ids.ToArray(), colors.ToArray());
+                "Assembly Plot", ids.ToArray(), colors.ToArray(), true);
         }
 
         public void PlotAllStiffeners(IModel model)
@@ -411,9 +411,9 @@ namespace DALTEDOR.Model.PanelFindersNew
             }
 
             Context.Get().FemApplication()
-                .ApplyView((int)AnalysisTools.ViewType.Axonometric, LegendModeNew.InfinityOrFreeRedBlueColorMap);
+                .ApplyView((int)AnalysisTools.ViewType.Axonometric, LegendModeNew.UserDefined);
             Context.Get().FemApplication().PlotElementGroups((int)FemView.NewOnCurrent, "Plates Dimensions",
-                "Assembly Plot", ids.ToArray(), colors.ToArray());
+                "Assembly Plot", ids.ToArray(), colors.ToArray(), true);
         }
 
         public void ReanalyzeCurrentPanels(IModel model, IPanelFinderSettings panelFinderSettings,
@@ -504,9 +504,9 @@ namespace DALTEDOR.Model.PanelFindersNew
 
             switch (Type)
             {
-                case SectionType.XY:
-                case SectionType.XZ:
-                case SectionType.YZ:
+                case SectionType.Deck:
+                case SectionType.Longitudinal:
+                case SectionType.Frame:
                     this.Title = newTitle;
                     break;
                 case SectionType.Custom:
@@ -521,11 +521,11 @@ namespace DALTEDOR.Model.PanelFindersNew
         {
             switch (sectionType)
             {
-                case SectionType.YZ:
+                case SectionType.Frame:
                     return Resources.X;
-                case SectionType.XZ:
+                case SectionType.Longitudinal:
                     return Resources.Y;
-                case SectionType.XY:
+                case SectionType.Deck:
                     return Resources.Z;
                 case SectionType.Custom:
                     return Resources.Custom;

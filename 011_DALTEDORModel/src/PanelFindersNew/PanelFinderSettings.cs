@@ -71,8 +71,8 @@ namespace DALTEDOR.Model.PanelFindersNew
         public PanelFinderSettings(ISelectionRule selection)
         {
             Selection = selection.Clone();
-            PredefinedGirders = new SelectionRule(Selection.Model, Selection.RecognitionTools, MeshType.OriginalMesh);
-            PredefinedStiffeners = new SelectionRule(Selection.Model, Selection.RecognitionTools, MeshType.OriginalMesh);
+            PredefinedGirders = new SelectionRule(Selection.Model, Selection.RecognitionTools, MeshType.Element);
+            PredefinedStiffeners = new SelectionRule(Selection.Model, Selection.RecognitionTools, MeshType.Element);
         }
 
         public IPanelFinderSettings Clone()

@@ -61,14 +61,14 @@ namespace DALTEDOR.Model.PanelFindersNew
 
             // The view is switched to translucent colors before plotting so that the stiffener and
             // girder colors show through the plates.
-            Context.Get().FemApplication().ApplyView(2, LegendModeNew.TranslucentColors);
+            Context.Get().FemApplication().ApplyView(2, LegendModeNew.UserDefined);
             var labelPlotter = new LabelPlotter(model);
             var resultPlot = labelPlotter.Plot(dataToPlot.ToArray(), elementIds.ToArray(), new[] { "Stiffener", "Girder" }, true);
             // An element can come from a plate and a stiffener, or from two entities, so
             // duplicates are removed before the ids are passed to the group.
             var allElementIdsArray = allElementIds.Distinct().ToArray();
 
-            if (includePanlsIds) Context.Get().FemApplication().AddEntitiesToGroup(MeshType.ShellMesh, allElementIdsArray, false);
+            if (includePanlsIds) Context.Get().FemApplication().AddEntitiesToGroup(MeshType.Element, allElementIdsArray, false);
 
             Context.Get().FemApplication().DisplayLegend(false);
             var result = ResultWithErrorMsg.Create(true, resultPlot.ErrorMessage);
@@ -89,7 +89,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
             switch (labelType)
             {
-                case PlatesLabelType.CornerNodesCount:
+                case PlatesLabelType.CornerNumbers:
                     for (int i = 0; i < plates.Count; i++)
                     {
                         allTexts.Add(plates[i].CornerNodes.Count.ToString());
@@ -106,7 +106,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                     }
                     break;
 
-                case PlatesLabelType.Dimentions:
+                case PlatesLabelType.Dimensions:
                     for (int i = 0; i < plates.Count; i++)
                     {
                         allTexts.Add("[" + Math.Round(Convert.ToDouble(plates[i].Length), 2) + ";" + Math.Round(Convert.ToDouble(plates[i].Width), 2) + "]");
@@ -157,7 +157,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
             // Report plots keep the caller's view. Only interactive plots switch to the
             // translucent view.
-            if (!isFromReport) Context.Get().FemApplication().ApplyView(12, LegendModeNew.TranslucentColors);
+            if (!isFromReport) Context.Get().FemApplication().ApplyView(12, LegendModeNew.UserDefined);
             // Old labels are cleared only when new ones will be written. With None, any existing
             // text stays on screen.
             if (labelType != PlatesLabelType.None) Context.Get().FemApplication().DeleteText();
@@ -189,13 +189,13 @@ namespace DALTEDOR.Model.PanelFindersNew
 
             // Both dimension variants are handed off to a separate colored plot. Only
             // DimensionsWithWireframe turns the wireframe on.
-            if (labelType == PlatePlotType.DimensionsAndNodes || labelType == PlatePlotType.DimensionsWithWireframe)
+            if (labelType == PlatePlotType.LengthValues || labelType == PlatePlotType.WidthValues)
             {
-                return PlotDimensionWithColors(model, plates, labelType == PlatePlotType.DimensionsWithWireframe, showMessage);
+                return PlotDimensionWithColors(model, plates, labelType == PlatePlotType.WidthValues, showMessage);
             }
             else
             {
-                if (labelType == PlatePlotType.Dimensions)
+                if (labelType == PlatePlotType.ColorsAndDimensions)
                 {
                     for (int i = 0; i < plates.Count; i++)
                     {
@@ -209,7 +209,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                         }
                     }
                 }
-                else if (labelType == PlatePlotType.CornerNodesCount)
+                else if (labelType == PlatePlotType.ColorsAndCorners)
                 {
                     for (int i = 0; i < plates.Count; i++)
                     {
@@ -223,7 +223,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                         }
                     }
                 }
-                else if (labelType == PlatePlotType.Ids)
+                else if (labelType == PlatePlotType.ColorsAndIds)
                 {
                     for (int i = 0; i < plates.Count; i++)
                     {
@@ -240,7 +240,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                         }
                     }
                 }
-                else if (labelType == PlatePlotType.None)
+                else if (labelType == PlatePlotType.Colors)
                 {
                     for (int i = 0; i < plates.Count; i++)
                     {
@@ -253,12 +253,12 @@ namespace DALTEDOR.Model.PanelFindersNew
                     }
                 }
 
-                if (!isFromReport) Context.Get().FemApplication().ApplyView(12, LegendModeNew.TranslucentColors);
-                if (labelType != PlatePlotType.None) Context.Get().FemApplication().DeleteText();
+                if (!isFromReport) Context.Get().FemApplication().ApplyView(12, LegendModeNew.UserDefined);
+                if (labelType != PlatePlotType.Colors) Context.Get().FemApplication().DeleteText();
                 // Unlike the section overload, this plot is never brought to front, whatever the
                 // value of bringToFront.
                 Context.Get().FemApplication().PlotElementGroups(Convert.ToInt32(labelType + 100), "Plates", labelType.GetDescription(), allPlates.ToArray(), allData.ToArray(), false);
-                if (labelType != PlatePlotType.None) Context.Get().FemApplication().PutMultipleText(allTexts.ToArray(), allLabelDimesions.ToArray(), true, 1);
+                if (labelType != PlatePlotType.Colors) Context.Get().FemApplication().PutMultipleText(allTexts.ToArray(), allLabelDimesions.ToArray(), true, 1);
                 Context.Get().FemApplication().DisplayLegend(false);
                 Context.Get().FemApplication().BringToTop(!isFromReport);
 
@@ -294,7 +294,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
                 // All plates are colored first, as a report plot so the view is not changed, and
                 // then the quads are drawn over them.
-                PlotPlates(model, PlatePlotType.None, plates, true, false, false, false);
+                PlotPlates(model, PlatePlotType.Colors, plates, true, false, false, false);
 
                 var drawInfo = new List<DrawEntityInfo>();
                 // The corner lists are flat x,y,z triples, so the loop steps by 3. All four lists
@@ -303,8 +303,8 @@ namespace DALTEDOR.Model.PanelFindersNew
                 {
                     DrawEntityInfo point = new DrawEntityInfo()
                     {
-                        Type = DrawEntityType.Quad,
-                        Color = FEMInterface.Enums.FemColor.green1
+                        Type = DrawEntityType.Quad4,
+                        Color = FEMInterface.Enums.FemColor.Green
                     };
                     var p = new List<double[]>();
                     p.Add(new double[] { allCornersCoordinate1[i], allCornersCoordinate1[i + 1], allCornersCoordinate1[i + 2] });
@@ -349,7 +349,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             Vector.NormalizeVector(ref plateDirectionZ);
             var plateDirectionY = CFunctionsCurvesAndPoints.CrossProductVector3D(plateDirectionX, plateDirectionZ);
             var heightVector = new[] { maxThickness * plateDirectionZ[0], maxThickness * plateDirectionZ[1], maxThickness * plateDirectionZ[2] };
-            var plateCenter = model.GetCenterCoordinateByMinMaxBox(plate.ElementsIds, MeshType.ShellMesh);
+            var plateCenter = model.GetCenterCoordinateByMinMaxBox(plate.ElementsIds, MeshType.Element);
 
             if (plate.StiffenersAlongLength > 0)
                 FillCoordinatesAlongLength(plate, heightVector, plateDirectionY, corners1Xyz, corners2Xyz, corners3Xyz, corners4Xyz, plateCenter, plateDirectionX);

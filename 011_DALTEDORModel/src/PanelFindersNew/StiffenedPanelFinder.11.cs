@@ -1,7 +1,6 @@
 using Entity;
 using DALTEDOR.Model.Recognition;
 using ModelInterface;
-using ModelInterface.ElementType;
 using ModelInterface.Elements;
 using ModelInterface.Stiffened_Panel_Finder;
 using DALTEDOR.Collections.Collections.Entity;
@@ -10,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using ModelInterface.Classes;
 using ModelInterface.Entity_Comparer;
 using DALTEDOR.Collections.Collections;
 using DALTEDOR.ApplicationLevel;
@@ -23,9 +21,6 @@ namespace DALTEDOR.Model.PanelFindersNew
 {
 	public partial class StiffenedPanelFinder : EntityIdTitle, IStiffenedPanelFinder, IEntitiesByElementId
 	{
-		public IPanelFinderSettings PanelFinderSettings { get; set; }
-
-		private IModel Model { get; }
 
 		/// <summary>
 		/// Combine the selected plates that belong to one panel and are connected (together they belong to one panel)
@@ -209,7 +204,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 					AddRelatedEntities = true,
 					PopupFemApp = false
 				};
-				Context.Get().FemApplication().PreviewEntities(MeshType.Base, selectedPlate.ElementsIds, opt);
+				Context.Get().FemApplication().PreviewEntities(MeshType.Element, selectedPlate.ElementsIds, opt);
 				Context.Get().FemApplication().AutoscaleToGroup(selectedPlate.ElementsIds.ToArray());
 				// The user picks, in the FEM viewer, the elements that form the new part of the
 				// previewed plate.
@@ -273,8 +268,8 @@ namespace DALTEDOR.Model.PanelFindersNew
 			//we should exclude extraBorders that do not belong to the plate
 			for (int i = 0; i <= extraBorders.Count - 2; i++)
 			{
-				var nodeOneElementIds = model.GetElementsByNodes(extraBorders[i]).ToArray();
-				var nodeTwoElementIds = model.GetElementsByNodes(extraBorders[i + 1]).ToArray();
+				var nodeOneElementIds = model.GetElementsByNodes(extraBorders[i].GetArray()).ToArray();
+				var nodeTwoElementIds = model.GetElementsByNodes(extraBorders[i + 1].GetArray()).ToArray();
 				if (nodeOneElementIds.Length == 0 || nodeTwoElementIds.Length == 0)
 				{
 					continue;
@@ -305,8 +300,8 @@ namespace DALTEDOR.Model.PanelFindersNew
 							//neighbors to plateBorders found
 							neighbors[extraBorders[i]].Add(extraBorders[i + 1]);
 							neighbors[extraBorders[i + 1]].Add(extraBorders[i]);
-							neighborsbordertypes[extraBorders[i]].Add(PanelFinderBorderType.Real);
-							neighborsbordertypes[extraBorders[i + 1]].Add(PanelFinderBorderType.Real);
+							neighborsbordertypes[extraBorders[i]].Add(PanelFinderBorderType.PlateBorder);
+							neighborsbordertypes[extraBorders[i + 1]].Add(PanelFinderBorderType.PlateBorder);
 							changed = true;
 						}
 					}
@@ -316,8 +311,8 @@ namespace DALTEDOR.Model.PanelFindersNew
 					//neighbors to plateBorders found
 					neighbors[extraBorders[i]].Add(extraBorders[i + 1]);
 					neighbors[extraBorders[i + 1]].Add(extraBorders[i]);
-					neighborsbordertypes[extraBorders[i]].Add(PanelFinderBorderType.Real);
-					neighborsbordertypes[extraBorders[i + 1]].Add(PanelFinderBorderType.Real);
+					neighborsbordertypes[extraBorders[i]].Add(PanelFinderBorderType.PlateBorder);
+					neighborsbordertypes[extraBorders[i + 1]].Add(PanelFinderBorderType.PlateBorder);
 					changed = true;
 				}
 			}
@@ -469,7 +464,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 					PanelFinderRecognitionMethods.FindRelatedStiffenersPlates(model, panelFinderGirderStiffener);
 					panelFinderGirderStiffener.CalculateStiffenerParameters(model, false,
 						PanelFinderSettings.MaximumStiffenerStraightnessAngle);
-					panelFinderGirderStiffener.CorrectTitle(model);
+					panelFinderGirderStiffener.CorrectTitle(model, true);
 					stiffener.OwnerPanel.Stiffeners.Add(panelFinderGirderStiffener);
 				}
 
@@ -516,7 +511,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 					AddRelatedEntities = true,
 					PopupFemApp = false
 				};
-				Context.Get().FemApplication().PreviewEntities(MeshType.Base, selectedStiffener.ElementsIds, opt);
+				Context.Get().FemApplication().PreviewEntities(MeshType.Element, selectedStiffener.ElementsIds, opt);
 				Context.Get().FemApplication().AutoscaleToGroup(selectedStiffener.ElementsIds.ToArray());
 				int[] pickedElementIds = Context.Get().FemApplication()
 					.SelectElements(Resources.PF_PickElements_ForNewStiffener);
@@ -600,7 +595,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 					PanelFinderRecognitionMethods.FindRelatedStiffenersPlates(model, panelFinderGirderStiffener);
 					panelFinderGirderStiffener.CalculateStiffenerParameters(model, false,
 						PanelFinderSettings.MaximumStiffenerStraightnessAngle);
-					panelFinderGirderStiffener.CorrectTitle(model);
+					panelFinderGirderStiffener.CorrectTitle(model, true);
 					stiffener.OwnerPanel.Stiffeners.Add(panelFinderGirderStiffener);
 				}
 

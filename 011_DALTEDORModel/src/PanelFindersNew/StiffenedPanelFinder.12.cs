@@ -26,12 +26,12 @@ namespace DALTEDOR.Model.PanelFindersNew
 			{
 				var plate = selectedPlates[iPlates];
 
-				var previewOptions = new Entity.PreviewOptions { AddRelatedEntities = true, PopupFemApp = false };
+				var previewOptions = new global::Entity.PreviewOptions { AddRelatedEntities = true, PopupFemApp = false };
 				Context.Get().FemApplication()
-					.PreviewEntities(ModelInterface.MeshType.Elements, plate.ElementsIds, previewOptions);
+					.PreviewEntities(ModelInterface.MeshType.Element, plate.ElementsIds, previewOptions);
 				Context.Get().FemApplication().AutoscaleToGroup(plate.ElementsIds.ToArray());
 				var selectedNodes =
-					Context.Get().FemApplication().SelectSortedNodes(Properties.Resources.PF_PickBorderNodes);
+					Context.Get().FemApplication().SelectSortedNodes(SharedResources.Properties.Resources.PF_PickBorderNodes);
 				if (selectedNodes.Length != 0)
 				{
 					if (SplitPlateByBorders(model, plate, selectedNodes.ToList()))
@@ -49,7 +49,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 					// plate the user can go on to the next plate (OK) or stop (Cancel).
 					if (iPlates != selectedPlates.Count - 1) //If breaked in the last iteration - no error
 					{
-						if (DaltedorMessenger.DisplayQuestionMessage(Properties.Resources.PF_SplittingError, MessageBoxButtons.OKCancel) == DialogResult.Cancel)
+						if (DaltedorMessenger.DisplayQuestionMessage(SharedResources.Properties.Resources.PF_SplittingError, MessageBoxButtons.OKCancel) == DialogResult.Cancel)
 						{
 							break;
 						}
@@ -73,12 +73,12 @@ namespace DALTEDOR.Model.PanelFindersNew
 			{
 				var plate = selectedPlates[iPlates];
 
-				var previewOptions = new Entity.PreviewOptions { AddRelatedEntities = true, PopupFemApp = false };
+				var previewOptions = new global::Entity.PreviewOptions { AddRelatedEntities = true, PopupFemApp = false };
 				Context.Get().FemApplication()
-					.PreviewEntities(ModelInterface.MeshType.Elements, plate.ElementsIds, previewOptions);
+					.PreviewEntities(ModelInterface.MeshType.Element, plate.ElementsIds, previewOptions);
 				Context.Get().FemApplication().AutoscaleToGroup(plate.ElementsIds.ToArray());
 				var selectedNodes =
-					Context.Get().FemApplication().SelectSortedNodes(Properties.Resources.PF_PickBorderNodes);
+					Context.Get().FemApplication().SelectSortedNodes(SharedResources.Properties.Resources.PF_PickBorderNodes);
 				if (selectedNodes.Length != 0)
 				{
 					if (SplitExtraPlateByTwoNodes(model, plate, selectedNodes.ToList()))
@@ -91,7 +91,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 				{
 					if (iPlates != selectedPlates.Count - 1) //If breaked in the last iteration - no error
 					{
-						if (DaltedorMessenger.DisplayQuestionMessage(Properties.Resources.PF_SplittingError, MessageBoxButtons.OKCancel) == DialogResult.Cancel)
+						if (DaltedorMessenger.DisplayQuestionMessage(SharedResources.Properties.Resources.PF_SplittingError, MessageBoxButtons.OKCancel) == DialogResult.Cancel)
 						{
 							break;
 						}
@@ -117,12 +117,12 @@ namespace DALTEDOR.Model.PanelFindersNew
 				{
 					continue;
 				}
-				var previewOptions = new Entity.PreviewOptions { AddRelatedEntities = true, PopupFemApp = false };
+				var previewOptions = new global::Entity.PreviewOptions { AddRelatedEntities = true, PopupFemApp = false };
 				Context.Get().FemApplication()
-					.PreviewEntities(ModelInterface.MeshType.Elements, stiffener.ElementsIds, previewOptions);
+					.PreviewEntities(ModelInterface.MeshType.Element, stiffener.ElementsIds, previewOptions);
 				Context.Get().FemApplication().AutoscaleToGroup(stiffener.ElementsIds.ToArray());
 				var selectedNodes =
-					Context.Get().FemApplication().SelectSortedNodes(Properties.Resources.PF_PickBorderNodes);
+					Context.Get().FemApplication().SelectSortedNodes(SharedResources.Properties.Resources.PF_PickBorderNodes);
 				if (selectedNodes.Length != 0)
 				{
 					SplitStiffenerByNodes(model, stiffener, selectedNodes.ToList());
@@ -131,7 +131,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 				{
 					if (iStiffener != selectedStiffeners.Count - 1) //If breaked in the last iteration - no error
 					{
-						if (DaltedorMessenger.DisplayQuestionMessage(Properties.Resources.PF_SplittingError, MessageBoxButtons.OKCancel) == DialogResult.Cancel)
+						if (DaltedorMessenger.DisplayQuestionMessage(SharedResources.Properties.Resources.PF_SplittingError, MessageBoxButtons.OKCancel) == DialogResult.Cancel)
 						{
 							break;
 						}
@@ -166,7 +166,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 				while (true)
 				{
 					var count = path.Count;
-					var connected = new HashSet<int>(RecognitionMethods.GetOnlyConnectedEntities(model, path, ModelInterface.MeshType.Nodes, cornerNodeIds));
+					var connected = new HashSet<int>(RecognitionMethods.GetOnlyConnectedEntities(model, path, ModelInterface.MeshType.Node, cornerNodeIds));
 					if (connected.Count == 0)
 					{
 						break;
@@ -346,7 +346,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 			{
 				msg =
 					$"{countOfChanged} section(s) contain not existing elements or nodes and were updated. Please, check Panel Finder tool.";
-				Message.Msg.Errors(
+				SharedResources.Message.Msg.Errors(
 					$"{countOfChanged} section(s) contain not existing elements or nodes and were updated. Please, check Panel Finder tool.");
 			}
 		}
@@ -370,7 +370,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 			var intersection = panelEntitiesIds.Intersect(modelElemId).ToList();
 			if (intersection.Count != panelEntitiesIds.Count)
 			{
-				Message.Msg.Errors("Sections contain not existing elements. Please, check Stiffened Panel Finder tool.");
+				SharedResources.Message.Msg.Errors("Sections contain not existing elements. Please, check Stiffened Panel Finder tool.");
 			}
 		}
 

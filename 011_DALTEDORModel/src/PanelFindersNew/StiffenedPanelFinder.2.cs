@@ -64,16 +64,16 @@ namespace DALTEDOR.Model.PanelFindersNew
         void ConnectSectionsWithCustom(IModel model)
         {
             var recognitionElements = new HashSet<int>(GetElementsIDsWithoutSolids(model));
-            var solidElements = model.GetElementsByResultType(ResultElementType.Element_Solid, null).ToHashSet();
+            var solidElements = model.GetElementsByResultType(ResultElementType.Solid, null).ToHashSet();
 
             var flatSections = Sections
-                .Where(s => s.Type == SectionType.Flat)
+                .Where(s => s.Type == SectionType.Custom)
                 .Select(section => new SectionInfo(model, RecognitionTools, recognitionElements, section, PanelFinderSettings.CoordinateTolerance,
                     PanelFinderSettings.MaximumAngleBetweenFlatSections, solidElements))
                 .ToArray();
 
             var customSections = Sections
-                .Where(s => !(s.Type == SectionType.Flat))
+                .Where(s => !(s.Type == SectionType.Custom))
                 .Select(section => new SectionInfo(model, RecognitionTools, recognitionElements, section, PanelFinderSettings.CoordinateTolerance,
                     PanelFinderSettings.MaximumAngleBetweenFlatSections, solidElements))
                 .ToArray();
@@ -205,9 +205,9 @@ namespace DALTEDOR.Model.PanelFindersNew
                         sectionsToRemove.Add(relatedSection.Section.Id);
                     }
 
-                    var rule = new SelectionRule(model, RecognitionTools, MeshType.Daltedor);
+                    var rule = new SelectionRule(model, RecognitionTools, MeshType.Element);
                     rule.AddElements(elements.Distinct().ToArray(), false);
-                    var newSection = new PanelFinderSection(Sections.FollowingId, "", 0, rule, true, SectionType.Flat, "");
+                    var newSection = new PanelFinderSection(Sections.FollowingId, "", 0, rule, true, SectionType.Custom, "");
 
                     // Sections is changed only through the UI thread.
                     FEM.Context.Get().InvokeUi(() =>
@@ -231,8 +231,8 @@ namespace DALTEDOR.Model.PanelFindersNew
                 {
                     var visibleId = PanelFinderSettings.IsIdVisible ? $" {section.Id} " : " ";
 
-                    section.Title = section.Type == SectionType.Flat
-                        ? GetSectionDefaultTitle(SectionType.Flat) + visibleId + "(" + section.Selection.Title + ")"
+                    section.Title = section.Type == SectionType.Custom
+                        ? GetSectionDefaultTitle(SectionType.Custom) + visibleId + "(" + section.Selection.Title + ")"
                         : GetSectionDefaultTitle(section.Type) + visibleId + "(" + GetAxisDescription(section.Type) + " = " + section.Coordinate.Round(2) + ")";
                 }
             });
@@ -245,7 +245,7 @@ namespace DALTEDOR.Model.PanelFindersNew
         public bool FindAllSectionsByPlatesFirstly(IModel model, IProgressCallback progress, bool findCustomSections)
         {
             // Определяем, какие элементы анализировать.
-            ISelectionRule selectionRule = new SelectionRule(model, RecognitionTools, MeshType.Daltedor);
+            ISelectionRule selectionRule = new SelectionRule(model, RecognitionTools, MeshType.Element);
 
             // Работаем только с выбранными элементами.
             if (PanelFinderSettings.UseSelection)
@@ -261,14 +261,14 @@ namespace DALTEDOR.Model.PanelFindersNew
             }
 
             // Также пропускаем уже исключенные ранее пластины.
-            var condition = new ConditionPropertyType(model, ModelInterface.Selection.ConditionOperation.NotEqual, ModelInterface.Selection.PropertyFamilyType.PropertyFamilyExcludedPlate);
+            var condition = new ConditionPropertyType(model, ModelInterface.Selection.ConditionOperation.Exclude, ModelInterface.Selection.PropertyFamilyType.Family3D);
 
             // Plates already marked as excluded are left out of recognition.
             selectionRule.AddCondition(condition, false);
 
             // This temporary section exists only to split the chosen elements into plates. It is
             // never added to Sections.
-            var section = new PanelFinderSection(0, "", 0, selectionRule, true, SectionType.Flat, "");
+            var section = new PanelFinderSection(0, "", 0, selectionRule, true, SectionType.Custom, "");
             var panel = new PanelFinderPanel(selectionRule.Items().ToList(), section) { Id = section.Panels.FollowingId };
             panel.Title = "Panel " + panel.Id;
 
@@ -294,14 +294,14 @@ namespace DALTEDOR.Model.PanelFindersNew
             var newCreatedSections = new List<IPanelFinderSection>();
             foreach (var group in groups)
             {
-                var rule = new SelectionRule(model, RecognitionTools, MeshType.Daltedor);
+                var rule = new SelectionRule(model, RecognitionTools, MeshType.Element);
 
                 rule.AddElements(group.Select(e => e.Id).ToArray(), false);
 
                 var visibleId = PanelFinderSettings.IsIdVisible ? $" {sectionId} " : " ";
-                var title = GetSectionDefaultTitle(SectionType.Flat) + visibleId + "(" + rule.Title + ")";
+                var title = GetSectionDefaultTitle(SectionType.Custom) + visibleId + "(" + rule.Title + ")";
 
-                newCreatedSections.Add(new PanelFinderSection(sectionId, title, 0, rule, true, SectionType.Flat, ""));
+                newCreatedSections.Add(new PanelFinderSection(sectionId, title, 0, rule, true, SectionType.Custom, ""));
                 sectionId++;
             }
 
@@ -384,7 +384,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             var sectionsElementsSet = new HashSet<int>(GetElementIdsFromNotAnalyzedSections(model, GetAllSections()));
 
             // Only triangle elements are considered for inclined sections.
-            elements = model.GetElementsByTopology(DaltedorElementTopology.Triangle, elements.Where(id => !sectionsElementsSet.Contains(id))).ToArray();
+            elements = model.GetElementsByTopology(DaltedorElementTopology.Plane, elements.Where(id => !sectionsElementsSet.Contains(id))).ToArray();
 
             var groups = RecognitionMethods.GetElementsByPlanes(model.Elements.GetEntities(elements), PanelFinderSettings.MaximumAngleBetweenInclinedSections);
 

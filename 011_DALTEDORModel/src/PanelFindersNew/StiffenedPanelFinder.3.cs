@@ -76,7 +76,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                         currentNodesCount = currentGroup.Count;
                         // Connection search is limited to groupNodesHash, so growth stays inside
                         // this merged group plus its edge lines.
-                        List<int> connectedEntities = model.GetOnlyConnectedEntities(updatedCurrentGroupIds, MeshType.FacesOnly, groupNodesHash).ToList();
+                        List<int> connectedEntities = RecognitionMethods.GetOnlyConnectedEntities(model, updatedCurrentGroupIds, MeshType.Element, groupNodesHash).ToList();
                         updatedCurrentGroupIds = new List<int>();
 
                         foreach (int connectedEntityId in connectedEntities)
@@ -105,9 +105,9 @@ namespace DALTEDOR.Model.PanelFindersNew
                         SelectionRule sel = new SelectionRule(model, RecognitionTools);
                         sel.AddElements(famousConnectedEntities);
                         string idString = PanelFinderSettings.IsIdVisible ? $" {sectionIndex} " : " ";
-                        string groupTitle = $"{GetSectionDefaultTitle(SectionType.IncludedElements)}{idString}({sel.Title})";
+                        string groupTitle = $"{GetSectionDefaultTitle(SectionType.Custom)}{idString}({sel.Title})";
 
-                        newCreatedSections.Add(new PanelFinderSection(sectionIndex, groupTitle, 0d, sel, true, SectionType.IncludedElements, ""));
+                        newCreatedSections.Add(new PanelFinderSection(sectionIndex, groupTitle, 0d, sel, true, SectionType.Custom, ""));
                         sectionIndex++;
                     }
                     currentGroup.Clear();
@@ -157,7 +157,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                         currentElementsCount = groupElementsIds.Count;
                         // Growth is limited to the current plane group's ids, so pieces never run
                         // across planes.
-                        int[] connectedEntityIds = model.GetOnlyConnectedEntities(workingIterationIds, MeshType.FacesOnly, currentGroupIdsHash).ToArray();
+                        int[] connectedEntityIds = RecognitionMethods.GetOnlyConnectedEntities(model, workingIterationIds, MeshType.Element, currentGroupIdsHash).ToArray();
                         workingIterationIds = new List<int>();
 
                         foreach (int connectedEntityId in connectedEntityIds)
@@ -195,7 +195,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             bool actionsCount = true;
             List<IEnumerable<int>> groupsTupleHS =
                 groupsTuple.Select((Func<List<int>, IEnumerable<int>>)model.GetCornerNodesByElements).ToList();
-            var solidHashes = new HashSet<int>(model.GetElementsByTopology(DaltedorElementTopology.Solid));
+            var solidHashes = new HashSet<int>(model.GetElementsByTopology(DaltedorElementTopology.Volume));
 
             List<int[]> resultIndices = new List<int[]>();
 
@@ -310,7 +310,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                                     // count as nearly parallel, so flipped normals also match;
                                     // with a limit of 10 the accepted ranges are 0 to 10 and 170
                                     // to 180 degrees.
-                                    if (listElementSecond.Select(secondNormal => firstNormal.AngleBetweenVectorsInDegrees(secondNormal)).Any(angle => angle <= startAngle || angle >= endAngle))
+                                    if (listElementSecond.Select(secondNormal => Vector.AngleBetweenVectorsInDegrees(firstNormal, secondNormal)).Any(angle => angle <= startAngle || angle >= endAngle))
                                     {
                                         previousNumberOfGroups++;
                                         foundGroupToCombine = true;
@@ -420,7 +420,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             finalSelection.ExcludeElements(GetPredefinedStiffenerItems());
             // This condition drops solid family elements; it is the one step not shared with the
             // plate-only selection.
-            finalSelection.AddConditionByFamilyType(ConditionOperation.AND, PropertyFamilyType.Solid, false);
+            finalSelection.AddConditionByFamilyType(ConditionOperation.Reselect, PropertyFamilyType.Family3D, false);
 
             return finalSelection.Items();
         }

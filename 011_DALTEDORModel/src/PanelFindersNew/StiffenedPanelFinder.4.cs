@@ -7,19 +7,12 @@ using SharedResources.Properties;
 using DALTEDOR.ApplicationLevel;
 using DALTEDOR.Collections.Collections;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Collections.Collections.XML;
 using DALTEDOR.FEM;
 using DALTEDOR.Model.Selection;
 using ModelInterface;
 using ModelInterface.Entity_Comparer;
 using ModelInterface.Stiffened_Panel_Finder;
 using ModelInterface.Weld_Finder;
-using DALTEDOR.FEM.Enumerators;
-using DALTEDOR.Model.Welds;
-using ModelInterface.FEModel;
-using ModelInterface.FEModel.Enums;
-using ModelInterface.Utility;
-using ModelInterface.Buckling;
 
 namespace DALTEDOR.Model.PanelFindersNew
 {
@@ -93,7 +86,7 @@ namespace DALTEDOR.Model.PanelFindersNew
       var notAnalyzedElementIds = new List<int>();
       // Only elements that have Von Mises results count as model elements for the not-analyzed
       // search. A set is used for fast lookups during each section query.
-      var allModelElementIds = model.GetElementsByResultType(ResultElementType.VonMises, null).ToHashSet();
+      var allModelElementIds = model.GetElementsByResultType(ResultElementType.Plate, null).ToHashSet();
       for (int i = 0; i < sections.Count; i++)
       {
         var section = sections[i];
@@ -189,7 +182,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
     public void AnalyzeCustomSections(IModel model, IProgressPercentCallback callBack)
     {
-      List<IPanelFinderSection> customSections = Sections.Where(x => x.Type == SectionType.CustomSection).ToList();
+      List<IPanelFinderSection> customSections = Sections.Where(x => x.Type == SectionType.Custom).ToList();
       var counter = 0;
 
       foreach (var section in customSections)
@@ -237,7 +230,7 @@ namespace DALTEDOR.Model.PanelFindersNew
       {
         if (section.Type == SectionType.Frame)
           framesCoords.Add(section.Coordinate);
-        if (section.Type == SectionType.Long)
+        if (section.Type == SectionType.Longitudinal)
           longsCoords.Add(section.Coordinate);
         if (section.Type == SectionType.Deck)
           decksCoords.Add(section.Coordinate);

@@ -2,22 +2,15 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Collections.Entity.Interfaces;
-using Collections.Gen_Collection;
 using ModelInterface;
 using ModelInterface.Node;
 using ModelInterface.Selection;
 using ModelInterface.Stiffened_Panel_Finder;
 using DALTEDOR.ApplicationLevel;
 using DALTEDOR.FEM;
-using DALTEDOR.FEM.LoadCase.Constraints;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.CommonInterfaces;
-using DALTEDOR.HelperMethods;
 using DALTEDOR.Model.Recognition;
-using DALTEDOR.Model.Recognition.Geometry;
 using DALTEDOR.Model.Selection;
-using DALTEDOR.ModelFactory;
 using SharedResources;
 
 namespace DALTEDOR.Model.PanelFindersNew
@@ -36,9 +29,9 @@ namespace DALTEDOR.Model.PanelFindersNew
             int[] allPlatesGirderNodes = model.GetNodesByElements(plateGirderSet);
 
             IEnumerable<int> allAttachedToPlateGirders = RecognitionMethods.GetAttachedEntities(model, plateGirderSet,
-                MeshType.ShellThinPlates);
+                MeshType.Element);
             IEnumerable<int> allAttachedToSections =
-                RecognitionMethods.GetAttachedEntities(model, sectionIds, MeshType.ShellThinPlates);
+                RecognitionMethods.GetAttachedEntities(model, sectionIds, MeshType.Element);
 
             // It is the set of elements, which are near sections and can be as a stiffener or other plate (ex. girder)
             // So they cannot be used as connections of neighbor groups (because they can be part of different groups)
@@ -53,7 +46,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             HashSet<int> elementsNoSolids = new HashSet<int>(GetElementsIDsWithoutSolids(model));
 
             HashSet<int> connectedSectionElements = new HashSet<int>(RecognitionMethods
-                .GetOnlyConnectedEntities(model, sectionIds, MeshType.ShellThinPlates, elementsNoSolids).Where(
+                .GetOnlyConnectedEntities(model, sectionIds, MeshType.Element, elementsNoSolids).Where(
                     id => !plateGirderSet.Contains(id)));
             List<IPanelFinderStiffener> allPlates = new List<IPanelFinderStiffener>();
 
@@ -72,7 +65,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                     // A neighbour must be a predefined plate element, not a section element, not a
                     // shell attached only to sections, and not a solid; this keeps the group from
                     // leaking into panels.
-                    List<int> neighbors = RecognitionMethods.GetAttachedEntities(model, localGroup, MeshType.ShellThinPlates)
+                    List<int> neighbors = RecognitionMethods.GetAttachedEntities(model, localGroup, MeshType.Element)
                         .Where(id => !connectedSectionElements.Contains(id) && elementsNoSolids.Contains(id))
                         .Where(id => plateGirderSet.Contains(id) && !sectionIds.Contains(id) && !localGroup.Contains(id)).ToList();
 
@@ -105,20 +98,20 @@ namespace DALTEDOR.Model.PanelFindersNew
                 {
                     PanelFinderPlatesStiffener stiffener =
                         new PanelFinderPlatesStiffener(1, $"Predefined Plate Stiffener {(allPlates.Count + 1)}",
-                            localGroup.ToList(), 0.0f, model.GetPropertiesByElements(localGroup));
+                            localGroup.ToList(), 0.0f, model.GetPropertiesByElements(localGroup), null);
                     allPlates.Add(stiffener);
                 }
                 else
                 {
                     PanelFinderPlatesStiffener girder =
                         new PanelFinderPlatesStiffener(1, $"Predefined Plate Stiffener {(allPlates.Count + 1)}",
-                            localGroup.ToList(), 0.0f, model.GetPropertiesByElements(localGroup));
+                            localGroup.ToList(), 0.0f, model.GetPropertiesByElements(localGroup), null);
 
                     allPlates.Add(girder);
                 }
             }
 
-            ISelectionRule stiffenerSelection = new SelectionRule(model, RecognitionTools, MeshType.ShellThinPlates);
+            ISelectionRule stiffenerSelection = new SelectionRule(model, RecognitionTools, MeshType.Element);
             // If no predefined plate produced elements, nothing is created and no placeholder
             // section is added.
             int[] platesSelectionStiffener = allPlates.SelectMany(stiffener => stiffener.ElementsIds).ToArray();
@@ -131,7 +124,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             stiffenerSelection.AddElements(platesSelectionStiffener, false);
             PanelFinderSection AllPredefinedPlateSets =
                 new PanelFinderSection(Sections.FollowingId, "Predefined Plate Stiffeners", 0, stiffenerSelection,
-                    true, SectionType.PredefinedStiffenedPanel);
+                    true, SectionType.Custom);
 
             // The placeholder panel holds every predefined plate element, so each stiffener has a
             // container before a real owner panel is found.
@@ -234,12 +227,12 @@ namespace DALTEDOR.Model.PanelFindersNew
                     stiffener.OwnerPanel.ElementsIds = stiffener.OwnerPanel.ElementsIds.Distinct().ToList();
                     // For the placeholder section the selection is rebuilt as one union condition,
                     // so it keeps covering the stiffener elements after they are merged.
-                    if (stiffener.OwnerSection != null && stiffener.OwnerSection.Type == SectionType.PredefinedStiffenedPanel)
+                    if (stiffener.OwnerSection != null && stiffener.OwnerSection.Type == SectionType.Custom)
                     {
                         int[] assignedElements = stiffener.OwnerSection.Selection.Items();
                         assignedElements = assignedElements.Union(stiffener.ElementsIds).ToArray();
 
-                        ConditionObject condition =new ConditionObject(model, ConditionOperation.Unite, assignedElements);
+                        ConditionObject condition =new ConditionObject(model, ConditionOperation.Add, assignedElements, ConditionObjectType.Elements);
                         stiffener.OwnerSection.Selection.Conditions.Clear();
                         stiffener.OwnerSection.Selection.Conditions.Add(condition);
                     }
@@ -299,7 +292,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             List<int> allElementIds = allStiffeners.SelectMany(stiffener => stiffener.ElementsIds).ToList();
             allElementIds.AddRange(allStiffeners.SelectMany(stiffener => stiffener.RelatedPlates.SelectMany(plate => plate.ElementsIds)));
             
-            FEM.Context.Get().FemApplication().PreviewEntities(MeshType.ShellThinPlates, allElementIds.Distinct().ToArray());
+            FEM.Context.Get().FemApplication().PreviewEntities(MeshType.Element, allElementIds.Distinct().ToArray());
             FEM.Context.Get().FemApplication().DrawArrows(points.SelectMany(p => p.Xyz).ToArray(), xs.ToArray(), ys.ToArray(), Enumerable.Repeat(FEMInterface.Enums.ArrowColor.Red, points.Count).ToArray());
         }
 
@@ -311,7 +304,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             // one border of the group's type, and Unknown groups are skipped.
             for (int i = 0; i < extraBorders.BordersGroups.Count; i++)
             {
-                if (extraBorders.BordersGroupsTypes[i] == PanelFinderBorderType.Unknown)
+                if (extraBorders.BordersGroupsTypes[i] == PanelFinderBorderType.FreeEdge)
                 {
                     continue;
                 }
@@ -470,9 +463,9 @@ namespace DALTEDOR.Model.PanelFindersNew
         }
         private bool InitializePanelProperties(IModel model, IPanelFinderSection section, out List<List<int>> elementGroups, out List<int>[] borders, out List<PanelFinderBorderType>[] borderTypes, out int[] panelItems, out HashSet<int> panelElementsExist)
         {
-            ISelectionRule panelSelection = new SelectionRule(model, RecognitionTools, MeshType.ShellThinPlates);
+            ISelectionRule panelSelection = new SelectionRule(model, RecognitionTools, MeshType.Element);
             int[] sctionItems = section.GetSectionElementIds(this.Model, RecognitionTools, PanelFinderSettings.CoordinateTolerance,
-                PanelFinderSettings.MaximumAngleBetweenFlatSections, model.GetElementsByResultType(ResultElementType.CShell).ToHashSet());
+                PanelFinderSettings.MaximumAngleBetweenFlatSections, model.GetElementsByResultType(ResultElementType.Solid).ToHashSet());
             panelSelection.AddElements(sctionItems, true);
 
             if (PanelFinderSettings.UseSelection)
@@ -483,7 +476,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             var predefinedGirderItems = GetPredefinedGirderItems();
             var predefinedStiffenerItems = GetPredefinedStiffenerItems();
             // Contact-set elements are reselected out of the panel selection.
-            panelSelection.AddConditionByFamilyType(ConditionOperation.Reselect, PropertyFamilyType.CContactSet, false);
+            panelSelection.AddConditionByFamilyType(ConditionOperation.Reselect, PropertyFamilyType.Family2D, false);
             
 
             elementGroups = new List<List<int>>();

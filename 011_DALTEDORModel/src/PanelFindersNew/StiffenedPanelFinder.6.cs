@@ -1,4 +1,4 @@
-using LicenseCrypting;
+using DALTEDOR.Collections.Collections.Entity;
 using ModelInterface;
 using SharedResources.Message;
 using System;
@@ -9,20 +9,10 @@ using System.Xml.Linq;
 using DALTEDOR.Collections.Collections;
 
 using Common;
-using ModelInterface.ColorPresetter;
-using DALTEDOR.Model.Modelling;
 using DALTEDOR.Model.Recognition;
-using DALTEDOR.Model.NodesAndElements.LocalCoordinate;
 using static SharedResources.Extention;
-using DALTEDOR.Model.NodesAndElements.Bases;
-using ModelInterface.Properties;
-using ModelInterface.Properties.Shells;
-using DALTEDOR.Model.NodesAndElements.Shells.Series_9000.SubPanel.FlatPlate;
 using ModelInterface.Node;
-using static DALTEDOR.Model.Errors.Errors;
-using DALTEDOR.Model.SectionFinder;
 using ModelInterface.Elements;
-using DALTEDOR.Model.Piping;
 using DALTEDOR.ApplicationLevel;
 
 
@@ -42,14 +32,14 @@ namespace DALTEDOR.Model.PanelFindersNew
                 selectRule.ReselectElements(PanelFinderSettings.Selection.Items(), false);
             int[] girdersItems =  GetPredefinedGirderItems();
             int[] stiffenersItems = GetPredefinedStiffenerItems();
-            selectRule.AddConditionByFamilyType(ModelInterface.Selection.ConditionOperation.Except, ModelInterface.Selection.PropertyFamilyType.Plate);
+            selectRule.AddConditionByFamilyType(ModelInterface.Selection.ConditionOperation.Exclude, ModelInterface.Selection.PropertyFamilyType.Family2D);
             elementGroups = new List<List<int>>();
             borders = null;
             borderTypes = null;
             // Plate elements are excluded, along with structural lines that carry predefined
             // girders and stiffeners, so those members are never counted as panel items.
-            panelItems = selectRule.Items().Except(model.GetElementsByTopology(DaltedorElementTopology.StructuralLine, girdersItems))
-                .Except(model.GetElementsByTopology(DaltedorElementTopology.StructuralLine, stiffenersItems)).ToArray();
+            panelItems = selectRule.Items().Except(model.GetElementsByTopology(DaltedorElementTopology.Line, girdersItems))
+                .Except(model.GetElementsByTopology(DaltedorElementTopology.Line, stiffenersItems)).ToArray();
             // With nothing left to recognize, the method returns false and leaves borders and
             // borderTypes null.
             if (panelItems.Length == 0)
@@ -136,7 +126,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                         elementsGroups.Add(new List<int>());
                         elementsGroups[elementsGroups.Count - 1].AddRange(nextElements);
                         int pipesCount = model.Elements.GetEntities(nextElements)
-                            .Count(x=>x.DaltedorTopology == DaltedorElementTopology.PipeSegment);
+                            .Count(x=>x.DaltedorTopology == DaltedorElementTopology.Line);
 
                         // A group made only of pipe segments is dropped, and its ids are removed
                         // from resultElementsGroups so they no longer count as processed.
@@ -218,7 +208,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                     var connectedElementsNodes = groupNodes.Select(x => x.GetFirstAttachedElementsByClass<IPanel>())
                         .Where(x => x != null).ToArray();
                     var allOtherDistances = connectedElementsNodes.Select(x => x.MinDistanceToClosestConnectedPanel)
-                            .Where(x => !MinToleranceForDummyPanels.AboutEquals(x)).ToList();
+                            .Where(x => !MinToleranceForDummyPanels.IsEqual(x)).ToList();
                     float newMin;
                     if (allOtherDistances.Count > 0)
                         newMin = (float)allOtherDistances.Min();
@@ -245,7 +235,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                     var groupIdsHashSet = groupNodeIds.ToHashSet();
                     var leftNode = groupNodesList[0];
                     var rightNode = groupNodesList[groupNodesList.Count - 1];
-                    var tempNodesIds = RecognitionMethods.GetAttachedEntities(model, leftNode.Id.GetArray(), MeshType.Mesh);
+                    var tempNodesIds = RecognitionMethods.GetAttachedEntities(model, leftNode.Id.GetArray(), MeshType.Node);
                     // This is the first neighbour of the left node that lies outside the group. It
                     // gives the in-plane side used for the normal, and without one the group is
                     // skipped.
@@ -257,14 +247,14 @@ namespace DALTEDOR.Model.PanelFindersNew
                         continue;
                     }
 
-                    Location startLocation = GetIntersectionPointOfLineToClosestEdge(edges,
+                    Location startLocation = (Location)GetIntersectionPointOfLineToClosestEdge(edges,
                         leftNode.Xyz, rightNode.Xyz, (float)maxEdgeX, true);
                     // If no edge crossing is found, an end node that already lies on an edge is
                     // used as the line end.
                     if (startLocation == null && edgesNodesHashSet.Contains(leftNode.Id))
                         startLocation = new Location(leftNode.Xyz);
 
-                    Location endLocation = GetIntersectionPointOfLineToClosestEdge(edges,
+                    Location endLocation = (Location)GetIntersectionPointOfLineToClosestEdge(edges,
                         leftNode.Xyz, rightNode.Xyz, (float)maxEdgeX, false);
                     if (endLocation == null && edgesNodesHashSet.Contains(rightNode.Id))
                         endLocation = new Location(rightNode.Xyz);
@@ -375,7 +365,7 @@ namespace DALTEDOR.Model.PanelFindersNew
         List<int> GetBorderNodes(IModel model, int[] sectionElements, List<int>[] borders,
             List<PanelFinderBorderType>[] borderTypes)
         {
-            var elementsSet = new HashSet<int>(model.GetElementsByTopology(DaltedorElementTopology.StructuralLine, sectionElements));
+            var elementsSet = new HashSet<int>(model.GetElementsByTopology(DaltedorElementTopology.Line, sectionElements));
 
             var nodesSet = new HashSet<int>(model.GetNodesByElements(elementsSet));
             var result = new List<int>();
@@ -395,8 +385,8 @@ namespace DALTEDOR.Model.PanelFindersNew
                     // borderTypes[node] runs in step with borders[node], so both use the same
                     // index.
                     PanelFinderBorderType borderType = borderTypes[node][i];
-                    if ((borderType == PanelFinderBorderType.BorderOfPanel) 
-                        ||(borderType == PanelFinderBorderType.PanelCut))
+                    if ((borderType == PanelFinderBorderType.PlateBorder) 
+                        ||(borderType == PanelFinderBorderType.PredefinedGirderBorder))
                         result.Add(nodeNext);
                 }
             }

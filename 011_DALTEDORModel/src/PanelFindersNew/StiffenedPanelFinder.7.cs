@@ -26,8 +26,8 @@ namespace DALTEDOR.Model.PanelFindersNew
                 // Only triangle and quad shell elements in sectionElements count as plate
                 // elements.
                 var planeElements = new System.Collections.Generic.HashSet<int>(model.GetElementsByTopology(
-                    DaltedorElementTopology.Triangle3 | DaltedorElementTopology.Triangle6 | DaltedorElementTopology.Quad4 |
-                    DaltedorElementTopology.Quad8,
+                    DaltedorElementTopology.Plane | DaltedorElementTopology.Plane | DaltedorElementTopology.Plane |
+                    DaltedorElementTopology.Plane,
                     sectionElements));
                 var panelNodes = new System.Collections.Generic.HashSet<int>(model.GetNodesByElements(planeElements));
                 var allBorderNodesIds = new System.Collections.Generic.HashSet<int>();
@@ -49,11 +49,11 @@ namespace DALTEDOR.Model.PanelFindersNew
                         var borderType = borderTypes[nodeId][i];
                         // Gap and Standard borders are excluded. Every other type, Rect included,
                         // marks its node as a border node.
-                        if (borderType != PanelFinderBorderType.Gap &&
-                            borderType != PanelFinderBorderType.Standard)
+                        if (borderType != PanelFinderBorderType.ThicknessBorder &&
+                            borderType != PanelFinderBorderType.DifferentPropertyBorder)
                             allBorderNodesIds.Add(borderId);
 
-                        if (borderType == PanelFinderBorderType.Rect)
+                        if (borderType == PanelFinderBorderType.PredefinedGirderBorder)
                             rectNodes.Add(borderId);
                     }
                 }
@@ -756,14 +756,14 @@ namespace DALTEDOR.Model.PanelFindersNew
                             // borders and borderTypes are parallel lists, so both get an entry at
                             // the same position.
                             borders[nodeFrom].Add(nodeWhere);
-                            borderTypes[nodeFrom].Add(PanelFinderBorderType.Gap2);
+                            borderTypes[nodeFrom].Add(PanelFinderBorderType.BeamBorder);
                         }
                         // Set a type of this border as already found
                         else
                         {
-                            if (borderTypes[nodeFrom][index] != PanelFinderBorderType.Panel &&
-                                borderTypes[nodeFrom][index] != PanelFinderBorderType.Panel2)
-                                borderTypes[nodeFrom][index] = PanelFinderBorderType.Gap2;
+                            if (borderTypes[nodeFrom][index] != PanelFinderBorderType.PredefinedGirderBorder &&
+                                borderTypes[nodeFrom][index] != PanelFinderBorderType.BeamBorder)
+                                borderTypes[nodeFrom][index] = PanelFinderBorderType.BeamBorder;
                         }
 
                         // Same process: check if we already have a border type
@@ -774,14 +774,14 @@ namespace DALTEDOR.Model.PanelFindersNew
                         if (index == -1)
                         {
                             borders[nodeWhere].Add(nodeFrom);
-                            borderTypes[nodeWhere].Add(PanelFinderBorderType.Gap2);
+                            borderTypes[nodeWhere].Add(PanelFinderBorderType.BeamBorder);
                         }
                         // Set a type of this border as already found
                         else
                         {
-                            if (borderTypes[nodeWhere][index2] != PanelFinderBorderType.Panel &&
-                                borderTypes[nodeWhere][index2] != PanelFinderBorderType.Panel2)
-                                borderTypes[nodeWhere][index2] = PanelFinderBorderType.Gap2;
+                            if (borderTypes[nodeWhere][index2] != PanelFinderBorderType.PredefinedGirderBorder &&
+                                borderTypes[nodeWhere][index2] != PanelFinderBorderType.BeamBorder)
+                                borderTypes[nodeWhere][index2] = PanelFinderBorderType.BeamBorder;
                         }
                     }
                 }

@@ -2,9 +2,6 @@ using ModelInterface;
 using ModelInterface.Node;
 using DALTEDOR.ApplicationLevel;
 using DALTEDOR.Collections.Collections.Entity;
-using DALTEDOR.Model.Elements;
-using DALTEDOR.Model.Meshes;
-using DALTEDOR.Model.Nodes;
 using DALTEDOR.Model.Recognition;
 using System;
 using System.Collections.Generic;
@@ -13,19 +10,13 @@ using System.Linq;
 using Common;
 using Entity;
 
-using DALTEDOR.Model.Stiffened_Panel_Finder;
-using DALTEDOR.SC;
 
 using SharedResources.Message;
 using SharedResources;
 using ModelInterface.Elements;
-using DALTEDOR.Model.Constraints.Node;
 using DALTEDOR.Model.PanelFinders;
-using DALTEDOR.Model.Stiffers;
-using ModelInterface.Constraints;
 using System.Security;
 using ModelInterface.Stiffened_Panel_Finder;
-using SharedResources.Atlas.Task;
 
 namespace DALTEDOR.Model.PanelFindersNew
 {
@@ -33,7 +24,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 	{
 		private int GetFirstGapNode(IModel model, INode borderNode, double[] direction, bool isReverseDirection)
 		{
-			var nodeNeighbours = model.GetAttachedEntities(new int[] { borderNode.Id }, MeshType.Panel)
+			var nodeNeighbours = RecognitionMethods.GetAttachedEntities(model, new int[] { borderNode.Id }, MeshType.Node)
 			.Where(n => n != borderNode.Id && borderNode.Elements.Any(el => el.AreNodesNeighbours(borderNode.Id, n)));
 
 			var angleNodes = nodeNeighbours.Select(x => (x, Vector.AngleBetweenVectorsInDegrees(direction, Vector.GetVectorOfTwoPoints(borderNode.Xyz, model.Nodes.GetById(x).Xyz)))).OrderBy(x => x.Item2);
@@ -84,7 +75,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 			{
 				var linkedElements = model.Nodes.GetById(i).Elements.Where(el=>planeElements.Contains(el.Id));
 				List<int> connectedElementNodes = new List<int>();
-				HashSet<int> connectedElements = model.GetAttachedEntities(i.GetArray(), MeshType.Panel).Where(n=>n!=i).ToHashSet();
+				HashSet<int> connectedElements = RecognitionMethods.GetAttachedEntities(model, i.GetArray(), MeshType.Node).Where(n=>n!=i).ToHashSet();
 
 				foreach (IElement element in linkedElements)
 				{
@@ -119,7 +110,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 			// to find closest neighbours for complicated panel with bending geometry
 			foreach (var i in nodeIds)
 			{
-				var attachedNeighbours = model.GetAttachedEntities(neighbours, MeshType.Panel).Where(n => !groupHashSet.Contains(n)).ToHashSet();
+				var attachedNeighbours = RecognitionMethods.GetAttachedEntities(model, neighbours, MeshType.Node).Where(n => !groupHashSet.Contains(n)).ToHashSet();
 				neighbours.AddRange(attachedNeighbours);
 				neighboursPerIndex.Add(i, attachedNeighbours);
 			}
@@ -146,7 +137,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
 				foreach (var i in kp.Value)
 				{
-					HashSet<int> attachedNeighbours = model.GetAttachedEntities(i.GetArray(), MeshType.Panel).Where(n => !groupHashSet.Contains(n)).ToHashSet();
+					HashSet<int> attachedNeighbours = RecognitionMethods.GetAttachedEntities(model, i.GetArray(), MeshType.Node).Where(n => !groupHashSet.Contains(n)).ToHashSet();
 
 					List<int> indexes = new List<int>();
 
@@ -397,7 +388,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 					}
 					else
 					{
-						if (borderTypes[element.Nodes[i].Id][k] != PanelFinderBorderType.Stiffend && borderTypes[element.Nodes[i].Id][k] != PanelFinderBorderType.StiffendRemoved)
+						if (borderTypes[element.Nodes[i].Id][k] != PanelFinderBorderType.BeamBorder && borderTypes[element.Nodes[i].Id][k] != PanelFinderBorderType.PredefinedGirderBorder)
 						{
 							var crosses = model.ElementsInNode[element.Nodes[i].Id].Intersect(model.ElementsInNode[element.Nodes[0].Id]).Where(panelElementsExist.Contains);
 
@@ -416,7 +407,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 						else
 						{
 							var crosses = model.ElementsInNode[element.Nodes[i].Id].Intersect(model.ElementsInNode[element.Nodes[0].Id]).Where(panelElementsExist.Contains);
-							var crossesPlates = model.GetElementsByTopology(DaltedorElementTopology.Plate, crosses);
+							var crossesPlates = model.GetElementsByTopology(DaltedorElementTopology.Plane, crosses);
 
 							foreach (int c in crossesPlates)
 							{
@@ -455,7 +446,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 					}
 					else
 					{
-						if (borderTypes[element.Nodes[i].Id][j] != PanelFinderBorderType.Stiffend && borderTypes[element.Nodes[i].Id][j] != PanelFinderBorderType.StiffendRemoved)
+						if (borderTypes[element.Nodes[i].Id][j] != PanelFinderBorderType.BeamBorder && borderTypes[element.Nodes[i].Id][j] != PanelFinderBorderType.PredefinedGirderBorder)
 						{
 							var crosses = model.ElementsInNode[element.Nodes[i].Id].Intersect(model.ElementsInNode[element.Nodes[i + 1].Id]).Where(panelElementsExist.Contains);
 
@@ -474,7 +465,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 						else
 						{
 							var crosses = model.ElementsInNode[element.Nodes[i].Id].Intersect(model.ElementsInNode[element.Nodes[i + 1].Id]).Where(panelElementsExist.Contains);
-							var crossesPlates = model.GetElementsByTopology(DaltedorElementTopology.Plate, crosses);
+							var crossesPlates = model.GetElementsByTopology(DaltedorElementTopology.Plane, crosses);
 
 							foreach (int c in crossesPlates)
 							{
@@ -628,13 +619,13 @@ namespace DALTEDOR.Model.PanelFindersNew
 
 			switch (section.Type)
 			{
-				case SectionType.X:
+				case SectionType.Frame:
 					descrip += "X";
 					break;
-				case SectionType.Y:
+				case SectionType.Longitudinal:
 					descrip += "Y";
 					break;
-				case SectionType.Z:
+				case SectionType.Deck:
 					descrip += "Z";
 					break;
 				case SectionType.Custom:

@@ -1,21 +1,13 @@
-using Common.Translation;
 using DALTEDOR.Model.Entity;
-using DALTEDOR.Model.Entity_Comparer;
-using DALTEDOR.Model.Stiffened_Panel_Finder;
 using ModelInterface;
 using ModelInterface.Entity_Comparer;
 using ModelInterface.Stiffened_Panel_Finder;
 using DALTEDOR.Collections.Collections;
 using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.FEM;
-using DALTEDOR.LicenseManager;
-using DALTEDOR.Model.Entity.Calculations;
-using DALTEDOR.Model.Panels.Pressure;
-using DALTEDOR.Model.Support;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DALTEDOR.Collections.Collections.Interfaces;
 using ModelInterface.Weld_Finder;
 using Common;
 
@@ -23,7 +15,6 @@ namespace DALTEDOR.Model.PanelFindersNew
 {
     public partial class StiffenedPanelFinder : EntityIdTitle, IStiffenedPanelFinder
     {
-        private IModel Model { get; }
         #region Get
 
         public List<IPanelFinderStiffener> GetAllStiffeners()
@@ -122,11 +113,11 @@ namespace DALTEDOR.Model.PanelFindersNew
         {
             switch (labelType)
             {
-                case PlatesLabelType.Colors:
+                case PlatesLabelType.None:
                     return "Plates colors";
-                case PlatesLabelType.Id:
+                case PlatesLabelType.Ids:
                     return "Plates IDs";
-                case PlatesLabelType.NumberOfCorners:
+                case PlatesLabelType.CornerNumbers:
                     return "Plates number of corners";
                 case PlatesLabelType.Dimensions:
                     return "Plates Dimensions";
@@ -153,7 +144,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                 }
             }
 
-            Context.Get().FemApplication().ApplyView((int) ViewType.SideISO, LegendModeNew.Grid);
+            Context.Get().FemApplication().ApplyView((int) ViewType.SideISO, LegendModeNew.UserDefined);
             // An empty selection returns false after the view has already been switched, so the
             // view changes even when nothing is plotted.
             if (elementsIds.Count > 0)
@@ -203,7 +194,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                 allElements.AddRange(owner.ElementsIds);
             }
 
-            Context.Get().FemApplication().ApplyView((int) ViewType.SideISO, LegendModeNew.Grid);
+            Context.Get().FemApplication().ApplyView((int) ViewType.SideISO, LegendModeNew.UserDefined);
             // The check is on coloured stiffener elements; owner panels alone never trigger a
             // plot.
             if (panelsIds.Count <= 0) return ResultWithErrorMsg.Create(false);
@@ -283,7 +274,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                 }
             }
 
-            Context.Get().FemApplication().ApplyView((int) ViewType.SideISO, ModelInterface.LegendModeNew.Grid);
+            Context.Get().FemApplication().ApplyView((int) ViewType.SideISO, ModelInterface.LegendModeNew.UserDefined);
             if (elemIDs.Count <= 0) return false;
 
             Context.Get().FemApplication().PlotElementCriteria("Stiffeners length colors", "Stiffeners length colors", (elemIDs.ToArray()), (colors.ToArray()), elemIDs.ToArray(), true);
@@ -294,8 +285,8 @@ namespace DALTEDOR.Model.PanelFindersNew
         {
             // Only the two listed types are plotted; a stiffener of any other type contributes
             // neither ids nor colours.
-            var stiffenerSnipped = stiffeners.Select(t => t).Where(t2 => t2.StiffenerType == PanelFinderStiffenerType.StiffenedByGirder).ToList();
-            var stiffenerContinuous = stiffeners.Select(t => t).Where(t2 => t2.StiffenerType == PanelFinderStiffenerType.NonStiffenedByGirder).ToList();
+            var stiffenerSnipped = stiffeners.Select(t => t).Where(t2 => t2.StiffenerType == PanelFinderStiffenerType.Sniped).ToList();
+            var stiffenerContinuous = stiffeners.Select(t => t).Where(t2 => t2.StiffenerType == PanelFinderStiffenerType.Continuous).ToList();
 
             var owners = GetOwnerPanelsFromEntities(stiffeners);
             var elemIDs = new List<int>();
@@ -337,7 +328,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                 }
             }
 
-            Context.Get().FemApplication().ApplyView((int)ViewType.Iso, LegendModeNew.ExternalId);
+            Context.Get().FemApplication().ApplyView((int)ViewType.Iso, LegendModeNew.UserDefined);
             var plotter = new LabelPlotter(model);
             var result = plotter.Plot(colorsCollection.ToArray(), values.ToArray(), new[] { "Snipped", "Continuous" }, true);
             // Panel ids are added to elemIDs only when includePanelsIds is set, so the group is
@@ -345,7 +336,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             var arrayOfIds = elemIDs.Distinct().ToArray();
             if (includePanelsIds)
             {
-                Context.Get().FemApplication().AddEntitiesToGroup(MeshType.SmartCraft, arrayOfIds, false);
+                Context.Get().FemApplication().AddEntitiesToGroup(MeshType.Element, arrayOfIds, false);
             }
             Context.Get().FemApplication().DisplayLegend(false);
             var validationResults = ResultWithErrorMsg.Create(true, result.ErrorMessage);
@@ -403,7 +394,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             var entities = GetAllPanelsFromSections(sections);
             switch (labelType)
             {
-                case PlatesLabelType.Colors:
+                case PlatesLabelType.None:
                     for (var i = 0; i < entities.Count; i++)
                     {
                         var array = entities[i].ElementsIds.ToArray();
@@ -417,7 +408,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                         }
                     }
                     break;
-                case PlatesLabelType.Id:
+                case PlatesLabelType.Ids:
                     for (var i = 0; i < entities.Count; i++)
                     {
                         // Labels read section id dot panel id, since panel ids alone are not shown
@@ -427,7 +418,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                         var array = entities[i].ElementsIds.ToArray();
                         // One averaged coordinate triple per panel is appended, keeping
                         // coordinates aligned with labels for PutMultipleText.
-                        coordinates.AddRange(model.GetNodesAverageCoordinate(array, MeshType.SmartCraft));
+                        coordinates.AddRange(model.GetNodesAverageCoordinate(array, MeshType.Element));
                         colorsCollection.AddRange(array);
 
                         for (var j = 0; j < array.Length; j++)
@@ -444,12 +435,12 @@ namespace DALTEDOR.Model.PanelFindersNew
             }
             if (!isFromReport)
             {
-                Context.Get().FemApplication().ApplyView((int)ViewType.SideISO, LegendModeNew.ExternalId);
+                Context.Get().FemApplication().ApplyView((int)ViewType.SideISO, LegendModeNew.UserDefined);
             }
 
             // Old text labels are cleared before plotting ids so labels from an earlier plot do
             // not remain on screen.
-            if (labelType == PlatesLabelType.Id)
+            if (labelType == PlatesLabelType.Ids)
             {
                 Context.Get().FemApplication().DeleteText();
             }
@@ -459,7 +450,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                         colorsCollection.ToArray(), values.ToArray(), false);
             // Text is placed after the element groups are plotted so the labels are drawn on the
             // new plot.
-            if (labelType == PlatesLabelType.Id)
+            if (labelType == PlatesLabelType.Ids)
             {
                 Context.Get().FemApplication().PutMultipleText(labels.ToArray(), coordinates.ToArray(), true, 1);
             }
@@ -492,13 +483,13 @@ namespace DALTEDOR.Model.PanelFindersNew
                         }
                     }
                     break;
-                case SectionPlotType.Id:
+                case SectionPlotType.ColorsAndIds:
                     for (var i = 0; i < sections.Count; i++)
                     {
                         var displayValue = sections[i].Id.ToString();
                         labels.Add(displayValue);
                         var array = sections[i].GetSectionItemsElementIds().ToArray();
-                        coordinates.AddRange(model.GetNodesAverageCoordinate(array, MeshType.SmartCraft));
+                        coordinates.AddRange(model.GetNodesAverageCoordinate(array, MeshType.Element));
                         colorsCollection.AddRange(array);
 
                         for (var j = 0; j < array.Length; j++)
@@ -514,15 +505,15 @@ namespace DALTEDOR.Model.PanelFindersNew
 
             if (!isFromReport)
             {
-                Context.Get().FemApplication().ApplyView((int)ViewType.SideISO, LegendModeNew.ExternalId);
+                Context.Get().FemApplication().ApplyView((int)ViewType.SideISO, LegendModeNew.UserDefined);
             }
-            if (labelType == SectionPlotType.Id)
+            if (labelType == SectionPlotType.ColorsAndIds)
             {
                 Context.Get().FemApplication().DeleteText();
             }
             Context.Get().FemApplication().PlotElementGroups(Convert.ToInt32(labelType + 100), "Plates Dimensions", labelType.GetDescription(),
                         colorsCollection.ToArray(), values.ToArray(), false);
-            if (labelType == SectionPlotType.Id)
+            if (labelType == SectionPlotType.ColorsAndIds)
             {
                 Context.Get().FemApplication().PutMultipleText(labels.ToArray(), coordinates.ToArray(), true, 1);
             }

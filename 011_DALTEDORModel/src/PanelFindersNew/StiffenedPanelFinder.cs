@@ -27,7 +27,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             var elementsToTestSelectionRule = new SelectionRule(
                 model,
                 RecognitionTools,
-                MeshType.Both);
+                MeshType.Element);
             var selectionSet = GetElementsRecognitionSet();
             // Elements are added with false for the second argument, as in every section selection
             // built below.
@@ -75,27 +75,27 @@ namespace DALTEDOR.Model.PanelFindersNew
             foreach (var coordinateWithPanels in groupedPanelsByXCoordinate)
             {
                 var panelElements = coordinateWithPanels.Item2.SelectMany(x => x.ElementsIds).ToArray();
-                var newSelectionRuleXSection = new SelectionRule(model, RecognitionTools, MeshType.Both);
+                var newSelectionRuleXSection = new SelectionRule(model, RecognitionTools, MeshType.Element);
                 newSelectionRuleXSection.AddElements(panelElements, false);
-                AddSectionByCoordAndSelection(SectionType.XSection, coordinateWithPanels.Item1, newSelectionRuleXSection);
+                AddSectionByCoordAndSelection(SectionType.Frame, coordinateWithPanels.Item1, newSelectionRuleXSection);
             }
 
             groupedPanelsByYCoordinate = groupedPanelsByYCoordinate.OrderBy(g => g.Item1).ToList();
             foreach (var coordinateWithPanels in groupedPanelsByYCoordinate)
             {
                 var panelElements = coordinateWithPanels.Item2.SelectMany(x => x.ElementsIds).ToArray();
-                var newSelectionRuleYSection = new SelectionRule(model, RecognitionTools, MeshType.Both);
+                var newSelectionRuleYSection = new SelectionRule(model, RecognitionTools, MeshType.Element);
                 newSelectionRuleYSection.AddElements(panelElements, false);
-                AddSectionByCoordAndSelection(SectionType.YSection, coordinateWithPanels.Item1, newSelectionRuleYSection);
+                AddSectionByCoordAndSelection(SectionType.Longitudinal, coordinateWithPanels.Item1, newSelectionRuleYSection);
             }
 
             groupedPanelsByZCoordinate = groupedPanelsByZCoordinate.OrderBy(g => g.Item1).ToList();
             foreach (var coordinateWithPanels in groupedPanelsByZCoordinate)
             {
                 var panelElements = coordinateWithPanels.Item2.SelectMany(x => x.ElementsIds).ToArray();
-                var newSelectionRuleXSection = new SelectionRule(model, RecognitionTools, MeshType.Both);
+                var newSelectionRuleXSection = new SelectionRule(model, RecognitionTools, MeshType.Element);
                 newSelectionRuleXSection.AddElements(panelElements, false);
-                AddSectionByCoordAndSelection(SectionType.ZSection, coordinateWithPanels.Item1, newSelectionRuleXSection);
+                AddSectionByCoordAndSelection(SectionType.Deck, coordinateWithPanels.Item1, newSelectionRuleXSection);
             }
 
             // All existing girders (if any):
@@ -106,17 +106,17 @@ namespace DALTEDOR.Model.PanelFindersNew
             {
                 switch (Sections[i].Type)
                 {
-                    case SectionType.XSection:
+                    case SectionType.Frame:
                         // Group keys are averages, so sections are matched back by coordinate
                         // equality rather than by index.
                         var panelsX2 = groupedPanelsByXCoordinate.Where(x => x.Item1.IsEqual(Sections[i].Coordinate)).SelectMany(x => x.Item2).ToList();
                         AddUpdatedPanelsToSection(model, Sections[i], panelsX2, allGirderSet);
                         break;
-                    case SectionType.YSection:
+                    case SectionType.Longitudinal:
                         var panelsY2 = groupedPanelsByYCoordinate.Where(x => x.Item1.IsEqual(Sections[i].Coordinate)).SelectMany(x => x.Item2).ToList();
                         AddUpdatedPanelsToSection(model, Sections[i], panelsY2, allGirderSet);
                         break;
-                    case SectionType.ZSection:
+                    case SectionType.Deck:
                         var panelsZ2 = groupedPanelsByZCoordinate.Where(x => x.Item1.IsEqual(Sections[i].Coordinate)).SelectMany(x => x.Item2).ToList();
                         AddUpdatedPanelsToSection(model, Sections[i], panelsZ2, allGirderSet);
                         break;

@@ -22,7 +22,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
         private PlatesModifiedEventHandler _platesModifiedEvent;
         private bool _disposedValue;
-        public override EntityType EntityType => EntityType.SPF;
+        public override EntityType EntityType => EntityType.NewPanelFinder;
         public string GetSectionDefaultTitle(SectionType sectionType)
         {
             // Types whose index falls outside the title array get an empty title instead of an
@@ -59,9 +59,9 @@ namespace DALTEDOR.Model.PanelFindersNew
         }
         private string GetAxisDescription(SectionType sectionType) => sectionType switch
         {
-            SectionType.X => SharedResources.Properties.Resources.X,
-            SectionType.Y => SharedResources.Properties.Resources.Y,
-            SectionType.Z => SharedResources.Properties.Resources.Z,
+            SectionType.Frame => SharedResources.Properties.Resources.X,
+            SectionType.Longitudinal => SharedResources.Properties.Resources.Y,
+            SectionType.Deck => SharedResources.Properties.Resources.Z,
             SectionType.Custom => SharedResources.Properties.Resources.Custom,
             _ => "",
         };
@@ -82,9 +82,9 @@ namespace DALTEDOR.Model.PanelFindersNew
 
             switch (sectionType)
             {
-                case SectionType.X:
-                case SectionType.Y:
-                case SectionType.Z:
+                case SectionType.Frame:
+                case SectionType.Longitudinal:
+                case SectionType.Deck:
                     return AddSectionByCoordinate(sectionType, coord);
                 case SectionType.Custom:
                     return AddSectionCustom(customSectionItems);
@@ -131,8 +131,8 @@ namespace DALTEDOR.Model.PanelFindersNew
 
         private HashSet<int> GetElementsRecognitionSet()
         {
-            var meshElements = Model.GetElementsByTopology(DaltedorElementTopology.Plate, Model.Elements.GetIds()).ToList();
-            meshElements.AddRange(Model.GetElementsByTopology(DaltedorElementTopology.Shell, (Model.Elements.GetIds())));
+            var meshElements = Model.GetElementsByTopology(DaltedorElementTopology.Plane, Model.Elements.GetIds()).ToList();
+            meshElements.AddRange(Model.GetElementsByTopology(DaltedorElementTopology.Plane, (Model.Elements.GetIds())));
             // When UseSelection is on, only plate and shell elements that are also in the
             // selection are kept.
             var ids = PanelFinderSettings.UseSelection ? PanelFinderSettings.Selection.Items().Intersect(meshElements) : meshElements;
@@ -225,7 +225,7 @@ namespace DALTEDOR.Model.PanelFindersNew
         /// </summary>
         private bool CheckSameCoordinate(SectionType sectionType, IFaceElement elem, double[] sectionPlane, List<double> listCoords)
         {
-            if (elem.IsCoordinateConstant(sectionType, PanelFinderSettings.CoordinateTolerance))
+            if (elem.IsCoordinateConstant((Axis)sectionType, PanelFinderSettings.CoordinateTolerance))
             {
                 double[] normal = elem.GetNormal();
                 var angleBetweenVectors = Vector.AngleBetweenVectorsInDegrees(normal, sectionPlane);
@@ -266,8 +266,8 @@ namespace DALTEDOR.Model.PanelFindersNew
             var elementsRecognitionSet = GetElementsRecognitionSet();
 
             double[] sectionPlane = new double[3] { 1, 0, 0 };
-            if (sectionType == SectionType.Y) sectionPlane = new double[3] { 0, 1, 0 };
-            if (sectionType == SectionType.Z) sectionPlane = new double[3] { 0, 0, 1 };
+            if (sectionType == SectionType.Longitudinal) sectionPlane = new double[3] { 0, 1, 0 };
+            if (sectionType == SectionType.Deck) sectionPlane = new double[3] { 0, 0, 1 };
 
             foreach (int id in plateElements)
             {
@@ -277,7 +277,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                 // Elements outside the recognition set are skipped, so the counts reflect only
                 // plate and shell elements in scope.
                 if (!elementsRecognitionSet.Contains(elem.Id)) continue;
-                if (elem.IsCoordinateConstant(sectionType, PanelFinderSettings.CoordinateTolerance))
+                if (elem.IsCoordinateConstant((Axis)sectionType, PanelFinderSettings.CoordinateTolerance))
                 {
                     double[] normal = elem.GetNormal();
                     var angleBetweenVectors = Vector.AngleBetweenVectorsInDegrees(normal, sectionPlane);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
-using Common.ResultReport.ReportItems;
 using Entity;
 using DALTEDOR.FEM;
 using DALTEDOR.FEMInterface.Enums;
@@ -11,7 +10,6 @@ using ModelInterface.Entity_Comparer;
 using ModelInterface.Stiffened_Panel_Finder;
 using DALTEDOR.ApplicationLevel;
 using DALTEDOR.Collections.Collections;
-using DALTEDOR.Model.UI.Localization;
 
 using static DALTEDOR.FEM.Context;
 using CommonInterfaces;
@@ -34,7 +32,7 @@ namespace DALTEDOR.Model.PanelFindersNew
         {
 
 
-            if (labelType == PanelPlotType.Dummy)
+            if (labelType == PanelPlotType.DummyStiffeners)
             {
                 return PlotDummyStiffeners(model, panels, isFromReport, bringToFront);
 
@@ -48,7 +46,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             // values1 holds one label per panel, and dummyValues holds that panel's centre as
             // three coordinates, so label k sits at dummyValues[3k..3k+2].
             var values1 = new List<string>();
-            if (labelType == PanelPlotType.PanelId)
+            if (labelType == PanelPlotType.Colors)
             {
                 for (int i = 0; i < panels.Count; i++)
                 {
@@ -62,7 +60,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                     }
                 }
             }
-            else if (labelType == PanelPlotType.SectionNameAndPanelId)
+            else if (labelType == PanelPlotType.ColorsAndIds)
             {
                 for (int i = 0; i <= panels.Count - 1; i++)
                 {
@@ -73,7 +71,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                     var currentPanelElementsIds = panels[i].ElementsIds.ToArray();
                     // The panel centre is the average of its plate element node coordinates, taken
                     // before the ids are added so labels and coordinates stay in step.
-                    dummyValues.AddRange(model.GetNodesAverageCoordinate(currentPanelElementsIds, MeshType.Plate));
+                    dummyValues.AddRange(model.GetNodesAverageCoordinate(currentPanelElementsIds, MeshType.Element));
                     ids.AddRange(currentPanelElementsIds);
                     for (int j = 0; j <= currentPanelElementsIds.Length - 1; j++)
                     {
@@ -92,18 +90,18 @@ namespace DALTEDOR.Model.PanelFindersNew
             // first.
             if (!isFromReport)
             {
-                Context.Get().FemApplication().ApplyView(LViews.isoView, LegendModeNew.BoldingLegend);
+                Context.Get().FemApplication().ApplyView(LViews.isoView, LegendModeNew.UserDefined);
             }
 
             // Old text labels are removed only when new labels will be written, so an id-only plot
             // leaves earlier text on screen.
-            if (labelType == PanelPlotType.SectionNameAndPanelId) Context.Get().FemApplication().DeleteText();
+            if (labelType == PanelPlotType.ColorsAndIds) Context.Get().FemApplication().DeleteText();
 
 
             // The plot group id is the label type's enum value plus 100, so each label type writes
             // to its own group slot.
             Context.Get().FemApplication().PlotElementGroups(Convert.ToInt32(labelType + 100), "Panels", labelType.GetDescription(), ids.ToArray(), values.ToArray(), false);
-            if (labelType == PanelPlotType.SectionNameAndPanelId)
+            if (labelType == PanelPlotType.ColorsAndIds)
             {
                 Context.Get().FemApplication().PutMultipleText(values1.ToArray(), dummyValues.ToArray(), true);
             }
@@ -150,23 +148,23 @@ namespace DALTEDOR.Model.PanelFindersNew
             // four cases below reach the shared plotting steps.
             switch (labelType)
             {
-                case StiffenerGirderPlotType.StiffenerLength:
+                case StiffenerGirderPlotType.LengthValues:
                     return PlotStiffenersGirdersDimensions(model, girders, GetStiffenersElementsLengthValues,
                         showMessage);
-                case StiffenerGirderPlotType.StiffenerWidth:
+                case StiffenerGirderPlotType.WidthValues:
                     return PlotStiffenersGirdersDimensions(model, girders, GetStiffenersElementsWidthValues,
                         showMessage);
-                case StiffenerGirderPlotType.StiffenerLg:
+                case StiffenerGirderPlotType.LgValues:
                     return PlotStiffenersGirdersDimensions(model, girders, GetStiffenersElementsLgValues,
                         showMessage);
-                case StiffenerGirderPlotType.StiffenerLt:
+                case StiffenerGirderPlotType.LtValues:
                     return PlotStiffenersGirdersDimensions(model, girders, GetStiffenersElementsLtValues,
                         showMessage);
-                case StiffenerGirderPlotType.AllStiffenerAndGirders:
+                case StiffenerGirderPlotType.StiffenerOrGirder:
                     return PlotAllStiffenersAndGirders(model, girders, includePanelsIds);
-                case StiffenerGirderPlotType.StiffenersType:
+                case StiffenerGirderPlotType.SnipedOrContinuous:
                     return PlotStiffenersType(model, girders, showMessage, includePanelsIds);
-                case StiffenerGirderPlotType.McGirderLabelType:
+                case StiffenerGirderPlotType.Colors:
                     for (int i = 0; i < girders.Count; i++)
                     {
                         var currentMcGirderElementsIds = girders[i].ElementsIds.ToArray();
@@ -178,7 +176,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                     }
 
                     break;
-                case StiffenerGirderPlotType.SectionNameAndGirderId:
+                case StiffenerGirderPlotType.ColorsAndIds:
                     for (int i = 0; i < girders.Count; i++)
                     {
                         // Girder labels read "ownerPanelId.girderId", not the section id.
@@ -194,7 +192,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                     }
 
                     break;
-                case StiffenerGirderPlotType.GirderLenght:
+                case StiffenerGirderPlotType.ColorsAndLength:
                     for (int i = 0; i < girders.Count; i++)
                     {
 
@@ -210,7 +208,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                         }
                     }
                     break;
-                case StiffenerGirderPlotType.GirderWidth:
+                case StiffenerGirderPlotType.ColorsAndWidth:
                     for (int i = 0; i < girders.Count; i++)
                     {
                         values1.Add(girders[i].Width.Round(3).ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -232,16 +230,16 @@ namespace DALTEDOR.Model.PanelFindersNew
 
             if (!isFromReport)
             {
-                Context.Get().FemApplication().ApplyView(LViews.isoView, LegendModeNew.BoldingLegend);
+                Context.Get().FemApplication().ApplyView(LViews.isoView, LegendModeNew.UserDefined);
             }
 
             // Every type but McGirderLabelType writes text, so existing text is cleared first to
             // avoid stacked labels.
-            if (labelType != StiffenerGirderPlotType.McGirderLabelType) Context.Get().FemApplication().DeleteText();
+            if (labelType != StiffenerGirderPlotType.Colors) Context.Get().FemApplication().DeleteText();
 
 
             Context.Get().FemApplication().PlotElementGroups(Convert.ToInt32(labelType + 100), "Stiffeners and Girders", labelType.GetDescription(), ids.ToArray(), values.ToArray(), bringToFront);
-            if (labelType != StiffenerGirderPlotType.McGirderLabelType)
+            if (labelType != StiffenerGirderPlotType.Colors)
             {
                 Context.Get().FemApplication().PutMultipleText(values1.ToArray(), dummyValues.ToArray(), true);
             }
@@ -278,7 +276,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                 {
                     elementsPanels.AddRange(item.ElementsIds);
                 }
-                Context.Get().FemApplication().PreviewEntities(MeshType.Plate, elementsPanels);
+                Context.Get().FemApplication().PreviewEntities(MeshType.Element, elementsPanels);
 
             }
             else
@@ -298,7 +296,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             var values1 = new List<string>();
             // Only members marked as girders are kept; stiffeners are filtered out here.
             var stiffeners = GetAllStiffenersFromSections(sections).Select(t => t).Where(t2 => t2.StiffenerOrGirderDummy == PanelFinderStiffenerOrGirder.Girder).ToList();
-            if (labelType == PlatesLabelType.ElementId)
+            if (labelType == PlatesLabelType.None)
             {
 
                 for (int i = 0; i < stiffeners.Count; i++)
@@ -316,7 +314,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
 
             }
-            else if (labelType == PlatesLabelType.SectionNameAndPlatenId)
+            else if (labelType == PlatesLabelType.Ids)
             {
                 for (int i = 0; i < stiffeners.Count; i++)
                 {
@@ -332,7 +330,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                     }
                 }
             }
-            else if (labelType == PlatesLabelType.PlateLengthLabelType)
+            else if (labelType == PlatesLabelType.Dimensions)
             {
                 for (int i = 0; i < stiffeners.Count; i++)
                 {
@@ -356,7 +354,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
             if (!isFromReport)
             {
-                Context.Get().FemApplication().ApplyView(LViews.isoView, LegendModeNew.BoldingLegend);
+                Context.Get().FemApplication().ApplyView(LViews.isoView, LegendModeNew.UserDefined);
             }
 
             // This compares against the enum's zero value; labels are cleared for every type but
@@ -368,7 +366,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             // The panel preview runs after the group plot so it overlays the plotted members.
             PreviewPanelsElements(sections, false,includePanelsIds, ids);
 
-            if (labelType != PlatesLabelType.ElementId)
+            if (labelType != PlatesLabelType.None)
             {
                 Context.Get().FemApplication().PutMultipleText(values1.ToArray(), dummyValues.ToArray(), true);
             }
@@ -393,7 +391,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
             switch (labelType)
             {
-                case PlatesLabelType.ElementId:
+                case PlatesLabelType.None:
                     for (int i = 0; i < stiffeners.Count; i++)
                     {
                         var stiffenerCurrentElementsIds = stiffeners[i].ElementsIds.ToArray();
@@ -406,7 +404,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                         }
                     }
                     break;
-                case PlatesLabelType.SectionNameAndPlatenId:
+                case PlatesLabelType.Ids:
                     for (int i = 0; i < stiffeners.Count; i++)
                     {
                         values1.Add(stiffeners[i].OwnerPanel.Id + "." + stiffeners[i].Id.ToString());
@@ -421,7 +419,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                         }
                     }
                     break;
-                case PlatesLabelType.PlateLengthLabelType:
+                case PlatesLabelType.Dimensions:
                     for (int i = 0; i < stiffeners.Count; i++)
                     {
                         values1.Add(stiffeners[i].Length.Round(3).ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -443,7 +441,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
             if (!isFromReport)
             {
-                Context.Get().FemApplication().ApplyView(LViews.isoView, LegendModeNew.BoldingLegend);
+                Context.Get().FemApplication().ApplyView(LViews.isoView, LegendModeNew.UserDefined);
             }
 
             if (labelType != 0)
@@ -458,7 +456,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             PreviewPanelsElements(sections, false, includePanelsIds, ids);
 
 
-            if (labelType != PlatesLabelType.ElementId)
+            if (labelType != PlatesLabelType.None)
             {
                 Context.Get().FemApplication().PutMultipleText(values1.ToArray(), dummyValues.ToArray(), true);
             }
@@ -491,7 +489,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                 {
 
 
-                    var center = model.GetNodesAverageCoordinate(plate.ElementsIds, MeshType.Plate);
+                    var center = model.GetNodesAverageCoordinate(plate.ElementsIds, MeshType.Element);
 
                     // The arrow length is a quarter of the smaller plate side without stiffeners;
                     // for a 2.0 by 0.8 plate it is 0.8 / 4 = 0.2.
@@ -533,7 +531,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
                 // Plates are plotted before the arrows so the arrows are drawn on top of the new
                 // plot.
-                PlotPlates(model, PlatePlotType.PlateLabelType, plates, true,false);
+                PlotPlates(model, PlatePlotType.Colors, plates, true,false, false, false);
 
 
                 Context.Get().FemApplication().DrawArrows(
@@ -585,7 +583,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             }
 
             // The selection is built on the finder's own Model, not the model argument.
-            var selection = new Selection.SelectionRule(Model,RecognitionTools,MeshType.Plate);
+            var selection = new Selection.SelectionRule(Model,RecognitionTools,MeshType.Element);
 
               selection.AddElements(elementsIds.Distinct().ToArray());
 
@@ -610,7 +608,7 @@ namespace DALTEDOR.Model.PanelFindersNew
         }
         public int[] GetPanelElementsFromDefinedSections(IModel model, List<IPanelFinderSection> panels)
         {
-            var selection = new Selection.Selection(model, MeshType.Plate);
+            var selection = new Selection.Selection(model, MeshType.Element);
 
             List<int> ints = new List<int>();
 
@@ -628,7 +626,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
         public int[] GetAllPlatesElements(IModel model, List<IPanelFinderPanel> selectedPanels)
         {
-            var selection = new Selection.Selection(model, MeshType.Plate);
+            var selection = new Selection.Selection(model, MeshType.Element);
             List<int> ints = new List<int>();
             List<IPanelFinderPlate> platesList = new List<IPanelFinderPlate>();
             for (int i = 0; i <= selectedPanels.Count - 1; i++)
@@ -691,7 +689,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                 }
                 else
                 {
-                    model.AddComponent(name, MeshType.Plate, elementsIds, recognitionTools, "");
+                    model.AddComponent(name, MeshType.Element, elementsIds, recognitionTools, "");
                 }
             }
         }

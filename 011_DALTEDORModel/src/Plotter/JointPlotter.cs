@@ -147,7 +147,7 @@ namespace DALTEDOR.Model.Plotter
                     var element = _model.Elements.GetById(id);
                     if (element == null)
                         continue;
-                    if (element.DaltedorTopology != ElementJointType.None || element.Nodes.Count < 2)
+                    if (element.DaltedorTopology != DaltedorElementTopology.Line || element.Nodes.Count < 2)
                         continue;
                     var ja = _finder.GetJointByNodeId(element.Nodes[0].Id);
                     var jb = _finder.GetJointByNodeId(element.Nodes[1].Id);
@@ -238,7 +238,7 @@ namespace DALTEDOR.Model.Plotter
 
             if (elementIds.Count > 0)
             {
-                var postData = new ContourPlotData(8)
+                var postData = new ContourPlotData(8, Context.Get().FemApplication().GetVersion())
                 {
                     BeamEndA = 300087,
                     BeamEndB = 300088
@@ -405,7 +405,7 @@ namespace DALTEDOR.Model.Plotter
 
         private void ApplyViewForJointPlot(FemColor[] newLegendColors)
         {
-            Context.Get().FemApplication().ApplyView(newLegendColors.Length);
+            Context.Get().FemApplication().ApplyView(newLegendColors.Length, LegendModeNew.UserDefined);
             Context.Get().FemApplication().DisplayLegend(false);
         }
 
@@ -632,13 +632,13 @@ namespace DALTEDOR.Model.Plotter
                     DisplayTypeLegend(endAValues, endBValues);
                     break;
                 case JointPlotShowLabel.ColorsAndIds:
-                    _finder.PlotEntityIds(elementsIDs, selectedTypes);
+                    _finder.PlotEntityIds(elementsIDs, selectedTypes, true);
                     break;
                 case JointPlotShowLabel.ColorIdsAndTypes:
-                    _finder.PlotJoints(elementsIDs, selectedTypes);
+                    _finder.PlotJoints(elementsIDs, selectedTypes, true, true);
                     break;
                 case JointPlotShowLabel.ColorsAndTypes:
-                    _finder.PlotJoints(elementsIDs, selectedTypes, false);
+                    _finder.PlotJoints(elementsIDs, selectedTypes, false, true);
                     break;
             }
         }

@@ -33,7 +33,7 @@ namespace DALTEDOR.Model.Plotter
                     {
                         // For element selections the items are property ids, so they are swapped
                         // for the ids of the elements using those properties.
-                        List<int> elementsTemp = model.Elements.Where(e => entities.Contains(e.PropertyId))
+                        List<int> elementsTemp = model.Elements.Where(e => entities.Contains(e.Property?.Id ?? 0))
                                                               .Select(x => x.Id).ToList();
                         entities = elementsTemp.ToArray();
                     }

@@ -305,7 +305,7 @@ namespace DALTEDOR.Model.Plotter
             // added as well.
             int[] nodesId = model.GetNodesByElements(ids);
 
-            // The group-add call is skipped only for the Ansys2025 application type.
+            // The group-add call is skipped only for the Ansys application type.
             if(Context.Get().AppType != AppName.Ansys)
                 DALTEDOR.FEM.Context.Get().FemApplication().AddEntitiesToGroup(MeshType.Node, nodesId, false);
             

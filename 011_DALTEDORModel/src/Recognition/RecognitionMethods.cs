@@ -15,6 +15,14 @@ namespace DALTEDOR.Model.Recognition
     public static class RecognitionMethods
     {
         /// <summary>
+        /// The first element attached to the node that is a T, or null when none is.
+        /// </summary>
+        public static T GetFirstAttachedElementsByClass<T>(this INode node) where T : class
+        {
+            return node.Elements.OfType<T>().FirstOrDefault();
+        }
+
+        /// <summary>
         /// Splits sourceNodes into connected groups by a flood fill. Each round expands only the
         /// nodes found in the previous round (tmpNodes). A node leaves the pool once it is placed,
         /// so each node lands in exactly one group. With isOutlineOnly, growth follows only free

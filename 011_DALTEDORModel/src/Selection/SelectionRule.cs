@@ -64,6 +64,13 @@ namespace DALTEDOR.Model.Selection
         {
         }
 
+        /// <summary>
+        /// A rule over elements.
+        /// </summary>
+        public SelectionRule(IModel model, IRecognitionTools recognitionTools) : this(model, recognitionTools, MeshType.Element)
+        {
+        }
+
         public static ModelInterface.ISelectionRule Create(IStructuralModel structuralModel, MeshType meshType, IEnumerable<int> ids = null)
         {
             return Create(structuralModel.Model, structuralModel.RecognitionTools, meshType, ids);

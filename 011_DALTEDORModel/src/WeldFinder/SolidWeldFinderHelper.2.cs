@@ -63,7 +63,7 @@ namespace DALTEDOR.Model.WeldFinder
 
             weld.WeldParts.AddRange(list.Cast<IWeldPart>().ToArray());
 
-            WeldFinderPlotter.PlotByType(model1, weld.GetList(), WeldFinderPlotType.WeldParts, false, false, false);
+            WeldFinderPlotter.PlotByType(model1, weld.GetList<IWeld>(), WeldFinderPlotType.WeldParts, false, false, false);
 
             foreach (var weldPartSolid in list)
             {

@@ -289,7 +289,7 @@ namespace DALTEDOR.Model.WeldFinder
                         continue;
                     }
                     Vector.NormalizeVector(ref initialVector);
-                    var kikoo = initialVector.GetDotProduct3D(vectorPerpendicular.Xyz).Round();
+                    var kikoo = Vector.GetDotProduct3D(initialVector, vectorPerpendicular.Xyz).Round();
                     // Only candidates on the positive side of the perpendicular are accepted. Any
                     // rejected candidate is remembered, so it is not retested.
                     if (kikoo >= 0)
@@ -384,9 +384,9 @@ namespace DALTEDOR.Model.WeldFinder
                 var clo = Vector.GetVectorOfTwoPoints(tubeState, tube).Round();
                 // An element whose centre lies on the negative side of the perpendicular is
                 // dropped. The dot test is skipped when the centre sits on the plane.
-                if (clo.Length().IsNotZero(10e-11))
+                if (Vector.Length(clo).IsNotZero(10e-11))
                 {
-                    var gg = clo.GetDotProduct3D(vectorPerpendicular.Xyz).Round();
+                    var gg = Vector.GetDotProduct3D(clo, vectorPerpendicular.Xyz).Round();
                     if (gg <= 0)
                     {
                         continue;

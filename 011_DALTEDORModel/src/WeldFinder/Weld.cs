@@ -1185,7 +1185,7 @@ namespace DALTEDOR.Model.WeldFinder
                 var weldPartToSet = tempWeld.WeldParts.GetById(id);
                 var weldPartInCollection = WeldParts.GetById(weldPartToSet?.Id ?? 0);
                 if (weldPartInCollection is null) continue;
-                weldPartInCollection.Edit(weldPartToSet);
+                weldPartInCollection.Edit((IEditable)weldPartToSet);
             }
 
             WeldParts.RemoveRange(notCommonRemovedPartsIds);
@@ -1553,7 +1553,7 @@ namespace DALTEDOR.Model.WeldFinder
                             pointsTopListByNodes.Add(pointsTopList);
                             pointsBottomListByNodes.Add(pointsBottomList);
                         }
-                        // A single-sided fillet draws only one side. Left uses the top
+                        // A single-sided fillet draws only one side. PlusY uses the top
                         // (plus-normal) points; any other side uses the bottom points.
                         if (weldPart.WeldType == WeldType.SingleFillet)
                         {

@@ -90,7 +90,7 @@ namespace DALTEDOR.Model.WeldFinder
                 // start or join a weld.
                 var onlyCornerNodes = model.Model.GetCornerNodesByElementsHashSet(checkedElements);
                 var onlyCornerIds = nodeIds.Where(n => onlyCornerNodes.Contains(n)).ToArray();
-                var allNodesGroup = RecognitionMethods.GetConnectedNodesGroups(model.Model, onlyCornerIds, checkedElements);
+                var allNodesGroup = RecognitionMethods.GetConnectedNodesGroups(model.Model, onlyCornerIds, checkedElements, false);
                 var weldsToBeAdd = new List<IWeld>();
                 // These ids are only provisional; they are reassigned after splitting, because
                 // splitting can change how many welds there are.
@@ -386,15 +386,15 @@ namespace DALTEDOR.Model.WeldFinder
 
                 callBack?.StepTo((int)(100d / elementEntities.Count * elementIndex));
 
-                for (int i = 0; i < elementEntity.GetCornerNodesIds().Length; i++)
+                for (int i = 0; i < elementEntity.GetCornerNodesIds().ToArray().Length; i++)
                 {
-                    var node = elementEntity.GetCornerNodesIds()[i];
+                    var node = elementEntity.GetCornerNodesIds().ToArray()[i];
                     var elementsInNode = model.ElementsInNode[node];
                     // Corner nodes are taken as a closed loop: the last corner pairs with the
                     // first so every edge is checked.
-                    var nextElements = (i != elementEntity.GetCornerNodesIds().Length - 1) ?
-                        model.ElementsInNode[elementEntity.GetCornerNodesIds()[i + 1]] :
-                        model.ElementsInNode[elementEntity.GetCornerNodesIds()[0]];
+                    var nextElements = (i != elementEntity.GetCornerNodesIds().ToArray().Length - 1) ?
+                        model.ElementsInNode[elementEntity.GetCornerNodesIds().ToArray()[i + 1]] :
+                        model.ElementsInNode[elementEntity.GetCornerNodesIds().ToArray()[0]];
                     // The elements shared by both ends of an edge are the elements on that edge,
                     // limited to the selection.
                     var commonElementIds = elementsInNode.Intersect(nextElements).Where(commonId => idsHashSet.Contains(commonId)).ToArray();

@@ -412,7 +412,7 @@ namespace DALTEDOR.Model.WeldFinder
                 weld.Id = Welds.FollowingId;
                 weld.Title = string.Format("{0} {1}", WeldFinderSettings.WeldDefaultTitle, weld.Id);
                 weld.UpdateTitle(model, WeldFinderSettings.WeldDefaultTitle);
-                weld.AnalyzeParameters(model, WeldFinderSettings.SetAllPartsWeldedIfDifferentPropertyIds, weldFinderSelection, breakWeldOnMeshChange: true);
+                weld.AnalyzeParameters(model, WeldFinderSettings.SetAllPartsWeldedIfDifferentPropertyIds, weldFinderSelection, findOrderedNodes: true);
                 Welds.Add(weld);
             }
 
@@ -483,7 +483,7 @@ namespace DALTEDOR.Model.WeldFinder
             catch (Exception exception)
             {
                 Logger.Log(exception);
-                Msg.Errors(exception.ToString(), writeToLog: false);
+                Msg.Errors(exception.ToString());
             }
 
             return resultElementsIDs;

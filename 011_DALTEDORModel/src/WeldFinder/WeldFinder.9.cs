@@ -229,16 +229,16 @@ namespace DALTEDOR.Model.WeldFinder
                     break;
                 case WeldFinderPlotType.WeldPartThroat:
                     var elemIds = selectedWelds.SelectMany(weld => weld.ElementsIds).Distinct().ToList();
-                    // Algoritm2 shows only the weld elements and does not draw a group plot. The
+                    // WeldPartThroat shows only the weld elements and does not draw a group plot. The
                     // throat overlay is always added.
                     FemContext.Get().FemApplication().PreviewEntities(MeshType.Element, elemIds, new global::Entity.PreviewOptions { EntityIds = elemIds, PopupFemApp = false});
                     AddToPlotWeldPartThroat(model, selectedWelds);
-                    FemContext.Get().FemApplication().BringToTop(bringToTop: true);
+                    FemContext.Get().FemApplication().BringToTop(toTop: true);
                     return result;
                 case WeldFinderPlotType.WeldedNonWeldedAndThroat:
                     result = PlotWeldedNotWelded(model, selectedWelds, isWeldIdsLabelsOnWeldedPlot, isFromReport);
                     AddToPlotWeldPartThroat(model, selectedWelds);
-                    FemContext.Get().FemApplication().BringToTop(bringToTop: true);
+                    FemContext.Get().FemApplication().BringToTop(toTop: true);
                     return result;
                 case WeldFinderPlotType.ReferencePointDistanceRelatedToThickness:
                     return PlotHotSpotIsRefPointRelatedToThickness(model, selectedWelds.SelectMany(x => x.WeldParts).Where(x=> x!=null).ToList(), false,  isFromReport);
@@ -247,12 +247,12 @@ namespace DALTEDOR.Model.WeldFinder
                 case WeldFinderPlotType.ReferencePointInSameElements:
                     return PlotHotSpotLocationsInSameElement(model, selectedWelds.SelectMany(x => x.WeldParts).Where(x=> x!=null).ToList(), false, isFromReport);
                 case WeldFinderPlotType.WeldPartsAndReferencePoints:
-                    PlotHotSpotLocations(model, selectedWelds.SelectMany(x => x.WeldParts).Where(x=> x!=null).ToList(), true, false, isFromReport, isShow1: false);
+                    PlotHotSpotLocations(model, selectedWelds.SelectMany(x => x.WeldParts).Where(x=> x!=null).ToList(), true, false, isFromReport, isText: false);
                     break;
                 case WeldFinderPlotType.WeldPartsAndReferencePointsAndThroat:
                     // Unlike the above-direction case, isFromReport is not passed here, and false
                     // is used in its place.
-                    PlotHotSpotLocations(model, selectedWelds.SelectMany(x => x.WeldParts).Where(x=> x!=null).ToList(), true, true, false, isShow1: false);
+                    PlotHotSpotLocations(model, selectedWelds.SelectMany(x => x.WeldParts).Where(x=> x!=null).ToList(), true, true, false, isText: false);
                     break;
             }
 
@@ -266,7 +266,7 @@ namespace DALTEDOR.Model.WeldFinder
                     FemContext.Get().FemApplication().PreviewEntities(MeshType.Element, elemIds, new global::Entity.PreviewOptions { EntityIds = elemIds, PopupFemApp = false });
                 }
                 AddToPlotWeldPartThroat(model, selectedWelds);
-                FemContext.Get().FemApplication().BringToTop(bringToTop: true);
+                FemContext.Get().FemApplication().BringToTop(toTop: true);
             }
             return result;
         }
@@ -321,7 +321,7 @@ namespace DALTEDOR.Model.WeldFinder
                     listReferenceVector.AddRange(vector.Xyz);
                     listMagnitude.Add(usedLength);
 
-                    // The first vector is drawn red, the second black and the third blue.
+                    // The first vector is drawn red, the second green and the third blue.
                     if (i == 0)
                     {
                         listColor.Add(ArrowColor.Red);
@@ -381,7 +381,7 @@ namespace DALTEDOR.Model.WeldFinder
             // elemIDs and elemValues must be the same length, pairing each element with its group
             // value.
             FemContext.Get().FemApplication().PlotElementGroups(115, EntityTypeIdTitle, EntityTypeIdTitle, elemIDs.ToArray(), elemValues.ToArray(), !isFromReport);
-            if (isText) FemContext.Get().FemApplication().PutMultipleText(texts.ToArray(), coords.ToArray());
+            if (isText) FemContext.Get().FemApplication().PutMultipleText(texts.ToArray(), coords.ToArray(), true);
             SetPlotVisibilityOptions(elemIDs);
         }
 

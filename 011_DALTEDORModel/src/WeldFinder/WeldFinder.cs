@@ -57,8 +57,8 @@ namespace DALTEDOR.Model.WeldFinder
                     Welds.Clear();
                     break;
                 case RecogntionPreRemoveAction.KeepModified:
-                    // Under ClearAll only welds with no user-modified parts are removed, so user
-                    // edits survive a new search; under None every weld is cleared.
+                    // Under KeepModified only welds with no user-modified parts are removed, so user
+                    // edits survive a new search; under RemoveAll every weld is cleared.
                     List<int> weldsUserDefined = Welds.Where(weld => weld.ContainsUserModifiedParts() == false).Select(weld => weld.Id).Distinct().ToList();
                     Welds.RemoveRange(weldsUserDefined);
                     break;

@@ -277,7 +277,7 @@ namespace DALTEDOR.Model.WeldFinder
             ResultWithErrorMsg<bool> result = plotter.Plot(elemValues.ToArray(), elemIDs.ToArray(), parts, !isFromReport);
 
             if (isTextLabels)
-                Context.Get().FemApplication().PutMultipleText(texts.ToArray(), coords.ToArray(), draw: true, 1);
+                Context.Get().FemApplication().PutMultipleText(texts.ToArray(), coords.ToArray(), rememberLabels: true, 1);
 
             SetPlotVisibilityOptions(elemIDs);
 
@@ -402,7 +402,7 @@ namespace DALTEDOR.Model.WeldFinder
             Context.Get().FemApplication().PlotElementGroups(115, "WF", "WF", elemIDs.ToArray(), elemValues.ToArray(), !isFromReport);
 
             if (isText)
-                Context.Get().FemApplication().PutMultipleText(texts.ToArray(), coords.ToArray(), draw: true, 1);
+                Context.Get().FemApplication().PutMultipleText(texts.ToArray(), coords.ToArray(), rememberLabels: true, 1);
 
             SetPlotVisibilityOptions(elemIDs);
         }

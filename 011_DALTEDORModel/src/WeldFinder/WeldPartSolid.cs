@@ -35,6 +35,14 @@ namespace DALTEDOR.Model.WeldFinder
             : base(id, title, parentWeld, elementIds, nodeIds, isWelded, description)
         {
         }
+
+        /// <summary>
+        /// A part found from solid elements is welded.
+        /// </summary>
+        public WeldPartSolid(int index, string title, IWeld parent, List<int> weldNodes, List<int> solidElements)
+            : this(index, title, parent, weldNodes, solidElements, true)
+        {
+        }
         /// <summary>
         /// Cache of element id to the ids of its free faces that carry this part's weld nodes. It
         /// is either injected or built once on the first GetFaceId call.

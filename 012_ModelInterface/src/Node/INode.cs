@@ -56,6 +56,7 @@ namespace ModelInterface.Node
         double Y { get; set; }
         double Z { get; set; }
         JointType JointType { get; set; }
+        DaltedorNodeTopology DaltedorTopology { get; }
         List<IElement> Elements { get; }
         string GetCoordinateDescription();
     }

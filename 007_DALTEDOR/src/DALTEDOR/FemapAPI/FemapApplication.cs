@@ -3176,6 +3176,8 @@ namespace DALTEDOR.FemapAPI
         }
 
         public int PutGroup(string title, MeshType type, int[] meshIds) => EntityWriter.PutGroup(0, title, type, meshIds);
+        public int GetWorkingGroupId() => FemapManager.GetWorkingGroupId();
+        public bool GroupAddRelatedEntities(int groupId, int[] elements) => EntityWriter.GroupAddRelatedEntities(groupId, elements);
         /// <summary>
         /// Gets the active model path.
         /// </summary>

@@ -59,12 +59,12 @@ namespace DALTEDOR.Model.ConnectionFinders.Brace
                     // 30[50%]"; a single gap shows only its value.
                     if (Gaps.Count > 1)
                     {
-                        s = s + global::Entity.Settings.CategorySettings.GetNum(Gaps[i].GapValue) + "[" + (Gaps[i].GapPercentage * 100).ToString() + "%]";
+                        s = s + global::Entity.Settings.CategorySettings.GetNum(Gaps[i].GapValue, ResultGroup.Length) + "[" + (Gaps[i].GapPercentage * 100).ToString() + "%]";
                         if (i != Gaps.Count - 1) s += ", ";
                     }
                     else
                     {
-                        s += global::Entity.Settings.CategorySettings.GetNum(Gaps[i].GapValue);
+                        s += global::Entity.Settings.CategorySettings.GetNum(Gaps[i].GapValue, ResultGroup.Length);
                     }
                 }
 

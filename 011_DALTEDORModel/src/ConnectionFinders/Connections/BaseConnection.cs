@@ -164,6 +164,12 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
         /// </summary>
         public abstract bool IsConnectionProblematic(IModel model, double chordMaximumAngle);
 
+        public abstract void CalculateParameters(IModel model, bool calculateCan, double chordMaximumAngle);
+
+        public abstract bool IsConnectionApplicable(IModel model);
+
+        public abstract List<List<int>> GetBracesByPlanes(IModel model, double angleOnePlane, double maximumChordCurvationAngle);
+
         /// <summary>
         /// Returns true if the connection is a cross connection with equal parameters.
         /// </summary>

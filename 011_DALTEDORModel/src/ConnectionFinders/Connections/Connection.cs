@@ -530,6 +530,36 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
         }
 
 
+        public override bool Save(BinaryWriter binaryWriter)
+        {
+            binaryWriter.Write(Id);
+            binaryWriter.Write(Title);
+            binaryWriter.Write(Description);
+            binaryWriter.WriteIntList(_elementIds);
+            binaryWriter.Write(IsConstantOverlappingSet);
+            binaryWriter.Write(Chord != null);
+            if (Chord != null)
+            {
+                Chord.Save(binaryWriter);
+            }
+
+            binaryWriter.Write(UpperBraces.Count);
+            foreach (var brace in UpperBraces)
+            {
+                brace.Save(binaryWriter);
+            }
+
+            binaryWriter.Write(LowerBraces.Count);
+            foreach (var brace in LowerBraces)
+            {
+                brace.Save(binaryWriter);
+            }
+
+            binaryWriter.WriteIntList(JointNodes.ToList());
+            binaryWriter.Write(IsOutOfPlaneOverlap);
+            return true;
+        }
+
         /// <summary>
         /// The read order must match the write order exactly: id, title, description, element ids,
         /// overlap flag, chord flag and chord, upper braces, lower braces, joint nodes, and then,

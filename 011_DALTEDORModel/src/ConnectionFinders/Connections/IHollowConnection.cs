@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using ModelInterface.ConnectionFinders.Braces;
+using ModelInterface.ConnectionFinders.Chords;
 using ModelInterface.ConnectionFinders.Connections;
 
 namespace DALTEDOR.Model.ConnectionFinders.Connections

@@ -832,7 +832,7 @@ public class RectangularBoxConnection : HollowConnection<BraceRectangularTube, C
         }
         catch (Exception e)
         {
-            Message.Msg.Errors("Overlapping parameters calculations. Connection Id: " + base.Id + "\r\n" + e.Message,
+            SharedResources.Message.Msg.Errors("Overlapping parameters calculations. Connection Id: " + base.Id + "\r\n" + e.Message,
                 false);
         }
     }

@@ -1,0 +1,100 @@
+using System;
+using System.Drawing;
+using Entity.Shapes;
+using ModelInterface;
+using ModelInterface.Shape;
+using Xunit;
+
+namespace DALTEDOR.Tests.Entity
+{
+    public class ShapeTests
+    {
+        // Femap's property array: 0-7 properties, 16/17 neutral axis offsets, 40+ dimensions, 50 orientation.
+        private static double[] FemapArray(double area, double izz, double iyy, OrientDirection orientation, params double[] dims)
+        {
+            var pVal = new double[80];
+            pVal[0] = area;
+            pVal[1] = izz;
+            pVal[2] = iyy;
+            for (int i = 0; i < dims.Length; i++) pVal[40 + i] = dims[i];
+            pVal[50] = (int)orientation;
+            return pVal;
+        }
+
+        private static IShape FromFemap(int femapCode, double[] pVal) =>
+            FemShape.Create("S", pVal, new[] { 0, femapCode }, null, true);
+
+        [Fact]
+        public void ISection_FromFemapArrays_MatchesHandFormulas()
+        {
+            // h=200, flanges 100x10, web 6; Up: the Z axis runs along the web.
+            double iMajor = (100 * Math.Pow(200, 3) - 94 * Math.Pow(180, 3)) / 12;
+            var shape = (FemShapeI)FromFemap(9, FemapArray(3080, iMajor, 1.7e6, OrientDirection.Up, 200, 100, 100, 10, 10, 6));
+
+            Assert.Equal(ShapeType.Ishape, shape.Type);
+            Assert.Equal(3080, shape.Area);
+            Assert.Equal(100 * 10 * 2 + 180 * 6, shape.GetArea(), 9);
+            Assert.Equal(50, shape.CalculateCentroidY(), 9);
+            Assert.Equal(100, shape.CalculateCentroidZ(), 9);
+            Assert.Equal(iMajor, shape.IyySymmetric(), 6);
+            Assert.Equal(iMajor / 100, shape.CalculateSx(), 6);
+            Assert.Equal(100 * 10 * 190 + 0.25 * 6 * 180 * 180, shape.CalculateZy(), 6);
+            Assert.Equal(100, shape.GetMaxDistanceToFibreZ(), 9);
+        }
+
+        [Fact]
+        public void BoxTubeAndAngle_FromDimensions_MatchHandFormulas()
+        {
+            var box = (FemShapeRectangularTube)FemShape.CreateWithoutProperties(ShapeType.RectangularTubeSection, new double[] { 100, 60, 5 });
+            Assert.Equal(100 * 60 - 90 * 50, box.GetArea(), 9);
+            Assert.Equal((60 * Math.Pow(100, 3) - 50 * Math.Pow(90, 3)) / 12 / 50, box.CalculateSx(), 6);
+            Assert.Equal(60 * 100 * 100 / 4.0 - 50 * 45 * 45, box.CalculateZx(), 6);
+
+            var tube = (FemShapeCircularTube)FemShape.CreateWithoutProperties(ShapeType.CircularTubeSection, new double[] { 50, 5 });
+            Assert.Equal(Math.PI * (100 * 100 - 90 * 90) / 4, tube.GetArea(), 9);
+            Assert.Equal(Math.PI * (Math.Pow(100, 4) - Math.Pow(90, 4)) / 64 / 50, tube.CalculateSx(), 6);
+            Assert.Equal((Math.Pow(100, 3) - Math.Pow(90, 3)) / 6, tube.CalculateZx(), 6);
+
+            // Angle h=100, w=80, legs 10 thick, Up orientation: Y runs along the flange.
+            var angle = (FemShapeAngle)FromFemap(11, FemapArray(1700, 1.2e6, 1.6e6, OrientDirection.Up, 100, 80, 0, 0, 10, 10));
+            double cy = (800 * 40 + 900 * 5) / 1700.0, cz = (800 * 5 + 900 * 55) / 1700.0;
+            Assert.Equal(1700, angle.GetArea(), 9);
+            Assert.Equal(cy, angle.CalculateCentroidY(), 9);
+            Assert.Equal(cz, angle.CalculateCentroidZ(), 9);
+            Assert.Equal(80 - cy, angle.GetMaxDistanceToFibreY(), 9);
+            Assert.Equal(1.2e6 / (80 - cy), angle.CalculateSx(), 6);
+            // Equal-area axis at y = 8.5: flange 10 x (71.5² + 8.5²)/2, leg 90 x (1.5² + 8.5²)/2.
+            Assert.Equal(10 * (71.5 * 71.5 + 8.5 * 8.5) / 2 + 90 * (1.5 * 1.5 + 8.5 * 8.5) / 2, angle.CalculateZx(), 6);
+        }
+
+        [Fact]
+        public void UnknownFemapCode_GivesNotRecognized_AndWeldedCodesGiveNull()
+        {
+            Assert.IsType<FemShapeNotRecognized>(FromFemap(99, new double[80]));
+            Assert.Null(FromFemap(40, new double[80]));
+        }
+
+        [Fact]
+        public void ConvertToNastranShape_KeepsDimensions()
+        {
+            var angle = (FemShapeAngle)FemShape.CreateWithoutProperties(ShapeType.AngleSection, new double[] { 100, 80, 10, 8 });
+            var nastran = (FemShapeNastranL)FemShape.ConvertToNastranShape(angle);
+            Assert.Equal(ShapeType.NastranLSection, nastran.Type);
+            Assert.Equal(100, nastran.Height);
+            Assert.Equal(80, nastran.Width);
+            Assert.Null(FemShape.ConvertToNastranShape(FemShape.CreateWithoutProperties(ShapeType.TrapezoidalBarSection, new double[4])));
+        }
+
+        [Fact]
+        public void Pictures_HaveTheAskedSize()
+        {
+            var shape = (FemShape)FemShape.CreateWithoutProperties(ShapeType.Ishape, new double[] { 200, 100, 100, 10, 6, 10 });
+            Assert.NotNull(shape.GetPicture);
+            using (var font = new Font(FontFamily.GenericSansSerif, 8))
+            using (var picture = shape.GetDescriptionPicture(160, 120, true, true, false, font))
+            {
+                Assert.Equal(new Size(160, 120), picture.Size);
+            }
+        }
+    }
+}
