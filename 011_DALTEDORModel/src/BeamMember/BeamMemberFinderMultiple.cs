@@ -444,7 +444,7 @@ namespace DALTEDOR.Model.BeamMember
 
                 if (ApplicationSession.GetInstance().IsDemoLicence)
                 {
-                    if (BeamMembers.Count >= 5)
+                    if (BeamMembers.Count + beamMembers.Count(member => member != null) >= 5)
                     {
                         continue;
                     }
@@ -455,7 +455,7 @@ namespace DALTEDOR.Model.BeamMember
                 if (beamMember.ParentId == 0)
                     beamMembers[i] = beamMember;
             }
-            BeamMembers.AddRange(beamMembers);
+            BeamMembers.AddRange(beamMembers.Where(member => member != null).ToArray());
 
             if (ApplicationSession.GetInstance().UpdateNumberInFile >= 39)
             {

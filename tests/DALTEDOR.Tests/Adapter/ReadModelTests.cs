@@ -80,5 +80,19 @@ namespace DALTEDOR.Tests.Adapter
             Assert.Equal("Nodes: 3, 4", definitions[0].AppliedOn);
             Assert.Equal(0, definitions[0].Csys.Id);
         }
+
+        [Fact]
+        public void TitlesAreReadAndRenamedByEntityKind()
+        {
+            var app = AdapterModel.Open();
+
+            Assert.Equal("Steel", app.GetEntityTitle(DALTEDOR.FEMInterface.TitledEntityType.Material, 1));
+            Assert.Equal("Bar 10x20", app.GetEntityTitle(DALTEDOR.FEMInterface.TitledEntityType.Prop, 2));
+            Assert.Equal("Case 1", app.GetEntityTitle(DALTEDOR.FEMInterface.TitledEntityType.OutputSet, 1));
+            Assert.Equal("", app.GetEntityTitle(DALTEDOR.FEMInterface.TitledEntityType.Material, 9));
+
+            Assert.Equal("Clamped", app.PutConstraintTitle(app.GetConstraints().GetById(1), "Clamped"));
+            Assert.Equal("Clamped", app.GetEntityTitle(DALTEDOR.FEMInterface.TitledEntityType.ConstraintSet, 1));
+        }
     }
 }

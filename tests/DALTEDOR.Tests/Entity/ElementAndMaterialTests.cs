@@ -5,7 +5,7 @@ using ModelInterface;
 using ModelInterface.Node;
 using Xunit;
 
-namespace DALTEDOR.Tests.Entity
+namespace DALTEDOR.Tests.EntityTests
 {
     public class ElementAndMaterialTests
     {

@@ -4,7 +4,7 @@ using System.Linq;
 using ThicknessPlot;
 using Xunit;
 
-namespace DALTEDOR.Tests.Entity
+namespace DALTEDOR.Tests.EntityTests
 {
     public class MaterialUpdaterTests
     {

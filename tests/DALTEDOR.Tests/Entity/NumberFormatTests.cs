@@ -6,7 +6,7 @@ using ModelInterface;
 using Xunit;
 using AppName = Entity.Settings.AppName;
 
-namespace DALTEDOR.Tests.Entity
+namespace DALTEDOR.Tests.EntityTests
 {
     public class NumberFormatTests : IDisposable
     {

@@ -8,7 +8,7 @@ using ModelInterface.Shape;
 using Xunit;
 using AppName = Entity.Settings.AppName;
 
-namespace DALTEDOR.Tests.Entity
+namespace DALTEDOR.Tests.EntityTests
 {
     public class PropertyTests
     {

@@ -3,7 +3,7 @@ using System.Linq;
 using ThicknessPlot;
 using Xunit;
 
-namespace DALTEDOR.Tests.Entity
+namespace DALTEDOR.Tests.EntityTests
 {
     public class SubjectCollectionTests
     {

@@ -8,7 +8,7 @@ using ModelInterface;
 using ModelInterface.Property;
 using Xunit;
 
-namespace DALTEDOR.Tests.Entity
+namespace DALTEDOR.Tests.EntityTests
 {
     public class ThicknessEntityTests
     {
