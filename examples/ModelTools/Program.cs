@@ -19,6 +19,7 @@ using ModelInterface.BeamSectionsFinder;
 using ModelInterface.ConnectionFinders;
 using ModelInterface.Enums;
 using ModelInterface.Weld_Finder;
+using SharedResources.Message;
 
 namespace ModelTools
 {
@@ -32,8 +33,12 @@ namespace ModelTools
                 return 2;
             }
 
-            // No UI thread here: work the library hands to the UI runs at once.
+            // The calling program fills the number formats that titles and reports use, and has
+            // no UI thread: work the library hands to the UI runs at once.
+            Entity.Settings.CategorySettings.FillDefaultSettings(Entity.Settings.AppName.Steel);
             DALTEDOR.FEM.Context.Get().InvokeUi = action => action();
+            // The library reports its errors (a demo-licence limit among them) as red messages.
+            MessageProcessor.Instance.Message += (sender, text, color, style, box) => { if (color == MessageColor.Red) Console.Error.WriteLine(text); };
             var app = DALTEDOR.FEM.Context.Get().FemApplication();
             var modelFile = Path.GetFullPath(args[0]);
             if (!app.OpenFile(modelFile))
@@ -57,10 +62,10 @@ namespace ModelTools
             tools.ConnectionFinder = new ConnectionFinder(tools);
 
             tools.JointFinder.FindAllJoints();
-            Console.WriteLine($"Joints: {tools.JointFinder.Joints.Count} (nodes {string.Join(", ", tools.JointFinder.GetAllJointsNodes())})");
+            Console.WriteLine($"Joints: {tools.JointFinder.Joints.Count} ({string.Join(", ", tools.JointFinder.Joints.Values.Select(j => $"node {j.NodeId} {(j.IsSingleType() ? j.GetSingleTypeDescription() : "mixed")}"))})");
 
             tools.BeamMemberFinder.FindBeamMembers();
-            Console.WriteLine($"Beam members: {tools.BeamMemberFinder.BeamMembers.Count} ({string.Join(", ", tools.BeamMemberFinder.BeamMembers.Select(m => $"{m.Title}: elements {string.Join(",", m.ElementsIds)}"))})");
+            Console.WriteLine($"Beam members: {tools.BeamMemberFinder.BeamMembers.Count} ({string.Join(", ", tools.BeamMemberFinder.BeamMembers.Select(m => m.Title))})");
 
             tools.WeldFinder.FindWeldsCallBack(model, null, false, false, RecogntionPreRemoveAction.RemoveAll);
             Console.WriteLine($"Welds: {tools.WeldFinder.Welds.Count} ({string.Join(", ", tools.WeldFinder.Welds.Select(w => w.Title))})");
@@ -74,7 +79,7 @@ namespace ModelTools
             Console.WriteLine($"Connections: {tools.ConnectionFinder.Connections.Count} ({string.Join(", ", tools.ConnectionFinder.Connections.Select(c => $"{c.Title} at nodes {string.Join(",", c.JointNodes)}"))})");
 
             var freeEdges = new FreeEdgeFinder(model).FindNonconforming(SelectionRule.GetAllEntitiesSelection(model, tools, MeshType.Element), null);
-            Console.WriteLine($"Free edges: {freeEdges.Count} groups ({string.Join(", ", freeEdges.Select(g => $"elements {string.Join(",", g.Ids)}"))})");
+            Console.WriteLine($"Nonconforming free edges: {freeEdges.Count} groups ({string.Join(", ", freeEdges.Select(g => $"elements {string.Join(",", g.Ids)}"))})");
 
             foreach (var material in model.Materials)
                 Console.WriteLine($"Material {material.Id} {material.Title}: mass {app.CalculateMass(material.Id).ToString("G6", CultureInfo.InvariantCulture)}");

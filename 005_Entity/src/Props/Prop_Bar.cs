@@ -143,7 +143,7 @@ namespace Entity.Props
 
         public double Width => ShapeA?.Width ?? 0;
 
-        public override DaltedorElementTopology DaltedorTopology => DaltedorElementTopology.None;
+        public override DaltedorElementTopology DaltedorTopology => DaltedorElementTopology.Line;
 
         public override ModelInterface.Shape.MajorAxis GetVerticalAxis()
         {

@@ -453,6 +453,7 @@ namespace Entity.Shapes
                 // countPoints is zero, so only properties, orientation and points of interest are
                 // read here.
                 param.ReadPropertyValues(pVal, 0, outline,endA);                
+                param.Name = title;
                 return param;
             }
             catch (Exception ex)

@@ -221,6 +221,7 @@ namespace DALTEDOR.Model.Entity
                 case AppName.Nx:
                     toBottom = 95.0;
                     break;
+                case AppName.Femap:
                 case AppName.Ansa:
                     toBottom = 10.0;
                     break;
@@ -273,7 +274,7 @@ namespace DALTEDOR.Model.Entity
 
             // The order is reversed back so that colors[id] gives the label colour for colour id
             // id.
-            colors = Enumerable.Reverse(colors).ToArray();
+            colors = colors.Reverse().ToArray();
             if (!showTitle || plotData.Titles.All(string.IsNullOrEmpty))
             {
                 return ResultWithErrorMsg.Create(true);

@@ -164,6 +164,7 @@ namespace DALTEDOR.Model.FemLoads
                 // only the last value computed here.
                 Pressure = GetPressureOnElement(element) * coefficientY;
                 if (Pressure.IsZero()) continue;
+                AppliedElementIds.Add(element.Id);
                 for (var i = 1; i <= element.FaceCount; i++)
                 {
                     var elementToNodesIndex = Model.ElementsInNode;

@@ -141,14 +141,13 @@ namespace DALTEDOR.Model.PanelFinders
             else
             {
                 var coordinatesCondition = new ConditionCoordinates(model);
-                // Slots come in pairs per axis: index 2*Type gets the upper limit and 2*Type+1 the
-                // lower, so Type's integer value picks the axis (e.g. value 1 uses slots 2 and 3).
-                // The limits are Coordinate minus and plus the tolerance, so with "<=" and ">=" as
-                // written the window is only non-empty if the tolerance is negative or zero.
-                coordinatesCondition.Operations[2 * (int)this.Type] = ComparisonOperation.LessEqual;
+                // Slots come in pairs per axis: index 2*Type gets the lower limit and 2*Type+1 the
+                // upper, so Type's integer value picks the axis (e.g. value 1 uses slots 2 and 3).
+                // The window runs from Coordinate minus to Coordinate plus the tolerance.
+                coordinatesCondition.Operations[2 * (int)this.Type] = ComparisonOperation.MoreEqual;
                 coordinatesCondition.OperationValues[2 * (int)this.Type] =
                     this.Coordinate - recognitionTools.PanelFinderObsoleteObsolete.CoordinateTolerance;
-                coordinatesCondition.Operations[2 * (int)this.Type + 1] = ComparisonOperation.MoreEqual;
+                coordinatesCondition.Operations[2 * (int)this.Type + 1] = ComparisonOperation.LessEqual;
                 coordinatesCondition.OperationValues[2 * (int)this.Type + 1] =
                     this.Coordinate + recognitionTools.PanelFinderObsoleteObsolete.CoordinateTolerance;
                 var elements = coordinatesCondition.Entities(MeshType.Element, new ElementIndexSelector(model), recognitionTools);

@@ -244,7 +244,7 @@ namespace DALTEDOR.Model.PanelFinders
         {
             SelectionRule selection = (SelectionRule)Selection.Clone();
 
-            selection.AddCondition(new ConditionPropertyType(model, ConditionOperation.Add, PropertyFamilyType.Family2D), true);
+            selection.AddCondition(new ConditionPropertyType(model, ConditionOperation.Reselect, PropertyFamilyType.Family2D), true);
 
             // With UseSelection set, the plate filter is applied to the elements already in the
             // current selection.

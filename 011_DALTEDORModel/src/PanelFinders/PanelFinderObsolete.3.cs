@@ -355,7 +355,7 @@ namespace DALTEDOR.Model.PanelFinders
 			var baseElements = new List<List<int>>();
 			List<int>[] results = null;
 			//определение группами границ борта
-			cell2Ds.AddCondition(new ConditionPropertyType(model, sdm.ConditionOperation.Exclude,
+			cell2Ds.AddCondition(new ConditionPropertyType(model, sdm.ConditionOperation.Reselect,
 				sdm.PropertyFamilyType.Family2D), true);
 			// If no elements are left after the selection and the property condition, there is
 			// nothing to split, and the method returns before allocating anything.

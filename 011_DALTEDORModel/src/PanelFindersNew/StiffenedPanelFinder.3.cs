@@ -420,7 +420,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             finalSelection.ExcludeElements(GetPredefinedStiffenerItems());
             // This condition drops solid family elements; it is the one step not shared with the
             // plate-only selection.
-            finalSelection.AddConditionByFamilyType(ConditionOperation.Reselect, PropertyFamilyType.Family3D, false);
+            finalSelection.AddConditionByFamilyType(ConditionOperation.Exclude, PropertyFamilyType.Family3D, false);
 
             return finalSelection.Items();
         }

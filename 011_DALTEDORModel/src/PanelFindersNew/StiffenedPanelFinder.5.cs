@@ -475,8 +475,8 @@ namespace DALTEDOR.Model.PanelFindersNew
 
             var predefinedGirderItems = GetPredefinedGirderItems();
             var predefinedStiffenerItems = GetPredefinedStiffenerItems();
-            // Contact-set elements are reselected out of the panel selection.
-            panelSelection.AddConditionByFamilyType(ConditionOperation.Reselect, PropertyFamilyType.Family2D, false);
+            // Solid elements are left out of the panel selection; plates and line elements stay.
+            panelSelection.AddConditionByFamilyType(ConditionOperation.Exclude, PropertyFamilyType.Family3D, false);
             
 
             elementGroups = new List<List<int>>();

@@ -588,7 +588,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                         foreach (var group1 in result)
                         {
                             var beforeCenter = group1.TakeWhile(x => !allBorderNodesIds.Contains(x)).ToArray();
-                            var afterCenter = group1.Reverse().TakeWhile(x => !allBorderNodesIds.Contains(x)).ToArray();
+                            var afterCenter = group1.AsEnumerable().Reverse().TakeWhile(x => !allBorderNodesIds.Contains(x)).ToArray();
 
                             for (int i = 0; i < beforeCenter.Length; i++)
                             {
@@ -672,7 +672,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                             foreach (var group2 in result)
                             {
                                 var beforeCenter = group2.TakeWhile(x => !allBorderNodesIds.Contains(x)).ToArray();
-                                var afterCenter = group2.Reverse().TakeWhile(x => !allBorderNodesIds.Contains(x)).ToArray();
+                                var afterCenter = group2.AsEnumerable().Reverse().TakeWhile(x => !allBorderNodesIds.Contains(x)).ToArray();
 
                                 for (int i = 0; i < beforeCenter.Length; i++)
                                 {

@@ -2400,6 +2400,7 @@ namespace DALTEDOR.FemapAPI
                         case FemElementType.Plate:
                         case FemElementType.Laminate:
                         case FemElementType.Bending:
+                        case FemElementType.Solid:
                         {
                             FemFaceElement faceElement = new FemFaceElementFemap(
                                 elementIds[i],

@@ -969,7 +969,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                 int currentNodeBc = currentBraceEndId;
                 // The brace end that lies on the chord is the joint end, so the other node is
                 // taken as the default end node.
-                if (allChordNodes.IndexOf(currentBraceEndId) == -1) currentNodeBc = currentBraceStartId;
+                if (allChordNodes.IndexOf(currentBraceEndId) != -1) currentNodeBc = currentBraceStartId;
                 var filteredOff = braces[i].Element.EndAOffset;
                 // The offset must belong to the same element end as the chosen node: index 1 in
                 // the corner list maps to EndBOffset, index 0 to EndAOffset.

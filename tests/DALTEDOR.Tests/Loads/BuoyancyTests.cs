@@ -1,0 +1,46 @@
+using System.Linq;
+using DALTEDOR.Model.FemLoads;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace DALTEDOR.Tests.Loads
+{
+    /// <summary>The 471 kg box of pontoon.txt floats at 471 / 1025 m; gravity -9.81 along the vertical, as a buoyancy profile has it.</summary>
+    public class BuoyancyTests
+    {
+        private const double Draught = 471 / 1025.0;
+        private readonly ITestOutputHelper _out;
+        public BuoyancyTests(ITestOutputHelper output) { _out = output; }
+
+        private bool Create(ComplexFemLoad load)
+        {
+            var ok = load.CreateLoad();
+            foreach (var m in LoadsModel.Messages) _out.WriteLine(m);
+            return ok;
+        }
+
+        [Fact]
+        public void BoxFloatsAtItsDraught()
+        {
+            var model = LoadsModel.Open();
+            var load = new BuoyancyLoadNew(model, null, model.FemapLoads.FollowingId, "Buoyancy") { Density = 1025 };
+            load.SetSelection(LoadsModel.Elements(model, Enumerable.Range(1, 24).ToArray()));
+            load.Profile.Gravity = -9.81;
+            Assert.True(Create(load));
+            Assert.Equal(Draught, load.WaterLine, 3);
+            // The bottom quads (17-20) carry the hydrostatic pressure of the draught.
+            Assert.Equal(1025 * 9.81 * Draught, load.Pressures[17].Pressure, 0);
+        }
+
+        [Fact]
+        public void FirstBuoyancyLoadFindsTheSameDraught()
+        {
+            var model = LoadsModel.Open();
+            var load = new BuoyancyLoad(model, null, model.FemapLoads.FollowingId, "Buoyancy") { Density = 1025 };
+            load.SetSelection(LoadsModel.Elements(model, Enumerable.Range(1, 24).ToArray()));
+            load.Profile.Gravity = -9.81;
+            Assert.True(Create(load));
+            Assert.Equal(Draught, load.WaterLine, 3);
+        }
+    }
+}

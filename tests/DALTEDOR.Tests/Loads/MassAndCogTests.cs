@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Linq;
+using Common;
+using DALTEDOR.Model;
+using DALTEDOR.Model.Selection;
+using DALTEDOR.Model.SelectionListCondition;
+using ModelInterface;
+using ModelInterface.Selection;
+using ModelInterface.SelectionListCondition;
+using Xunit;
+
+namespace DALTEDOR.Tests.Loads
+{
+    public class MassAndCogTests
+    {
+        // Box faces (see pontoon.txt): elements 17-20 the bottom (z = 0), 21-24 the top (z = 1); each quad 19.625 kg.
+        private static ISelectionListCondition Rule(LoadsTools tools, IEnumerable<int> ids)
+        {
+            var rule = new SelectionRule(tools, MeshType.Element);
+            rule.AddCondition(new ConditionObject(tools.Model, ConditionOperation.Add, ids.ToArray(), ConditionObjectType.Elements));
+            return new SelectionListConditionSelectionRule(tools, rule);
+        }
+
+        private static double Value(CustomDataTable table, int row, int column) => ((RealNumberCustomDataCell)table.Rows[row][column]).Value;
+
+        [Fact]
+        public void TableGivesMassAndCogOfEachSelectionAndTheirUnion()
+        {
+            var model = LoadsModel.Open();
+            var tools = new LoadsTools(model);
+            var table = new MassAndCogTable(1, "Decks") { LimitingSelection = LoadsModel.Elements(model, Enumerable.Range(1, 24).ToArray()) };
+            var err = "";
+            Assert.Null(table.GetTable(ref err));
+            Assert.NotEmpty(err);
+            table.Selections.Add(Rule(tools, Enumerable.Range(17, 4)));
+            table.Selections.Add(Rule(tools, Enumerable.Range(21, 4)));
+            var result = table.GetTable(ref err);
+            Assert.Equal(3, result.Rows.Count);
+            Assert.Equal(78.5, Value(result, 0, 5), 6);
+            Assert.Equal(0, Value(result, 0, 4), 6);
+            Assert.Equal(1, Value(result, 1, 4), 6);
+            Assert.Equal(157, Value(result, 2, 5), 6);
+            Assert.Equal(0.5, Value(result, 2, 4), 6);
+        }
+
+        [Fact]
+        public void ComponentTableCountsAndWeighsItsElements()
+        {
+            var model = LoadsModel.Open();
+            var component = DALTEDOR.Model.Entity.Component.Create(model, null, "Bottom", 1, MeshType.Element, Enumerable.Range(17, 4).ToArray());
+            var table = component.GetDescriptionTable(true, ", kg", ", m");
+            Assert.Equal("4", ((ICustomDataCell)table.Rows[0][1]).ValueString);
+            Assert.Contains("78.5", ((ICustomDataCell)table.Rows[1][1]).ValueString);
+            Assert.Equal(6, table.Rows.Count);
+        }
+    }
+}

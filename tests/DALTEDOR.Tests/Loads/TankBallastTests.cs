@@ -1,0 +1,26 @@
+using System.Linq;
+using DALTEDOR.Model.FemLoads;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace DALTEDOR.Tests.Loads
+{
+    public class TankBallastTests
+    {
+        private readonly ITestOutputHelper _out;
+        public TankBallastTests(ITestOutputHelper output) { _out = output; }
+
+        [Fact]
+        public void BallastFillsTheTankToItsLevel()
+        {
+            var model = LoadsModel.Open("tank.txt");
+            var tank = new TankBallastLoad(model, null, model.FemapLoads.FollowingId, "Ballast") { Mass = 500, Density = 1025 };
+            tank.Profile.Gravity = -9.81; // along the vertical, as a buoyancy profile has it
+            tank.SetSelection(LoadsModel.Elements(model, Enumerable.Range(1, 24).ToArray()));
+            var ok = tank.CreateLoad();
+            foreach (var m in LoadsModel.Messages) _out.WriteLine(m);
+            Assert.True(ok);
+            Assert.Equal(500 / 1025.0, tank.WaterLine, 3);
+        }
+    }
+}

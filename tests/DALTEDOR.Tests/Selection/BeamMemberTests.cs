@@ -1,0 +1,138 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DALTEDOR.ApplicationLevel;
+using DALTEDOR.Model.BeamMember;
+using ModelInterface;
+using ModelInterface.Beam_Member_Finders;
+using ModelInterface.Node;
+using Xunit;
+
+namespace DALTEDOR.Tests.Selection
+{
+    public class BeamMemberTests
+    {
+        private static IBeamMember MemberWith(IBeamMemberFinderMultiple finder, int elementId) =>
+            finder.BeamMembers.Single(m => m.ElementsIds.Contains(elementId));
+
+        /// <summary>Loads saved members as the project loader does, telling the session the file's version.</summary>
+        private static BeamMemberFinderMultiple Load(SelectionModel tools, MemoryStream stream)
+        {
+            var session = ApplicationSession.GetInstance();
+            var (version, update) = (session.FileVersion, session.UpdateNumberInFile);
+            session.FileVersion = 5.1;
+            session.UpdateNumber = session.UpdateNumberWriteToFile;
+            stream.Position = 0;
+            var loaded = new BeamMemberFinderMultiple(tools.Model, tools);
+            try
+            {
+                Assert.True(loaded.LoadData(new BinaryReader(stream)));
+            }
+            finally
+            {
+                session.FileVersion = version / 1000;
+                session.UpdateNumber = update;
+            }
+            return loaded;
+        }
+
+        [Fact]
+        public void FindsMembersAndBucklingLengths()
+        {
+            var tools = SelectionModel.Open();
+            tools.JointFinder.FindAllJoints();
+            var finder = tools.BeamMemberFinder;
+
+            // The collinear tubes 7 and 8 make one member; the column and the cross tube one each.
+            Assert.Equal(3, finder.FindBeamMembers());
+            var edge = MemberWith(finder, 7);
+            Assert.Equal(new[] { 7, 8 }, edge.ElementsIds.OrderBy(id => id).ToArray());
+            Assert.Equal(1000, edge.GetValue(tools.Model, BeamMemberValueType.Lenght), 6);
+            Assert.Equal(new[] { 9 }, MemberWith(finder, 9).ElementsIds.ToArray());
+            Assert.Equal(500, MemberWith(finder, 10).GetValue(tools.Model, BeamMemberValueType.Lenght), 6);
+
+            // Each direction finder holds its own copy of every member, with its buckling factor.
+            foreach (var single in finder.Finders)
+            {
+                Assert.Equal(3, single.BeamMembers.Count);
+                Assert.All(single.BeamMembers, m => Assert.Equal(1, m.GetValue(tools.Model, BeamMemberValueType.LengthFactor)));
+            }
+
+            // Elements already in a member seed no new one.
+            Assert.Equal(0, finder.FindBeamMembers());
+        }
+
+        [Fact]
+        public void JoinsRenamesAndRemovesMembers()
+        {
+            var tools = SelectionModel.Open();
+            var finder = tools.BeamMemberFinder;
+            finder.FindBeamMembers();
+            var edge = MemberWith(finder, 7);
+            var column = MemberWith(finder, 9);
+
+            finder.RenameMember(edge.Id, "Edge");
+            Assert.Equal($"Edge {edge.Id}", edge.UserTitle);
+            Assert.All(finder.Finders, f => Assert.Equal($"Edge {edge.Id}", f.BeamMembers.GetById(edge.Id).UserTitle));
+
+            // The two members meet at node 1, so they can be joined into one.
+            Assert.True(finder.JoinMembers(edge, column));
+            Assert.Equal(new[] { 7, 8, 9 }, MemberWith(finder, 7).ElementsIds.OrderBy(id => id).ToArray());
+            Assert.Equal(2000, MemberWith(finder, 7).GetValue(tools.Model, BeamMemberValueType.Lenght), 6);
+
+            finder.RemoveMembers(new[] { column.Id });
+            Assert.Null(finder.BeamMembers.GetById(column.Id));
+            Assert.Contains(finder.RemovedBeamMembers, m => m.Id == column.Id);
+            Assert.All(finder.Finders, f => Assert.Null(f.BeamMembers.GetById(column.Id)));
+        }
+
+        [Fact]
+        public void SavesAndLoadsMembers()
+        {
+            var tools = SelectionModel.Open();
+            var finder = tools.BeamMemberFinder;
+            finder.FindBeamMembers();
+            var stream = new MemoryStream();
+            Assert.True(finder.Save(new BinaryWriter(stream)));
+
+            var loaded = Load(tools, stream);
+
+            Assert.Equal(new[] { 7, 8 }, MemberWith(loaded, 8).ElementsIds.OrderBy(id => id).ToArray());
+            Assert.Equal(3, loaded.BeamMembers.Count);
+            Assert.Equal(3, loaded.LengthZ.BeamMembers.Count);
+        }
+
+        [Fact]
+        public void DemoLicenceKeepsFiveMembers()
+        {
+            var tools = SelectionModel.Open("seven_tubes.txt");
+            var finder = tools.BeamMemberFinder;
+            Assert.True(ApplicationSession.GetInstance().IsDemoLicence);
+            Assert.Equal(5, finder.FindBeamMembers());
+            Assert.Equal(5, finder.BeamMembers.Count);
+
+            // A saved list of seven members, as a licensed session writes it, loads five.
+            foreach (var id in new[] { 6, 7 })
+            {
+                var element = tools.Model.Elements.GetById(id);
+                finder.BeamMembers.Add(new BeamMember(id, "", new List<int> { id }, element.Nodes[0].Id, element.Nodes[1].Id,
+                    new Location(element.Nodes[0].Xyz), new Location(element.Nodes[1].Xyz)));
+            }
+            var stream = new MemoryStream();
+            finder.Save(new BinaryWriter(stream));
+            Assert.Equal(5, Load(tools, stream).BeamMembers.Count);
+        }
+
+        [Fact]
+        public void PicksAMemberByElement()
+        {
+            var tools = SelectionModel.Open();
+            var single = (BeamMemberFinderSingle)tools.BeamMemberFinder.LengthY;
+            femap.FemapSession.PickIds = new[] { 8 };
+            single.FindBeamMemberByElement();
+
+            var member = Assert.Single(single.BeamMembers);
+            Assert.Equal(new[] { 7, 8 }, member.ElementsIds.OrderBy(id => id).ToArray());
+        }
+    }
+}

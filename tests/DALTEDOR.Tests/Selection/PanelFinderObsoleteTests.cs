@@ -1,0 +1,38 @@
+using System.Linq;
+using DALTEDOR.Model.PanelFinders;
+using ModelInterface;
+using Xunit;
+
+namespace DALTEDOR.Tests.Selection
+{
+    public class PanelFinderObsoleteTests
+    {
+        [Fact]
+        public void FindsSectionsAndTheirPlates()
+        {
+            var tools = SelectionModel.Open("stiffened_deck.txt");
+            // The program hands the finder its way onto the UI thread.
+            DALTEDOR.FEM.Context.Get().InvokeUi = action => action();
+            var all = tools.Elements();
+            all.AddAll();
+            var finder = new PanelFinderObsolete(all) { MinimumSectionElementsCount = 1 };
+            tools.PanelFinderObsoleteObsolete = finder;
+
+            finder.FindAllSections(tools.Model, null, null);
+            Assert.Equal(new[] { (SectionType.Frame, 2000d), (SectionType.Deck, 0d) },
+                finder.GetAllSections().Select(s => (s.Type, s.Coordinate)).ToArray());
+
+            var message = "";
+            finder.FindPanels(tools.Model, null, ref message, false);
+            Assert.Equal("", message);
+
+            // The wall is one plate; the stiffener line y = 500 splits the deck into two.
+            var wall = finder.GetSections(SectionType.Frame).Single();
+            Assert.Equal(new[] { "9,10" }, wall.Plates.Select(p => string.Join(",", p.ElementIDs.OrderBy(id => id))).ToArray());
+            var deck = finder.GetSections(SectionType.Deck).Single();
+            Assert.Equal(new[] { "1,2,3,4", "5,6,7,8" }, deck.Plates.Select(p => string.Join(",", p.ElementIDs.OrderBy(id => id))).ToArray());
+            Assert.All(finder.GetAllPlates(), p => Assert.Equal(4, p.CornerNodes.Count));
+            Assert.Equal("Plate 1 (X = 1000; Y = 250)", deck.Plates.First().Title);
+        }
+    }
+}

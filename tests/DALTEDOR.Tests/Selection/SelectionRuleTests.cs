@@ -1,0 +1,145 @@
+using System.IO;
+using System.Linq;
+using DALTEDOR.Model.Selection;
+using ModelInterface;
+using ModelInterface.Selection;
+using Xunit;
+
+namespace DALTEDOR.Tests.Selection
+{
+    public class SelectionRuleTests
+    {
+        private static int[] Sorted(SelectionRule rule) => rule.Items().OrderBy(id => id).ToArray();
+
+        [Fact]
+        public void SelectsByIdsAndTypedRanges()
+        {
+            var tools = SelectionModel.Open();
+            var rule = tools.Elements();
+            rule.AddElements(new[] { 3, 1 });
+            Assert.Equal(new[] { 1, 3 }, Sorted(rule));
+
+            var typed = tools.Elements();
+            typed.AddCondition(new ConditionByText(tools.Model, ConditionOperation.Add, "1-3, 7", ConditionObjectType.Elements));
+            Assert.Equal(new[] { 1, 2, 3, 7 }, Sorted(typed));
+
+            // "a:b" takes every existing id outside the range.
+            var outside = tools.Elements();
+            outside.AddCondition(new ConditionByText(tools.Model, ConditionOperation.Add, "2:5", ConditionObjectType.Elements));
+            Assert.Equal(new[] { 1, 6, 7, 8, 9, 10 }, Sorted(outside));
+        }
+
+        [Fact]
+        public void SelectsByCoordinatesAndPlanes()
+        {
+            var tools = SelectionModel.Open();
+            var coordinates = new ConditionCoordinates(tools.Model);
+            coordinates.Operations[0] = ComparisonOperation.MoreEqual;
+            coordinates.OperationValues[0] = 999;
+            coordinates.Operations[1] = ComparisonOperation.LessEqual;
+            coordinates.OperationValues[1] = 1001;
+            var wall = tools.Elements();
+            wall.AddCondition(coordinates);
+            Assert.Equal(new[] { 5, 6 }, Sorted(wall));
+
+            var nodes = new SelectionRule(tools.Model, tools, MeshType.Node);
+            nodes.AddCondition(coordinates);
+            Assert.Equal(new[] { 3, 6, 9, 10, 11, 12 }, nodes.Items().OrderBy(id => id).ToArray());
+
+            var flat = tools.Elements();
+            flat.AddCondition(new ConditionPlane(tools.Model) { Plane = CoordinatePlane.Xy, Tolerance = 1 });
+            Assert.Equal(new[] { 1, 2, 3, 4, 7, 8, 10 }, Sorted(flat));
+
+            var upright = tools.Elements();
+            upright.AddCondition(new ConditionPlane(tools.Model) { Plane = CoordinatePlane.Yz, Tolerance = 1 });
+            Assert.Equal(new[] { 5, 6, 9, 10 }, Sorted(upright));
+        }
+
+        [Fact]
+        public void SelectsByPropertyFamilyAndMaterial()
+        {
+            var tools = SelectionModel.Open();
+            var plates = tools.Elements();
+            plates.AddPlatesElements();
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, Sorted(plates));
+
+            var lines = tools.Elements();
+            lines.AddConditionByFamilyType(ConditionOperation.Add, PropertyFamilyType.Family1D);
+            Assert.Equal(new[] { 7, 8, 9, 10 }, Sorted(lines));
+
+            // Tubes are line elements but neither bars nor beams.
+            var beams = tools.Elements();
+            beams.AddBeamBarElements();
+            Assert.Empty(beams.Items());
+
+            var wall = tools.Elements();
+            wall.AddProperties(new[] { 2 });
+            Assert.Equal(new[] { 5, 6 }, Sorted(wall));
+
+            var aluminium = tools.Elements();
+            aluminium.AddMaterials(new[] { 2 });
+            Assert.Equal(new[] { 7, 8, 9, 10 }, Sorted(aluminium));
+        }
+
+        [Fact]
+        public void AddsAttachedRemovesAndInverts()
+        {
+            var tools = SelectionModel.Open();
+            var attached = tools.Elements();
+            attached.AddElements(new[] { 7 });
+            attached.AddCondition(new ConditionAddAttached(tools.Model));
+            Assert.Equal(new[] { 1, 2, 7, 8, 9, 10 }, Sorted(attached));
+
+            // Removing and excluding act on what the conditions before them gave.
+            attached.RemoveElements(new[] { 9 });
+            Assert.Equal(new[] { 1, 2, 7, 8, 10 }, Sorted(attached));
+
+            var inverted = tools.Elements();
+            inverted.AddElements(new[] { 1, 2 });
+            inverted.AddCondition(new ConditionInvert(tools.Model));
+            Assert.Equal(new[] { 3, 4, 5, 6, 7, 8, 9, 10 }, Sorted(inverted));
+        }
+
+        [Fact]
+        public void SavesAndLoadsTheRule()
+        {
+            var tools = SelectionModel.Open();
+            var rule = tools.Elements();
+            rule.AddMaterials(new[] { 1 });
+            rule.RemoveElements(new[] { 2 });
+            rule.AddCondition(new ConditionByText(tools.Model, ConditionOperation.Add, "9", ConditionObjectType.Elements));
+
+            var stream = new MemoryStream();
+            Assert.True(rule.Save(new BinaryWriter(stream)));
+            stream.Position = 0;
+            var loaded = new SelectionRule(tools.Model, tools, MeshType.Node);
+            Assert.True(loaded.LoadData(new BinaryReader(stream), tools.Model));
+
+            Assert.Equal(MeshType.Element, loaded.Type);
+            Assert.Equal(3, loaded.Conditions.Count);
+            Assert.Equal(new[] { 1, 3, 4, 5, 6, 9 }, Sorted(loaded));
+
+            // Every kind of condition comes back as the kind that was saved.
+            var mixed = tools.Elements();
+            mixed.AddElements(new[] { 9 });
+            mixed.AddCondition(new ConditionAddAttached(tools.Model));
+            mixed.AddCondition(new ConditionInvert(tools.Model));
+            mixed.AddCondition(new ConditionPropertyType(tools.Model, ConditionOperation.Remove, PropertyFamilyType.Family1D));
+            mixed.AddCondition(new ConditionPlane(tools.Model) { Plane = CoordinatePlane.Yz, Tolerance = 1 });
+            var expected = Sorted(mixed);
+            Assert.Equal(new[] { 2, 3, 4, 5, 6, 9, 10 }, expected);
+            var mixedStream = new MemoryStream();
+            Assert.True(mixed.Save(new BinaryWriter(mixedStream)));
+            mixedStream.Position = 0;
+            var mixedLoaded = tools.Elements();
+            Assert.True(mixedLoaded.LoadData(new BinaryReader(mixedStream), tools.Model));
+            Assert.Equal(mixed.Conditions.Select(c => c.GetType()), mixedLoaded.Conditions.Select(c => c.GetType()));
+            Assert.Equal(expected, Sorted(mixedLoaded));
+
+            // A stream that is cut short loads nothing and reports it.
+            stream.SetLength(stream.Length - 3);
+            stream.Position = 0;
+            Assert.False(tools.Elements().LoadData(new BinaryReader(stream), tools.Model));
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System.Linq;
+using DALTEDOR.Model.PanelFindersNew;
+using ModelInterface;
+using Xunit;
+
+namespace DALTEDOR.Tests.Selection
+{
+    public class StiffenedPanelFinderTests
+    {
+        [Fact]
+        public void FindsTheDeckSectionItsPanelPlateAndStiffener()
+        {
+            var tools = SelectionModel.Open("stiffened_deck.txt");
+            var deck = tools.Elements();
+            deck.AddElements(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 11, 12, 13, 14 });
+            var finder = new StiffenedPanelFinder(deck);
+            finder.PanelFinderSettings.UseSelection = true;
+            tools.StiffenedPanelFinder = finder;
+
+            Assert.True(finder.FindAllSections(tools.Model, null, false));
+            finder.AnalyzeAllSections(tools.Model, null);
+
+            var section = Assert.Single(finder.GetAllSections());
+            Assert.Equal((SectionType.Deck, 0d), (section.Type, section.Coordinate));
+            var panel = Assert.Single(section.Panels);
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 11, 12, 13, 14 }, panel.ElementsIds.OrderBy(id => id));
+            var plate = Assert.Single(finder.GetAllPlates());
+            Assert.Equal("Plate 1.1.1 (X = 1000; Y= 500)", plate.Title);
+            Assert.Equal(Enumerable.Range(1, 8), plate.ElementsIds.OrderBy(id => id));
+            // The beams along y = 500 make one stiffener of the panel.
+            var stiffener = Assert.Single(finder.GetAllStiffeners());
+            Assert.Equal(new[] { 11, 12, 13, 14 }, stiffener.ElementsIds.OrderBy(id => id));
+            Assert.Same(panel, stiffener.OwnerPanel);
+
+            // Queries by element find the owners.
+            Assert.Same(section, finder.GetSectionsByElementsIdsAnyInSection(new[] { 3 }).Single());
+            Assert.Same(plate, finder.GetPlatesByElementsIdsAnyInPlate(new[] { 7 }).Single());
+            Assert.Same(stiffener, finder.GetStiffenersByElementsIdsAnyInPlate(new[] { 12 }).Single());
+            Assert.Empty(finder.GetPlatesByElementsIdsAnyInPlate(new[] { 9 }));
+        }
+    }
+}

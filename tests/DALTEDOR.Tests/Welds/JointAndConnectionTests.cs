@@ -1,0 +1,70 @@
+using System.IO;
+using System.Linq;
+using DALTEDOR.ApplicationLevel;
+using DALTEDOR.Model.ConnectionFinders;
+using DALTEDOR.Model.ConnectionFinders.Connections;
+using DALTEDOR.Model.Joints;
+using ModelInterface;
+using ModelInterface.ConnectionFinders.Connections;
+using Xunit;
+
+namespace DALTEDOR.Tests.Welds
+{
+    public class JointAndConnectionTests
+    {
+        [Fact]
+        public void FindAllJointsClassifiesEachBeamNode()
+        {
+            var tools = new WeldsModel("frame.txt");
+
+            Assert.Equal(5, tools.JointFinder.FindAllJoints());
+
+            var joints = tools.JointFinder.Joints.Values.OrderBy(j => j.NodeId).ToList();
+            Assert.Equal(new[] { 2, 4, 6, 7, 8 }, joints.Select(j => j.NodeId));
+            Assert.Equal(new[] { "Joint3D", "Joint2D", "Joint1D", "Free", "Free" }, joints.Select(j => j.GetJointTypeTopology().ToString()));
+            Assert.Equal(new[] { "3D", "2Dy", "1D", "F", "F" }, joints.Select(j => j.GetSingleTypeDescription()));
+        }
+
+        [Fact]
+        public void JointSavedIsLoadedBack()
+        {
+            var joint = new ComplexJoint(4, new[] { 3, 5 }, new[] { ElementJointType.Joint2Dy, ElementJointType.Plate3D }, false);
+            var stream = new MemoryStream();
+            joint.Save(new BinaryWriter(stream));
+            stream.Position = 0;
+            var back = new ComplexJoint(4);
+            back.LoadData(new BinaryReader(stream));
+
+            Assert.True(back.IsEqual(joint));
+            Assert.Equal("3[2Dy] 5[P3D] ", back.GetTypeOnElementsDescription(new[] { 3, 5 }.ToList()));
+        }
+
+        [Fact]
+        public void TubularKJointIsFoundAndSavedAndLoaded()
+        {
+            var tools = new WeldsModel("ktube.txt");
+
+            tools.ConnectionFinder.FindConnections();
+
+            var connection = (BaseConnection)Assert.Single(tools.ConnectionFinder.Connections);
+            Assert.IsType<CircularConnection>(connection);
+            Assert.Equal(ConnectionType.CircularOnly, connection.ConnectionType);
+            Assert.Equal(new[] { 1, 2 }, connection.GetChord().Elements.Select(e => e.Id).OrderBy(e => e));
+            Assert.Equal(new[] { 4, 5 }, connection.GetBraces().Select(b => b.ElementId).OrderBy(e => e));
+            Assert.All(connection.GetBraces(), b => Assert.Equal(45, b.BraceAngle, 6));
+            Assert.Equal(new[] { 5, 6 }, connection.GetBraces().Select(b => b.EndNodeId).OrderBy(n => n));
+
+            var stream = new MemoryStream();
+            Assert.True(connection.Save(new BinaryWriter(stream)));
+            stream.Position = 0;
+            ApplicationSession.GetInstance().UpdateNumber = ApplicationSession.GetInstance().UpdateNumberWriteToFile;
+            var back = ConnectionFinder.CreateConnection(connection.ConnectionType, 0, "", "");
+            Assert.True(back.LoadData(new BinaryReader(stream), tools.Model));
+
+            Assert.Equal(stream.Length, stream.Position);
+            Assert.Equal(connection.Title, back.Title);
+            Assert.Equal(new[] { 1, 2 }, back.GetChord().Elements.Select(e => e.Id).OrderBy(e => e));
+            Assert.Equal(connection.GetBraces().Select(b => b.ElementId + "@" + b.BraceAngle), back.GetBraces().Select(b => b.ElementId + "@" + b.BraceAngle));
+        }
+    }
+}
