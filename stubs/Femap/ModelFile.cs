@@ -10,6 +10,9 @@
 //   CSYS id type defCSys x y z rotx roty rotz | title     type 0 rectangular, 1 cylindrical, 2 spherical
 //   MATL id [i=value ...] | title                         value i of the material's values (mmat):
 //                                                         0 E, 3 G, 6 nu, 49 mass density, 56 yield stress
+//   GLOBALPLY id matlID thickness | title
+//   LAYUP id matlIDs thicknesses angles [global=ids] | title  one list entry a ply, bottom up; global: the
+//                                                         plies' global ply ids (default 0)
 //   PROP id elemType matlID [i=value ...] [fi=flag ...] [layup=id] [color=c] | title
 //                                                         elemType: zElementType name or code (FET_L_BEAM
 //                                                         5, FET_L_BAR 2, FET_L_PLATE 17, FET_L_MASS 27,
@@ -103,6 +106,14 @@ namespace femap
                     foreach (var kv in opt) matl[I(kv.Key)] = D(kv.Value);
                     matl.Put(id);
                     break;
+                case "GLOBALPLY":
+                    new globalply { title = title, matlID = I(f[2]), thickness = D(f[3]) }.Put(id);
+                    break;
+                case "LAYUP":
+                    var thick = Ds(f[3]);
+                    new Layup { title = title, NumberOfPlys = thick.Length, vmatlID = f[2].Split(',').Select(I).ToArray(), vthickness = thick, vangle = Ds(f[4]),
+                        vglobalply = FemapEntity.Arr<int>(O("global")?.Split(',').Select(I).ToArray(), thick.Length) }.Put(id);
+                    break;
                 case "PROP":
                     var prop = new Prop { title = title, type = E<zElementType>(f[2]), matlID = I(f[3]), layupID = I(O("layup") ?? "0"), color = I(O("color") ?? "0") };
                     foreach (var kv in opt.Where(kv => char.IsDigit(kv.Key[0]))) prop.set_pval(I(kv.Key), D(kv.Value));
@@ -174,6 +185,9 @@ namespace femap
             w.AddRange(m.All<CSys>(zDataType.FT_CSYS).Select(c => $"CSYS {c.ID} {c.type} {c.defCSys} {F(c.x)} {F(c.y)} {F(c.z)} {F(c.rotx)} {F(c.roty)} {F(c.rotz)}{T(c.title)}"));
             w.AddRange(m.All<Node>(zDataType.FT_NODE).Select(n => $"NODE {n.ID} {F(n.x)} {F(n.y)} {F(n.z)}"));
             w.AddRange(m.All<Matl>(zDataType.FT_MATL).Select(x => $"MATL {x.ID} {Values(x.mmat_)}".TrimEnd() + T(x.title)));
+            w.AddRange(m.All<globalply>(zDataType.FT_GLOBAL_PLY).Select(g => $"GLOBALPLY {g.ID} {g.matlID} {F(g.thickness)}{T(g.title)}"));
+            w.AddRange(m.All<Layup>(zDataType.FT_LAYUP).Select(l => $"LAYUP {l.ID} {L(l.vmatlID_)} {L(l.vthickness_)} {L(l.vangle_)}"
+                + (l.vglobalply_.Any(x => x != 0) ? $" global={L(l.vglobalply_)}" : "") + T(l.title)));
             w.AddRange(m.All<Prop>(zDataType.FT_PROP).Select(p => ($"PROP {p.ID} {p.type} {p.matlID} {Values(p.vpval_)} "
                 + string.Join(" ", p.vflagI_.Select((x, i) => (x, i)).Where(q => q.x != 0).Select(q => $"f{q.i}={q.x}"))
                 + (p.layupID != 0 ? $" layup={p.layupID}" : "") + (p.color_ != 0 ? $" color={p.color_}" : "")).TrimEnd() + T(p.title)));

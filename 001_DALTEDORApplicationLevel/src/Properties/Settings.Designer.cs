@@ -295,7 +295,7 @@ namespace DALTEDOR.ApplicationLevel.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("9.81")]
+        [global::System.Configuration.DefaultSettingValueAttribute("-9.81")]
         public double Gravity {
             get {
                 return ((double)(this["Gravity"]));

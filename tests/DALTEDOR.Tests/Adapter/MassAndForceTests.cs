@@ -7,7 +7,7 @@ namespace DALTEDOR.Tests.Adapter
         [Fact]
         public void MaterialMassAndMassWithCentreOfGravity()
         {
-            var app = AdapterModel.Open();
+            var app = CallerModel.OpenFile("Adapter", "frame.modfem");
 
             // Plate 1 x 1 x 10 and beam of area 200 and length 1, both steel of density 7.85e-9.
             Assert.Equal(210 * 7.85e-9, app.CalculateMass(1), 15);
@@ -21,7 +21,7 @@ namespace DALTEDOR.Tests.Adapter
         [Fact]
         public void SummedForcesAndMomentsOfALoadSet()
         {
-            var app = AdapterModel.Open();
+            var app = CallerModel.OpenFile("Adapter", "frame.modfem");
 
             double fx = 1, fy = 1, fz = 1;
             app.GetSumOfForces(1, ref fx, ref fy, ref fz);

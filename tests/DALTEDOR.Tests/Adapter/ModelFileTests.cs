@@ -8,7 +8,7 @@ namespace DALTEDOR.Tests.Adapter
         [Fact]
         public void OpenSaveAndSaveAsFollowTheActiveModel()
         {
-            var app = AdapterModel.Open();
+            var app = CallerModel.OpenFile("Adapter", "frame.modfem");
             var path = app.GetActiveModelPath();
             Assert.True(File.Exists(path));
             Assert.NotEqual(0, app.GetActivateModelId());

@@ -18,7 +18,7 @@ namespace DALTEDOR.Tests.Adapter
         [Fact]
         public void ReadsMaterialsPropertiesNodesAndElements()
         {
-            var app = AdapterModel.Open();
+            var app = CallerModel.OpenFile("Adapter", "frame.modfem");
 
             var materials = app.GetMaterials();
             var steel = materials.GetById(1);
@@ -48,7 +48,7 @@ namespace DALTEDOR.Tests.Adapter
         [Fact]
         public void ReadsCoordinateSystemsAndGroups()
         {
-            var app = AdapterModel.Open();
+            var app = CallerModel.OpenFile("Adapter", "frame.modfem");
 
             var csys = app.GetCoordinateSystems();
             Assert.Equal(new[] { 0, 1, 2, 10 }, csys.Select(c => c.Id));
@@ -64,7 +64,7 @@ namespace DALTEDOR.Tests.Adapter
         [Fact]
         public void ReadsConstraintsAndLoads()
         {
-            var app = AdapterModel.Open();
+            var app = CallerModel.OpenFile("Adapter", "frame.modfem");
 
             var constraint = Assert.Single(app.GetConstraints());
             Assert.Equal("Supports", constraint.Title);
@@ -84,7 +84,7 @@ namespace DALTEDOR.Tests.Adapter
         [Fact]
         public void TitlesAreReadAndRenamedByEntityKind()
         {
-            var app = AdapterModel.Open();
+            var app = CallerModel.OpenFile("Adapter", "frame.modfem");
 
             Assert.Equal("Steel", app.GetEntityTitle(DALTEDOR.FEMInterface.TitledEntityType.Material, 1));
             Assert.Equal("Bar 10x20", app.GetEntityTitle(DALTEDOR.FEMInterface.TitledEntityType.Prop, 2));

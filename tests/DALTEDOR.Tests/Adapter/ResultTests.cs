@@ -10,7 +10,7 @@ namespace DALTEDOR.Tests.Adapter
         [Fact]
         public void ReadsOutputSetsAndVectors()
         {
-            var app = AdapterModel.Open();
+            var app = CallerModel.OpenFile("Adapter", "frame.modfem");
 
             var set = Assert.Single(app.GetOutputSets());
             Assert.Equal("Case 1", set.Title);
@@ -34,7 +34,7 @@ namespace DALTEDOR.Tests.Adapter
         [Fact]
         public void TheNewerProcessorReadsTheSameVectors()
         {
-            AdapterModel.Open();
+            CallerModel.OpenFile("Adapter", "frame.modfem");
             IFemapResultProcessor processor = new FemapResultProcessorV20();
 
             Assert.True(processor.GetOutputSets(out var sets, out var titles));
@@ -53,7 +53,7 @@ namespace DALTEDOR.Tests.Adapter
         [Fact]
         public void WrittenVectorsReadBack()
         {
-            var app = AdapterModel.Open();
+            var app = CallerModel.OpenFile("Adapter", "frame.modfem");
 
             var setId = 0;
             app.SetOutputVector(ref setId, "Checks", 9000001, "Utilisation", new[] { 1, 2 }, new[] { 0.5, 0.9 }, true);
@@ -80,7 +80,7 @@ namespace DALTEDOR.Tests.Adapter
         [Fact]
         public void VectorCatalogueSplitsNodalFromElemental()
         {
-            var app = AdapterModel.Open();
+            var app = CallerModel.OpenFile("Adapter", "frame.modfem");
 
             var nodal = app.GetNodalOutputVectors().Select(v => v.Key).ToList();
             var elemental = app.GetElementalOutputVectors().Select(v => v.Key).ToList();

@@ -12,7 +12,7 @@ namespace DALTEDOR.Tests.Adapter
         [Fact]
         public void WrittenMaterialsAndPropertiesReadBack()
         {
-            var app = AdapterModel.Open();
+            var app = CallerModel.OpenFile("Adapter", "frame.modfem");
 
             // Values go in the order E, G, nu, shear, density.
             Assert.True(app.PutMaterial(new Entity.Material(2, "Aluminium", new[] { 70000, 26000, 0.33, 0, 2.7e-9 })));
@@ -36,7 +36,7 @@ namespace DALTEDOR.Tests.Adapter
         [Fact]
         public void PropertyWithoutIdIsNotWritten()
         {
-            var app = AdapterModel.Open();
+            var app = CallerModel.OpenFile("Adapter", "frame.modfem");
             var plate = app.GetProperties(app.GetMaterials()).GetById(1);
             plate.Id = 0;
             Assert.False(app.PutProperty(plate));
@@ -45,7 +45,7 @@ namespace DALTEDOR.Tests.Adapter
         [Fact]
         public void WrittenGroupsConstraintsAndLoadsReadBack()
         {
-            var app = AdapterModel.Open();
+            var app = CallerModel.OpenFile("Adapter", "frame.modfem");
 
             var groupId = app.PutGroup("Beam end", MeshType.Node, new[] { 2, 5 });
             var group = app.GetGroups().GetById(groupId);

@@ -9,15 +9,6 @@ namespace DALTEDOR.Tests.AdapterTools
 {
     public class FemapPlotterTests
     {
-        private static femap.View ActiveView()
-        {
-            femap.model femap = new femap.modelClass();
-            femap.feAppGetActiveView(out int viewId);
-            var view = femap.feView;
-            view.Get(viewId);
-            return view;
-        }
-
         // Femap 2020 and later hold the contour vector in the V2 field, which the V20 processor writes.
         private static int ContourVector(DALTEDOR.FemapAPI.FemapApplication app, femap.View view)
         {
@@ -32,11 +23,11 @@ namespace DALTEDOR.Tests.AdapterTools
         [Fact]
         public void CriteriaPlotWritesTheVectorAndShowsOnlyThePlottedElements()
         {
-            var app = FemapToolsTests.OpenSample();
+            var app = CallerModel.OpenFile("Femap", "plate_and_beams.txt");
             var result = app.PlotElementCriteria("Checks", "Utilisation", new[] { 1, 2, 3 }, new[] { 0.5, 0.9, 1.2 }, new[] { 1, 2, 3 }, false);
 
             Assert.True(result.Result);
-            var view = ActiveView();
+            var view = CallerModel.ActiveView();
             Assert.Equal(femap.zContourFormat.FCF_CRITERIA, view.Contour);
             Assert.Equal(1, ContourVector(app, view));
             int[] ids = null;
@@ -51,12 +42,12 @@ namespace DALTEDOR.Tests.AdapterTools
         [Fact]
         public void BeamContourWritesBothEndsAndContoursEndA()
         {
-            var app = FemapToolsTests.OpenSample();
+            var app = CallerModel.OpenFile("Femap", "plate_and_beams.txt");
             var contour = new ContourPlotData(0, app.GetVersion()) { BeamEndA = 9001, BeamEndB = 9002 };
             var outputSetId = 0;
 
             Assert.True(app.PlotElementalContour(ref outputSetId, contour, "Beams", "Axial", new[] { 7, 8 }, new[] { new[] { 10.0, 20.0 }, new[] { 11.0, 21.0 } }));
-            var view = ActiveView();
+            var view = CallerModel.ActiveView();
             Assert.Equal(femap.zContourFormat.FCF_CONTOUR, view.Contour);
             Assert.Equal(outputSetId, view.OutputSet);
             Assert.Equal(9001, ContourVector(app, view));
@@ -67,9 +58,9 @@ namespace DALTEDOR.Tests.AdapterTools
         [Fact]
         public void GroupPlotShowsTheGroupedElements()
         {
-            var app = FemapToolsTests.OpenSample();
+            var app = CallerModel.OpenFile("Femap", "plate_and_beams.txt");
             Assert.True(app.PlotElementGroups(5, "Groups", "Panel", new[] { 1, 2, 5, 6 }, new[] { 1.0, 1.0, 2.0, 2.0 }, false));
-            var view = ActiveView();
+            var view = CallerModel.ActiveView();
             Assert.Equal(5, ContourVector(app, view));
             Assert.Equal(new[] { 1, 2, 5, 6 }, ShownElements(app, view));
         }
@@ -77,9 +68,9 @@ namespace DALTEDOR.Tests.AdapterTools
         [Fact]
         public void PreviewShowsTheEntitiesLabelledByTheirIds()
         {
-            var app = FemapToolsTests.OpenSample();
+            var app = CallerModel.OpenFile("Femap", "plate_and_beams.txt");
             Assert.True(app.PreviewEntities(MeshType.Element, new[] { 7, 8 }, new Entity.PreviewOptions { ShowEntityId = true, PopupFemApp = false }));
-            var view = ActiveView();
+            var view = CallerModel.ActiveView();
             Assert.True(view.get_Draw(femap.zViewOptions.FVI_ELEMENT));
             Assert.Equal(1, view.get_Label(femap.zViewOptions.FVI_ELEMENT));
             Assert.Equal(femap.zContourFormat.FCF_NONE, view.Contour);
@@ -88,27 +79,27 @@ namespace DALTEDOR.Tests.AdapterTools
         [Fact]
         public void AppliedViewSetsItsOptionsAndCameraAndKeepsTheUnsetOnes()
         {
-            var app = FemapToolsTests.OpenSample();
+            var app = CallerModel.OpenFile("Femap", "plate_and_beams.txt");
             var view = (DALTEDOR.FemapAPI.FemapView)app.CreateView(5);
             view.Labels[(int)femap.zViewOptions.FVI_NODE] = 1;
             view.Center = new[] { 100.0, 200.0, 0.0 };
             view.Magnification = 2.5;
             app.ApplyView(view, ResultGroup.None);
 
-            var stored = ActiveView();
+            var stored = CallerModel.ActiveView();
             Assert.Equal(1, stored.get_Label(femap.zViewOptions.FVI_NODE));
             Assert.Equal(200.0, stored.get_center(1));
             Assert.Equal(2.5, stored.Magnification);
 
             // A new view leaves every option at -1 (as it is): applying it keeps the label.
             app.ApplyView(app.CreateView(9), ResultGroup.None);
-            Assert.Equal(1, ActiveView().get_Label(femap.zViewOptions.FVI_NODE));
+            Assert.Equal(1, CallerModel.ActiveView().get_Label(femap.zViewOptions.FVI_NODE));
         }
 
         [Fact]
         public void ExportedTextsAreStoredAtTheirPositions()
         {
-            var app = FemapToolsTests.OpenSample();
+            var app = CallerModel.OpenFile("Femap", "plate_and_beams.txt");
             app.Export("Labels", new[] { 1, 2 }, new List<string> { "P1", "P2" }, new List<double> { 250, 250, 0, 750, 250, 0 });
 
             femap.model femap = new femap.modelClass();
@@ -122,7 +113,7 @@ namespace DALTEDOR.Tests.AdapterTools
         [Fact]
         public void NodePickAnswersWithTheHandedIdsAndCancelsWithoutThem()
         {
-            var app = FemapToolsTests.OpenSample();
+            var app = CallerModel.OpenFile("Femap", "plate_and_beams.txt");
             femap.FemapSession.PickIds = new[] { 3, 6 };
             Assert.Equal(new[] { 3, 6 }, app.SelectNodes("Pick nodes"));
             Assert.Empty(app.SelectNodes("Pick nodes"));

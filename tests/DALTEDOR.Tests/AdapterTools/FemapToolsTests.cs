@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Common;
 using DALTEDOR.FemapAPI;
 using Xunit;
@@ -8,15 +6,7 @@ namespace DALTEDOR.Tests.AdapterTools
 {
     public class FemapToolsTests
     {
-        internal static FemapApplication Open(string area, string file)
-        {
-            var folder = Path.GetDirectoryName(new Uri(typeof(FemapToolsTests).Assembly.CodeBase).LocalPath);
-            var app = (FemapApplication)DALTEDOR.FEM.Context.Get().FemApplication();
-            Assert.True(app.OpenFile(Path.Combine(folder, "Data", area, file)));
-            return app;
-        }
-
-        internal static FemapApplication OpenSample() => Open("Femap", "plate_and_beams.txt");
+        private static FemapApplication OpenSample() => CallerModel.OpenFile("Femap", "plate_and_beams.txt");
 
         [Fact]
         public void BeamAxesFollowTheOrientationVector()
@@ -59,7 +49,7 @@ namespace DALTEDOR.Tests.AdapterTools
         [Fact]
         public void BodyLoadSplitsAccelerationFromRotation()
         {
-            var app = Open("AdapterTools", "element_results.txt");
+            var app = CallerModel.OpenFile("AdapterTools", "element_results.txt");
             var body = app.GetFemLoadBodyDefinition(1);
 
             Assert.True(body.AccelerationOn);

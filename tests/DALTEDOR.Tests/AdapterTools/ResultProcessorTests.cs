@@ -7,7 +7,7 @@ namespace DALTEDOR.Tests.AdapterTools
 {
     public class ResultProcessorTests
     {
-        private static FemapApplication OpenResults() => FemapToolsTests.Open("AdapterTools", "element_results.txt");
+        private static FemapApplication OpenResults() => CallerModel.OpenFile("AdapterTools", "element_results.txt");
 
         [Fact]
         public void BeamForcesComeByEndAndComponent()

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using DALTEDOR.FEMInterface;
 using ModelInterface.Shape;
@@ -10,7 +9,7 @@ namespace DALTEDOR.Tests
     public class CrossSectionLibraryTests
     {
         private static readonly string Library =
-            Path.Combine(Path.GetDirectoryName(new Uri(typeof(CrossSectionLibraryTests).Assembly.CodeBase).LocalPath), "Data", "Application", "aisc-shapes.json");
+            CallerModel.DataFile("Application", "aisc-shapes.json");
 
         [Fact]
         public void EachFamilyMapsToItsShape()

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using ThicknessPlot;
 using Xunit;
@@ -8,16 +6,10 @@ namespace DALTEDOR.Tests.EntityTests
 {
     public class MaterialUpdaterTests
     {
-        private static void OpenModel()
-        {
-            var folder = Path.GetDirectoryName(new Uri(typeof(MaterialUpdaterTests).Assembly.CodeBase).LocalPath);
-            Assert.True(DALTEDOR.FEM.Context.Get().FemApplication().OpenFile(Path.Combine(folder, "Data", "Entity", "two_materials.txt")));
-        }
-
         [Fact]
         public void ReadData_GivesEachMaterialsMassAndTheMassElementsApart()
         {
-            OpenModel();
+            CallerModel.OpenFile("Entity", "two_materials.txt");
             var updater = new MaterialUpdater();
 
             Assert.True(updater.ReadData());
@@ -34,7 +26,7 @@ namespace DALTEDOR.Tests.EntityTests
         [Fact]
         public void UpdateMassAndDensity_WritesOnlyChangedMaterialsBackToTheModel()
         {
-            OpenModel();
+            CallerModel.OpenFile("Entity", "two_materials.txt");
             var updater = new MaterialUpdater();
             updater.ReadData();
 

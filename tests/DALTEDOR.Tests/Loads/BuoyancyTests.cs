@@ -15,16 +15,17 @@ namespace DALTEDOR.Tests.Loads
         private bool Create(ComplexFemLoad load)
         {
             var ok = load.CreateLoad();
-            foreach (var m in LoadsModel.Messages) _out.WriteLine(m);
+            foreach (var m in CallerModel.Messages) _out.WriteLine(m);
             return ok;
         }
 
         [Fact]
         public void BoxFloatsAtItsDraught()
         {
-            var model = LoadsModel.Open();
+            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
+            var model = tools.Fem;
             var load = new BuoyancyLoadNew(model, null, model.FemapLoads.FollowingId, "Buoyancy") { Density = 1025 };
-            load.SetSelection(LoadsModel.Elements(model, Enumerable.Range(1, 24).ToArray()));
+            load.SetSelection(tools.Elements(Enumerable.Range(1, 24).ToArray()));
             load.Profile.Gravity = -9.81;
             Assert.True(Create(load));
             Assert.Equal(Draught, load.WaterLine, 3);
@@ -35,9 +36,10 @@ namespace DALTEDOR.Tests.Loads
         [Fact]
         public void FirstBuoyancyLoadFindsTheSameDraught()
         {
-            var model = LoadsModel.Open();
+            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
+            var model = tools.Fem;
             var load = new BuoyancyLoad(model, null, model.FemapLoads.FollowingId, "Buoyancy") { Density = 1025 };
-            load.SetSelection(LoadsModel.Elements(model, Enumerable.Range(1, 24).ToArray()));
+            load.SetSelection(tools.Elements(Enumerable.Range(1, 24).ToArray()));
             load.Profile.Gravity = -9.81;
             Assert.True(Create(load));
             Assert.Equal(Draught, load.WaterLine, 3);

@@ -9,17 +9,11 @@ namespace DALTEDOR.Tests.Loads
 {
     public class LabelPlotterTests
     {
-        private static string[] Texts()
-        {
-            femap.model femap = new femap.modelClass();
-            femap.feText.GetTitleList(0, 0, out int count, out object ids, out object texts);
-            return count == 0 ? new string[0] : (string[])texts;
-        }
-
         [Fact]
         public void ComponentsAreColouredAndLabelledInTheSelection()
         {
-            var model = LoadsModel.Open();
+            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
+            var model = tools.Fem;
             var components = new List<Component>
             {
                 Component.Create(model, null, "Bottom", 1, MeshType.Element, Enumerable.Range(17, 4).ToArray()),
@@ -29,21 +23,22 @@ namespace DALTEDOR.Tests.Loads
             var settings = new DisplayLabelsSettings { LabelType = ShowOnLabel.Title, DisplayFullSelection = true };
             var plotter = new LabelPlotter(model);
             // The selection holds bottom, top and one side quad (9): "Outside" has no element in it.
-            var data = plotter.GetLabelPlotterLabeledData(components, settings, LoadsModel.Elements(model, Enumerable.Range(17, 8).Append(9).ToArray()));
+            var data = plotter.GetLabelPlotterLabeledData(components, settings, tools.Elements(Enumerable.Range(17, 8).Append(9).ToArray()));
             Assert.Equal(new[] { "Bottom", "Top" }, data.Titles);
             Assert.Equal(9, data.Ids.Length);
             Assert.Equal(new[] { 0.0, 1, 2 }, data.Values.Distinct().OrderBy(v => v));
             Assert.True(plotter.PlotLabelPlotterData(data, false, settings).Result);
-            Assert.Equal(new[] { "Bottom", "Top" }, Texts());
+            Assert.Equal(new[] { "Bottom", "Top" }, CallerModel.Texts());
         }
 
         [Fact]
         public void PlotOfValuesLabelsEachValueInFemap()
         {
-            var model = LoadsModel.Open();
+            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
+            var model = tools.Fem;
             var result = new LabelPlotter(model).Plot(new[] { 1.0, 1, 2 }, new[] { 17, 18, 21 }, new[] { "Stiffener", "Girder" }, false);
             Assert.True(result.Result);
-            Assert.Equal(new[] { "Stiffener", "Girder" }, Texts());
+            Assert.Equal(new[] { "Stiffener", "Girder" }, CallerModel.Texts());
         }
     }
 }

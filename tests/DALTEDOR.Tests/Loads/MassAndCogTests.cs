@@ -14,7 +14,7 @@ namespace DALTEDOR.Tests.Loads
     public class MassAndCogTests
     {
         // Box faces (see pontoon.txt): elements 17-20 the bottom (z = 0), 21-24 the top (z = 1); each quad 19.625 kg.
-        private static ISelectionListCondition Rule(LoadsTools tools, IEnumerable<int> ids)
+        private static ISelectionListCondition Rule(CallerModel tools, IEnumerable<int> ids)
         {
             var rule = new SelectionRule(tools, MeshType.Element);
             rule.AddCondition(new ConditionObject(tools.Model, ConditionOperation.Add, ids.ToArray(), ConditionObjectType.Elements));
@@ -26,9 +26,11 @@ namespace DALTEDOR.Tests.Loads
         [Fact]
         public void TableGivesMassAndCogOfEachSelectionAndTheirUnion()
         {
-            var model = LoadsModel.Open();
-            var tools = new LoadsTools(model);
-            var table = new MassAndCogTable(1, "Decks") { LimitingSelection = LoadsModel.Elements(model, Enumerable.Range(1, 24).ToArray()) };
+            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
+            var model = tools.Fem;
+            tools.JointFinder.FindAllJoints();
+            tools.BeamMemberFinder.FindBeamMembers();
+            var table = new MassAndCogTable(1, "Decks") { LimitingSelection = tools.Elements(Enumerable.Range(1, 24).ToArray()) };
             var err = "";
             Assert.Null(table.GetTable(ref err));
             Assert.NotEmpty(err);
@@ -46,7 +48,8 @@ namespace DALTEDOR.Tests.Loads
         [Fact]
         public void ComponentTableCountsAndWeighsItsElements()
         {
-            var model = LoadsModel.Open();
+            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
+            var model = tools.Fem;
             var component = DALTEDOR.Model.Entity.Component.Create(model, null, "Bottom", 1, MeshType.Element, Enumerable.Range(17, 4).ToArray());
             var table = component.GetDescriptionTable(true, ", kg", ", m");
             Assert.Equal("4", ((ICustomDataCell)table.Rows[0][1]).ValueString);

@@ -18,7 +18,8 @@ namespace DALTEDOR.Tests.Loads
         [Fact]
         public void ForcesAndMomentsOfEachNodeReachFemap()
         {
-            var model = LoadsModel.Open();
+            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
+            var model = tools.Fem;
             // Node 1: a force; node 5: the same force and a moment; node 9: nothing (a zero vector writes no load).
             var forces = new List<List<double[]>>
             {
@@ -34,7 +35,8 @@ namespace DALTEDOR.Tests.Loads
         [Fact]
         public void DisplacementsAreWrittenAsTheirOwnSet()
         {
-            var model = LoadsModel.Open();
+            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
+            var model = tools.Fem;
             var displacements = new List<List<double[]>> { new List<double[]> { new[] { 0, 0, 0.01 }, new[] { 0, 0, 0.0 } } };
             var load = new MultiNodalForceLoad(model, null, model.FemapLoads.FollowingId, new List<int> { 3 }, displacements, new List<int> { 0 }, "Settlement",
                 "", DALTEDOR.Model.Enums.MultiNodalForceLoadType.DisplacementAndRotation);

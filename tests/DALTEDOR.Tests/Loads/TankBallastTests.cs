@@ -13,12 +13,13 @@ namespace DALTEDOR.Tests.Loads
         [Fact]
         public void BallastFillsTheTankToItsLevel()
         {
-            var model = LoadsModel.Open("tank.txt");
+            var tools = CallerModel.Open("Loads", "tank.txt", new SiProjectSettings());
+            var model = tools.Fem;
             var tank = new TankBallastLoad(model, null, model.FemapLoads.FollowingId, "Ballast") { Mass = 500, Density = 1025 };
             tank.Profile.Gravity = -9.81; // along the vertical, as a buoyancy profile has it
-            tank.SetSelection(LoadsModel.Elements(model, Enumerable.Range(1, 6).ToArray()));
+            tank.SetSelection(tools.Elements(Enumerable.Range(1, 6).ToArray()));
             var ok = tank.CreateLoad();
-            foreach (var m in LoadsModel.Messages) _out.WriteLine(m);
+            foreach (var m in CallerModel.Messages) _out.WriteLine(m);
             Assert.True(ok);
             Assert.Equal(500 / 1025.0, tank.WaterLine, 3);
             Assert.Equal(500 * 9.81, tank.Pressures[1].Pressure, 0); // the bottom carries the water's weight

@@ -8,23 +8,25 @@ namespace DALTEDOR.Tests.Loads
 {
     public class WaveLoadTests
     {
-        private static WaveLoad Wave(DALTEDOR.Model.FemModel model)
+        private static WaveLoad Wave(CallerModel tools)
         {
+            var model = tools.Fem;
             var wave = new WaveLoad(model, null, model.FemapLoads.FollowingId, "Wave X")
             {
                 WaveHeight = 0.5, Period = 4, WaterDepth = 3, InterfaceDepth = 1, SurfaceVelocity = 0.001, InterfaceVelocity = 0.001,
                 BottomVelocity = 0.001, TheoryOrder = 5, NoOfIterations = 30, VerticalAxis = 2, SeabedPoint = new Entity.Shapes.Point3D(5, 0, -3)
             };
             wave.Direction.SetXyz(new[] { 1.0, 0, 0 });
-            wave.SetSelection(LoadsModel.Elements(model, 21, 22, 23, 24, 25));
+            wave.SetSelection(tools.Elements(21, 22, 23, 24, 25));
             return wave;
         }
 
         [Fact]
         public void WaveLoadsTheSubmergedBeams()
         {
-            var model = LoadsModel.Open("leg.txt");
-            var wave = Wave(model);
+            var tools = CallerModel.Open("Loads", "leg.txt", new SiProjectSettings());
+            var model = tools.Fem;
+            var wave = Wave(tools);
             Assert.True(wave.Calculate(model.ProjectSettings.UnitSystem));
             Assert.True(wave.IsCalculated());
             var morison = wave.CalculateMorisonTable();
@@ -40,9 +42,10 @@ namespace DALTEDOR.Tests.Loads
         [Fact]
         public void WaveSettingsSurviveXml()
         {
-            var model = LoadsModel.Open("leg.txt");
+            var tools = CallerModel.Open("Loads", "leg.txt", new SiProjectSettings());
+            var model = tools.Fem;
             var file = Path.Combine(Path.GetTempPath(), "wave-" + Path.GetRandomFileName() + ".xml");
-            Assert.True(Wave(model).SaveXml(file));
+            Assert.True(Wave(tools).SaveXml(file));
             var read = new WaveLoad(model, null, 9, "Read");
             Assert.True(read.LoadXml(file));
             Assert.Equal(0.5, read.WaveHeight);

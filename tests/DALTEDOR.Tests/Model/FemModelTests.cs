@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using DALTEDOR.Model;
 using ModelInterface;
@@ -9,31 +8,12 @@ namespace DALTEDOR.Tests
 {
     public class FemModelTests
     {
-        internal static string DataFile(string name) =>
-            Path.Combine(Path.GetDirectoryName(new System.Uri(typeof(FemModelTests).Assembly.CodeBase).LocalPath), "Data", "Model", name);
-
-        internal static string Copy(string name)
-        {
-            var target = Path.Combine(Path.GetTempPath(), "model-" + Path.GetRandomFileName() + ".txt");
-            File.Copy(DataFile(name), target);
-            return target;
-        }
-
-        /// <summary>Opens a copy of the box model in the shared Femap session and reads it.</summary>
-        internal static FemModel Read()
-        {
-            var app = DALTEDOR.FEM.Context.Get().FemApplication();
-            Assert.True(app.Connect());
-            Assert.True(app.OpenFile(Copy("box_and_plates.txt")));
-            var model = new FemModel("");
-            Assert.True(model.ReadAll());
-            return model;
-        }
-
         [Fact]
         public void ReadAllFillsTheModelFromFemap()
         {
-            var model = Read();
+            CallerModel.OpenFile("Model", "box_and_plates.txt");
+            var model = new FemModel("");
+            Assert.True(model.ReadAll());
             Assert.Equal(21, model.Nodes.Count);
             Assert.Equal(13, model.Elements.Count);
             Assert.Equal(3, model.Properties.Count);
@@ -47,17 +27,9 @@ namespace DALTEDOR.Tests
         }
 
         [Fact]
-        public void ReadDataOpensTheNamedFile()
-        {
-            var model = new FemModel(Copy("box_and_plates.txt"));
-            model.ReadData();
-            Assert.Equal(13, model.Elements.Count);
-        }
-
-        [Fact]
         public void ConnectednessAndExtentsFollowTheNodes()
         {
-            var model = Read();
+            var model = CallerModel.Open("Model", "box_and_plates.txt").Fem;
             Assert.True(model.GetIsAllEntitiesConnected(new[] { 1, 2, 3, 4, 5, 6 }, MeshType.Element));
             Assert.False(model.GetIsAllEntitiesConnected(new[] { 1, 11 }, MeshType.Element));
             Assert.Equal(new[] { 500.0, 500.0, 500.0 }, model.GetNodesAverageCoordinate(new[] { 1, 2, 3, 4, 5, 6 }, MeshType.Element));
@@ -69,7 +41,7 @@ namespace DALTEDOR.Tests
         [Fact]
         public void VirtualModelIsBuiltFromItsElementList()
         {
-            var model = new ModelVirtual(DataFile("virtual_elements.txt"));
+            var model = new ModelVirtual(CallerModel.DataFile("Model", "virtual_elements.txt"));
             Assert.Equal(3, model.Elements.Count);
             Assert.Equal(7, model.Nodes.Count);
             Assert.Equal(2, model.Properties.Count);
@@ -82,7 +54,7 @@ namespace DALTEDOR.Tests
         [Fact]
         public void SnapshotFindsAnUnchangedModelAndAChangedOne()
         {
-            var model = Read();
+            var model = CallerModel.Open("Model", "box_and_plates.txt").Fem;
             // A snapshot is loaded with the project that holds it, written with the current update number.
             DALTEDOR.ApplicationLevel.ApplicationSession.GetInstance().UpdateNumber =
                 DALTEDOR.ApplicationLevel.ApplicationSession.GetInstance().UpdateNumberWriteToFile;

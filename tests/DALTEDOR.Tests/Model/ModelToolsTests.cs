@@ -11,13 +11,6 @@ namespace DALTEDOR.Tests
 {
     public class ModelToolsTests
     {
-        private static SelectionRule Elements(FemModel model, params int[] ids)
-        {
-            var rule = new SelectionRule(model, null, MeshType.Element);
-            rule.AddCondition(new ConditionObject(model, ConditionOperation.Add, ids, ConditionObjectType.Elements));
-            return rule;
-        }
-
         private static int FemapCount(femap.FemapEntity entity)
         {
             entity.GetTitleList(0, 0, out var count, out _, out _);
@@ -27,8 +20,9 @@ namespace DALTEDOR.Tests
         [Fact]
         public void ConnectivityGroupsSplitAtUnsharedNodes()
         {
-            var model = FemModelTests.Read();
-            var groups = new ConnectivityTool(Elements(model, 1, 2, 3, 4, 5, 6, 11, 12, 13)).GetGroups;
+            var tools = CallerModel.Open("Model", "box_and_plates.txt");
+            var model = tools.Fem;
+            var groups = new ConnectivityTool(tools.Elements(1, 2, 3, 4, 5, 6, 11, 12, 13)).GetGroups;
             Assert.Equal(2, groups.Count);
             Assert.Contains(groups, g => g.OrderBy(x => x).SequenceEqual(new[] { 1, 2, 3, 4, 5, 6 }));
             Assert.Contains(groups, g => g.OrderBy(x => x).SequenceEqual(new[] { 11, 12, 13 }));
@@ -37,18 +31,20 @@ namespace DALTEDOR.Tests
         [Fact]
         public void NonconformingEdgeIsFoundOnlyWhereANodeHangs()
         {
-            var model = FemModelTests.Read();
+            var tools = CallerModel.Open("Model", "box_and_plates.txt");
+            var model = tools.Fem;
             var finder = new FreeEdgeFinder(model);
-            var groups = finder.FindNonconforming(Elements(model, 11, 12, 13), null);
+            var groups = finder.FindNonconforming(tools.Elements(11, 12, 13), null);
             Assert.Single(groups);
             Assert.Contains(11, groups[0].Ids);
-            Assert.Empty(new FreeEdgeFinder(model).FindNonconforming(Elements(model, 1, 2, 3, 4, 5, 6), null));
+            Assert.Empty(new FreeEdgeFinder(model).FindNonconforming(tools.Elements(1, 2, 3, 4, 5, 6), null));
         }
 
         [Fact]
         public void NodalForceIsWrittenToFemap()
         {
-            var model = FemModelTests.Read();
+            var tools = CallerModel.Open("Model", "box_and_plates.txt");
+            var model = tools.Fem;
             var nodes = new SelectionRule(model, null, MeshType.Node);
             nodes.AddCondition(new ConditionObject(model, ConditionOperation.Add, new[] { 14, 16 }, ConditionObjectType.Nodes));
             var load = new NodalForceLoad(model, model.FemapLoads.FollowingId, nodes, new[] { 0.0, 0.0, -500.0 }, NodalForceType.Force, "Crane");
@@ -61,13 +57,14 @@ namespace DALTEDOR.Tests
         [Fact]
         public void ThicknessPlotLabelsEachPropertyGroup()
         {
-            var model = FemModelTests.Read();
+            var tools = CallerModel.Open("Model", "box_and_plates.txt");
+            var model = tools.Fem;
             var plot = new DALTEDOR.Model.ThicknessPlot(1, "Thickness", model, null, 10);
             var err = "";
             Assert.False(plot.CalculateParameters(ref err));
             Assert.NotEmpty(err);
 
-            plot.Selection = Elements(model, 1, 2, 3, 11, 12, 13);
+            plot.Selection = tools.Elements(1, 2, 3, 11, 12, 13);
             plot.View = DALTEDOR.FEM.Context.Get().FemApplication().CreateEmptyView();
             var texts = FemapCount(new femap.modelClass().feText);
             Assert.True(plot.Preview(ref err, true, model));

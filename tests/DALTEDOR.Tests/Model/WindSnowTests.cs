@@ -1,22 +1,12 @@
 using System.Linq;
 using Common;
 using DALTEDOR.Model.FemLoads;
-using DALTEDOR.Model.Selection;
-using ModelInterface;
-using ModelInterface.Selection;
 using Xunit;
 
 namespace DALTEDOR.Tests
 {
     public class WindSnowTests
     {
-        private static SelectionRule Elements(DALTEDOR.Model.FemModel model, params int[] ids)
-        {
-            var rule = new SelectionRule(model, null, MeshType.Element);
-            rule.AddCondition(new ConditionObject(model, ConditionOperation.Add, ids, ConditionObjectType.Elements));
-            return rule;
-        }
-
         private static int[] LoadedElements(ModelInterface.Fem_Load.IFemLoad load)
         {
             var nodes = new System.Collections.Generic.List<int>();
@@ -31,20 +21,22 @@ namespace DALTEDOR.Tests
             return count;
         }
 
-        private static WindLoad Wind(DALTEDOR.Model.FemModel model)
+        private static WindLoad Wind(CallerModel tools)
         {
+            var model = tools.Fem;
             var wind = new WindLoad(model, null, model.FemapLoads.FollowingId, "Wind X") { VerticalAxis = 2 };
             wind.Coordinates.AddRange(new[] { 0.0, 2000.0 });
             wind.Pressures.AddRange(new[] { 1e-3, 3e-3 });
-            wind.Edit(Elements(model, 1, 2, 3, 4, 5, 6), new Vector(1, 0, 0));
+            wind.Edit(tools.Elements(1, 2, 3, 4, 5, 6), new Vector(1, 0, 0));
             return wind;
         }
 
         [Fact]
         public void WindPressureFollowsTheAltitudeProfile()
         {
-            var model = DALTEDOR.Tests.FemModelTests.Read();
-            var wind = Wind(model);
+            var tools = CallerModel.Open("Model", "box_and_plates.txt");
+            var model = tools.Fem;
+            var wind = Wind(tools);
             Assert.Equal(1.5e-3, wind.GetLinearPressure(model.Elements.GetById(4)), 9);
             Assert.Equal(0, wind.GetLinearPressure(model.Elements.GetById(11)));
             wind.IsInputWindVelocity = true;
@@ -56,8 +48,9 @@ namespace DALTEDOR.Tests
         [Fact]
         public void WindLoadsTheWindwardFaceOnly()
         {
-            var model = DALTEDOR.Tests.FemModelTests.Read();
-            var wind = Wind(model);
+            var tools = CallerModel.Open("Model", "box_and_plates.txt");
+            var model = tools.Fem;
+            var wind = Wind(tools);
             var sets = LoadSets();
             Assert.True(wind.CreateLoad());
             Assert.Equal(sets + 1, LoadSets());
@@ -70,8 +63,9 @@ namespace DALTEDOR.Tests
         [Fact]
         public void SnowPressesOnTheFacesItFalls()
         {
-            var model = DALTEDOR.Tests.FemModelTests.Read();
-            var snow = new SnowLoad(model, "Snow", Elements(model, 1, 2, 3, 4, 5, 6, 11, 12, 13), new Vector(0, 0, -1), 2e-3);
+            var tools = CallerModel.Open("Model", "box_and_plates.txt");
+            var model = tools.Fem;
+            var snow = new SnowLoad(model, "Snow", tools.Elements(1, 2, 3, 4, 5, 6, 11, 12, 13), new Vector(0, 0, -1), 2e-3);
             var sets = LoadSets();
             Assert.True(snow.CreateLoad());
             Assert.Equal(sets + 1, LoadSets());

@@ -16,7 +16,7 @@ namespace DALTEDOR.Tests.Selection
             finder.BeamMembers.Single(m => m.ElementsIds.Contains(elementId));
 
         /// <summary>Loads saved members as the project loader does, telling the session the file's version.</summary>
-        private static BeamMemberFinderMultiple Load(SelectionModel tools, MemoryStream stream)
+        private static BeamMemberFinderMultiple Load(CallerModel tools, MemoryStream stream)
         {
             var session = ApplicationSession.GetInstance();
             var (version, update) = (session.FileVersion, session.UpdateNumberInFile);
@@ -39,7 +39,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void FindsMembersAndBucklingLengths()
         {
-            var tools = SelectionModel.Open();
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
             tools.JointFinder.FindAllJoints();
             var finder = tools.BeamMemberFinder;
 
@@ -65,7 +65,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void JoinsRenamesAndRemovesMembers()
         {
-            var tools = SelectionModel.Open();
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
             var finder = tools.BeamMemberFinder;
             finder.FindBeamMembers();
             var edge = MemberWith(finder, 7);
@@ -89,7 +89,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void SavesAndLoadsMembers()
         {
-            var tools = SelectionModel.Open();
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
             var finder = tools.BeamMemberFinder;
             finder.FindBeamMembers();
             var stream = new MemoryStream();
@@ -105,7 +105,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void DemoLicenceKeepsFiveMembers()
         {
-            var tools = SelectionModel.Open("seven_tubes.txt");
+            var tools = CallerModel.Open("Selection", "seven_tubes.txt");
             var finder = tools.BeamMemberFinder;
             Assert.True(ApplicationSession.GetInstance().IsDemoLicence);
             Assert.Equal(5, finder.FindBeamMembers());
@@ -126,7 +126,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void PicksAMemberByElement()
         {
-            var tools = SelectionModel.Open();
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
             var single = (BeamMemberFinderSingle)tools.BeamMemberFinder.LengthY;
             femap.FemapSession.PickIds = new[] { 8 };
             single.FindBeamMemberByElement();

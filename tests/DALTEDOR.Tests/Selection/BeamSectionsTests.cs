@@ -10,7 +10,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void GroupsLineElementsIntoPlaneSections()
         {
-            var tools = SelectionModel.Open();
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
             var all = tools.Elements();
             all.AddAll();
             var finder = new BeamSectionsFinder(1, "Grade beams", "", all) { GradeBeamXDefaultTitle = "Grade beam X" };

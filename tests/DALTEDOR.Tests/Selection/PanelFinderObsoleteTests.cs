@@ -10,9 +10,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void FindsSectionsAndTheirPlates()
         {
-            var tools = SelectionModel.Open("stiffened_deck.txt");
-            // The program hands the finder its way onto the UI thread.
-            DALTEDOR.FEM.Context.Get().InvokeUi = action => action();
+            var tools = CallerModel.Open("Selection", "stiffened_deck.txt");
             var all = tools.Elements();
             all.AddAll();
             var finder = new PanelFinderObsolete(all) { MinimumSectionElementsCount = 1 };

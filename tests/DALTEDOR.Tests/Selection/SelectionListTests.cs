@@ -16,7 +16,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void SplitsASelectionIntoOneRulePerMaterialAndProperty()
         {
-            var tools = SelectionModel.Open();
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
             var byMaterial = (SelectionListConditionAllMaterials)SelectionListCondition.CreateByType(tools, SelectionListConditionType.AllMaterials);
             // Only what the intersecting selection holds is split; a new condition holds nothing.
             Assert.Empty(byMaterial.GetSelections(MeshType.Element));
@@ -38,7 +38,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void SavesAndLoadsTheLists()
         {
-            var tools = SelectionModel.Open();
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
             var all = tools.Elements();
             all.AddAll();
             var rule = tools.Elements();

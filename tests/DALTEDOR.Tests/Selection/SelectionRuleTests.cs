@@ -14,7 +14,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void SelectsByIdsAndTypedRanges()
         {
-            var tools = SelectionModel.Open();
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
             var rule = tools.Elements();
             rule.AddElements(new[] { 3, 1 });
             Assert.Equal(new[] { 1, 3 }, Sorted(rule));
@@ -32,7 +32,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void SelectsByCoordinatesAndPlanes()
         {
-            var tools = SelectionModel.Open();
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
             var coordinates = new ConditionCoordinates(tools.Model);
             coordinates.Operations[0] = ComparisonOperation.MoreEqual;
             coordinates.OperationValues[0] = 999;
@@ -58,7 +58,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void SelectsByPropertyFamilyAndMaterial()
         {
-            var tools = SelectionModel.Open();
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
             var plates = tools.Elements();
             plates.AddPlatesElements();
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, Sorted(plates));
@@ -84,7 +84,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void AddsAttachedRemovesAndInverts()
         {
-            var tools = SelectionModel.Open();
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
             var attached = tools.Elements();
             attached.AddElements(new[] { 7 });
             attached.AddCondition(new ConditionAddAttached(tools.Model));
@@ -103,7 +103,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void SavesAndLoadsTheRule()
         {
-            var tools = SelectionModel.Open();
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
             var rule = tools.Elements();
             rule.AddMaterials(new[] { 1 });
             rule.RemoveElements(new[] { 2 });

@@ -10,7 +10,7 @@ namespace DALTEDOR.Tests.Selection
         [Fact]
         public void FindsTheDeckSectionItsPanelPlateAndStiffener()
         {
-            var tools = SelectionModel.Open("stiffened_deck.txt");
+            var tools = CallerModel.Open("Selection", "stiffened_deck.txt");
             var deck = tools.Elements();
             deck.AddElements(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 11, 12, 13, 14 });
             var finder = new StiffenedPanelFinder(deck);

@@ -10,7 +10,7 @@ namespace DALTEDOR.Tests.Welds
         [Fact]
         public void ReferencePointsLieHalfAndOneAndAHalfThicknessFromTheToe()
         {
-            var tools = new WeldsModel("tee.txt");
+            var tools = CallerModel.Open("Welds", "tee.txt");
             tools.FindWelds();
             var parts = tools.WeldFinder.Welds.First().WeldParts;
             Assert.Null(parts[0].GetHotSpotReferencePoints(tools.Model));
@@ -34,7 +34,7 @@ namespace DALTEDOR.Tests.Welds
         [Fact]
         public void RegularLocationsCoverEveryWeldNodeAndPartAndTipLocationsTheTip()
         {
-            var tools = new WeldsModel("tee.txt");
+            var tools = CallerModel.Open("Welds", "tee.txt");
             tools.FindWelds();
 
             var regular = new RegularHotSpotLocationFinder(tools.Model, tools.WeldFinder);
@@ -49,7 +49,7 @@ namespace DALTEDOR.Tests.Welds
         [Fact]
         public void NearbyNodesFormListsTheCandidatePairs()
         {
-            var tools = new WeldsModel("tee.txt");
+            var tools = CallerModel.Open("Welds", "tee.txt");
             tools.FindWelds();
 
             using (var form = new NearbyNodesFinderForm(new RegularHotSpotLocationFinder(tools.Model, tools.WeldFinder), new TipHotSpotLocationFinder(tools.Model, tools.WeldFinder)))

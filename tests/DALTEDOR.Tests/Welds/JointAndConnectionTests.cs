@@ -15,7 +15,7 @@ namespace DALTEDOR.Tests.Welds
         [Fact]
         public void FindAllJointsClassifiesEachBeamNode()
         {
-            var tools = new WeldsModel("frame.txt");
+            var tools = CallerModel.Open("Welds", "frame.txt");
 
             Assert.Equal(5, tools.JointFinder.FindAllJoints());
 
@@ -42,7 +42,7 @@ namespace DALTEDOR.Tests.Welds
         [Fact]
         public void TubularKJointIsFoundAndSavedAndLoaded()
         {
-            var tools = new WeldsModel("ktube.txt");
+            var tools = CallerModel.Open("Welds", "ktube.txt");
 
             tools.ConnectionFinder.FindConnections();
 

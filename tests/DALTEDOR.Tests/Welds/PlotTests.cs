@@ -12,67 +12,51 @@ namespace DALTEDOR.Tests.Welds
 {
     public class PlotTests
     {
-        private static string[] Texts()
-        {
-            femap.model femap = new femap.modelClass();
-            femap.feText.GetTitleList(0, 0, out int count, out object ids, out object texts);
-            return count == 0 ? new string[0] : (string[])texts;
-        }
-
-        private static femap.zContourFormat Contour()
-        {
-            femap.model femap = new femap.modelClass();
-            femap.feAppGetActiveView(out int viewId);
-            var view = femap.feView;
-            view.Get(viewId);
-            return view.Contour;
-        }
-
         [Fact]
         public void WeldPlotsLabelTheWeldsOverACriteriaView()
         {
-            var tools = new WeldsModel("tee.txt");
+            var tools = CallerModel.Open("Welds", "tee.txt");
             tools.FindWelds();
             var welds = tools.WeldFinder.Welds.ToList();
 
             Assert.True(((WeldFinder)tools.WeldFinder).PlotByType(tools.Model, welds, WeldFinderPlotType.ColorsAndLabelsOfIds, true, false).Result);
-            Assert.Equal(new[] { "1" }, Texts());
-            Assert.Equal(femap.zContourFormat.FCF_CRITERIA, Contour());
+            Assert.Equal(new[] { "1" }, CallerModel.Texts());
+            Assert.Equal(femap.zContourFormat.FCF_CRITERIA, CallerModel.ActiveView().Contour);
 
             Assert.True(WeldFinderPlotter.PlotByType(tools.Model, welds, WeldFinderPlotType.ColorsAndLabelsOfLengths, true, false).Result);
-            Assert.Equal(new[] { "300", "300", "300" }, Texts());
+            Assert.Equal(new[] { "300", "300", "300" }, CallerModel.Texts());
         }
 
         [Fact]
         public void JointPlotShowsTypeLabelsOverAContour()
         {
-            var tools = new WeldsModel("frame.txt");
+            var tools = CallerModel.Open("Welds", "frame.txt");
             tools.JointFinder.FindAllJoints();
             var plotter = new JointPlotter(tools.Model, tools.JointFinder);
             var joints = tools.JointFinder.Joints.Values.ToList();
 
             Assert.True(plotter.Plot(joints, false, JointPlotShowLabel.ColorIdsAndTypes, JointPlotShowAxes.Both).Result);
-            Assert.Equal(new[] { "3D [n2]", "2Dy [n4]", "1D [n6]", "F [n7]", "F [n8]" }, Texts());
-            Assert.Equal(femap.zContourFormat.FCF_CONTOUR, Contour());
+            Assert.Equal(new[] { "3D [n2]", "2Dy [n4]", "1D [n6]", "F [n7]", "F [n8]" }, CallerModel.Texts());
+            Assert.Equal(femap.zContourFormat.FCF_CONTOUR, CallerModel.ActiveView().Contour);
 
             Assert.True(plotter.PlotLabels(joints));
-            Assert.Equal(new[] { "3D", "2D", "1D", "F", "F" }, Texts());
+            Assert.Equal(new[] { "3D", "2D", "1D", "F", "F" }, CallerModel.Texts());
         }
 
         [Fact]
         public void LabelPlottersPutTheirTexts()
         {
-            var tools = new WeldsModel("tee.txt");
+            var tools = CallerModel.Open("Welds", "tee.txt");
             tools.FindWelds();
             new SubMembersPlotter().Plot(new List<string> { "M1" }, new List<double> { 1, 2, 3 });
-            Assert.Equal(new[] { "M1" }, Texts());
+            Assert.Equal(new[] { "M1" }, CallerModel.Texts());
 
             var results = tools.Model.Elements.GetIds().ToDictionary(id => id, id => new List<double> { id });
             Assert.True(RecognitionToolsLabelPlotter.PutLabelByRecognitionTools(tools, new PlotLabelsOptions { LabelType = PlotLabelType.Welds }, results));
-            Assert.Equal("13", Texts().Last());
+            Assert.Equal("13", CallerModel.Texts().Last());
 
             SelectionLabelPlotter.PlotResultsOverSelections(tools.Model, new List<string> { "2.5" }, new List<ISelectionRule> { SelectionRule.GetAllEntitiesSelection(tools.Model, tools, MeshType.Node) });
-            Assert.Equal("2.5", Texts().Last());
+            Assert.Equal("2.5", CallerModel.Texts().Last());
         }
     }
 }

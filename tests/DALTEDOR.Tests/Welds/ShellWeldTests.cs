@@ -10,7 +10,7 @@ namespace DALTEDOR.Tests.Welds
         [Fact]
         public void TeeJointGivesOneSeamWithItsPartsAndTip()
         {
-            var tools = new WeldsModel("tee.txt");
+            var tools = CallerModel.Open("Welds", "tee.txt");
             tools.FindWelds();
 
             var weld = Assert.Single(tools.WeldFinder.Welds);
@@ -29,7 +29,7 @@ namespace DALTEDOR.Tests.Welds
         public void DemoLicenceStopsAfterSixSeams()
         {
             Assert.True(DALTEDOR.ApplicationLevel.ApplicationSession.GetInstance().IsDemoLicence);
-            var tools = new WeldsModel("seven_tees.txt");
+            var tools = CallerModel.Open("Welds", "seven_tees.txt");
 
             tools.FindWelds();
 
@@ -39,7 +39,7 @@ namespace DALTEDOR.Tests.Welds
         [Fact]
         public void SplitByNodesCutsTheSeamAtTheNode()
         {
-            var tools = new WeldsModel("tee.txt");
+            var tools = CallerModel.Open("Welds", "tee.txt");
             tools.FindWelds();
             var finder = (DALTEDOR.Model.WeldFinder.WeldFinder)tools.WeldFinder;
 
@@ -53,7 +53,7 @@ namespace DALTEDOR.Tests.Welds
         [Fact]
         public void SplitOnSmallPartsGivesOneWeldPerEdgeKeepingTheFullLength()
         {
-            var tools = new WeldsModel("tee.txt");
+            var tools = CallerModel.Open("Welds", "tee.txt");
             tools.FindWelds();
             var finder = (DALTEDOR.Model.WeldFinder.WeldFinder)tools.WeldFinder;
 
@@ -66,7 +66,7 @@ namespace DALTEDOR.Tests.Welds
         [Fact]
         public void SolidTeeGivesTwoSeamsAlongTheWebSides()
         {
-            var tools = new WeldsModel("solid_tee.txt");
+            var tools = CallerModel.Open("Welds", "solid_tee.txt");
             var settings = tools.WeldFinder.WeldFinderSettings;
 
             var welds = new DALTEDOR.Model.WeldFinder.SolidWeldFinder(tools.Model, settings).Find(settings.Selection, null);

@@ -10,7 +10,7 @@ namespace DALTEDOR.Tests.Welds
         [Fact]
         public void CoincidentElementsAndZonesAreFound()
         {
-            var tools = new WeldsModel("zones.txt");
+            var tools = CallerModel.Open("Welds", "zones.txt");
             var ids = new List<int> { 1, 2, 3, 11 };
 
             Assert.Equal(new[] { 2, 3 }, new SortedSet<int>(CoincidentElementTool.GetCoinsidentElements(ids, tools.Model)));
@@ -21,7 +21,7 @@ namespace DALTEDOR.Tests.Welds
         [Fact]
         public void AnEmptyElementListIsRefused()
         {
-            var tools = new WeldsModel("zones.txt");
+            var tools = CallerModel.Open("Welds", "zones.txt");
             Assert.Throws<ArgumentException>(() => CoincidentElementTool.GetCoinsidentElements(new List<int>(), tools.Model));
             Assert.Throws<ArgumentException>(() => ZonesRecognitionTool.GetZones(new List<int>(), tools.Model));
         }

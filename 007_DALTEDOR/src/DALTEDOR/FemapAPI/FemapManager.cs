@@ -415,10 +415,17 @@ namespace DALTEDOR.FemapAPI
             foreach (Process process in localAll)
             {
                 // Matches the lowercased process name, so the resource name must be lowercase for
-                // any process to match.
-                if (process.ProcessName.ToLower().Contains(global::FemapAPI.Resources.Resources.FemapProcessName))
+                // any process to match. A process that ends after the listing has no name to read
+                // any more (Mono reads it then, and throws): it is no Femap to connect to.
+                try
                 {
-                    femapsProcess.Add(process);
+                    if (process.ProcessName.ToLower().Contains(global::FemapAPI.Resources.Resources.FemapProcessName))
+                    {
+                        femapsProcess.Add(process);
+                    }
+                }
+                catch (InvalidOperationException)
+                {
                 }
             }
 
