@@ -32,7 +32,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                 selectRule.ReselectElements(PanelFinderSettings.Selection.Items(), false);
             int[] girdersItems =  GetPredefinedGirderItems();
             int[] stiffenersItems = GetPredefinedStiffenerItems();
-            selectRule.AddConditionByFamilyType(ModelInterface.Selection.ConditionOperation.Reselect, ModelInterface.Selection.PropertyFamilyType.Family2D);
+            selectRule.AddConditionByFamilyType(ModelInterface.Selection.ConditionOperation.Exclude, ModelInterface.Selection.PropertyFamilyType.Family2D);
             elementGroups = new List<List<int>>();
             borders = null;
             borderTypes = null;
