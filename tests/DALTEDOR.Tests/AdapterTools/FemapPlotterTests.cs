@@ -71,6 +71,7 @@ namespace DALTEDOR.Tests.AdapterTools
             var app = CallerModel.OpenFile("Femap", "plate_and_beams.txt");
             Assert.True(app.PreviewEntities(MeshType.Element, new[] { 7, 8 }, new Entity.PreviewOptions { ShowEntityId = true, PopupFemApp = false }));
             var view = CallerModel.ActiveView();
+            Assert.Equal(new[] { 7, 8 }, ShownElements(app, view));
             Assert.True(view.get_Draw(femap.zViewOptions.FVI_ELEMENT));
             Assert.Equal(1, view.get_Label(femap.zViewOptions.FVI_ELEMENT));
             Assert.Equal(femap.zContourFormat.FCF_NONE, view.Contour);

@@ -2598,7 +2598,7 @@ namespace DALTEDOR.FemapAPI
             // Popping up the application window is suppressed whenever it is embedded.
             options.PopupFemApp = options.PopupFemApp && !Embed;
 
-            return Plotter.PreviewEntities(meshType, ids, DisplayMethod.Highlight, options.ShowEntityId, null, options.AddRelatedEntities, options.PopupFemApp);
+            return Plotter.PreviewEntities(meshType, ids, DisplayMethod.DisplayOnlySelected, options.ShowEntityId, null, options.AddRelatedEntities, options.PopupFemApp);
         }
 
         /// <summary>
@@ -2626,7 +2626,7 @@ namespace DALTEDOR.FemapAPI
 
         public bool PreviewHighlightEntities(MeshType type, ICollection<int> ids, DisplayMethod previewMode, Entity.HighlightOptions options = null)
         {
-            if (previewMode == DisplayMethod.Highlight)
+            if (previewMode == DisplayMethod.DisplayOnlySelected)
             {
                 var prevOptions = new Entity.PreviewOptions();
                 if (options != null)
