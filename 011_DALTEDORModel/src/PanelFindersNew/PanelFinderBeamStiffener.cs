@@ -199,7 +199,7 @@ namespace DALTEDOR.Model.PanelFindersNew
     /// </summary>
     public PanelFinderStiffenerSubType StiffenerSubType => StiffenerOrGirderRecognized == PanelFinderStiffenerOrGirder.Girder ? PanelFinderStiffenerSubType.BeamGirder : PanelFinderStiffenerSubType.BeamStiffener;
 
-    public PanelFinderStiffenerOrGirder StiffenerOrGirderDummy => PanelFinderStiffenerOrGirder.Girder;
+    public PanelFinderStiffenerOrGirder StiffenerOrGirderDummy => PanelFinderStiffenerOrGirder.Stiffener;
 
     public PanelFinderStiffenerOrGirder StiffenerOrGirderRecognized { get; set; }
 
@@ -753,7 +753,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
       // Because the dummy kind is fixed to girder, the automatic title always starts with
       // "Stiffener".
-      var text = StiffenerOrGirderDummy == PanelFinderStiffenerOrGirder.Girder ? "Stiffener" : "Girder";
+      var text = StiffenerOrGirderDummy == PanelFinderStiffenerOrGirder.Stiffener ? "Stiffener" : "Girder";
       Title = $"{text} {OwnerSection.Id}.{OwnerPanel.Id}.{Id}";
 
       if (includeCenterCoordinate)

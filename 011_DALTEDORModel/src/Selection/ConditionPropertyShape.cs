@@ -90,7 +90,7 @@ namespace DALTEDOR.Model.Selection
 				shapes.AddRange(new[] { 1, 21, 31 });
 			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.Ibeam))
 				shapes.AddRange(new[] { 8, 18, 24, 26 });
-			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.RectangularTube))
+			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.Channel))
 				shapes.AddRange(new[] { 9, 19, 27, 29 });
 			if (shapeFamily.HasFlag(ModelInterface.Shape.ShapeFamily.Angle))
 				shapes.AddRange(new[] { 10, 17 });

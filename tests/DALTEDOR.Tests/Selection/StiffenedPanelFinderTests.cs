@@ -31,6 +31,7 @@ namespace DALTEDOR.Tests.Selection
             var stiffener = Assert.Single(finder.GetAllStiffeners());
             Assert.Equal(new[] { 11, 12, 13, 14 }, stiffener.ElementsIds.OrderBy(id => id));
             Assert.Same(panel, stiffener.OwnerPanel);
+            Assert.Equal((1, 0), (panel.GetStiffenersCount(), panel.GetGirdersCount()));
 
             // Queries by element find the owners.
             Assert.Same(section, finder.GetSectionsByElementsIdsAnyInSection(new[] { 3 }).Single());
