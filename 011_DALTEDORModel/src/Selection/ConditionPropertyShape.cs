@@ -77,8 +77,8 @@ namespace DALTEDOR.Model.Selection
 		}
 
 		/// <summary>
-		/// Each family adds fixed zero-based indexes. For example, Bar adds 5 and 16, the "Circular
-		/// Bar" and "Nastran Rod" titles. If no flag matches, the list stays empty.
+		/// Each family adds fixed zero-based indexes. For example, CircularTube adds 5 and 16, the
+		/// "Circular Tube" and "Nastran Tube" titles. If no flag matches, the list stays empty.
 		/// </summary>
 		public ConditionPropertyShape(IModel model, ConditionOperation operation, ModelInterface.Shape.ShapeFamily shapeFamily) : base(model)
 		{

@@ -82,6 +82,19 @@ namespace DALTEDOR.Tests.Selection
         }
 
         [Fact]
+        public void SelectsByPropertyShape()
+        {
+            var tools = CallerModel.Open("Selection", "shapes.txt");
+            var channels = tools.Elements();
+            channels.AddPropertyShapes(ModelInterface.Shape.ShapeFamily.Channel);
+            Assert.Equal(new[] { 2, 5 }, Sorted(channels));
+
+            var beamsAndTubes = tools.Elements();
+            beamsAndTubes.AddPropertyShapes(ModelInterface.Shape.ShapeFamily.Ibeam | ModelInterface.Shape.ShapeFamily.CircularTube);
+            Assert.Equal(new[] { 1, 3, 4, 6 }, Sorted(beamsAndTubes));
+        }
+
+        [Fact]
         public void AddsAttachedRemovesAndInverts()
         {
             var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
