@@ -38,7 +38,7 @@ public class FemPlaneStrain : FemPlateBase, IPlateProperty
     /// Index order must match the Fields layout and PlaneStrainValuesNames; the bottom fiber shares
     /// the TopFiber result group.
     /// </summary>
-    private static readonly ResultGroup[] PlateStrainFieldsResultGroups = { ResultGroup.Dimensions, ResultGroup.Mass, ResultGroup.Dimensions, ResultGroup.Dimensions };
+    private static readonly ResultGroup[] PlateStrainFieldsResultGroups = { ResultGroup.Dimensions, ResultGroup.Mass, ResultGroup.Length, ResultGroup.Length };
 
     private static readonly UnitsType[] PlateStrainFieldsUnits = { UnitsType.Length, UnitsType.NonstructuralMassArea, UnitsType.Length, UnitsType.Length };
 

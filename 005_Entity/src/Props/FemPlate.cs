@@ -21,7 +21,7 @@ public class FemPlate : FemPlateBase, IPlateProperty
 	private static readonly ResultGroup[] PlateFieldsResultGroups =
 	{
 		ResultGroup.Dimensions, ResultGroup.Dimensions, ResultGroup.Dimensions, ResultGroup.Dimensions,
-		ResultGroup.Mass, ResultGroup.Dimensions, ResultGroup.Dimensions, ResultGroup.Scientific,
+		ResultGroup.Mass, ResultGroup.Length, ResultGroup.Length, ResultGroup.Scientific,
 		ResultGroup.Coefficient
 	};
 

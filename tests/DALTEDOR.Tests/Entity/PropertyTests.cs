@@ -26,8 +26,10 @@ namespace DALTEDOR.Tests.EntityTests
             // A type the factory does not list falls back to the plain property.
             Assert.Equal(typeof(FemProperty), FemProperty.Create(1, FemPropertyType.SolidLaminate).GetType());
 
-            var withThickness = new FemPlate(2, "P", new FemPlateParameters { T1 = 0.0126, NonStructuralMass = 0 });
+            var withThickness = new FemPlate(2, "P", new FemPlateParameters { T1 = 0.0126, NonStructuralMass = 0, TopFiber = 0.0126 });
             Assert.Equal("0.013", withThickness.GetFieldValue(0));
+            // A fibre distance is a length, as in FemBending, not a thickness dimension.
+            Assert.Equal("0.01", withThickness.GetFieldValue(5));
             Assert.Equal("0", withThickness.GetFieldValue(4));
             Assert.Equal("", withThickness.GetFieldValue(20));
         }
