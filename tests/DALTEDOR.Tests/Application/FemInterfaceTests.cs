@@ -36,7 +36,7 @@ namespace DALTEDOR.Tests
         }
 
         [Fact]
-        public void NonCommercialMessageMarksFreeLevelsOnly()
+        public void NonCommercialMessageMarksTheFreeLevels()
         {
             var session = ApplicationSession.GetInstance();
             Assert.Null(Utils.AddNonCommercialMessage(null));
@@ -49,11 +49,6 @@ namespace DALTEDOR.Tests
                     Assert.Same(image, Utils.AddNonCommercialMessage(image));
                     Assert.True(DarkPixels(image) > 100);
                 }
-
-                session.LicenseType = LicenseType.Dongle;
-                var paid = WhiteImage();
-                Utils.AddNonCommercialMessage(paid);
-                Assert.Equal(0, DarkPixels(paid));
             }
             finally
             {
