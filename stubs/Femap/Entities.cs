@@ -269,10 +269,10 @@ namespace femap
         public dynamic vUserContourLevel { get; set; }
         public dynamic vUserContourValue { get; set; }
         public dynamic vContourColor { get; set; }
-        public dynamic vColorMode { get; set; }
-        public dynamic vColor { get; set; }
-        public dynamic vDraw { get; set; }
-        public dynamic vLabel { get; set; }
+        public dynamic vColorMode { get => Options(0); set => Options(0, (object)value); }
+        public dynamic vColor { get => Options(1); set => Options(1, (object)value); }
+        public dynamic vDraw { get => Options(2); set => Options(2, (object)value); }
+        public dynamic vLabel { get => Options(3); set => Options(3, (object)value); }
         public zColor WindowBackColor3 { get; set; }
         public int WindowShadeBackOpt { get; set; }
         public int WindowShadeHorizon { get; set; }
@@ -294,6 +294,9 @@ namespace femap
         public int CriteriaLimits { get; set; }
         public bool CriteriaAbsolute { get; set; }
         internal int[] options = new int[4 * 200];
+        // The option arrays are the color mode, color, draw and label columns of options, as get_/set_ read and write them.
+        int[] Options(int k) => Enumerable.Range(0, options.Length / 4).Select(i => options[i * 4 + k]).ToArray();
+        void Options(int k, object values) { var v = ArrAll<int>(values); for (var i = 0; i < v.Length; i++) options[i * 4 + k] = v[i]; }
         public int Active { get => FemapSession.Model.ActiveIDs.TryGetValue(Kind, out var id) ? id : 0; set => FemapSession.Model.ActiveIDs[Kind] = value; }
 
         public double this[int nVectorIndex] { get => Arr<double>((object)vRotation, 3)[nVectorIndex]; set { var r = Arr<double>((object)vRotation, 3); r[nVectorIndex] = value; vRotation = r; } }

@@ -99,7 +99,9 @@ namespace femap
         public zReturnCode GetTitleIDList(bool useSet, int setID, int minID, out int count, out object ids, out object titles)
         {
             var inSet = new HashSet<int>(FemapSession.Ids(setID));
-            var list = Table.Values.Where(e => (!useSet || inSet.Contains(e.ID)) && e.ID >= minID).ToList();
+            // Entities kept by set (load and constraint definitions) list only those of the object's setID.
+            var own = GetType().GetProperty("setID");
+            var list = Table.Values.Where(e => (!useSet || inSet.Contains(e.ID)) && e.ID >= minID && Equals(own?.GetValue(e), own?.GetValue(this))).ToList();
             count = list.Count;
             ids = list.Select(e => e.ID).ToArray();
             titles = list.Select(e => e.Title).ToArray();

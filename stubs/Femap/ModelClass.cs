@@ -281,8 +281,8 @@ namespace femap
             return r;
         }
 
-        /// <summary>Sums the loads of the active load set: all of them, or (first flag) only those on
-        /// the nodes of the elemSet's elements and (third flag) on the nodes of nodeSet. The result:
+        /// <summary>Sums the loads of the active load set: all of them, or (first and third flag) only
+        /// those on the elemSet's elements, their nodes and the nodes of groupNodeSet. The result:
         /// 0-2 nodal forces, 3-5 element pressure forces, 6-8 nodal moments, 9-11 total force and
         /// 12-14 total moment about the origin.</summary>
         public zReturnCode feCheckSumForces(bool useNodes, bool useElems, bool useGroup, int groupNodeSet, int elemSet, object origin, int csys, out object sums)
@@ -290,8 +290,8 @@ namespace femap
             var o = Arr<double>(origin, 3);
             var r = new double[15];
             var setID = M.ActiveIDs.TryGetValue(zDataType.FT_LOAD_DIR, out var id) ? id : 0;
-            var elems = useNodes ? new HashSet<int>(FemapSession.Ids(elemSet)) : null;
-            var nodes = useNodes ? new HashSet<int>(elems.SelectMany(e => M.Find<Elem>(zDataType.FT_ELEM, e)?.Nodes ?? new int[0])) : null;
+            var elems = useNodes && useGroup ? new HashSet<int>(FemapSession.Ids(elemSet)) : null;
+            var nodes = useNodes && useGroup ? new HashSet<int>(elems.SelectMany(e => M.Find<Elem>(zDataType.FT_ELEM, e)?.Nodes ?? new int[0])) : null;
             if (useNodes && useGroup) nodes.UnionWith(FemapSession.Ids(groupNodeSet));
             void Add(double[] f, double[] at, int slot)
             {

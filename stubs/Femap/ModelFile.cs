@@ -40,6 +40,10 @@
 //                                                         zAnalysisType (name or code); value:
 //                                                         time/frequency
 //   VECTOR setID vectorID location id=value ... | title   location 7 at nodes, 8 at elements
+//   REGION id type [node=ids] [elem=ids] | title          connection region made of the nodes and
+//                                                         elements; type 0 contact, 1 fluid, 2 bolt,
+//                                                         3 rotor, 4 nonstructural mass
+//   CONNECTION id propID masterRegion slaveRegion | title connector between two regions
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -169,6 +173,13 @@ namespace femap
                     foreach (var kv in opt) vector.values[I(kv.Key)] = D(kv.Value);
                     m.VectorsOf(id)[vector.ID] = vector;
                     break;
+                case "REGION":
+                    var members = Lists.Take(2).SelectMany(l => O(l.Item1) == null ? new (int, int)[0] : Ids(O(l.Item1)).Select(x => ((int)l.Item2, x))).ToArray();
+                    new ConnectionRegion { title = title, type = I(f[2]), kinds = members.Select(x => x.Item1).ToArray(), entities = members.Select(x => x.Item2).ToArray() }.Put(id);
+                    break;
+                case "CONNECTION":
+                    new Connection { title = title, propID = I(f[2]), region = new[] { I(f[3]), I(f[4]) } }.Put(id);
+                    break;
                 default:
                     throw new InvalidDataException("unknown keyword " + f[0]);
             }
@@ -220,6 +231,9 @@ namespace femap
                 w.Add($"OUTSET {o.ID} {o.program} {o.analysis} {F(o.value)}{T(o.title)}");
                 w.AddRange(m.VectorsOf(o.ID).Values.Select(v => $"VECTOR {o.ID} {v.ID} {(int)v.location} " + string.Join(" ", v.values.Select(kv => kv.Key + "=" + F(kv.Value))) + T(v.title)));
             }
+            w.AddRange(m.All<ConnectionRegion>(zDataType.FT_CONTACT).Select(r => $"REGION {r.ID} {r.type}" + string.Concat(Lists.Take(2)
+                .Where(l => r.kinds.Contains((int)l.Item2)).Select(l => $" {l.Item1}={L(r.entities.Where((x, i) => r.kinds[i] == (int)l.Item2))}")) + T(r.title)));
+            w.AddRange(m.All<Connection>(zDataType.FT_CONNECTION).Select(c => $"CONNECTION {c.ID} {c.propID} {c.region_[0]} {c.region_[1]}{T(c.title)}"));
             File.WriteAllLines(path, w);
         }
     }

@@ -32,5 +32,15 @@ namespace DALTEDOR.Tests.Adapter
             Assert.Equal(new[] { 0, 0, -1500.0 }, sums.Force.Xyz);
             Assert.Equal(new[] { -1500, 1000, 0.0 }, sums.Moment.Xyz);
         }
+
+        [Fact]
+        public void WithoutAnElementListTheWholeModelIsSummed()
+        {
+            var app = CallerModel.OpenFile("Adapter", "frame.modfem");
+
+            var sums = app.GetSumOfForcesAndMoments(1, 0, new int[0], new int[0]);
+            Assert.Equal(new[] { 0, 0, -1500.0 }, sums.Force.Xyz);
+            Assert.Equal(new[] { -1500, 1000, 0.0 }, sums.Moment.Xyz);
+        }
     }
 }

@@ -82,6 +82,28 @@ namespace DALTEDOR.Tests.Adapter
         }
 
         [Fact]
+        public void EachConstraintSetListsOnlyItsOwnNodes()
+        {
+            var app = CallerModel.OpenFile("Adapter", "two_supports.txt");
+
+            var constraints = app.GetConstraints();
+            Assert.Equal(new[] { 1 }, app.GetConstraintNodes(constraints.GetById(1)));
+            Assert.Equal(new[] { 2, 3 }, app.GetConstraintNodes(constraints.GetById(2)));
+        }
+
+        [Fact]
+        public void ConnectorsJoinTheConnectionRegionsTheModelReads()
+        {
+            var model = CallerModel.Open("Adapter", "connections.txt").Fem;
+
+            Assert.Equal(new[] { "Lower", "Upper" }, model.ConnectionRegions.Select(r => r.Title));
+            Assert.Equal(new[] { 2 }, model.ConnectionRegions.GetById(2).ElementIds);
+            var connector = Assert.Single(model.Connectors);
+            Assert.Same(model.ConnectionRegions.GetById(1), connector.MasterRegion);
+            Assert.Same(model.ConnectionRegions.GetById(2), connector.SlaveRegion);
+        }
+
+        [Fact]
         public void TitlesAreReadAndRenamedByEntityKind()
         {
             var app = CallerModel.OpenFile("Adapter", "frame.modfem");

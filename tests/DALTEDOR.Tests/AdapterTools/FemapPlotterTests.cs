@@ -98,6 +98,21 @@ namespace DALTEDOR.Tests.AdapterTools
         }
 
         [Fact]
+        public void ImportedViewAppliesAgain()
+        {
+            var app = CallerModel.OpenFile("Femap", "plate_and_beams.txt");
+            var view = (DALTEDOR.FemapAPI.FemapView)app.CreateView(5);
+            view.Labels[(int)femap.zViewOptions.FVI_NODE] = 1;
+            app.ApplyView(view, ResultGroup.None);
+            var imported = app.ImportView();
+
+            view.Labels[(int)femap.zViewOptions.FVI_NODE] = 0;
+            app.ApplyView(view, ResultGroup.None);
+            app.ApplyView(imported, ResultGroup.None);
+            Assert.Equal(1, CallerModel.ActiveView().get_Label(femap.zViewOptions.FVI_NODE));
+        }
+
+        [Fact]
         public void ExportedTextsAreStoredAtTheirPositions()
         {
             var app = CallerModel.OpenFile("Femap", "plate_and_beams.txt");

@@ -165,7 +165,7 @@ namespace DALTEDOR.FemapAPI
 
             var conn = new FemConnectionRegion(id, region.title)
             {
-                Type = region.type
+                Type = (RegionType)region.type
             };
 
             if (conn.Type == RegionType.Contact)
@@ -174,7 +174,7 @@ namespace DALTEDOR.FemapAPI
                 conn.CoordinateSystem = region.refCSys;
                 conn.Rigid = region.rigid;
                 conn.Offset = region.offset;
-                conn.OutputType = region.Output;
+                conn.OutputType = (ConnectionOutputType)region.Output;
             }
 
             if (conn.Type == RegionType.NonstructuralMass)
@@ -473,8 +473,8 @@ namespace DALTEDOR.FemapAPI
                 object vecOut;
 
                 // Only element lists with more than one entry are summed over the element and node
-                // sets. A single element, an empty list or null falls back to the sum using set id
-                // 1.
+                // sets. A single element, an empty list or null falls back to the sum over the whole
+                // model (the set flag is off).
                 if (elementIds != null && elementIds.Length > 1)
                 {
                     Set set = _femap.feSet;
