@@ -1,5 +1,7 @@
 using System.Linq;
+using DALTEDOR.Model.Enums;
 using DALTEDOR.Model.FemLoads;
+using SharedResources.Properties;
 using Xunit;
 using Xunit.Abstractions;
 
@@ -31,6 +33,20 @@ namespace DALTEDOR.Tests.Loads
             Assert.Equal(Draught, load.WaterLine, 3);
             // The bottom quads (17-20) carry the hydrostatic pressure of the draught.
             Assert.Equal(1025 * 9.81 * Draught, load.Pressures[17].Pressure, 0);
+        }
+
+        [Fact]
+        public void MassBeyondTheHullRaisesTheLevel()
+        {
+            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
+            var model = tools.Fem;
+            // 2000 kg is more than the 1025 kg the fully submerged box can carry: the search overshoots below the bottom.
+            var load = new BuoyancyLoadNew(model, null, model.FemapLoads.FollowingId, "Buoyancy")
+                { Density = 1025, WaterLineCalculationType = WaterLineCalculationType.UsePredefinedMass, PredefinedMass = 2000 };
+            load.SetSelection(tools.Elements(Enumerable.Range(1, 24).ToArray()));
+            load.Profile.Gravity = -9.81;
+            Assert.True(Create(load));
+            Assert.Contains(string.Format(Resources.TankLoad_LevelIncresed, "0.1"), CallerModel.Messages);
         }
 
         [Fact]

@@ -46,6 +46,22 @@ namespace DALTEDOR.Tests.Loads
         }
 
         [Fact]
+        public void SelectionsOutsideTheLimitGiveZeroMassAtZeroCog()
+        {
+            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
+            var table = new MassAndCogTable(1, "Decks") { LimitingSelection = tools.Elements(Enumerable.Range(1, 16).ToArray()) };
+            table.Selections.Add(Rule(tools, Enumerable.Range(17, 4)));
+            table.Selections.Add(Rule(tools, Enumerable.Range(21, 4)));
+            var err = "";
+            var result = table.GetTable(ref err);
+            Assert.Equal(3, result.Rows.Count);
+            Assert.Equal("0/8", ((ICustomDataCell)result.Rows[2][1]).ValueString);
+            for (var row = 0; row < 3; row++)
+                for (var column = 2; column < 6; column++)
+                    Assert.Equal(0, Value(result, row, column));
+        }
+
+        [Fact]
         public void ComponentTableCountsAndWeighsItsElements()
         {
             var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());

@@ -53,6 +53,9 @@ namespace DALTEDOR.Tests.Welds
             Assert.Equal(new[] { 4, 5 }, connection.GetBraces().Select(b => b.ElementId).OrderBy(e => e));
             Assert.All(connection.GetBraces(), b => Assert.Equal(45, b.BraceAngle, 6));
             Assert.Equal(new[] { 5, 6 }, connection.GetBraces().Select(b => b.EndNodeId).OrderBy(n => n));
+            // The sections as ktube.txt gives them: a tube's wall thickness is read from its property value 45.
+            Assert.Equal("D = 200, t = 10", connection.GetChord().GetDescription());
+            Assert.All(connection.GetBraces(), b => Assert.Equal("D = 100, t = 5", b.GetDescription()));
 
             var stream = new MemoryStream();
             Assert.True(connection.Save(new BinaryWriter(stream)));

@@ -181,13 +181,13 @@ namespace DALTEDOR.FemapAPI
             try
             {
                 if (!MeasureMass(ToSet(elementIDs), out var structMass, out var totalMass, out var area, out var cog))
-                    return default(MassCog);
+                    return new MassCog(0, 0, 0, 0, new double[3]);
                 return new MassCog(totalMass, structMass, totalMass - structMass, area, cog);
             }
             catch (Exception ex)
             {
                 Logger.Log(ex);
-                return default(MassCog);
+                return new MassCog(0, 0, 0, 0, new double[3]);
             }
         }
 
