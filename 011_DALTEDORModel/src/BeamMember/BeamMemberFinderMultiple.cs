@@ -719,7 +719,7 @@ namespace DALTEDOR.Model.BeamMember
         private static bool IsLineElem(FemPropertyType propertyType)
         {
             return propertyType == FemPropertyType.Tube ||
-                   propertyType == FemPropertyType.CurvedTube;
+                   propertyType == FemPropertyType.Beam;
         }
 
         /// <summary>

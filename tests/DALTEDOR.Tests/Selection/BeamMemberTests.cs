@@ -3,8 +3,11 @@ using System.IO;
 using System.Linq;
 using DALTEDOR.ApplicationLevel;
 using DALTEDOR.Model.BeamMember;
+using DALTEDOR.Model.DragCoefficients;
+using DALTEDOR.Tests.Loads;
 using ModelInterface;
 using ModelInterface.Beam_Member_Finders;
+using ModelInterface.Coefficient;
 using ModelInterface.Node;
 using Xunit;
 
@@ -60,6 +63,36 @@ namespace DALTEDOR.Tests.Selection
 
             // Elements already in a member seed no new one.
             Assert.Equal(0, finder.FindBeamMembers());
+        }
+
+        [Fact]
+        public void FindsMembersOfBeamElements()
+        {
+            var tools = CallerModel.Open("Selection", "beam_frame.txt", new SiProjectSettings());
+            tools.JointFinder.FindAllJoints();
+            var finder = tools.BeamMemberFinder;
+
+            // The I column, the channel column, the box beam and the tube brace are beam elements; the post is a tube element.
+            Assert.Equal(5, finder.FindBeamMembers());
+            Assert.Equal(new[] { 1, 2 }, MemberWith(finder, 1).ElementsIds.OrderBy(id => id).ToArray());
+            Assert.Equal(new[] { 4, 5 }, MemberWith(finder, 4).ElementsIds.OrderBy(id => id).ToArray());
+            Assert.Equal(new[] { 7 }, MemberWith(finder, 7).ElementsIds.ToArray());
+        }
+
+        [Fact]
+        public void AppliesDragOnMembersOfShapedBeams()
+        {
+            var settings = new SiProjectSettings();
+            var tools = CallerModel.Open("Selection", "beam_frame.txt", settings);
+            tools.JointFinder.FindAllJoints();
+            tools.BeamMemberFinder.FindBeamMembers();
+            var drag = new FemDragCoefficients(tools, ElementCoefficientType.CwYWind, tools.Model, settings);
+            drag.ApplyDragOnBeamMembers();
+
+            // One entry per member, or per sub-member where the brace's joint splits the box beam; the post has no shape.
+            Assert.Equal(new[] { ("1,2", FemDragTableType.Rolled, 1.30), ("3", FemDragTableType.Rolled, 1.40),
+                    ("4", FemDragTableType.RectangularUpTo, 1.05), ("5", FemDragTableType.RectangularUpTo, 1.05), ("6", FemDragTableType.Circular, 0.90) },
+                drag.Entries.Select(e => (string.Join(",", e.Elements.OrderBy(id => id)), e.DragType, e.Value)).OrderBy(e => e.Item1).ToArray());
         }
 
         [Fact]
