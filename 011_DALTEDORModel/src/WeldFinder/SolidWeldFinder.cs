@@ -222,14 +222,14 @@ namespace DALTEDOR.Model.WeldFinder
                 var part1 = new WeldPartSolid(index: 1,
                     title: "Solid Weld Part 1",
                     parent: weldSolid,
-                    weldNodes: sortedModelNodes,
+                    weldNodes: GetPartNodes(s1, sortedModelNodes),
                     solidElements: s1.ToList()
                 );
 
                 var part2 = new WeldPartSolid(index: 2,
                     title: "Solid Weld Part 2",
                     parent: weldSolid,
-                    weldNodes: sortedModelNodes,
+                    weldNodes: GetPartNodes(s2, sortedModelNodes),
                     solidElements: s2.ToList()
                 );
                 part1.AnalyzeParameters(Model);
@@ -242,6 +242,18 @@ namespace DALTEDOR.Model.WeldFinder
             }
 
             return welds;
+        }
+
+        /// <summary>
+        /// The weld nodes, then the nodes of the part's inner faces along the weld (not free, with
+        /// two or more weld nodes). These lie across the plate from the toe, and the part's
+        /// thickness is measured to them.
+        /// </summary>
+        private List<int> GetPartNodes(HashSet<int> partElementIds, List<int> weldNodes)
+        {
+            var innerFaces = Model.Elements.GetEntities(partElementIds).OfType<IFaceElement>().SelectMany(e =>
+                Enumerable.Range(1, e.FaceCount).Where(f => !e.FreeFace(f, Model.ElementsInNode)).Select(e.FaceNodeIds));
+            return weldNodes.Concat(innerFaces.Where(f => f.Count(weldNodes.Contains) > 1).SelectMany(f => f)).ToList();
         }
 
         /// <summary>

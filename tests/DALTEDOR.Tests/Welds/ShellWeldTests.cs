@@ -64,7 +64,7 @@ namespace DALTEDOR.Tests.Welds
         }
 
         [Fact]
-        public void SolidTeeGivesTwoSeamsAlongTheWebSides()
+        public void SolidTeeGivesTwoSeamsAlongTheWebSidesAndHotSpotsByPlateThickness()
         {
             var tools = CallerModel.Open("Welds", "solid_tee.txt");
             var settings = tools.WeldFinder.WeldFinderSettings;
@@ -75,6 +75,10 @@ namespace DALTEDOR.Tests.Welds
             Assert.All(welds, w => Assert.Equal(WeldTopologyType.Solid, w.WeldTopologyType));
             Assert.Equal(new[] { "1,2,7,8", "5,6,7,8" }, welds.Select(w => string.Join(",", w.ElementsIds.OrderBy(e => e))));
             Assert.All(welds.SelectMany(w => w.WeldParts), p => Assert.Equal(200f, p.Length));
+            // Hot spots lie 0.5t and 1.5t from the toe (y = -5, z = 20): up the 10 mm web, into the 20 mm slab.
+            var hotSpots = welds[0].WeldParts.Select(p => { p.HotSpotParameters = new DALTEDOR.Model.WeldFinder.HotSpotParameters(); return p.GetHotSpotReferencePoints(tools.Model); }).ToList();
+            Assert.Equal(new[] { 25.0, 35.0 }, new[] { hotSpots[0].Locations1, hotSpots[0].Locations2 }.Select(ls => ls.Select(l => l.Xyz[2]).Distinct().Single()));
+            Assert.Equal(new[] { -15.0, -35.0 }, new[] { hotSpots[1].Locations1, hotSpots[1].Locations2 }.Select(ls => ls.Select(l => l.Xyz[1]).Distinct().Single()));
         }
     }
 }
