@@ -269,7 +269,7 @@ namespace DALTEDOR.Model.BeamMember
             {
                 if (BeamMembers.Count >= 5)
                 {
-                    Msg.Errors(Msg.Format(Resources.DALTEDOR_NotLicensedCountLimited, Resources.BeamMembers), true);
+                    Msg.Errors(string.Format(Resources.DALTEDOR_NotLicensedCountLimited, Resources.BeamMembers), true);
                     return false;
                 }
             }

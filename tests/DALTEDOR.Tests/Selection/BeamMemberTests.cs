@@ -143,6 +143,7 @@ namespace DALTEDOR.Tests.Selection
             Assert.True(ApplicationSession.GetInstance().IsDemoLicence);
             Assert.Equal(5, finder.FindBeamMembers());
             Assert.Equal(5, finder.BeamMembers.Count);
+            Assert.Contains("DALTEDOR not licensed count limited: Beam members", CallerModel.Messages);
 
             // A saved list of seven members, as a licensed session writes it, loads five.
             foreach (var id in new[] { 6, 7 })
