@@ -291,8 +291,7 @@ namespace femap
             var r = new double[15];
             var setID = M.ActiveIDs.TryGetValue(zDataType.FT_LOAD_DIR, out var id) ? id : 0;
             var elems = useNodes && useGroup ? new HashSet<int>(FemapSession.Ids(elemSet)) : null;
-            var nodes = useNodes && useGroup ? new HashSet<int>(elems.SelectMany(e => M.Find<Elem>(zDataType.FT_ELEM, e)?.Nodes ?? new int[0])) : null;
-            if (useNodes && useGroup) nodes.UnionWith(FemapSession.Ids(groupNodeSet));
+            var nodes = elems == null ? null : new HashSet<int>(elems.SelectMany(e => M.Find<Elem>(zDataType.FT_ELEM, e)?.Nodes ?? new int[0]).Concat(FemapSession.Ids(groupNodeSet)));
             void Add(double[] f, double[] at, int slot)
             {
                 for (var k = 0; k < 3; k++) { r[slot + k] += f[k]; r[9 + k] += f[k]; }
