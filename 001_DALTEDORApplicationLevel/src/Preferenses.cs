@@ -52,6 +52,7 @@ namespace DALTEDOR.ApplicationLevel
       SaveCheckLSResultsToFiles = Settings.Default.SaveCheckLSResults;
       SaveCheckLGResultsToFiles = Settings.Default.SaveCheckLGResults;
       UseAbbreviationForLoadType = Settings.Default.UseAbbreviationForLoadType;
+      UpdateRecognitionTools = Settings.Default.UpdateRecognitionTools;
       ShowWizardOnStartup = Settings.Default.ShowWizardOnStartup;
       ComputerGuid = Settings.Default.ComputerGuid;
       // Stored as an int and cast back; an out of range stored value still becomes a
@@ -65,8 +66,7 @@ namespace DALTEDOR.ApplicationLevel
     }
 
     /// <summary>
-    /// Writes every property back into Settings.Default. UpdateRecognitionTools is written here but
-    /// not read in the constructor, and proxy credentials are not written at all.
+    /// Writes every property back into Settings.Default. Proxy credentials are not written at all.
     /// </summary>
     public void Save()
     {
