@@ -60,7 +60,7 @@ namespace DALTEDOR.ApplicationLevel
                             return true;
                         }
 
-                        ApplicationSession.GetInstance().IsResultsLocked = true;
+                        ApplicationSession.GetInstance().IsResultsLocked = false;
                         Msg.Errors("Currently results are used by: " + lockFileContent[0] + ". " + "Change result folder or contact " + lockFileContent[0] + " to unlock results", false);
                         return false;
                     }

@@ -50,8 +50,10 @@ namespace DALTEDOR.Tests
                 // A lock left by someone else is kept.
                 File.WriteAllText(session.LockResultsFilePath, "someone-else" + Environment.NewLine + "1234");
                 Assert.False(ResultsSessionLocker.LockResults(false));
+                Assert.False(ResultsSessionLocker.LockResults(false));
                 Assert.False(ResultsSessionLocker.IsResultsAccesibleDeleteWrite());
-                Assert.False(ResultsSessionLocker.UnLockResults(false));
+                // This session holds no lock, so there is nothing of its own to release.
+                Assert.True(ResultsSessionLocker.UnLockResults(false));
                 Assert.True(ResultsSessionLocker.IsResultsLockedFileExist());
             }
             finally
