@@ -170,9 +170,12 @@ namespace DALTEDOR.Collections.Collections
             }
 
             // Unlike ReplaceAt, this swaps the instance in both the list and the table. Handlers
-            // stay attached to the old instance and are not added to the new one.
+            // move from the old instance to the new one.
+            var oldEntity = Entities[index];
+            RemoveEventHandlers(ref oldEntity);
             Entities[index] = entity;
             EntitiesByIds[existingEntityId] = entity;
+            AddEventHandlers(entity);
 
             return true;
         }
@@ -210,7 +213,7 @@ namespace DALTEDOR.Collections.Collections
 
             // An index at or past the end falls back to Add, which places the entity by its Id,
             // not at the requested index.
-            if (index >= Entities.Count || entity.Id > EntitiesByIds.Length)
+            if (index >= Entities.Count || entity.Id >= EntitiesByIds.Length)
             {
                 Add(entity);
             }
@@ -316,15 +319,16 @@ namespace DALTEDOR.Collections.Collections
             else
             {
                 var arrayFromEntities = entities as T[] ?? entities.ToArray();
+                var nextInsertedId = Entities[index].Id;
                 // Existing entries from index onward are renumbered first, so the table holds only
                 // existing entries, sized to the new maximum.
                 RenumberRange(index, arrayFromEntities.Length);
                 Entities.InsertRange(index, arrayFromEntities);
                 foreach (var item in arrayFromEntities)
                 {
-                    // The inserted items keep their own Ids and are written straight into the
-                    // table sized by the renumber, so each Id has to be within that table and
-                    // should not clash with a renumbered entry.
+                    // The inserted items take consecutive Ids from the gap left by the renumber,
+                    // starting at the old Id of the entry at index, and are written into the table.
+                    item.Id = nextInsertedId++;
                     EntitiesByIds[item.Id] = item;
                     AddEventHandlers(item);
                 }
@@ -543,9 +547,10 @@ namespace DALTEDOR.Collections.Collections
             var min = entities.Select(entity => entity.Id).Min();
             var max = entities.Select(entity => entity.Id).Max();
             // Fast path when every new Id is above the current range. It resizes once and appends
-            // the items in the given order, so it relies on the input already being sorted by Id.
+            // the items sorted by Id.
             if (min >= EntitiesByIds.Length && max >= EntitiesByIds.Length)
             {
+                entities = entities.OrderBy(entity => entity.Id).ToList();
                 EntitiesMaximumId = max;
                 Array.Resize(ref EntitiesByIds, EntitiesMaximumId + 1);
                 for (var i = 0; i < entities.Count; i++)
@@ -777,9 +782,11 @@ namespace DALTEDOR.Collections.Collections
 
             //change order in entities' properties
             currentEntity.Id = previousEntity.Id;
-            // The two entries swap Ids so the list stays in ascending Id order. The table is not
-            // updated, so GetById returns each entity under its old Id until the table is rebuilt.
+            // The two entries swap Ids so the list stays in ascending Id order. The table slots
+            // are updated to match.
             previousEntity.Id = currentId;
+            EntitiesByIds[currentEntity.Id] = currentEntity;
+            EntitiesByIds[previousEntity.Id] = previousEntity;
         }
 
         /// <summary>
@@ -800,9 +807,11 @@ namespace DALTEDOR.Collections.Collections
 
             //change order in entities' properties
             currentEntity.Id = nextEntity.Id;
-            // This is the mirror of MoveEntityUp: the two entries swap Ids, and the table keeps
-            // the old mapping.
+            // This is the mirror of MoveEntityUp: the two entries swap Ids, and the table slots
+            // are updated to match.
             nextEntity.Id = currentId;
+            EntitiesByIds[currentEntity.Id] = currentEntity;
+            EntitiesByIds[nextEntity.Id] = nextEntity;
         }
 
         /// <summary>
@@ -838,6 +847,7 @@ namespace DALTEDOR.Collections.Collections
             {
                 var entity = Entities[i];
                 entity.Id = idsOrder[i];
+                EntitiesByIds[entity.Id] = entity;
             }
         }
 

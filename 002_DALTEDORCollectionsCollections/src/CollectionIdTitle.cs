@@ -245,7 +245,6 @@ public class CollectionIdTitle<T> : CollectionId<T>, ICollectionIdTitle<T>
         this.RemoveEventHandlers(ref oldEntity);
 
         var result = base.ReplaceEntityAt(index, entity);
-        this.AddEventHandlers(entity);
         this.OnEntityUpdated(index, entity);
 
         return result;

@@ -44,6 +44,7 @@ namespace DALTEDOR.Tests
             c.MoveEntityUp(3);
             Assert.Equal(2, third.Id);
             Assert.Same(third, c[1]);
+            Assert.Same(third, c.GetById(2));
             c.MoveEntityDown(2);
             Assert.Equal(3, third.Id);
             Assert.Same(third, c.Last);
@@ -55,6 +56,13 @@ namespace DALTEDOR.Tests
             var c = Make(1, 4);
             c.InsertAt(1, new EntityId(2));
             Assert.Equal(new[] { 1, 2, 4 }, c.Select(e => e.Id).ToArray());
+
+            var first = c.GetById(1);
+            var inserted = new EntityId(1);
+            c.InsertRange(1, new[] { inserted });
+            Assert.Equal(new[] { 1, 2, 4, 5 }, c.GetIds());
+            Assert.Same(first, c.GetById(1));
+            Assert.Same(inserted, c.GetById(2));
         }
     }
 }
