@@ -148,10 +148,11 @@ public class CollectionIdTitle<T> : CollectionId<T>, ICollectionIdTitle<T>
         // Indexes are gathered before the base removal, because afterwards the ids no longer
         // resolve to positions.
         var indexes = this.GetIndexesFromIds(entityIds.ToList());
+        var removedEntities = this.Entities.Where(entity => entity != null && entityIds.Contains(entity.Id)).ToList();
         
         base.RemoveRange(entityIds);
         this.OnRangeDeleted(entityIds.ToList(), indexes);
-        this.OnCollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, entityIds));
+        this.OnCollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, removedEntities));
     }
 
     #endregion Public Instance Methods
