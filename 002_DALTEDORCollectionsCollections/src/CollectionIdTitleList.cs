@@ -56,9 +56,8 @@ public class CollectionIdTitleList<T> : CollectionIdTitle<T> where T : IEntityId
 
     public override void InsertAt(int index, T value)
     {
-        // An index at or past the end is ignored silently, so an insert into an empty list adds
-        // nothing.
-        if (index >= this.Entities.Count)
+        // An index past the end is ignored silently.
+        if (index > this.Entities.Count)
             return;
         this.Entities.Insert(index, value);
         if (value.Id > EntitiesMaximumId)
@@ -168,7 +167,10 @@ public class CollectionIdTitleList<T> : CollectionIdTitle<T> where T : IEntityId
         {
             throw new ArgumentException("Ids of input entity and entity in collection mismatch");
         }
+        var previous = this.Entities[index];
+        this.RemoveEventHandlers(ref previous);
         this.Entities[index] = entity;
+        this.AddEventHandlers(entity);
 
         this.OnEntityUpdated(index, entity);
         return true;
