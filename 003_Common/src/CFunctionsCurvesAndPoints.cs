@@ -42,10 +42,9 @@ namespace Common
             double y13 = yP1 - yP3;
             double z_13 = zP1 - zP3;
 
-            // GetCrossProduct3D returns the sum of the cross product components, so it can be zero
-            // for nonparallel directions, for example (1,0,0) and (0,1,0) give 0 + 0 + 1 = 1 but
-            // other pairs can cancel.
-            double cross = CFunctionsCurvesAndPoints.GetCrossProduct3D(point2, point4);
+            // The squared length of the cross product is zero only for parallel directions.
+            double[] crossVector = CFunctionsCurvesAndPoints.CrossProductVector3D(point2, point4);
+            double cross = CFunctionsCurvesAndPoints.GetDOTProduct3D(crossVector, crossVector);
 
             if (cross != 0)
             {
@@ -278,9 +277,9 @@ namespace Common
             double[] v = new double[3] { linePoint2[0] - linePoint1[0], linePoint2[1] - linePoint1[1], linePoint2[2] - linePoint1[2] };
             double[] w = new double[3] { linePoint4[0] - linePoint3[0], linePoint4[1] - linePoint3[1], linePoint4[2] - linePoint3[2] };
 
-            // The divisor squares the summed cross product, not the length of the cross product.
+            // The divisor is the squared length of the cross product.
             double s = GetDOTProduct3D(CrossProductVector3D(w, v), CrossProductVector3D(u, v))
-                / Math.Pow(GetCrossProduct3D(u, v), 2);
+                / GetDOTProduct3D(CrossProductVector3D(u, v), CrossProductVector3D(u, v));
 
             double[] intersection2 = new double[]
             {
@@ -352,15 +351,12 @@ namespace Common
         }
         public static double[,] MultiplyMatrixes(double[,] matrixA, double[,] matrixB)
         {
-            // Requires both matrices to have the same shape, so only square pairs multiply
-            // correctly; other shapes return null.
-            if (matrixA.GetLength(0) != matrixB.GetLength(0))
+            // Requires the column count of A to equal the row count of B; other shapes return
+            // null.
+            if (matrixA.GetLength(1) != matrixB.GetLength(0))
                 return null;
 
-            if (matrixA.GetLength(1) != matrixB.GetLength(1))
-                return null;
-
-            double[,] Result = new double[matrixA.GetLength(0), matrixA.GetLength(1)];
+            double[,] Result = new double[matrixA.GetLength(0), matrixB.GetLength(1)];
             for (int i = 0; i <= matrixA.GetLength(0) - 1; i++)
             {
                 for (int j = 0; j <= matrixB.GetLength(1) - 1; j++)
@@ -376,7 +372,7 @@ namespace Common
         public static double[,] MultiplyMatrixes(FractionsMatrix matrixA, FractionsMatrix matrixB)
         {
             // No shape check; mismatched sizes throw from the indexer.
-            double[,] Result = new double[matrixA.Rows, matrixA.Cols];
+            double[,] Result = new double[matrixA.Rows, matrixB.Cols];
             for (int i = 0; i <= matrixA.Rows - 1; i++)
             {
                 for (int j = 0; j <= matrixB.Cols - 1; j++)
