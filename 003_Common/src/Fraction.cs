@@ -27,10 +27,9 @@ namespace Common
             // scales go through the continued fraction path instead.
             if (DecimalPosition < 6)
             {
-                // Convert.ToInt32 throws OverflowException once the scaled value leaves the int
-                // range, so this path only handles magnitudes that fit after multiplying by
-                // 10^scale.
-                SetFraction.Numerator = Convert.ToInt32((d * (decimal)Math.Pow(10, DecimalPosition)));
+                // Multiplying by 10^scale gives an exact whole decimal, which converts to
+                // BigInteger without loss.
+                SetFraction.Numerator = (BigInteger)(d * (decimal)Math.Pow(10, DecimalPosition));
                 SetFraction.Denumerator = Convert.ToInt32(Math.Pow(10, (double)DecimalPosition));
             }
             else
@@ -68,7 +67,7 @@ namespace Common
                 {
                     // When the remainder has no fractional part, 1/0 throws DivideByZeroException
                     // and the catch ends the expansion with the terms gathered so far.
-                    LastFraction = 1 / (LastFraction - (int)LastFraction);
+                    LastFraction = 1 / (LastFraction - decimal.Truncate(LastFraction));
                 }
                 catch (Exception)
                 {
@@ -279,8 +278,8 @@ namespace Common
             PreciseNumber = (int)Math.Log10(Double.MaxValue) - 1;
 
             double _fraction = 0;
-            // When both parts have fewer than 307 digits the division is done directly in double.
-            if (PreciseNumber > LengdDenumerator && PreciseNumber > LengdNumerator)
+            // When both parts have at most 307 digits the division is done directly in double.
+            if (PreciseNumber >= LengdDenumerator && PreciseNumber >= LengdNumerator)
             {
                 _fraction = (double)this.Numerator /
                       (double)this.Denumerator;
@@ -292,10 +291,10 @@ namespace Common
                 int DenumeratorLengdCount = 0;
                 NumeratorLengdCount = LengdNumerator - PreciseNumber;
                 DenumeratorLengdCount = LengdDenumerator - PreciseNumber;
-                Numerator /= (BigInteger)Math.Pow(10, NumeratorLengdCount);
-                Denumerator /= (BigInteger)Math.Pow(10, DenumeratorLengdCount);
-                _fraction = (double)this.Numerator /
-                    (double)this.Denumerator;
+                BigInteger ScaledNumerator = this.Numerator / BigInteger.Pow(10, NumeratorLengdCount);
+                BigInteger ScaledDenumerator = this.Denumerator / BigInteger.Pow(10, DenumeratorLengdCount);
+                _fraction = (double)ScaledNumerator /
+                    (double)ScaledDenumerator;
                 _fraction *= Math.Pow(10, (NumeratorLengdCount - DenumeratorLengdCount));
             }
             else
@@ -303,18 +302,18 @@ namespace Common
             {
                 int DenumeratorLengdCount = 0;
                 DenumeratorLengdCount = LengdDenumerator - PreciseNumber;
-                Denumerator /= (BigInteger)Math.Pow(10, DenumeratorLengdCount);
+                BigInteger ScaledDenumerator = this.Denumerator / BigInteger.Pow(10, DenumeratorLengdCount);
                 _fraction = (double)this.Numerator /
-                    (double)this.Denumerator;
-                _fraction *= Math.Pow(10, DenumeratorLengdCount);
+                    (double)ScaledDenumerator;
+                _fraction /= Math.Pow(10, DenumeratorLengdCount);
             }
             else
             if (PreciseNumber < LengdNumerator)
             {
                 int NumeratorLengdCount = 0;
                 NumeratorLengdCount = LengdNumerator - PreciseNumber;
-                Numerator /= (BigInteger)Math.Pow(10, NumeratorLengdCount);
-                _fraction = (double)this.Numerator /
+                BigInteger ScaledNumerator = this.Numerator / BigInteger.Pow(10, NumeratorLengdCount);
+                _fraction = (double)ScaledNumerator /
                     (double)this.Denumerator;
                 _fraction *= Math.Pow(10, NumeratorLengdCount);
             }
