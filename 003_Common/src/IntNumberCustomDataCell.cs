@@ -57,9 +57,10 @@ namespace Common
 
             base.Edit(source);
 
-            // Assigning Value here marks the clone as initialized even when the source never was.
-            // An empty source therefore becomes a 0 that is shown.
-            Value = source.Value;
+            // The initialized state is copied along with the value.
+            // An empty source therefore stays empty.
+            _value = source.Value;
+            IsInitialized = source.IsInitialized;
             FormatFunction = source.FormatFunction;
         }
     }

@@ -69,9 +69,10 @@ namespace Common
 
             base.Edit(source);
 
-            // Like the int cell, this always marks the copy as initialized. A null source
-            // FormatFunction leaves the target's own FormatFunction as it was.
-            Value = source.Value;
+            // Like the int cell, the initialized state is copied along with the value. A null
+            // source FormatFunction leaves the target's own FormatFunction as it was.
+            _value = source.Value;
+            IsInitialized = source.IsInitialized;
             if (source.FormatFunction != null)
             {
                 SetFormatFunction(source.FormatFunction.GetValueString, source.FormatFunction.GetValueInDisplayUnits);

@@ -39,6 +39,16 @@ namespace DALTEDOR.Tests
         }
 
         [Fact]
+        public void CopiedTableKeepsUnsetNumberCellsEmpty()
+        {
+            var table = Table(("a", 1));
+            table.AddColumn(1, ResultColumnType.IntegerNumber);
+            table.AddColumn(1, ResultColumnType.RealNumber);
+            var copy = table.Clone();
+            Assert.Equal(new[] { "a", "1", "", "" }, copy.Rows[0].Select(c => c.ValueString));
+        }
+
+        [Fact]
         public void SortComparesCellTexts()
         {
             var table = Table(("x", 9), ("y", 10), ("z", 2));
