@@ -749,13 +749,14 @@ namespace Common
         public override bool Equals(object obj)
         {
             if (!(obj is Vector v)) return false;
-            // Components are compared within 1e-10, while GetHashCode formats them to 6 decimals.
+            // Components are compared within 1e-10; GetHashCode is constant so that vectors equal
+            // within that tolerance always share a hash code.
             return X.IsEqual(v.X, 1e-10) && Y.IsEqual(v.Y, 1e-10) && Z.IsEqual(v.Z, 1e-10);
         }
 
         public override int GetHashCode()
         {
-            return $"{Xyz[0]:F6}{Xyz[1]:F6}{Xyz[2]:F6}".GetHashCode();
+            return 0;
         }
         #endregion
 
