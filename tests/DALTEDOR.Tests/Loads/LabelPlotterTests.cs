@@ -32,6 +32,21 @@ namespace DALTEDOR.Tests.Loads
         }
 
         [Fact]
+        public void SelectionWithoutComponentsPlotsPlain()
+        {
+            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
+            var model = tools.Fem;
+            var components = new List<Component> { Component.Create(model, null, "Outside", 3, MeshType.Element, new[] { 1 }) };
+            var settings = new DisplayLabelsSettings { LabelType = ShowOnLabel.Title, DisplayFullSelection = true };
+            var plotter = new LabelPlotter(model);
+            // No component has an element in the selection, so there is nothing to colour or label.
+            var data = plotter.GetLabelPlotterLabeledData(components, settings, tools.Elements(new[] { 17, 18 }));
+            Assert.Empty(data.Values);
+            Assert.True(plotter.PlotLabelPlotterData(data, false, settings).Result);
+            Assert.True(plotter.PlotLabelPlotterData(plotter.GetLabelPlotterData(new List<Component>()), false).Result);
+        }
+
+        [Fact]
         public void PlotOfValuesLabelsEachValueInFemap()
         {
             var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());

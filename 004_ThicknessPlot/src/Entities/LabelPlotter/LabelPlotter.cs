@@ -191,9 +191,9 @@ namespace Entities.LabelPlotter
                 var y = top + row;
                 coordinatesList.AddRange(new[] { 15 + spaceForXOneItem * column, y, 0.0 });
 
-                // Titles are coloured by cycling through the distinct group values, so title order
-                // must match group order.
-                int cIndex = valueDistinct[j % valueDistinct.Length];
+                // Titles are coloured by cycling through the distinct group values in ascending
+                // order, so title order must match group order.
+                int cIndex = valueDistinct.OrderBy(v => v).ElementAt(j % valueDistinct.Length);
                 colorsList.Add(colors[cIndex]);
             }
 
