@@ -269,17 +269,17 @@ namespace ThicknessPlot
         }
 
         /// <summary>
-        /// Read as "unchanged": returns true when the types differ, false when any field differs.
-        /// Fields are indexed by the incoming array's length, so a longer incoming array throws.
+        /// Read as "unchanged": returns false when the types differ or when any field differs.
+        /// Fields arrays of different lengths are treated as different.
         /// </summary>
         public override bool UpdateEquals(Subject obj)
         {
             FemProperty property = (FemProperty)obj;
 
             if (property == null) return false;
-            if (property.Type != this.Type) return true;
+            if (property.Type != this.Type) return false;
 
-            if (property.Fields.Where((t, i) => t != this.Fields[i]).Any())
+            if (property.Fields.Length != this.Fields.Length || property.Fields.Where((t, i) => t != this.Fields[i]).Any())
             {
                 return false;
             }
