@@ -288,9 +288,9 @@ namespace ThicknessPlot
                     System.Array.Resize(ref SubjectIDs, MaximumSubjectId + 1);
                 }
             }
-            // The item is stored back under the old ID slot.
-            SubjectIDs[id] = Subjects[index];
-            AddMessageHandlers(SubjectIDs[id]);
+            // The item is stored under the slot for the ID it holds after the copy.
+            SubjectIDs[Subjects[index].ID] = Subjects[index];
+            AddMessageHandlers(SubjectIDs[Subjects[index].ID]);
             subject.Dispose();
             RemoveEmptySubjects();
             OnSubjectUpdated(id, index); 
@@ -430,7 +430,8 @@ namespace ThicknessPlot
         public virtual void AddCollectionAndNotResize(System.Collections.Generic.List<T> values)
         {
             // The forwarding handler is detached while adding a batch, so per-item notifications
-            // are not forwarded. It is attached again after the loop.
+            // are not forwarded. It is attached again after the loop only if it was attached before.
+            var forwardingAttached = CollectionChanged != null && CollectionChanged.GetInvocationList().Contains(new System.Collections.Specialized.NotifyCollectionChangedEventHandler(OnCollectionChanged));
             CollectionChanged -= OnCollectionChanged;
             foreach (T value in values)
             {
@@ -445,7 +446,7 @@ namespace ThicknessPlot
                 AddMessageHandlers(value);
                 OnSubjectAddedNoCollectionChanged(value);
             }
-            CollectionChanged += OnCollectionChanged;
+            if (forwardingAttached) CollectionChanged += OnCollectionChanged;
 
         }
 

@@ -59,6 +59,20 @@ namespace DALTEDOR.Tests.EntityTests
         }
 
         [Fact]
+        public void BatchAdd_RaisesOneResetAndLeavesLaterAddsWorking()
+        {
+            var collection = Materials(1);
+            var changes = 0;
+            collection.CollectionChanged += (s, e) => changes++;
+
+            collection.AddCollectionAndNotResize(new List<FemMaterial> { new FemMaterial(2, "M2", new double[0]), new FemMaterial(3, "M3", new double[0]) });
+            collection.Add(new FemMaterial(4, "M4", new double[0]));
+
+            Assert.Equal(2, changes);
+            Assert.Equal(new[] { 1, 2, 3, 4 }, collection.GetIDs());
+        }
+
+        [Fact]
         public void InsertAtCount_IsRejected()
         {
             var collection = Materials(1);
