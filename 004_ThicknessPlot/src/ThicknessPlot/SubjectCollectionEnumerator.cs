@@ -30,9 +30,9 @@ namespace ThicknessPlot
         public bool MoveNext()
         {
             _currentIndex = _currentIndex + 1;
-            // Uses equality rather than greater-than. A call after the end has been reached moves
-            // the index past Count, and the indexer then returns default.
-            if (_currentIndex == _collection.Count)
+            // Uses greater-than-or-equal, so a call after the end has been reached, or after items
+            // were removed, keeps returning false.
+            if (_currentIndex >= _collection.Count)
                 return false;
             _currentSubject = _collection[_currentIndex];
             return true;

@@ -73,6 +73,25 @@ namespace DALTEDOR.Tests.EntityTests
         }
 
         [Fact]
+        public void Enumeration_EndsWhenItemsAreRemovedOnTheWay()
+        {
+            var collection = Materials(1, 2, 3);
+            var seen = new List<int>();
+            foreach (var material in collection)
+            {
+                seen.Add(material.ID);
+                if (material.ID == 2)
+                {
+                    collection.Remove(2);
+                    collection.Remove(3);
+                }
+            }
+
+            Assert.Equal(new[] { 1, 2 }, seen);
+            Assert.Equal(new[] { 1 }, collection.GetIDs());
+        }
+
+        [Fact]
         public void InsertAtCount_IsRejected()
         {
             var collection = Materials(1);
