@@ -352,7 +352,8 @@ namespace ThicknessPlot
 
         /// <summary>
         /// If an item with the same ID already exists, it is replaced in the list only. The lookup
-        /// slot and the handlers stay with the old item, and the old item is not disposed.
+        /// slot stays with the old item, the handlers move to the new one, and the old item is not
+        /// disposed.
         /// </summary>
         public virtual T Add(T value)
         {
@@ -360,7 +361,10 @@ namespace ThicknessPlot
 
             if (index > -1)
             {
+                T replaced = Subjects[index];
+                RemoveMessageHandlers(ref replaced);
                 Subjects[index] = value;
+                AddMessageHandlers(value);
                 OnSubjectUpdated(Convert.ToInt32(value.ID), index);
                 return value;
             }

@@ -61,9 +61,12 @@ namespace ThicknessPlot
             if (subjectIndex > -1)
             {
                 // update subject
+                var obj = Subjects[subjectIndex];
+                RemoveMessageHandlers(ref obj);
                 Subjects[subjectIndex] = value;
-                // The update path neither attaches a title handler to the new value nor detaches
-                // it from the replaced one.
+                // The update path detaches the title handler from the replaced subject and
+                // attaches it to the new value.
+                AddMessageHandlers(value);
                 OnSubjectUpdated(Convert.ToInt32(value.ID), subjectIndex);
                 return value;
             }

@@ -92,6 +92,26 @@ namespace DALTEDOR.Tests.EntityTests
         }
 
         [Fact]
+        public void AddWithExistingId_ForwardsTitleChangesOfTheNewSubjectOnly()
+        {
+            var list = new TitledSubjectCollectionList<FemMaterial>();
+            list.Add(new FemMaterial(3, "M3", new double[0]));
+            foreach (var collection in new TitledSubjectCollection<FemMaterial>[] { Materials(3), list })
+            {
+                var old = collection[0];
+                var replacement = new FemMaterial(3, "New", new double[0]);
+                collection.Add(replacement);
+                var renamed = new List<string>();
+                collection.TitleChanged += s => renamed.Add(s.Title);
+
+                old.Title = "Old";
+                replacement.Title = "Renamed";
+
+                Assert.Equal(new[] { "Renamed" }, renamed);
+            }
+        }
+
+        [Fact]
         public void InsertAtCount_IsRejected()
         {
             var collection = Materials(1);
