@@ -195,11 +195,12 @@ namespace Entity.Constraint
 
         public override IEntityId Clone()
         {
-            // The copy takes id, title, description and type but no definitions.
+            // The copy takes id, title, description, type and the definitions.
             var constraint = new Constraint(Id, Title, Description)
             {
                 Type = Type,
             };
+            constraint.AddDefinitions(Definitions);
             return constraint;
         }
 
