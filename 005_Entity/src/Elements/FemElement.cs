@@ -529,6 +529,7 @@ namespace Entity.Elements
         // A new list is made, but the node objects and the property are the same instances as in
         // the source.
         Nodes = new List<INode>(source.Nodes);
+        _center = null;
         Property = source.Property;
       }
     }
