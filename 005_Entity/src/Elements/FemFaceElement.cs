@@ -570,10 +570,10 @@ namespace Entity.Elements
             {
                 case DaltedorElementTopology.Plane:
                 case DaltedorElementTopology.Volume:
-                    // Three-node elements give a single normal. For more nodes, all four triangles
-                    // from the first four nodes are used, so a warped quad can yield up to four
-                    // distinct normals.
-                    if (Nodes.Count == 3)
+                    // Three-node elements and triangles give a single normal. Otherwise all four
+                    // triangles from the first four nodes are used, so a warped quad can yield up
+                    // to four distinct normals.
+                    if (Nodes.Count == 3 || CornerNodesCount == 3)
                     {
                         normalsList.Add(FaceNormalPlate(1).ToArray());
                     }

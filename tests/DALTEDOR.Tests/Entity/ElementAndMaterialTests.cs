@@ -54,6 +54,16 @@ namespace DALTEDOR.Tests.EntityTests
         }
 
         [Fact]
+        public void TriPlate6_HasOneNormal()
+        {
+            // Corners first, then the midside nodes of edges 0-1, 1-2 and 2-0.
+            var tria6 = new FemFaceElementFemap(7, 0, ElementTopology.TriPlate6, new FemPlate(1, "P", default),
+                new[] { N(1, 0, 0, 0), N(2, 2, 0, 0), N(3, 0, 2, 0), N(4, 1, 0, 0), N(5, 1, 1, 0), N(6, 0, 1, 0) });
+            var normal = Assert.Single(tria6.GetNormalCombinations());
+            Assert.Equal(1, System.Math.Abs(normal[2]), 9);
+        }
+
+        [Fact]
         public void Material_AllowableStress_IsTheLowerOfYieldAndTwoThirdsTensile()
         {
             var material = new Material(1, "S355", new double[7]) { YieldStress = 355e6, TensileStrength = 490e6 };
