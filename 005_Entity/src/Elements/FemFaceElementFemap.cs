@@ -272,15 +272,15 @@ namespace Entity.Elements
                 case ElementTopology.Brick20:
                 case ElementTopology.Brick:
                     {
-                        // Three directions between midpoints of opposite node pairs; the third
+                        // Three directions between centres of opposite faces; the third
                         // becomes the normal, the first gives the in-plane x, and the second only
                         // sets the sign of y.
-                        var center01 = GetCenter(new[] { Nodes[0], Nodes[1] });
-                        var center23 = GetCenter(new[] { Nodes[2], Nodes[3] });
-                        var center02 = GetCenter(new[] { Nodes[0], Nodes[2] });
-                        var center13 = GetCenter(new[] { Nodes[1], Nodes[3] });
-                        var center03 = GetCenter(new[] { Nodes[0], Nodes[3] });
-                        var center12 = GetCenter(new[] { Nodes[1], Nodes[2] });
+                        var center01 = GetCenter(FaceNodes(6));
+                        var center23 = GetCenter(FaceNodes(4));
+                        var center02 = GetCenter(FaceNodes(3));
+                        var center13 = GetCenter(FaceNodes(5));
+                        var center03 = GetCenter(FaceNodes(1));
+                        var center12 = GetCenter(FaceNodes(2));
                         var v1 = new Vector(Vector.GetVectorOfTwoPoints(center01, center23), true);
                         var v2 = new Vector(Vector.GetVectorOfTwoPoints(center02, center13), true);
                         var v3 = new Vector(Vector.GetVectorOfTwoPoints(center03, center12), true);
@@ -315,10 +315,10 @@ namespace Entity.Elements
                 case ElementTopology.Piramid13:
                 case ElementTopology.Piramid5:
                     {
-                        // Face ids up to 6 are requested although the pyramid method only knows 1
-                        // to 5; any other id yields an empty list, and GetCenter of an empty list
+                        // Face ids 1 to 5 are requested, which the pyramid method knows; any
+                        // other id yields an empty list, and GetCenter of an empty list
                         // divides by zero, giving NaN coordinates.
-                        var center36 = GetCenter(FaceNodes(6));
+                        var center36 = GetCenter(FaceNodes(2));
                         var center34 = GetCenter(FaceNodes(4));
                         var center35 = GetCenter(FaceNodes(3));
                         var center25 = GetCenter(FaceNodes(5));

@@ -1,3 +1,4 @@
+using System.Linq;
 using Entity;
 using Entity.Elements;
 using Entity.Props;
@@ -61,6 +62,16 @@ namespace DALTEDOR.Tests.EntityTests
                 new[] { N(1, 0, 0, 0), N(2, 2, 0, 0), N(3, 0, 2, 0), N(4, 1, 0, 0), N(5, 1, 1, 0), N(6, 0, 1, 0) });
             var normal = Assert.Single(tria6.GetNormalCombinations());
             Assert.Equal(1, System.Math.Abs(normal[2]), 9);
+        }
+
+        [Fact]
+        public void Brick_AxesRunBetweenOppositeFaces()
+        {
+            var brick = new FemFaceElementFemap(6, 0, ElementTopology.Brick, new FemSolid(1, "S"),
+                new[] { N(1, 0, 0, 0), N(2, 2, 0, 0), N(3, 2, 1, 0), N(4, 0, 1, 0), N(5, 0, 0, 0.5), N(6, 2, 0, 0.5), N(7, 2, 1, 0.5), N(8, 0, 1, 0.5) });
+            var axes = brick.CoordinateSystem;
+            Assert.Equal(new[] { 1.0, 0, 0, 0, 1, 0, 0, 0, 1 },
+                axes.X.Xyz.Concat(axes.Y.Xyz).Concat(axes.Z.Xyz).Select(c => System.Math.Round(c, 9)));
         }
 
         [Fact]
