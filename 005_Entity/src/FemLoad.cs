@@ -89,6 +89,7 @@ namespace Entity
             var item = new FemLoad(Id, Title, Description);
             item.Direction.SetXyz(Direction.Xyz);
             item.FemapLoadSetId = this.FemapLoadSetId;
+            item.CsysId = this.CsysId;
             return item;
         }
 
