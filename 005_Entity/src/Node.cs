@@ -137,9 +137,10 @@ namespace Entity
                 Location.Y = source.Y;
                 Location.Z = source.Z;
                 Index = source.Index;
+                JointType = source.JointType;
                 this.Id = source.Id;
                 // Makes a new list, but the elements in it are shared with the source.
-                Elements = new List<IElement>(source.Elements);
+                Elements = source.Elements != null ? new List<IElement>(source.Elements) : new List<IElement>();
 
             }
         }
