@@ -40,6 +40,7 @@ namespace Entity.Props
         {
             // An index at or past the end of the name table yields an empty string instead of
             // throwing.
+            index = MapIndex(index);
             return index < ValueNames.Length ? ValueNames[index] : "";
         }
 
@@ -50,9 +51,15 @@ namespace Entity.Props
         /// </summary>
         public override int FieldCount => _parameters.Count;
 
+        private int MapIndex(int i)
+        {
+            // Without the adaptive fields, the csys field follows directly after index 10.
+            return _parameters != null && !_parameters.IsAdaptive && _parameters.HasCsys && i == 11 ? 14 : i;
+        }
+
         public override string GetFieldValue(int i)
         {
-            switch (i)
+            switch (MapIndex(i))
             {
                 case 0:
                     // Every numeric field here is formatted with ResultGroup.None, so no unit
