@@ -69,8 +69,8 @@ public class FemPlate : FemPlateBase, IPlateProperty
 	}
 
 	/// <summary>
-	/// The fiber flags are plain properties outside Fields, so Edit and Clone do not carry them
-	/// over.
+	/// The fiber flags are plain properties outside Fields, so Edit does not carry them over;
+	/// Clone copies them itself.
 	/// </summary>
 	public bool IsTopFiber
 	{
@@ -146,6 +146,8 @@ public class FemPlate : FemPlateBase, IPlateProperty
 		// source, but not the fiber flags.
 		FemPlate cln = new FemPlate(Id, Title, default, Description);
 		cln.Edit(this);
+		cln.IsTopFiber = IsTopFiber;
+		cln.IsBottomFiber = IsBottomFiber;
 		return cln;
 	}
 }
