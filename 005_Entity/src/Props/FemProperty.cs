@@ -323,17 +323,19 @@ public class FemProperty : EntityIdTitle, IProperty
 			return false;
 		}
 
-		// A type mismatch returns true, so properties of different types count as content-equal.
+		// A type mismatch returns false, so properties of different types are never content-equal.
 		if (obj.Type != Type)
 		{
-			return true;
+			return false;
 		}
 
 		// Walks obj.Fields by index into this Fields; this throws when obj has more fields than
-		// this. Material is compared through obj.Material, so it must not be null.
+		// this. A missing Material matches only another missing Material.
 		return !
 			obj.Fields.Where((t, i) => !t.IsEqual((Fields[i])))
-			       .Any() && obj.Material.IsContentEqual(Material);
+			       .Any() && (obj.Material == null || Material == null
+				? obj.Material == Material
+				: obj.Material.IsContentEqual(Material));
 	}
 
 	public List<int> GetElementsIdsFromModel(IModel model)
@@ -371,9 +373,8 @@ public class FemProperty : EntityIdTitle, IProperty
 		if (source != null)
 		{
 			base.Edit(source);
-			// The array is shared, not copied, so a clone and its source write into the same
-			// Fields.
-			Fields = source.Fields;
+			// The array is copied, so a clone and its source keep separate Fields.
+			Fields = (double[])source.Fields?.Clone();
 			Color = source.Color;
 			Material = source.Material;
 		}
