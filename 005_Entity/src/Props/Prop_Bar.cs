@@ -324,9 +324,8 @@ namespace Entity.Props
             }
             if (ShapeAOriginal == null) return true;
             binaryWriter.Write((int)ShapeAOriginal.Type);
-            // ShapeA resolves to the mapped shape when one is set, so the data written here comes
-            // from that shape rather than from ShapeAOriginal.
-            ShapeA.Save(binaryWriter);
+            // The data written here comes from ShapeAOriginal, matching the type written above.
+            ShapeAOriginal.Save(binaryWriter);
             return true;
         }
 

@@ -49,5 +49,23 @@ namespace DALTEDOR.Tests.EntityTests
             Assert.Equal(mapped, loaded.ShapeAMapped);
             Assert.Equal("L100", loaded.ShapeAMapped.Name);
         }
+
+        [Fact]
+        public void BarSaveThenLoadData_KeepsTheOriginalShapeBesideTheMappedOne()
+        {
+            var original = FemShape.CreateWithoutProperties(ShapeType.DaltedorBoxWithStiffeners, new double[] { 400, 200, 200, 10, 12, 12 });
+            var mapped = FemShape.CreateWithoutProperties(ShapeType.AngleSection, new double[] { 100, 80, 10, 8 });
+            mapped.Name = "L100";
+            var bar = new FemBar(1, "B", new FemBeamBaseParameters { ShapeA = original }) { ShapeAMapped = mapped };
+            var stream = new MemoryStream();
+            Assert.True(bar.Save(new BinaryWriter(stream)));
+            stream.Position = 0;
+
+            var loaded = new FemBar(1, "B", new FemBeamBaseParameters { ShapeA = FemShape.CreateWithoutProperties(ShapeType.DaltedorBoxWithStiffeners, new double[6]) });
+            Assert.True(loaded.LoadData(new BinaryReader(stream)));
+
+            Assert.Equal(mapped, loaded.ShapeAMapped);
+            Assert.Equal(original.DimensionsArray, loaded.ShapeAOriginal.DimensionsArray);
+        }
     }
 }
