@@ -162,7 +162,6 @@ namespace Entity.Shapes
             g.FillRectangle(Brushes.White, 0, 0, bmpTmp.Width, bmpTmp.Height);//не закраш, и ес вод вправо тогна лин поверх текста наклалась
 
             Rectangle rect = new Rectangle(0, 0, TextVerticalHeight, height);
-            g.DrawString(value.ToString(NumberFormat, CultureInfo.CurrentCulture), DimsFont, Brushes.Blue, rect, VerticalFormat);
 
             // The translate, rotate and translate-back sequence turns the coordinate system 180°
             // about the strip's centre; it affects only what is drawn after it.
@@ -172,7 +171,7 @@ namespace Entity.Shapes
 
             g.TranslateTransform(-(float)bmpTmp.Width / 2, -(float)bmpTmp.Height / 2);
 
-            g.DrawImage(bmpTmp, new Point(0, 0));
+            g.DrawString(value.ToString(NumberFormat, CultureInfo.CurrentCulture), DimsFont, Brushes.Blue, rect, VerticalFormat);
             return bmpTmp;
         }
 
