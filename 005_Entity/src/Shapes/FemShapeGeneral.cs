@@ -1039,7 +1039,7 @@ namespace Entity.Shapes
                for (int i = 0; i < stiffenersIntersections.Count - 1; i++)
                {
                     var thisNormals = stiffenersIntersections[i].Normals;
-                    var coincides = 0;
+                    var coincides = new int[stiffenersIntersections.Count];
                     foreach (var thisNormal in thisNormals)
                     {
                          for (int j = i + 1; j < stiffenersIntersections.Count; j++)
@@ -1047,12 +1047,10 @@ namespace Entity.Shapes
                               var nextNormals = stiffenersIntersections[j].Normals;
                               foreach (var nextNormal in nextNormals)
                               {
-                                   coincides += thisNormal.IsLinesCoincident(nextNormal) ? 1 : 0;
-                                   if (coincides >= 2)
+                                   if (thisNormal.IsLinesCoincident(nextNormal) && ++coincides[j] == 2)
                                    {
                                         parallelToMerge.Add(new Tuple<SectionPartResult, SectionPartResult>
                                         (stiffenersIntersections[i], stiffenersIntersections[j]));
-                                        coincides = 0;
                                         break;
                                    }
                               }
