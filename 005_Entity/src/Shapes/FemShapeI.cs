@@ -138,7 +138,7 @@ namespace Entity.Shapes
                 p3 = new Point3D(-CalculateCentroidY() + (BottomFlangeWidth - TopFlangeWidth) / 2 + gcsYOffset, CalculateCentroidZ() - Height + TopFlangeThickness / 2 + gcsZOffset, 0);
 
                 p4 = new Point3D(CalculateCentroidY() - BottomFlangeWidth / 2 + gcsYOffset, CalculateCentroidZ() - BottomFlangeThickness / 2 + gcsZOffset, 0);
-                p5 = new Point3D(CalculateCentroidY() - gcsYOffset, CalculateCentroidZ() - BottomFlangeThickness / 2 + gcsZOffset, 0);
+                p5 = new Point3D(CalculateCentroidY() + gcsYOffset, CalculateCentroidZ() - BottomFlangeThickness / 2 + gcsZOffset, 0);
                 p6 = new Point3D(CalculateCentroidY() - BottomFlangeWidth + gcsYOffset, CalculateCentroidZ() - BottomFlangeThickness / 2 + gcsZOffset, 0);
             }
             else if (Orientation == OrientDirection.Up)
@@ -161,7 +161,7 @@ namespace Entity.Shapes
                 p3 = new Point3D(-CalculateCentroidZ() + (BottomFlangeWidth - TopFlangeWidth) / 2 + gcsYOffset, CalculateCentroidY() - Height + TopFlangeThickness / 2 + gcsZOffset, 0);
 
                 p4 = new Point3D(CalculateCentroidZ() - BottomFlangeWidth / 2 + gcsYOffset, CalculateCentroidY() - BottomFlangeThickness / 2 + gcsZOffset, 0);
-                p5 = new Point3D(CalculateCentroidZ() - gcsYOffset, CalculateCentroidY() - BottomFlangeThickness / 2 + gcsZOffset, 0);
+                p5 = new Point3D(CalculateCentroidZ() + gcsYOffset, CalculateCentroidY() - BottomFlangeThickness / 2 + gcsZOffset, 0);
                 p6 = new Point3D(CalculateCentroidZ() - BottomFlangeWidth + gcsYOffset, CalculateCentroidY() - BottomFlangeThickness / 2 + gcsZOffset, 0);
             }
 
