@@ -104,7 +104,7 @@ namespace Entity.Shapes
         /// </summary>
         public double CalculateZxManual()
         {
-            double centroidY = CalculateCentroidZ();
+            double centroidY = CalculateCentroidLocalZ();
             double bottomFlangeArea = BottomFlangeWidth * BottomFlangeThickness;
             double topFlangeArea = TopFlangeWidth * TopFlangeThickness;
             double webTopArea = (Height - TopFlangeThickness - centroidY) * WebThickness;
