@@ -140,10 +140,10 @@ namespace Entity.Shapes
             var yNeutralOffset = Height / 2 + NeutralAxisOffsetZ - CalculateCentroidZ();
             var zNeutralOffset = Width / 2 + NeutralAxisOffsetY - CalculateCentroidY();
 
-            var point1 = new Point3D(-Height / 2 + ThicknessLeft / 2 + yNeutralOffset, -Width / 2 + ThicknessTop / 2 + zNeutralOffset, 0);
-            var point2 = new Point3D(-Height / 2 + ThicknessLeft / 2 + yNeutralOffset, Width / 2 - ThicknessTop / 2 + zNeutralOffset, 0);
-            var point3 = new Point3D(Height / 2 - ThicknessLeft / 2 + yNeutralOffset, Width / 2 - ThicknessTop / 2 + zNeutralOffset, 0);
-            var point4 = new Point3D(Height / 2 - ThicknessLeft / 2 + yNeutralOffset, -Width / 2 + ThicknessTop / 2 + zNeutralOffset, 0);
+            var point1 = new Point3D(-Height / 2 + ThicknessTop / 2 + yNeutralOffset, -Width / 2 + ThicknessLeft / 2 + zNeutralOffset, 0);
+            var point2 = new Point3D(-Height / 2 + ThicknessTop / 2 + yNeutralOffset, Width / 2 - ThicknessLeft / 2 + zNeutralOffset, 0);
+            var point3 = new Point3D(Height / 2 - ThicknessTop / 2 + yNeutralOffset, Width / 2 - ThicknessLeft / 2 + zNeutralOffset, 0);
+            var point4 = new Point3D(Height / 2 - ThicknessTop / 2 + yNeutralOffset, -Width / 2 + ThicknessLeft / 2 + zNeutralOffset, 0);
             var pairs = new List<PointPair>
             {
                 new PointPair(point1, point4),
@@ -157,7 +157,7 @@ namespace Entity.Shapes
         public override List<double> GetThicknessesForEachPart()
         {
            // This list has one entry per segment, in the same order as GetPointPairs.
-           return new List<double>{ThicknessTop, ThicknessLeft, ThicknessTop, ThicknessLeft};
+           return new List<double>{ThicknessLeft, ThicknessTop, ThicknessLeft, ThicknessTop};
         }
 
         public double[] GetDimensions()
