@@ -235,7 +235,7 @@ namespace Entity.Shapes
 
         public double GetArea()
         {
-            return Height * Width - (Height - Thickness) * (Width - 2 * BottomFlangeThickness);
+            return Height * Width - (Height - 2 * BottomFlangeThickness) * (Width - Thickness);
         }
     }
     public struct ShapeParametersNastranChan

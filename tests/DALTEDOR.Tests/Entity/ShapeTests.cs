@@ -68,6 +68,13 @@ namespace DALTEDOR.Tests.EntityTests
         }
 
         [Fact]
+        public void NastranSections_AreaFromFemapArrays_MatchesHandFormulas()
+        {
+            // CHAN: w 50, h 100, tw 5, tf 4 - two flanges plus the web between them.
+            Assert.Equal(2 * 50 * 4 + 92 * 5, ((IShapeAreaCalculated)FromFemap(20, FemapArray(0, 0, 0, OrientDirection.Up, 50, 100, 5, 4))).GetArea(), 9);
+        }
+
+        [Fact]
         public void UnknownFemapCode_GivesNotRecognized_AndWeldedCodesGiveNull()
         {
             Assert.IsType<FemShapeNotRecognized>(FromFemap(99, new double[80]));
