@@ -286,16 +286,16 @@ namespace Entity.Shapes
         }
         
         /// <summary>
-        /// Order matches GetPointPairs: a thickness for each of the first and last segments and the
-        /// flange thickness for the middle one.
+        /// Order matches GetPointPairs: the flange thickness for each of the first and last segments and the
+        /// web thickness for the middle one.
         /// </summary>
         public override List<double> GetThicknessesForEachPart()
         {
             return new List<double>
             {
-                Thickness,
                 BottomFlangeThickness,
-                Thickness
+                Thickness,
+                BottomFlangeThickness
             };
         }
         
@@ -305,12 +305,12 @@ namespace Entity.Shapes
         }
 
         /// <summary>
-        /// Two flanges of (height minus web thickness) each, plus the strip across the full width.
-        /// Example: h 100, w 50, tw 5, tf 4 give 95 * 4 * 2 + 4 * 50 = 960.
+        /// Two flanges of (width minus web thickness) each, plus the web across the full height.
+        /// Example: h 100, w 50, tw 5, tf 4 give 45 * 4 * 2 + 5 * 100 = 860.
         /// </summary>
         public double GetArea()
         {
-            return (Height - WebThickness) * TopFlangeThickness * 2 + TopFlangeThickness * Width;
+            return (Width - WebThickness) * TopFlangeThickness * 2 + WebThickness * Height;
         }
         #endregion
     }

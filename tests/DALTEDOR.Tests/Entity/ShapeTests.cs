@@ -72,6 +72,8 @@ namespace DALTEDOR.Tests.EntityTests
         {
             // CHAN: w 50, h 100, tw 5, tf 4 - two flanges plus the web between them.
             Assert.Equal(2 * 50 * 4 + 92 * 5, ((IShapeAreaCalculated)FromFemap(20, FemapArray(0, 0, 0, OrientDirection.Up, 50, 100, 5, 4))).GetArea(), 9);
+            // CHAN2: legs tf 4, base tw 5, legs 50 long, base 100 long.
+            Assert.Equal(100 * 5 + 2 * 45 * 4, ((IShapeAreaCalculated)FromFemap(30, FemapArray(0, 0, 0, OrientDirection.Up, 4, 5, 50, 100))).GetArea(), 9);
         }
 
         [Fact]
