@@ -252,11 +252,11 @@ namespace Entity.Shapes
 
         /// <summary>
         /// Vertical arm over full height plus the two horizontal overhangs. Example: h 100, arm 10,
-        /// Dim1 90, thickness 8 give 100 * 10 + 8 * 90 * 2 = 2440.
+        /// Dim1 90, thickness 8 give 100 * 10 + 8 * 90 = 1720.
         /// </summary>
         public double GetArea()
         {
-            return Dim3 * Dim2 + Dim4 * Dim1 * 2;
+            return Dim3 * Dim2 + Dim4 * Dim1;
         }
 
         #endregion

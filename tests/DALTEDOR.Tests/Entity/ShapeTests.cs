@@ -74,6 +74,8 @@ namespace DALTEDOR.Tests.EntityTests
             Assert.Equal(2 * 50 * 4 + 92 * 5, ((IShapeAreaCalculated)FromFemap(20, FemapArray(0, 0, 0, OrientDirection.Up, 50, 100, 5, 4))).GetArea(), 9);
             // CHAN2: legs tf 4, base tw 5, legs 50 long, base 100 long.
             Assert.Equal(100 * 5 + 2 * 45 * 4, ((IShapeAreaCalculated)FromFemap(30, FemapArray(0, 0, 0, OrientDirection.Up, 4, 5, 50, 100))).GetArea(), 9);
+            // CROSS: overhangs 90 in total, vertical arm 10 x 100, horizontal arm 8 thick.
+            Assert.Equal(10 * 100 + 90 * 8, ((IShapeAreaCalculated)FromFemap(24, FemapArray(0, 0, 0, OrientDirection.Up, 90, 10, 100, 8))).GetArea(), 9);
         }
 
         [Fact]
