@@ -394,12 +394,12 @@ namespace Entity.Shapes
         }
 
         /// <summary>
-        /// Two flanges of Dim2*h plus the web Dim1*tw. For example, with tf 10, h 100, w 110 and tw
-        /// 6: 10*100*2 + 100*6 = 2600.
+        /// Both flanges together as Dim2*h plus the web Dim1*tw. For example, with tf 10, h 100, w 110 and tw
+        /// 6: 10*100 + 100*6 = 1600.
         /// </summary>
         public double GetArea()
         {
-            return Dim2 * Dim3 * 2 + Dim1 * Dim4;
+            return Dim2 * Dim3 + Dim1 * Dim4;
         }
     }
 

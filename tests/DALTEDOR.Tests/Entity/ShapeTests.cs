@@ -76,6 +76,8 @@ namespace DALTEDOR.Tests.EntityTests
             Assert.Equal(100 * 5 + 2 * 45 * 4, ((IShapeAreaCalculated)FromFemap(30, FemapArray(0, 0, 0, OrientDirection.Up, 4, 5, 50, 100))).GetArea(), 9);
             // CROSS: overhangs 90 in total, vertical arm 10 x 100, horizontal arm 8 thick.
             Assert.Equal(10 * 100 + 90 * 8, ((IShapeAreaCalculated)FromFemap(24, FemapArray(0, 0, 0, OrientDirection.Up, 90, 10, 100, 8))).GetArea(), 9);
+            // H: web 100 x 6 between two flanges of 5 x 100 (DIM2 = 10 for both).
+            Assert.Equal(100 * 6 + 2 * 5 * 100, ((IShapeAreaCalculated)FromFemap(25, FemapArray(0, 0, 0, OrientDirection.Up, 100, 10, 100, 6))).GetArea(), 9);
         }
 
         [Fact]
