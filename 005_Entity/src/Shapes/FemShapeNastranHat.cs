@@ -253,7 +253,7 @@ namespace Entity.Shapes
 
         public double GetArea()
         {
-            return Dim2 * Dim4 * 2 - Dim2 * 2 * Dim1 + Dim2 * (Dim3 - Dim2 * 2);
+            return Dim2 * Dim4 * 2 + Dim2 * 2 * Dim1 + Dim2 * (Dim3 - Dim2 * 2);
         }
     }
 

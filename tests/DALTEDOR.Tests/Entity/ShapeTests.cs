@@ -78,6 +78,8 @@ namespace DALTEDOR.Tests.EntityTests
             Assert.Equal(10 * 100 + 90 * 8, ((IShapeAreaCalculated)FromFemap(24, FemapArray(0, 0, 0, OrientDirection.Up, 90, 10, 100, 8))).GetArea(), 9);
             // H: web 100 x 6 between two flanges of 5 x 100 (DIM2 = 10 for both).
             Assert.Equal(100 * 6 + 2 * 5 * 100, ((IShapeAreaCalculated)FromFemap(25, FemapArray(0, 0, 0, OrientDirection.Up, 100, 10, 100, 6))).GetArea(), 9);
+            // HAT: h 50, t 4, crown 40, brims 30: crown, two walls of 46 and two brims.
+            Assert.Equal(40 * 4 + 2 * 46 * 4 + 2 * 30 * 4, ((IShapeAreaCalculated)FromFemap(34, FemapArray(0, 0, 0, OrientDirection.Up, 50, 4, 40, 30))).GetArea(), 9);
         }
 
         [Fact]
