@@ -261,10 +261,10 @@ namespace Entity.Shapes
 
         public override List<double> GetThicknessesForEachPart()
         {
-            // The merged end segments carry the mean of the two thicknesses so they line up with
-            // the merged brim lines. For example, t2 4 and t1 6 give 5.
+            // The merged end segments carry the sum of the two thicknesses so they hold both the
+            // brim and the plate material. For example, t2 4 and t1 6 give 10.
             return new List<double>()
-                {(Thickness + ThicknessBottom) / 2, Thickness, Thickness, Thickness, (Thickness + ThicknessBottom) / 2};
+                {Thickness + ThicknessBottom, Thickness, Thickness, Thickness, Thickness + ThicknessBottom};
         }
 
         public double[] GetDimensions()
