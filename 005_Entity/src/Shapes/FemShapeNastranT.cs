@@ -158,9 +158,9 @@ namespace Entity.Shapes
             double offsettZ = Width / 2 + NeutralAxisOffsetZ - CalculateCentroidZ();
             double offsetY = Height / 2 + NeutralAxisOffsetY - CalculateCentroidY();
             Point3D pointA = new Point3D(-Width / 2 + offsettZ, Height / 2 - ThicknessWeb / 2 + offsetY, 0);
-            Point3D pointB = new Point3D( offsettZ, Height / 2 - ThicknessFlange / 2+ offsetY, 0);
+            Point3D pointB = new Point3D( offsettZ, Height / 2 - ThicknessWeb / 2+ offsetY, 0);
             Point3D pointC = new Point3D(offsettZ, -Height / 2 + offsetY, 0);
-            Point3D pointD = new Point3D(Width / 2 + offsettZ, Height / 2 - ThicknessFlange / 2 + offsetY, 0);
+            Point3D pointD = new Point3D(Width / 2 + offsettZ, Height / 2 - ThicknessWeb / 2 + offsetY, 0);
             List<PointPair> pointPairs = new List<PointPair>() { new PointPair(pointA, pointB), new PointPair(pointB, pointD),new PointPair(pointB, pointC) };
             return pointPairs;
         }
