@@ -305,11 +305,11 @@ namespace Entity.Shapes
 
         /// <summary>
         /// Web over the full height plus two flange overhangs; overhang 4, tw 1, h 10, clear height
-        /// 8 gives 1*10 + 4*2*2 = 26.
+        /// 8 gives 1*10 + 4*2 = 18.
         /// </summary>
         public double GetArea()
         {
-            return Dim2 * Dim4 + Dim1 * (Dim4 - Dim3) * 2;
+            return Dim2 * Dim4 + Dim1 * (Dim4 - Dim3);
         }
     }
 

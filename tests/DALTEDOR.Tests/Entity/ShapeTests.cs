@@ -80,6 +80,8 @@ namespace DALTEDOR.Tests.EntityTests
             Assert.Equal(100 * 6 + 2 * 5 * 100, ((IShapeAreaCalculated)FromFemap(25, FemapArray(0, 0, 0, OrientDirection.Up, 100, 10, 100, 6))).GetArea(), 9);
             // HAT: h 50, t 4, crown 40, brims 30: crown, two walls of 46 and two brims.
             Assert.Equal(40 * 4 + 2 * 46 * 4 + 2 * 30 * 4, ((IShapeAreaCalculated)FromFemap(34, FemapArray(0, 0, 0, OrientDirection.Up, 50, 4, 40, 30))).GetArea(), 9);
+            // Z: overhang 40, tw 6, clear height 180, h 200: web plus two 40 x 10 overhangs.
+            Assert.Equal(200 * 6 + 2 * 40 * 10, ((IShapeAreaCalculated)FromFemap(29, FemapArray(0, 0, 0, OrientDirection.Up, 40, 6, 180, 200))).GetArea(), 9);
         }
 
         [Fact]
