@@ -94,8 +94,8 @@ namespace Entity.Shapes
             return IsOrientationHorizontal() ? ShapePropertiesCalculator.CalculateZxForRectangularTube(Height, Width, VerticalThickness, HorizotalThickness) : ShapePropertiesCalculator.CalculateZxForRectangularTube(Width, Height, HorizotalThickness, VerticalThickness);
         }
         /// <summary>
-        /// True as soon as one opposite pair of walls matches, and IsDoubleSymmetric uses the same
-        /// test.
+        /// True as soon as one opposite pair of walls matches; IsDoubleSymmetric needs both pairs
+        /// to match.
         /// </summary>
         public override bool IsSingleSymmetric()
         {
@@ -103,15 +103,15 @@ namespace Entity.Shapes
         }
         public override bool IsDoubleSymmetric()
         {
-            return (ThicknessLeft.IsEqual(ThicknessRight) || ThicknessTop.IsEqual(ThicknessBottom));
+            return (ThicknessLeft.IsEqual(ThicknessRight) && ThicknessTop.IsEqual(ThicknessBottom));
         }
         public bool IsSymmetric()
         {
             return IsDoubleSymmetric();
         }
         /// <summary>
-        /// Returns a copy built from the same dimensions; when no opposite wall pair matches, both
-        /// pairs are reduced to their thinner value.
+        /// Returns a copy built from the same dimensions; when either opposite wall pair differs,
+        /// both pairs are reduced to their thinner value.
         /// </summary>
         public IShape GetSymmetric()
         {
@@ -123,7 +123,7 @@ namespace Entity.Shapes
             // does not undo them.
             shape.CopyData(this);
             shape.Name = Name ?? "Symmetric";
-            if (IsSingleSymmetric()) return shape;
+            if (IsDoubleSymmetric()) return shape;
 
             double minTopBottom = Math.Min(ThicknessBottom, ThicknessTop);
             double minRightLeft = Math.Min(ThicknessLeft, ThicknessRight);

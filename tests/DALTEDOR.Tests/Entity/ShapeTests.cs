@@ -85,6 +85,18 @@ namespace DALTEDOR.Tests.EntityTests
         }
 
         [Fact]
+        public void BoxWithUnequalSideWalls_IsNotDoubleSymmetric_AndSymmetricCopyEvensThem()
+        {
+            // BOX1: w 100, h 60, top 5, bottom 5, right 4, left 8.
+            var box = (FemShapeNastranBox1)FromFemap(32, FemapArray(0, 0, 0, OrientDirection.Up, 100, 60, 5, 5, 4, 8));
+            Assert.True(box.IsSingleSymmetric());
+            Assert.False(box.IsDoubleSymmetric());
+            var symmetric = (FemShapeNastranBox1)box.GetSymmetric();
+            Assert.Equal(4, symmetric.ThicknessLeft, 9);
+            Assert.Equal(4, symmetric.ThicknessRight, 9);
+        }
+
+        [Fact]
         public void UnknownFemapCode_GivesNotRecognized_AndWeldedCodesGiveNull()
         {
             Assert.IsType<FemShapeNotRecognized>(FromFemap(99, new double[80]));
