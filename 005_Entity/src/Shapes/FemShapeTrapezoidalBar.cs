@@ -124,33 +124,33 @@ namespace Entity.Shapes
             Point3D a = null;Point3D b = null;Point3D c = null;Point3D d = null;
             if (Orientation == OrientDirection.Down)
             {
-                a = new Point3D(-CalculateCentroidY() + offsetY, - CalculateCentroidZ() + offsetZ, 0);
-                b = new Point3D( CalculateCentroidY() + offsetY, - CalculateCentroidZ() + offsetZ, 0);
+                a = new Point3D(-WidthBottom / 2 + offsetY, - CalculateCentroidZ() + offsetZ, 0);
+                b = new Point3D( WidthBottom / 2 + offsetY, - CalculateCentroidZ() + offsetZ, 0);
                 // The top corners are inset by half the difference between the two widths, so the
                 // top edge keeps length WidthTop.
-                c = new Point3D( CalculateCentroidY() - (WidthBottom/2-WidthTop/2) + offsetY, - CalculateCentroidZ() + Height + offsetZ, 0);
-                d = new Point3D(-CalculateCentroidY() + (WidthBottom/2-WidthTop/2) + offsetY, - CalculateCentroidZ() + Height + offsetZ, 0);
+                c = new Point3D( WidthBottom / 2 - (WidthBottom/2-WidthTop/2) + offsetY, - CalculateCentroidZ() + Height + offsetZ, 0);
+                d = new Point3D(-WidthBottom / 2 + (WidthBottom/2-WidthTop/2) + offsetY, - CalculateCentroidZ() + Height + offsetZ, 0);
             }
             else if (Orientation == OrientDirection.Up)
             {
-                a = new Point3D( CalculateCentroidY() + offsetY,  CalculateCentroidZ() + offsetZ, 0);
-                b = new Point3D(-CalculateCentroidY() + offsetY,  CalculateCentroidZ() + offsetZ, 0);
-                c = new Point3D(-CalculateCentroidY() + (WidthBottom / 2 - WidthTop / 2) + offsetY, CalculateCentroidZ() - Height + offsetZ, 0);
-                d = new Point3D( CalculateCentroidY() - (WidthBottom / 2 - WidthTop / 2) + offsetY, CalculateCentroidZ() - Height + offsetZ, 0);
+                a = new Point3D( WidthBottom / 2 + offsetY,  CalculateCentroidZ() + offsetZ, 0);
+                b = new Point3D(-WidthBottom / 2 + offsetY,  CalculateCentroidZ() + offsetZ, 0);
+                c = new Point3D(-WidthBottom / 2 + (WidthBottom / 2 - WidthTop / 2) + offsetY, CalculateCentroidZ() - Height + offsetZ, 0);
+                d = new Point3D( WidthBottom / 2 - (WidthBottom / 2 - WidthTop / 2) + offsetY, CalculateCentroidZ() - Height + offsetZ, 0);
             }
             else if (Orientation == OrientDirection.Right)
             {
-                a = new Point3D(-CalculateCentroidZ() + offsetY, -CalculateCentroidY() + offsetZ, 0);
-                b = new Point3D( CalculateCentroidZ() + offsetY, -CalculateCentroidY() + offsetZ, 0);
-                c = new Point3D( CalculateCentroidZ() - (+WidthBottom / 2 - WidthTop / 2) + offsetY, -CalculateCentroidY() + Height + offsetZ, 0);
-                d = new Point3D(-CalculateCentroidZ() + (+WidthBottom / 2 - WidthTop / 2) + offsetY, -CalculateCentroidY() + Height + offsetZ, 0);
+                a = new Point3D(-WidthBottom / 2 + offsetY, -CalculateCentroidY() + offsetZ, 0);
+                b = new Point3D( WidthBottom / 2 + offsetY, -CalculateCentroidY() + offsetZ, 0);
+                c = new Point3D( WidthBottom / 2 - (+WidthBottom / 2 - WidthTop / 2) + offsetY, -CalculateCentroidY() + Height + offsetZ, 0);
+                d = new Point3D(-WidthBottom / 2 + (+WidthBottom / 2 - WidthTop / 2) + offsetY, -CalculateCentroidY() + Height + offsetZ, 0);
             }
             else if (Orientation == OrientDirection.Left)
             {
-                a = new Point3D( CalculateCentroidZ() + offsetY, CalculateCentroidY() + offsetZ, 0);
-                b = new Point3D(-CalculateCentroidZ() + offsetY, CalculateCentroidY() + offsetZ, 0);
-                c = new Point3D(-CalculateCentroidZ() + (+WidthBottom / 2 - WidthTop / 2) + offsetY, CalculateCentroidY() - Height + offsetZ, 0);
-                d = new Point3D( CalculateCentroidZ() - (+WidthBottom / 2 - WidthTop / 2) + offsetY, CalculateCentroidY() - Height + offsetZ, 0);
+                a = new Point3D( WidthBottom / 2 + offsetY, CalculateCentroidY() + offsetZ, 0);
+                b = new Point3D(-WidthBottom / 2 + offsetY, CalculateCentroidY() + offsetZ, 0);
+                c = new Point3D(-WidthBottom / 2 + (+WidthBottom / 2 - WidthTop / 2) + offsetY, CalculateCentroidY() - Height + offsetZ, 0);
+                d = new Point3D( WidthBottom / 2 - (+WidthBottom / 2 - WidthTop / 2) + offsetY, CalculateCentroidY() - Height + offsetZ, 0);
             }
             List<PointPair> points = new List<PointPair>()
             {

@@ -85,6 +85,18 @@ namespace DALTEDOR.Tests.EntityTests
         }
 
         [Fact]
+        public void TrapezoidWiderAtTop_CentroidOnAxis_AndEdgesKeepTheirWidths()
+        {
+            // h 30, wt 40, wb 20: the axis of symmetry is half the wider side from the edge.
+            var bar = (FemShapeTrapezoidalBar)FromFemap(3, FemapArray(900, 0, 0, OrientDirection.Up, 30, 40, 20));
+            Assert.Equal(20, bar.CalculateCentroidY(), 9);
+            Assert.Equal(20, bar.GetMaxDistanceToFibreY(), 9);
+            var pairs = bar.GetPointPairs();
+            Assert.Equal(20, Math.Abs(pairs[0].Point2.X - pairs[0].Point1.X), 9);
+            Assert.Equal(40, Math.Abs(pairs[2].Point2.X - pairs[2].Point1.X), 9);
+        }
+
+        [Fact]
         public void BoxWithUnequalSideWalls_IsNotDoubleSymmetric_AndSymmetricCopyEvensThem()
         {
             // BOX1: w 100, h 60, top 5, bottom 5, right 4, left 8.
