@@ -26,15 +26,15 @@ namespace Entity.Shapes
         /// </summary>
         public List<PointPair> GetPointPairs()
         {
-            var point10 = new Point3D(Width / 2, Height / 2, 0);
-            var point20 = new Point3D(Width / 2, Height / 2, 0);
+            var point10 = new Point3D(-Width / 2, Height / 2, 0);
+            var point20 = new Point3D(-Width / 2, -Height / 2, 0);
             var point30 = new Point3D(Width / 2, Height / 2, 0);
-            var point40 = new Point3D(Width / 2, Height / 2, 0);
+            var point40 = new Point3D(Width / 2, -Height / 2, 0);
 
             var point1 = new Point3D(InnerWidth / 2, Height / 2, 0);
-            var point2 = new Point3D(InnerWidth / 2, Height / 2, 0);
-            var point3 = new Point3D(InnerWidth / 2, Height / 2, 0);
-            var point4 = new Point3D(InnerWidth / 2, Height / 2, 0);
+            var point2 = new Point3D(-InnerWidth / 2, Height / 2, 0);
+            var point3 = new Point3D(InnerWidth / 2, -Height / 2, 0);
+            var point4 = new Point3D(-InnerWidth / 2, -Height / 2, 0);
 
 
             var pointPairs = new List<PointPair> { new PointPair(point30, point1) };
@@ -44,12 +44,12 @@ namespace Entity.Shapes
             for (var i = 0; i < NHorizontal; i++)
             {
                 pointPairs.Add(
-                    new PointPair(new Point3D(InnerWidth / 2 + (i * InnerWidth / NHorizontal), Height / 2, 0), new Point3D(InnerWidth / 2 + ((InnerWidth / NHorizontal) + (i * InnerWidth / NHorizontal)), Height / 2, 0)));
+                    new PointPair(new Point3D(InnerWidth / 2 - (i * InnerWidth / NHorizontal), Height / 2, 0), new Point3D(InnerWidth / 2 - ((InnerWidth / NHorizontal) + (i * InnerWidth / NHorizontal)), Height / 2, 0)));
                 // No tick after the last bay, because that boundary is the corner.
                 if (i != NHorizontal - 1)
                 {
                     pointPairs.Add(
-                        new PointPair(new Point3D(InnerWidth / 2 + (InnerWidth / NHorizontal + (i * InnerWidth / NHorizontal)), Height / 2, 0), new Point3D(InnerWidth / 2 + (InnerWidth / NHorizontal + (i * InnerWidth / NHorizontal)), Height / 2 - 1, 0)));
+                        new PointPair(new Point3D(InnerWidth / 2 - (InnerWidth / NHorizontal + (i * InnerWidth / NHorizontal)), Height / 2, 0), new Point3D(InnerWidth / 2 - (InnerWidth / NHorizontal + (i * InnerWidth / NHorizontal)), Height / 2 - 1, 0)));
                 }
             }
 
@@ -57,22 +57,22 @@ namespace Entity.Shapes
             for (var j = 0; j < NVertical; j++)
             {
                 pointPairs.Add(
-                    new PointPair(new Point3D(InnerWidth / 2, Height / 2 + (j * Height / NVertical), 0), new Point3D(InnerWidth / 2, Height / 2 + ((Height / NVertical) + (j * Height / NVertical)), 0)));
+                    new PointPair(new Point3D(-InnerWidth / 2, -Height / 2 + (j * Height / NVertical), 0), new Point3D(-InnerWidth / 2, -Height / 2 + ((Height / NVertical) + (j * Height / NVertical)), 0)));
                 if (j != NVertical - 1)
                 {
                     pointPairs.Add(
-                        new PointPair(new Point3D(InnerWidth / 2, Height / 2 + (Height / NVertical + (j * Height / NVertical)), 0), new Point3D(InnerWidth / 2 + 1, Height / 2 + (Height / NVertical + (j * Height / NVertical)), 0)));
+                        new PointPair(new Point3D(-InnerWidth / 2, -Height / 2 + (Height / NVertical + (j * Height / NVertical)), 0), new Point3D(-InnerWidth / 2 + 1, -Height / 2 + (Height / NVertical + (j * Height / NVertical)), 0)));
                 }
             }
 
             for (var k = 0; k < NVertical; k++)
             {
                 pointPairs.Add(
-                    new PointPair(new Point3D(InnerWidth / 2, Height / 2 + (k * Height / NVertical), 0), new Point3D(InnerWidth / 2, Height / 2 + ((Height / NVertical) + (k * Height / NVertical)), 0)));
+                    new PointPair(new Point3D(InnerWidth / 2, -Height / 2 + (k * Height / NVertical), 0), new Point3D(InnerWidth / 2, -Height / 2 + ((Height / NVertical) + (k * Height / NVertical)), 0)));
                 if (k != NVertical - 1)
                 {
                     pointPairs.Add(
-                        new PointPair(new Point3D(InnerWidth / 2, Height / 2 + (Height / NVertical + (k * Height / NVertical)), 0), new Point3D(InnerWidth / 2 - 1, Height / 2 + (Height / NVertical + (k * Height / NVertical)), 0)));
+                        new PointPair(new Point3D(InnerWidth / 2, -Height / 2 + (Height / NVertical + (k * Height / NVertical)), 0), new Point3D(InnerWidth / 2 - 1, -Height / 2 + (Height / NVertical + (k * Height / NVertical)), 0)));
                 }
             }
 
@@ -80,11 +80,11 @@ namespace Entity.Shapes
             for (var ii = 0; ii < NHorizontal; ii++)
             {
                 pointPairs.Add(
-                    new PointPair(new Point3D(InnerWidth / 2 + (ii * InnerWidth / NHorizontal), Height / 2, 0), new Point3D(InnerWidth / 2 + ((InnerWidth / NHorizontal) + (ii * InnerWidth / NHorizontal)), Height / 2, 0)));
+                    new PointPair(new Point3D(InnerWidth / 2 - (ii * InnerWidth / NHorizontal), -Height / 2, 0), new Point3D(InnerWidth / 2 - ((InnerWidth / NHorizontal) + (ii * InnerWidth / NHorizontal)), -Height / 2, 0)));
                 if (ii != NHorizontal - 1)
                 {
                     pointPairs.Add(
-                        new PointPair(new Point3D(InnerWidth / 2 + (InnerWidth / NHorizontal + (ii * InnerWidth / NHorizontal)), Height / 2, 0), new Point3D(InnerWidth / 2 + (InnerWidth / NHorizontal + (ii * InnerWidth / NHorizontal)), Height / 2 + 1, 0)));
+                        new PointPair(new Point3D(InnerWidth / 2 - (InnerWidth / NHorizontal + (ii * InnerWidth / NHorizontal)), -Height / 2, 0), new Point3D(InnerWidth / 2 - (InnerWidth / NHorizontal + (ii * InnerWidth / NHorizontal)), -Height / 2 + 1, 0)));
                 }
             }
 
