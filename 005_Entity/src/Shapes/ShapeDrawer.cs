@@ -97,7 +97,7 @@ namespace Entity.Shapes
                 var pictureWidth = bmp.Width;
                 var pictureHeight = bmp.Height;
                 var graph = Graphics.FromImage(bmp);
-                var temp = ConvertPoints(new[] { point1, point2 }, pictureWidth, pictureHeight, sectionWidth,
+                var temp = ConvertPoints(new[] { point1, point2 }, pictureHeight, pictureWidth, sectionWidth,
                     sectionHeight);
                 var firstPoint = temp[0];
                 var secondPoint = temp[1];
@@ -116,7 +116,7 @@ namespace Entity.Shapes
                 var p2 = new PointF(point1.X + k * v.X - dist * n.X, point1.Y + k * v.Y - dist * n.Y);
                 var p3 = new PointF(point2.X - k * v.X + dist * n.X, point2.Y - k * v.Y + dist * n.Y);
                 var p4 = new PointF(point2.X - k * v.X - dist * n.X, point2.Y - k * v.Y - dist * n.Y);
-                var temp1 = ConvertPoints(new[] { p1, p2, p3, p4 }, pictureWidth, pictureHeight, sectionWidth,
+                var temp1 = ConvertPoints(new[] { p1, p2, p3, p4 }, pictureHeight, pictureWidth, sectionWidth,
                     sectionHeight);
                 graph.DrawLine(ArrowColor, firstPoint, temp1[0]);
                 graph.DrawLine(ArrowColor, firstPoint, temp1[1]);
@@ -138,7 +138,7 @@ namespace Entity.Shapes
                 var pictureWidth = bmp.Width;
                 var pictureHeight = bmp.Height;
                 var graph = Graphics.FromImage(bmp);
-                var temp = ConvertPoints(new[] {centerPoint}, pictureWidth, pictureHeight, sectionWidth, sectionHeight);
+                var temp = ConvertPoints(new[] {centerPoint}, pictureHeight, pictureWidth, sectionWidth, sectionHeight);
                 var point = temp[0];
                 var drawFormat = new StringFormat
                 {
@@ -146,9 +146,6 @@ namespace Entity.Shapes
                     LineAlignment = StringAlignment.Center
                 };
                 if (vertical) drawFormat.FormatFlags = StringFormatFlags.DirectionVertical;
-                // The rotation turns about the bitmap origin, not about the text point, so the
-                // label also shifts.
-                graph.RotateTransform(10f);
                 graph.DrawString(text, new Font(FontFamily.GenericSerif, 8), TextBrush, point, drawFormat);
                 return true;
             }
