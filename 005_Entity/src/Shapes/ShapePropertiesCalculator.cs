@@ -170,14 +170,28 @@ namespace Entity.Shapes
 
         public static double CalculateZzForIBeamWithFillets(double height, double width, double tf, double tw, double filletSize)
         {
-            var Zz = (height - 2 * tf) * Math.Pow(tw, 2) / 4 + 2 * (tf * Math.Pow(width, 2) + GetIBeamWebFilletFullArea(filletSize) / 2) / 4;
+            // Fillet area acts at half the web thickness plus the fillet centroid offset from the web face.
+            var Zz = (height - 2 * tf) * Math.Pow(tw, 2) / 4 + 2 * (tf * Math.Pow(width, 2)) / 4 + GetIBeamWebFilletFullArea(filletSize) * (tw / 2 + filletSize * (10 - 3 * Math.PI) / (3 * (4 - Math.PI)));
 
             return Zz;
         }
 
         public static double CalculateZzForCBeam(double height, double width, double tf, double tw)
         {
-            var Zz = (height - 2 * tf) * Math.Pow(tw, 2) / 4 + 2 * (tf * Math.Pow(width, 2)) / 4;
+            double innerHeight = height - 2 * tf;
+            double area = 2 * width * tf + innerHeight * tw;
+
+            // Plastic neutral axis measured from the back of the web: in the flanges when they
+            // hold half the area beyond it, otherwise in the web.
+            double xp = width - area / (4 * tf);
+            if (xp < tw)
+                xp = area / (2 * height);
+
+            double flanges = tf * (Math.Pow(width - xp, 2) + Math.Pow(xp, 2));
+            double web = xp < tw
+                ? innerHeight * (Math.Pow(tw - xp, 2) + Math.Pow(xp, 2)) / 2
+                : innerHeight * tw * (xp - tw / 2);
+            var Zz = flanges + web;
 
             return Zz;
         }
