@@ -315,15 +315,15 @@ namespace Entity.Shapes
                     new double[] { offsetX + x + Thickness / 2, offsetY + y - W, 0 },
                     new double[] { offsetX + x - Thickness / 2, offsetY + y - W, 0 },
                 };
-                // s = 1, when the flag is false, sends the H leg's free end to x - T/2 - H, on the
-                // -x side. s = -1 gives x - T/2 + H, the same as the overload without the flag.
+                // s = 1, when the flag is false, puts the H leg on the -x side, spanning x + T/2 - H
+                // to x - T/2. s = -1 gives x - T/2 + H, the same as the overload without the flag.
                 int s = leftLegOrientation ? -1 : 1;
                 List<double[]> upperLeg = new List<double[]>()
                 {
-                    new double[] { offsetX + x + Thickness / 2, offsetY + y - W, 0 },
-                    new double[] { offsetX + x + Thickness / 2, offsetY + y - W + Thickness, 0 },
-                    new double[] { offsetX + x - Thickness / 2 - s * H, offsetY + y - W + Thickness, 0 },
-                    new double[] { offsetX + x - Thickness / 2 - s * H, offsetY + y - W, 0 },
+                    new double[] { offsetX + x + Thickness / 2 - (s > 0 ? H : 0), offsetY + y - W, 0 },
+                    new double[] { offsetX + x + Thickness / 2 - (s > 0 ? H : 0), offsetY + y - W + Thickness, 0 },
+                    new double[] { offsetX + x - Thickness / 2 + (s > 0 ? 0 : H), offsetY + y - W + Thickness, 0 },
+                    new double[] { offsetX + x - Thickness / 2 + (s > 0 ? 0 : H), offsetY + y - W, 0 },
                 };
                 _drawer.DrawSurface(upperLeg);
                 _drawer.DrawSurface(lowerLeg);
