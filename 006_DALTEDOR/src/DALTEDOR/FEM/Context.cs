@@ -121,14 +121,16 @@ namespace DALTEDOR.FEM
         }
         public IFemApplication FemApplication()
         {
-            // Created once, on first call; handlers are attached before Connect so that messages
+            // Created once, on the first call that connects; handlers are attached before Connect so that messages
             // or errors raised while connecting already reach the user.
             if (_femApplication == null)
             {
-                _femApplication = new FemapApplication();
-                _femApplication.Message += OnMessageReceived;
-                _femApplication.Error += OnErrorMessageReceived;
-                _femApplication.Connect();
+                var app = new FemapApplication();
+                app.Message += OnMessageReceived;
+                app.Error += OnErrorMessageReceived;
+                if (!app.Connect())
+                    return app;
+                _femApplication = app;
                 Logger.Log("CAE: " + ApplicationName + " " + _femApplication.GetVersionString());
             }
             return _femApplication;
