@@ -74,5 +74,22 @@ namespace DALTEDOR.Tests.Adapter
             Assert.Equal(new[] { 2, 3 }, nodes.OrderBy(i => i));
             Assert.Empty(elements);
         }
+
+        [Fact]
+        public void CombinationCarriesOnlyTheSummedBodyAcceleration()
+        {
+            var app = CallerModel.OpenFile("AdapterTools", "element_results.txt");
+
+            // Gravity up and down cancel out, so the combination has no body acceleration.
+            var cancelled = 0;
+            Assert.True(app.PutLoadSetCombination("Cancelled", new[] { 1, 1 }, new[] { 1.0, -1.0 }, ref cancelled));
+            var body = app.GetFemLoadBodyDefinition(cancelled);
+            Assert.Equal("Cancelled", body.Title);
+            Assert.False(body.AccelerationOn);
+
+            var doubled = 0;
+            Assert.True(app.PutLoadSetCombination("Doubled", new[] { 1 }, new[] { 2.0 }, ref doubled));
+            Assert.Equal(new[] { 0, 0, -19620.0 }, app.GetFemLoadBodyDefinition(doubled).AccelerationValue);
+        }
     }
 }

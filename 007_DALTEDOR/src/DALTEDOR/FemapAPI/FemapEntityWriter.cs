@@ -1217,8 +1217,8 @@ namespace DALTEDOR.FemapAPI
                     // Already remembered texts are taken out of the before set, so AddAllExcept
                     // below finds them again. They are remembered again after the Clear and added
                     // to the group once more.
-                    setBefore.RemoveArray(_textIDs.Count, _textIDs);
-                    textSetAfter.AddArray(_textIDs.Count, _textIDs);
+                    setBefore.RemoveArray(_textIDs.Count, _textIDs.ToArray());
+                    textSetAfter.AddArray(_textIDs.Count, _textIDs.ToArray());
                     _textIDs.Clear();
                 }
 
@@ -2600,7 +2600,7 @@ namespace DALTEDOR.FemapAPI
                 var matl = _femap.feMatl;
                 matl.Get(id);
                 var yieldValue = matl[85];
-                matl[85] = 0.7 * yieldValue;
+                matl[85] = yieldStress;
                 return matl.Put(destinationId) == zReturnCode.FE_OK;
             }
             catch (Exception ex)
@@ -3483,6 +3483,7 @@ namespace DALTEDOR.FemapAPI
                     _femap.feLoadCombine(itemIDs[i], loadSetId, factors[i]);
                 }
 
+                loadSet.Get(loadSetId);
                 loadSet.title = loadSetTitle;
 
                 if (bodyLoadCSys > -1)
