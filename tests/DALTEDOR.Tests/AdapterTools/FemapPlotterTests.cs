@@ -40,6 +40,19 @@ namespace DALTEDOR.Tests.AdapterTools
         }
 
         [Fact]
+        public void CriteriaPlotsOfAModelWithoutResultsShareOneWorkingSet()
+        {
+            var app = CallerModel.OpenFile("Adapter", "two_supports.txt");
+            Assert.True(app.PlotElementCriteria("Checks", "Utilisation", new[] { 1 }, new[] { 0.5 }, new[] { 1 }, false).Result);
+            var first = CallerModel.ActiveView().OutputSet;
+            Assert.True(app.PlotElementCriteria("Checks", "Utilisation", new[] { 1 }, new[] { 0.7 }, new[] { 1 }, false).Result);
+
+            Assert.Equal(first, CallerModel.ActiveView().OutputSet);
+            // The working set is hidden from the caller's list of results.
+            Assert.Empty(app.GetOutputSets());
+        }
+
+        [Fact]
         public void BeamContourWritesBothEndsAndContoursEndA()
         {
             var app = CallerModel.OpenFile("Femap", "plate_and_beams.txt");

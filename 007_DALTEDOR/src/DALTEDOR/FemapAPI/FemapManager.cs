@@ -819,11 +819,12 @@ namespace DALTEDOR.FemapAPI
             }
             else
             {
-                return 0;
+                titles = new string[0];
+                ids = new int[0];
             }
 
-            // Output sets are found by exact title. When no output sets exist at all, this returns
-            // 0 and never creates the working set.
+            // Output sets are found by exact title. When no output sets exist at all, the working
+            // set is created below.
             if (titles == null)
                 return 0;
             for (int i = 0; i < titles.Length; i++)
