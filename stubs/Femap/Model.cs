@@ -140,6 +140,7 @@ namespace femap
         void set_Info_ActiveID(zDataType entityType, int id);
         int get_Info_Count(zDataType entityType);
         int get_Info_MinID(zDataType entityType);
+        int get_Info_MaxID(zDataType entityType);
         int get_Info_NextID(zDataType entityType);
         double get_Info_ModelSizeX(int index);
         double get_Info_ModelSizeY(int index);

@@ -387,6 +387,7 @@ namespace femap
         public void set_Info_ActiveID(zDataType entityType, int id) => M.ActiveIDs[entityType] = id;
         public int get_Info_Count(zDataType entityType) => Rules.AllIds(entityType).Count();
         public int get_Info_MinID(zDataType entityType) => Rules.AllIds(entityType).DefaultIfEmpty(0).Min();
+        public int get_Info_MaxID(zDataType entityType) => Rules.AllIds(entityType).DefaultIfEmpty(0).Max();
         public int get_Info_NextID(zDataType entityType) => Rules.AllIds(entityType).DefaultIfEmpty(0).Max() + 1;
         public double get_Info_ModelSizeX(int index) => ModelSize(index, 0);
         public double get_Info_ModelSizeY(int index) => ModelSize(index, 1);

@@ -92,7 +92,7 @@ namespace DALTEDOR.FemapAPI {
 
 		public int GetMaxEntityId(FemEntityType type)
 		{
-			return _femap.get_Info_ActiveID((femap.zDataType)Constants.Entity2ZDataType[(int)type]);
+			return _femap.get_Info_MaxID((femap.zDataType)Constants.Entity2ZDataType[(int)type]);
 		}
 
 		public int GetMinEntityId(FemEntityType type)
@@ -125,17 +125,17 @@ namespace DALTEDOR.FemapAPI {
 			        return true;
 		        }
 
-		        var maxElemId = _femap.get_Info_ActiveID(femap.zDataType.FT_ELEM);
-		        var maxNodeId = _femap.get_Info_ActiveID(femap.zDataType.FT_NODE);
-		        var maxMatId = _femap.get_Info_ActiveID(femap.zDataType.FT_MATL);
-		        var maxPropId = _femap.get_Info_ActiveID(femap.zDataType.FT_PROP);
+		        var maxElemId = _femap.get_Info_MaxID(femap.zDataType.FT_ELEM);
+		        var maxNodeId = _femap.get_Info_MaxID(femap.zDataType.FT_NODE);
+		        var maxMatId = _femap.get_Info_MaxID(femap.zDataType.FT_MATL);
+		        var maxPropId = _femap.get_Info_MaxID(femap.zDataType.FT_PROP);
 
 		        // For each kind the highest ID is divided by the entity count; all four ratios
 		        // must stay below 1.5 to count as compact.
-		        double maxElemRatio = maxElemId/numElems;
-		        double maxNodeRatio = maxNodeId/numNodes;
-		        double maxMatRatio = maxMatId/numMats;
-		        double maxPropRatio = maxPropId/numProps;
+		        double maxElemRatio = (double)maxElemId/numElems;
+		        double maxNodeRatio = (double)maxNodeId/numNodes;
+		        double maxMatRatio = (double)maxMatId/numMats;
+		        double maxPropRatio = (double)maxPropId/numProps;
 
 		        return (maxElemRatio < 1.5) && (maxNodeRatio < 1.5) &&
 		               (maxMatRatio < 1.5) && (maxPropRatio < 1.5);
