@@ -943,10 +943,9 @@ public bool GetRodElemForces(int outputSetId, ref int[] ids, ref double[][] valu
 {
     // GetLength(0) on this one-dimensional array is its length, which is 2 here.
     double[][] allValues = new double[(RodElementForceVectorsIds.GetLength(0))][];
-    // Returns true with values untouched when the axial force vector is missing, so a caller
-    // cannot tell this from a full read; failure of only the second vector returns false.
+    // Returns false with values untouched when either vector cannot be read.
     if (!GetResultsFromOutput(outputSetId, RodElementForceVectorsIds[0], out allValues[0], out ids, MeshType.Element))
-        return true;
+        return false;
 
     if (!GetResultsFromOutput(outputSetId, RodElementForceVectorsIds[1], out allValues[1], out ids, MeshType.Element))
         return false;
@@ -1173,12 +1172,12 @@ public bool IsEmptyPlot(int outputSetId, int vectorId, int[] ids, PlotLimit limi
         case PlotLimit.Outside:
             if (absolute)
             {
-                if (values.Any(t => Math.Abs(t) <= minimum && Math.Abs(t) >= maximum))
+                if (values.Any(t => Math.Abs(t) <= minimum || Math.Abs(t) >= maximum))
                     return false;
             }
             else
             {
-                if (values.Any(t => t <= minimum && t >= maximum))
+                if (values.Any(t => t <= minimum || t >= maximum))
                     return false;
             }
             break;

@@ -1,6 +1,7 @@
 using Common;
 using DALTEDOR.FemapAPI;
 using Jobs.Enums;
+using ModelInterface;
 using Xunit;
 
 namespace DALTEDOR.Tests.AdapterTools
@@ -53,6 +54,30 @@ namespace DALTEDOR.Tests.AdapterTools
             var quads = new[] { (int)femap.zTopologyType.FTO_QUAD4 };
             Assert.True(app.GetPlateStress(CategoryResultType.Stress, 1, ref ids, ref values, quads, StressReadingMethod.CornerResults));
             Assert.Equal(new[] { 41.0, 42.0 }, values[3, 0]);
+        }
+
+        [Fact]
+        public void OutsideLimitsKeepValuesBeyondEitherLimit()
+        {
+            var app = OpenResults();
+            var beams = new[] { 7, 8 };
+
+            // Beam EndB axial forces are 50 and 60.
+            Assert.False(app.IsEmptyPlot(1, 3023, beams, new LimitFilter(PlotLimit.Outside, 55, 58, false)));
+            Assert.True(app.IsEmptyPlot(1, 3023, beams, new LimitFilter(PlotLimit.Outside, 40, 70, false)));
+            Assert.False(app.IsEmptyPlot(1, 3023, beams, new LimitFilter(PlotLimit.Outside, 55, 58, true)));
+        }
+
+        [Fact]
+        public void RodForcesFailWhenTheAxialForceIsMissing()
+        {
+            var app = OpenResults();
+            int[] ids = null;
+            double[][] values = null;
+
+            // The model has no rod force vectors at all.
+            Assert.False(app.GetRodElemForces(1, ref ids, ref values));
+            Assert.Null(values);
         }
     }
 }

@@ -1070,7 +1070,7 @@ namespace DALTEDOR.FemapAPI
         {
             var tempValues = new double[Constants.RodLineElementForceVectorIds.GetLength(0)][];
             if (!GetResultsFromOutput(outputSetId, Constants.RodLineElementForceVectorIds[0], out tempValues[0], out ids))
-                return true;
+                return false;
             if (!GetResultsFromOutput(outputSetId, Constants.RodLineElementForceVectorIds[1], out tempValues[1], out ids))
                 return false;
             values = tempValues;
@@ -1368,15 +1368,14 @@ namespace DALTEDOR.FemapAPI
                 case PlotLimit.Outside:
                     if (absolute)
                     {
-                        // A value must be at or below the minimum and at or above the maximum.
-                        // This can only match when maximum is not above minimum: for example,
-                        // minimum 10 and maximum 5 accept 7 but not 12.
-                        if (values.Any(t => Math.Abs(t) <= minimum && Math.Abs(t) >= maximum))
+                        // A value qualifies at or below the minimum or at or above the maximum:
+                        // for example, minimum 5 and maximum 10 accept 3 and 12 but not 7.
+                        if (values.Any(t => Math.Abs(t) <= minimum || Math.Abs(t) >= maximum))
                             return false;
                     }
                     else
                     {
-                        if (values.Any(t => t <= minimum && t >= maximum)) return false;
+                        if (values.Any(t => t <= minimum || t >= maximum)) return false;
                     }
                     break;
             }
