@@ -266,7 +266,7 @@ namespace DALTEDOR.FEMInterface
 	            CrossSectionCentroidX = 0,
 	            CrossSectionCentroidY = 0,
 	            CrossSectionIyy = GetValue(s.Iy) * lengthMultiplier4,
-	            CrossSectionIxy = GetValue(s.Iz) * lengthMultiplier4,
+	            CrossSectionIxy = s.Type == "L" ? -Math.Sqrt(Math.Max(0, (GetValue(s.Ix) - GetValue(s.Iz)) * (GetValue(s.Iy) - GetValue(s.Iz)))) * lengthMultiplier4 : 0,
 	            CrossSectionIxx = GetValue(s.Ix) * lengthMultiplier4,
 	            CrossSectionWarpigConstant = GetValue(s.Cw) * lengthMultiplier6,
 	            CrossSectionTorsionalConstant = GetValue(s.J) * lengthMultiplier4
