@@ -213,7 +213,7 @@ namespace DALTEDOR.FEMInterface
 
             var OD = dimensions[0];
             var TR = dimensions[1];
-            var area = (Math.PI * OD * OD)/4 - (Math.PI * (OD - TR) * (OD - TR))/4;
+            var area = (Math.PI * OD * OD)/4 - (Math.PI * (OD - 2 * TR) * (OD - 2 * TR))/4;
             return area;
         }
         private double GetNastranCircularBarShapeArea()
@@ -307,7 +307,7 @@ namespace DALTEDOR.FEMInterface
 
             var OD = dimensions[0];
             var TR = dimensions[1];
-            var area = (Math.PI*OD*OD)/4 - (Math.PI * (OD - TR) *( OD - TR))/ 4;
+            var area = (Math.PI*OD*OD)/4 - (Math.PI * (OD - 2 * TR) *( OD - 2 * TR))/ 4;
             return area;
         }
         private double GetCircularBarShapeArea()
