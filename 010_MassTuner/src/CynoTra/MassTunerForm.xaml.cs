@@ -185,10 +185,10 @@ namespace CynoTra
                 var currentRow = MassDataGrid.Items[currentRowIndex] as MassTunerDataRowViewModel;
             
                 // Skip read-only rows
-                if (currentRow?.IsReadOnly == true)
+                while (currentRow?.IsReadOnly == true)
                 {
                     currentRowIndex++;
-                    if (currentRowIndex >= MassDataGrid.Items.Count) break;
+                    if (currentRowIndex >= MassDataGrid.Items.Count) { currentRow = null; break; }
                     currentRow = MassDataGrid.Items[currentRowIndex] as MassTunerDataRowViewModel;
                 }
 
