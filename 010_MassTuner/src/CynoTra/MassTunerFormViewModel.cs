@@ -230,13 +230,11 @@ namespace CynoTra
         {
             callBack.Begin("Reading Model");
 
-            var activeModelId = FemApplication.GetActivateModelId();
             try
             {
+                var activeModelId = FemApplication.GetActivateModelId();
                 ModelPath = FemApplication.GetActiveModelPath() ?? "";
                 IsInitialized = true;
-                // The model ID is kept so that Apply can detect when the user has switched models.
-                _activeModelId = activeModelId;
                 
                 _model = new FemModel("");
                 // If the read fails, the tool keeps the previous updater and grid.
@@ -246,6 +244,8 @@ namespace CynoTra
                 _updater.ReadData();
                 // FillMasses replaces the bound collections, so it must run on the UI thread.
                 _parentWindow.Dispatcher.Invoke(FillMasses);
+                // The model ID is kept so that Apply can detect when the user has switched models.
+                _activeModelId = activeModelId;
 
             }
             catch (Exception ex)
@@ -417,11 +417,11 @@ namespace CynoTra
         private double DistributeMass()
         {
             double mass = 0;
-            var numberOfMeterialsToDistribute = CheckNotZeroElements();
+            var numberOfMeterialsToDistribute = CheckNotZeroElements(Data.Where(x => !x.IsReadOnly).ToList());
 
             if (double.TryParse(MassToDistributeText, out var massToDistribute))
             {
-                // The count includes every material with non-zero mass. For example, 30 over 3
+                // The count includes every editable material with non-zero mass. For example, 30 over 3
                 // such materials adds 10 to each.
                 mass = massToDistribute / numberOfMeterialsToDistribute;
             }
