@@ -93,9 +93,10 @@ namespace MassTuner
             set
             {
                 double newMass;
-                // Uses the current culture, while the getter formats with InvariantCulture, so
-                // text shown here may not parse back the same way under a comma-decimal culture.
-                var success = double.TryParse(value, out newMass);
+                // Reads the InvariantCulture format the getter writes first, then falls back to
+                // the current culture for text typed in the local format.
+                var success = double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out newMass)
+                              || double.TryParse(value, out newMass);
                 if (!success) return;
                 // Zero, negative and NaN are all rejected here, so the text setters can never
                 // clear a value back to empty.
@@ -128,7 +129,8 @@ namespace MassTuner
             set
             {
                 double newDensity;
-                var success = double.TryParse(value, out newDensity);
+                var success = double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out newDensity)
+                              || double.TryParse(value, out newDensity);
                 if (!success) return;
                 if (!(newDensity > 0)) return;
                 NewDensity = newDensity;
