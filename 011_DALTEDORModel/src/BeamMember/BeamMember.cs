@@ -582,23 +582,23 @@ namespace DALTEDOR.Model.BeamMember
             int splitNodeId = 0;
             if (StartNodeId == secondMember.StartNodeId)
             {
-                StartNodeId = secondMember.EndNodeId;
                 splitNodeId = StartNodeId;
+                StartNodeId = secondMember.EndNodeId;
             }
             else if (StartNodeId == secondMember.EndNodeId)
             {
-                StartNodeId = secondMember.StartNodeId;
                 splitNodeId = StartNodeId;
+                StartNodeId = secondMember.StartNodeId;
             }
             else if (EndNodeId == secondMember.StartNodeId)
             {
-                EndNodeId = secondMember.EndNodeId;
                 splitNodeId = EndNodeId;
+                EndNodeId = secondMember.EndNodeId;
             }
             else if (EndNodeId == secondMember.EndNodeId)
             {
-                EndNodeId = secondMember.StartNodeId;
                 splitNodeId = EndNodeId;
+                EndNodeId = secondMember.StartNodeId;
             }
             // If no ends matched, a break point is still added with node id 0.
             BreakPoints.Add(new BreakPoint(splitNodeId, true));

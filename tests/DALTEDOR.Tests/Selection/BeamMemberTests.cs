@@ -112,6 +112,9 @@ namespace DALTEDOR.Tests.Selection
             Assert.True(finder.JoinMembers(edge, column));
             Assert.Equal(new[] { 7, 8, 9 }, MemberWith(finder, 7).ElementsIds.OrderBy(id => id).ToArray());
             Assert.Equal(2000, MemberWith(finder, 7).GetValue(tools.Model, BeamMemberValueType.Lenght), 6);
+            // The joined member is split where the two met, at node 1, not at the column's far end 13.
+            Assert.True(MemberWith(finder, 7).IsSplitOnBreakPoint(1));
+            Assert.False(MemberWith(finder, 7).IsBreakPointExist(13));
 
             finder.RemoveMembers(new[] { column.Id });
             Assert.Null(finder.BeamMembers.GetById(column.Id));
