@@ -620,6 +620,7 @@ namespace DALTEDOR.Model.BeamMember
         {
             LengthY.Edit(source.LengthY);
             LengthZ.Edit(source.LengthZ);
+            LengthTorsional.Edit(source.LengthTorsional);
         }
 
         /// <summary>
@@ -1195,9 +1196,9 @@ namespace DALTEDOR.Model.BeamMember
                 if (oldFinders.Length != 0 && oldFinders[0] != null)
                     LengthY.Import(oldFinders[0]);
                 if (oldFinders.Length > 1 && oldFinders[1] != null)
-                    LengthY.Import(oldFinders[1]);
+                    LengthZ.Import(oldFinders[1]);
                 if (oldFinders.Length > 2 && oldFinders[2] != null)
-                    LengthY.Import(oldFinders[2]);
+                    LengthTorsional.Import(oldFinders[2]);
             }
 
             // Break points are recalculated for split members after import, so they match the
