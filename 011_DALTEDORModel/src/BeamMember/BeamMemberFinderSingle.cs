@@ -456,9 +456,8 @@ namespace DALTEDOR.Model.BeamMember
                     }
                 }
                 
-                // Files at update 68 or later return the stored ModifyKfactorForFixedMembers flag
-                // rather than a success value, so a stored false makes this method return false.
-                return ModifyKfactorForFixedMembers;
+                // Files at update 68 or later report success once all trailing fields are read.
+                return true;
             }
 
             return true;
@@ -1260,6 +1259,7 @@ namespace DALTEDOR.Model.BeamMember
             }
             catch (Exception)
             {
+                _resultValues = null;
                 return false;
             }
 
