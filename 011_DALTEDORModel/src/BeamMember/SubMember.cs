@@ -615,13 +615,14 @@ namespace DALTEDOR.Model.BeamMember
             if (ElementsIds.Count == 0)
                 return 0;
             var firstElem = model.Mesh.Elements.GetById(ElementsIds[0]);
+            if (firstElem == null) return 0;
             int firstPropertyId = firstElem.Property.Id;
             // All elements must share the first element's property, because a single section is
             // used for the whole member.
             for (int i = 1; i <= ElementsIds.Count - 1; i++)
             {
                 var elem = model.Mesh.Elements.GetById(ElementsIds[i]);
-                if (firstPropertyId != elem.Property.Id) return 0;
+                if (elem == null || firstPropertyId != elem.Property.Id) return 0;
             }
             var property = model.Properties.GetById(firstPropertyId) as IShapedProperty;
             if (property?.ShapeA == null) return 0;

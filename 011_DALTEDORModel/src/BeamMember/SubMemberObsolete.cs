@@ -200,13 +200,14 @@ namespace DALTEDOR.Model.BeamMember
             // An empty member has no section to take, so slenderness is 0.
             if (ElementsIds.Count == 0) return 0;
             var element = model.Elements.GetById(ElementsIds[0]);
+            if (element == null) return 0;
             int propertyId = element.Property.Id;
             for (int i = 1; i <= ElementsIds.Count - 1; i++)
             {
                 element = model.Elements.GetById(ElementsIds[i]);
                 // Mixed section properties along the member give no single radius of gyration, so
                 // slenderness is reported as 0.
-                if (propertyId != element.Property.Id) return 0;
+                if (element == null || propertyId != element.Property.Id) return 0;
             }
             var property = model.Properties.GetById(propertyId) as ModelInterface.Property.IShapedProperty;
             if (property?.ShapeA == null) return 0;
