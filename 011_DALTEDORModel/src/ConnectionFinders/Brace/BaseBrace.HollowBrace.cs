@@ -73,7 +73,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Brace
         }
         public override object Clone()
         {
-            var clone = (HollowBrace)Activator.CreateInstance(typeof(HollowBrace));
+            var clone = (HollowBrace)Activator.CreateInstance(GetType(), true);
             clone.OwnerConnection = OwnerConnection;
             clone.BraceAngle = BraceAngle;
             clone.Element = Element;
