@@ -191,7 +191,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Brace
 
         public virtual object Clone()
         {
-            var clone = (BaseBrace)Activator.CreateInstance(typeof(BaseBrace));
+            var clone = (BaseBrace)Activator.CreateInstance(GetType(), true);
             clone.Element = Element;
             clone.ElementId = ElementId;
             clone.TransformedForceToCheck = TransformedForceToCheck;
