@@ -229,6 +229,8 @@ namespace DALTEDOR.Model.ConnectionFinders.Chord
             chord.IsCustomParameters = IsCustomParameters;
             chord.CustomFy = CustomFy;
             chord.IsCan = IsCan;
+            chord.CanStartNodeId = CanStartNodeId;
+            chord.CanEndNodeId = CanEndNodeId;
 
             return chord;
         }
