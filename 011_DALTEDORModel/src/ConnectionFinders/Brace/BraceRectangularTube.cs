@@ -37,7 +37,10 @@ namespace DALTEDOR.Model.ConnectionFinders.Brace
             // Thickness is only taken when the shape really is a rectangular tube; otherwise it
             // stays 0, as do height and width when there is no element or property.
             if (shap?.ShapeA?.DaltedorSectionType == DaltedorShapeType.RectangularTube)
-                Thickness = ((FemShapeRectangularTubeBase)shap.ShapeA).ThicknessLeft;
+            {
+                var tube = (FemShapeRectangularTubeBase)shap.ShapeA;
+                Thickness = Math.Min(Math.Min(tube.ThicknessLeft, tube.ThicknessRight), Math.Min(tube.ThicknessTop, tube.ThicknessBottom));
+            }
         }
 
         public override double GetHeight()

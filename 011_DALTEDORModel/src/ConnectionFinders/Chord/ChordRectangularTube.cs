@@ -64,8 +64,9 @@ public class ChordRectangularTube : BaseChord, IChordRectangularTube, ISize
             if (!(prop?.ShapeA is FemShapeRectangularTubeBase shape))
                 continue;
 
-            // Only the left wall thickness is read; other walls are not considered.
-            var t = Math.Round(shape.ThicknessLeft, 6);
+            // The thinnest of the four walls is used.
+            var t = Math.Round(Math.Min(Math.Min(shape.ThicknessLeft, shape.ThicknessRight),
+                Math.Min(shape.ThicknessTop, shape.ThicknessBottom)), 6);
             ts.Add(t);
             hs.Add(Math.Round(prop.Height, 6));
             ws.Add(Math.Round(prop.Width, 6));
