@@ -69,5 +69,19 @@ namespace DALTEDOR.Tests.Welds
             Assert.Equal(new[] { 1, 2 }, back.GetChord().Elements.Select(e => e.Id).OrderBy(e => e));
             Assert.Equal(connection.GetBraces().Select(b => b.ElementId + "@" + b.BraceAngle), back.GetBraces().Select(b => b.ElementId + "@" + b.BraceAngle));
         }
+
+        [Fact]
+        public void TubularKJointEndsItsChordAtABoxBeam()
+        {
+            var tools = CallerModel.Open("Welds", "ktube_box_end.txt");
+
+            // The box beam past node 3 is no tube, so the chord search stops there and finishes.
+            tools.ConnectionFinder.FindConnections();
+
+            var connection = (BaseConnection)Assert.Single(tools.ConnectionFinder.Connections);
+            Assert.IsType<CircularConnection>(connection);
+            Assert.Equal(new[] { 1, 2 }, connection.GetChord().Elements.Select(e => e.Id).OrderBy(e => e));
+            Assert.Equal(new[] { 4, 5 }, connection.GetBraces().Select(b => b.ElementId).OrderBy(e => e));
+        }
     }
 }

@@ -655,6 +655,10 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                                 }
                             }
                         }
+                        else
+                        {
+                            foundStartNode = true;
+                        }
                     }
                     else
                     {
@@ -687,11 +691,10 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                             {
                                 double x = Math.Abs(Chord.Radius / Math.Tan(alphaSide));
                                 // A brace footprint that reaches past this node ends the method
-                                // here, leaving foundStartNode as passed in. Then the loop in
-                                // AddExtraElementsToChord tries again.
+                                // here and finishes this side.
                                 if (distance[i] < x)
                                 {
-                                    return foundStartNode;
+                                    return true;
                                 }
                                 else
                                 {
@@ -821,6 +824,10 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                                     foundEndNode = true;
                                 }
                             }
+                        }
+                        else
+                        {
+                            foundEndNode = true;
                         }
                     }
                     else
@@ -1237,8 +1244,8 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                             }
                             else
                             {
-                                l1 = Math.Acos((braceOverlapped.Diameter - x) / braceOverlapped.Radius) * braceOverlapped.Diameter;
-                                if (Math.Abs((braceOverlapped.Diameter - x) / braceOverlapped.Radius) >= 1)
+                                l1 = Math.Acos((x - braceOverlapped.Radius) / braceOverlapped.Radius) * braceOverlapped.Diameter;
+                                if (Math.Abs((x - braceOverlapped.Radius) / braceOverlapped.Radius) >= 1)
                                     l1 = Math.PI * braceOverlapped.Diameter;
                             }
 
@@ -1394,10 +1401,11 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
             base.Edit(sourceEntity);
             CircularConnection connection = (CircularConnection)sourceEntity;
             // Copies are made so the two connections share no lists.
+            List<int> sourceElementIds = new List<int>(connection._elementIds);
             _elementIds.Clear();
-            for (int count = 0; count < connection._elementIds.Count; count++)
+            for (int count = 0; count < sourceElementIds.Count; count++)
             {
-                _elementIds.Add(connection._elementIds[count]);
+                _elementIds.Add(sourceElementIds[count]);
             }
             HashSet<int> sourceJointNodesIds = new HashSet<int>(connection._jointNodesIds);
             _jointNodesIds.Clear();
