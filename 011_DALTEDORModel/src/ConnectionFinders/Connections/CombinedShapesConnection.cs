@@ -72,7 +72,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
             _jointNodesIds.Clear();
             _jointNodesIds = new HashSet<int>(s.JointNodes);
 
-            Chord = (BaseChord)s.Chord.Clone();
+            Chord = (BaseChord)s.Chord?.Clone();
 
             UpperBraces.Clear();
             for (int i = 0; i <= s.UpperBraces.Count - 1; i++)
@@ -150,14 +150,11 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                 double b = (isIBeamFlip ? prop?.Height : prop?.Width) ?? 0;
                 double whb = (isIBeamFlip ? prop?.Width : prop?.Height) ?? 0;
 
-                // The running maxima depend on element order: once a height tie has set
-                // isHeightMax, a later wider element updates maxb but skips being added to
-                // allElements and leaves isHeightMax true.
+                // The running maxima depend on element order: a later wider element updates
+                // maxb and clears isHeightMax, which a later equal-width, taller element can set.
                 if (b > maxb)
                 {
                     maxb = b;
-                    if (isHeightMax)
-                        continue;
                     isHeightMax = false;
                 }
                 else if (b.IsEqual(maxb, 1e-10))
