@@ -69,14 +69,11 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                 FemShapeCircularTubeBase chordShape = element?.Property?.ShapeA as FemShapeCircularTubeBase;
                 if (chordShape != null)
                 {
-                    // A larger radius resets the tie flag, but thickness rises only when it beats
-                    // the running maximum. It is not reset to this tube's thickness, so it can
-                    // still hold a value from a smaller-radius tube.
+                    // A larger radius resets the tie flag and takes this tube's thickness.
                     if (chordShape.Radius > maximumRadius)
                     {
                         maximumRadius = chordShape.Radius;
-                        if (chordShape.Thickness > thickness)
-                            thickness = chordShape.Thickness;
+                        thickness = chordShape.Thickness;
                         takeInreasingThickness = false;
                     }
                     else if (chordShape.Radius.IsEqual(maximumRadius))
@@ -89,6 +86,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                             // candidate.
                             takeInreasingThickness = true;
                         }
+                        else if (chordShape.Thickness < thickness) takeInreasingThickness = true;
                     }
                     // Every circular tube is kept, including braces. GetChordsAndBraces needs the
                     // full set to classify them by angle.

@@ -128,7 +128,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
             UpperBraces.Clear();
             LowerBraces.Clear();
             // Finds the largest tube radius. Among tubes of that radius it tracks the greatest
-            // thickness, and thinnestMax is set only when a later tube of equal radius is thicker.
+            // thickness, and thinnestMax is set when tubes of equal radius differ in thickness.
             double maximumThickness = double.MinValue;
             double maximumRadius = double.MinValue;
 
@@ -149,10 +149,8 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                 if (radius > maximumRadius)
                 {
                     maximumRadius = radius;
-                    // When the radius grows, the thickness kept is the largest seen so far, not
-                    // the thickness of this tube, so a thicker but smaller tube seen earlier can
-                    // set it.
-                    if (shape.Thickness > maximumThickness) maximumThickness = shape.Thickness;
+                    // When the radius grows, the thickness kept is the thickness of this tube.
+                    maximumThickness = shape.Thickness;
                     thinnestMax = false;
                 }
                 else if (radius.IsEqual(maximumRadius))
@@ -163,6 +161,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                         maximumThickness = thickness;
                         thinnestMax = true;
                     }
+                    else if (thickness < maximumThickness) thinnestMax = true;
                 }
                 elements.Add(element);
             }
@@ -557,9 +556,8 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
 
             for (int i = intersectionOftheEndNodeElements.Count - 1; i >= 0; i -= 1)
             {
-                // After RemoveAt, index i points at the next element. If i was the last index, the
-                // line below goes out of range.
-                if (intersectionOftheEndNodeElements[i].Property == null) intersectionOftheEndNodeElements.RemoveAt(i);
+                // An element without a property is removed and the loop moves on.
+                if (intersectionOftheEndNodeElements[i].Property == null) { intersectionOftheEndNodeElements.RemoveAt(i); continue; }
                 if (intersectionOftheEndNodeElements[i].Property.Type != FemPropertyType.Beam &
                         intersectionOftheEndNodeElements[i].Property.Type != FemPropertyType.Bar)
                 {
@@ -739,7 +737,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
 
             for (int i = intersectionOfStartNodeElements.Count - 1; i >= 0; i -= 1)
             {
-                if (intersectionOfStartNodeElements[i].Property == null) intersectionOfStartNodeElements.RemoveAt(i);
+                if (intersectionOfStartNodeElements[i].Property == null) { intersectionOfStartNodeElements.RemoveAt(i); continue; }
                 if (intersectionOfStartNodeElements[i].Property.Type != FemPropertyType.Beam &
                         intersectionOfStartNodeElements[i].Property.Type != FemPropertyType.Bar)
                 {
