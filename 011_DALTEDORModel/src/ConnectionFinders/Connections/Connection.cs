@@ -301,8 +301,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
         /// </summary>
         protected double[] GetPlaneNormal(IModel model, IShapeElement firstBrace)
         {
-            var startChordNode = model.Nodes.GetById(Chord.ChordStartNodeId);
-            var endChordNode = model.Nodes.GetById(Chord.ChordEndNodeId);
+            var startChordNode = GapsCalculator.InitializeChordStartEndNode(model, Chord, out var endChordNode);
             INode startBraceNode;
             double[] startBraceNodeOffset;
             bool startIsFree = false;

@@ -49,8 +49,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
         /// </summary>
         private static double[] GetPlaneNormal(IModel model, IBrace firstBrace, IChord chord, HashSet<int> jointNodes)
         {
-            INode startChordNode = model.Nodes.GetById(chord.ChordStartNodeId);
-            INode endChordNode = model.Nodes.GetById(chord.ChordEndNodeId);
+            INode startChordNode = InitializeChordStartEndNode(model, chord, out INode endChordNode);
             INode braceStartNode;
             double[] braceStartNodeOffset;
             bool revert = false;
@@ -442,7 +441,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
         /// <summary>
         /// Initializes chord start and end nodes.
         /// </summary>
-        private static INode InitializeChordStartEndNode(IModel model, IChord chord, out INode endChordNode)
+        internal static INode InitializeChordStartEndNode(IModel model, IChord chord, out INode endChordNode)
         {
             INode startChordNode = model.Nodes.GetById(chord.ChordStartNodeId);
             endChordNode = model.Nodes.GetById(chord.ChordEndNodeId);
