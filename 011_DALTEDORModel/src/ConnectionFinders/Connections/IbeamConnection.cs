@@ -146,9 +146,10 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
         {
           maxOB = OB;
           findByOB = false;
-          // Reached when a new maximum OB arrives after a height tie-break. The element is then
-          // skipped and never added to chordElements.
-          if (findByWidth == true) continue;
+          // A new maximum OB starts a fresh tie-break, so the height and web thickness maxima are
+          // reset and the element is still added to chordElements.
+          maxHeight = double.MinValue;
+          maxWidth = double.MinValue;
           findByWidth = false;
         }
         else if (OB.IsEqual(maxOB))
