@@ -71,6 +71,20 @@ namespace DALTEDOR.Tests.Welds
         }
 
         [Fact]
+        public void RhsKJointTakesTheTallestMembersAsChord()
+        {
+            var tools = CallerModel.Open("Welds", "krhs.txt");
+
+            tools.ConnectionFinder.FindConnections();
+
+            // The braces tie on height and come first; both chord elements are still the chord.
+            var connection = (BaseConnection)Assert.Single(tools.ConnectionFinder.Connections);
+            Assert.IsType<RectangularBoxConnection>(connection);
+            Assert.Equal(new[] { 3, 4 }, connection.GetChord().Elements.Select(e => e.Id).OrderBy(e => e));
+            Assert.Equal(new[] { 1, 2 }, connection.GetBraces().Select(b => b.ElementId).OrderBy(e => e));
+        }
+
+        [Fact]
         public void TubularKJointEndsItsChordAtABoxBeam()
         {
             var tools = CallerModel.Open("Welds", "ktube_box_end.txt");

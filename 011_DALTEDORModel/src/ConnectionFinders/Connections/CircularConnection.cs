@@ -1408,7 +1408,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
             HashSet<int> sourceJointNodesIds = new HashSet<int>(connection._jointNodesIds);
             _jointNodesIds.Clear();
             _jointNodesIds = sourceJointNodesIds;
-            Chord = (ChordCircularTube)connection.Chord.Clone();
+            Chord = (ChordCircularTube)connection.Chord?.Clone();
             UpperBraces.Clear();
             for (int count = 0; count < connection.UpperBraces.Count; count++)
             {

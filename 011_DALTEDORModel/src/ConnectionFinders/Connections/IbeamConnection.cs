@@ -68,8 +68,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
         }
         _jointNodesIds.Clear();
         _jointNodesIds = new HashSet<int>(sourceConn.JointNodes);
-        // Throws if the source has no chord, because Clone is called on it without a null check.
-        Chord = (SChord)sourceConn.Chord.Clone();
+        Chord = (SChord)sourceConn.Chord?.Clone();
         UpperBraces.Clear();
         for (int i = 0; i <= sourceConn.UpperBraces.Count - 1; i++)
         {

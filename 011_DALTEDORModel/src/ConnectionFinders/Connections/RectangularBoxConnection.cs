@@ -81,7 +81,7 @@ public class RectangularBoxConnection : HollowConnection<BraceRectangularTube, C
         _jointNodesIds.Clear();
         _jointNodesIds = new HashSet<int>(connection.JointNodes);
 
-        Chord = (ChordRectangularTube)connection.Chord.Clone();
+        Chord = (ChordRectangularTube)connection.Chord?.Clone();
 
         UpperBraces.Clear();
         for (int i = 0; i < connection.UpperBraces.Count; i++)
@@ -163,15 +163,13 @@ public class RectangularBoxConnection : HollowConnection<BraceRectangularTube, C
                 firstWallWidth = currentWallHeight;
                 if (currentWallWidth > firstwallHeight)
                     firstwallHeight = currentWallWidth;
-                if (IsMaximumParametersConditionMet)
-                    continue;
                 IsMaximumParametersConditionMet = false;
             }
             else
             {
                 // A tie on height with a larger width sets IsMaximumParametersConditionMet. The
                 // chord filter below then also requires the width to match. A later, strictly
-                // taller element raises the height but does not clear the flag.
+                // taller element raises the height and clears the flag.
                 if (currentWallHeight.IsEqual(firstWallWidth, 1e-10))
                 {
                     if (currentWallWidth > firstwallHeight)
@@ -807,7 +805,7 @@ public class RectangularBoxConnection : HollowConnection<BraceRectangularTube, C
                             IsOutOfPlaneOverlap = true;
                         }
 
-                        brace.Q = gap;
+                        brace.Q = Math.Abs(gap);
                         if (brace.BraceAngle > 90)
                         {
                             // Ov is the overlap as a percentage of the projected brace height. For
@@ -821,9 +819,10 @@ public class RectangularBoxConnection : HollowConnection<BraceRectangularTube, C
                         }
 
 
-                        // Q and Ov are then rewritten by CalculateOverlappingParameters on
-                        // braces[m], which may differ from the brace chosen above.
-                        CalculateOverlappingParameters(braces, m, gap);
+                        // When the chosen brace is braces[m], Q and Ov are then rewritten by
+                        // CalculateOverlappingParameters.
+                        if (brace == braces[m])
+                            CalculateOverlappingParameters(braces, m, gap);
 
 
                     }
