@@ -112,6 +112,7 @@ namespace DALTEDOR.Controls
             // may read from it later.
             Stream mystream = new MemoryStream();
             SaveImage(mystream, ImageFormat.Bmp);
+            mystream.Position = 0;
             Image imgClip = Image.FromStream(mystream);
             Clipboard.SetImage(imgClip);
         }
