@@ -258,9 +258,9 @@ namespace DALTEDOR.Model.Entity
                 .ToArray();
             {
                 // Only the first (max value + 1) colours are used, reversed, so the count passed
-                // matches the highest colour id. values.Max() throws if every value is 0 or the
-                // list is empty.
-                int firstParam = Math.Max(values.Max() + 1, 0);
+                // matches the highest colour id. If every value is 0 or the list is empty, only
+                // the first colour is used.
+                int firstParam = Math.Max(values.DefaultIfEmpty(0).Max() + 1, 0);
                 colors = LocalColors.Take(firstParam).Reverse().ToArray();
             }
 
@@ -345,7 +345,7 @@ namespace DALTEDOR.Model.Entity
                 .Except(new[] { 0 })
                 .ToArray();
             {
-                int firstParam = Math.Max(values.Max() + 1, 0);
+                int firstParam = Math.Max(values.DefaultIfEmpty(0).Max() + 1, 0);
                 colors = LocalColors.Take(firstParam).Reverse().ToArray();
             }
 
