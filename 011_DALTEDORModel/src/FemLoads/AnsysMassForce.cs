@@ -102,7 +102,7 @@ namespace DALTEDOR.Model.FemLoads
                 {
                     // Each step's magnitude is scaled by Gravity. For example, a magnitude of 2
                     // with gravity 9.81 sends 19.62.
-                    values.Value[i] = Magnitude.Length > i ? Magnitude[i] * Gravity : 0;
+                    values.Value[i] = Magnitude?.Length > i ? Magnitude[i] * Gravity : 0;
                 }
                 values.Coord= Coordinate;
                 values.Direction= VectorDirection;
