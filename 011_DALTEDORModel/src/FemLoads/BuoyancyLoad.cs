@@ -121,7 +121,7 @@ namespace DALTEDOR.Model.FemLoads
             double convertLength = unitSystem.GetLengthConvertionCoefficientFrom(UnitLengthType.Meter);
             double convertTime = unitSystem.GetTimeConvertionCoefficientFrom(UnitTimeType.Second);
             double convertDensity = convertWeight / Math.Pow(convertLength, 3);
-            double convertGravity = convertLength / Math.Pow(convertTime, 3);
+            double convertGravity = convertLength / Math.Pow(convertTime, 2);
             Density = ApplicationLevel.ApplicationSession.GetInstance().Density * convertDensity;
             PredefinedMass = 0;
             Profile = new BuoyancyProfile(1, "test")
@@ -548,7 +548,7 @@ namespace DALTEDOR.Model.FemLoads
                     
                     FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), gravityCenter, out summedForces);
                     summedForces = summedForces.Round(3);
-                    var tempCrit = summedForces[(int)Profile.Vertical + 6];
+                    var tempCrit = summedForces[(int)Profile.Vertical + 9];
 
                     // A negative vertical sum means the pressures act on the wrong faces. When
                     // sides are recognised automatically, every side is flipped and the load is
@@ -1930,8 +1930,7 @@ namespace DALTEDOR.Model.FemLoads
             {
                 return false;
             }
-            // This returns false even when reading succeeds.
-            return false;
+            return true;
         }
 
         private bool Loadv38(BinaryReader binaryReader, IModel model)

@@ -99,9 +99,9 @@ namespace DALTEDOR.Model.FemLoads
             double massToSIFactor = weightConvertionCoefficientFrom /
                                     Math.Pow(lengthConvertionCoefficientFrom, 3);
             // Scales the session gravity by the length coefficient over the time coefficient
-            // cubed.
+            // squared.
             double forceToSIFactor = lengthConvertionCoefficientFrom /
-                                     Math.Pow(timeConvertionCoefficientFrom, 3);
+                                     Math.Pow(timeConvertionCoefficientFrom, 2);
 
             Density = ApplicationSession.GetInstance().Density * massToSIFactor;
             Mass = 0;
