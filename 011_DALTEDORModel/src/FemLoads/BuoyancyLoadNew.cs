@@ -613,8 +613,8 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
             double lastPitch = 100, lastRoll = 100, pitchShift, rollShift;
             do
             {
-                var rollChange = 100.0;
-                var pitchChange = 100.0;
+                var rollChange = double.MaxValue;
+                var pitchChange = double.MaxValue;
 
                 // The inner Newton loop runs until neither angle changes by more than 1 /
                 // Convergence degrees.
@@ -775,10 +775,20 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
                     // its vectors.
                     if (wasmodified)
                     {
-                        _changedWaterline = GetWaterLineWithoutPitchAndRoll(waterlineLevel, originalmassInUnits, rho, total_cg0, loadedData.Force, out var _, progress);
+                        var currentPitch = Pitch;
+                        var currentRoll = Roll;
+                        Pitch = 0;
+                        Roll = 0;
+                        _changedWaterline = GetWaterLineWithoutPitchAndRoll(WaterLineCalculationType == WaterLineCalculationType.UsePredefinedWaterline ? WaterLine * FactorLength[(int)Profile.ModelUnit] : 0, originalmassInUnits, rho, total_cg0, loadedData.Force, out var _, progress);
+                        Pitch = currentPitch;
+                        Roll = currentRoll;
                         if (_changedWaterline.HasValue)
                         {
                             waterlineLevel = _changedWaterline.Value;
+                            if (!Profile.PitchAngle.IsZero(1e-10) | !Profile.RollAngle.IsZero(1e-10))
+                            {
+                                waterlineLevel = UpdateLevel(waterlineLevel);
+                            }
                         }
                     }
                     SharedResources.Message.Msg.DefaultMessage("-----------------------End Block------------------", false);
@@ -1101,7 +1111,7 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
         {
             var newNodalForce = (NodalForceLoad)((EntityId)nodalForce).Clone();
 
-            newNodalForce.Force = RotateVector(RotateVector(newNodalForce.Force, (Axis)pitchAxis, Pitch * 180 / Math.PI), (Axis)rollAxis, Roll * 180 / Math.PI);
+            newNodalForce.Force = RotateVector(RotateVector(newNodalForce.Force, (Axis)pitchAxis, Pitch), (Axis)rollAxis, Roll);
             return newNodalForce;
         }
         else return null;
@@ -1621,8 +1631,11 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
         for (var i = 0; i < 3; i++)
         {
             // Dividing by the total vertical force gives the centre. A load with no vertical
-            // component produces an infinite or NaN centre.
-            summedtCog[i] = summedtCog[i] / summForce[(int)Profile.Vertical];
+            // component keeps a zero centre.
+            if (summForce[(int)Profile.Vertical] != 0)
+            {
+                summedtCog[i] = summedtCog[i] / summForce[(int)Profile.Vertical];
+            }
         }
 
 
@@ -1656,7 +1669,10 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
         // центр приложения: суммарный момент, деленный на вертикальную составляющую силы
         for (var i = 0; i < 3; i++)
         {
-            summedtCog[i] = summedtCog[i] / summForce[(int)Profile.Vertical];
+            if (summForce[(int)Profile.Vertical] != 0)
+            {
+                summedtCog[i] = summedtCog[i] / summForce[(int)Profile.Vertical];
+            }
         }
 
 
@@ -1707,7 +1723,10 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
         // центр приложения: суммарный момент, деленный на вертикальную составляющую силы
         for (var i = 0; i < 3; i++)
         {
-            summedtCog[i] = summedtCog[i] / summForce[(int)Profile.Vertical];
+            if (summForce[(int)Profile.Vertical] != 0)
+            {
+                summedtCog[i] = summedtCog[i] / summForce[(int)Profile.Vertical];
+            }
         }
 
         return new CoGAndForce(summedtCog, summForce);
