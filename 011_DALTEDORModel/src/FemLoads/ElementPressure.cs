@@ -40,7 +40,7 @@ namespace DALTEDOR.Model.FemLoads
             {
                 clone.Cog[indexI] = Cog[indexI];
 
-                clone.StartCog[indexI] = Cog[indexI];
+                clone.StartCog[indexI] = StartCog[indexI];
 
                 clone.Side = Side;
             }
