@@ -175,12 +175,14 @@ namespace DALTEDOR.Model.FemLoads
         }
 
         /// <summary>
-        /// Forces is replaced, but NodeIDs and CSystems on this object keep their old values, while
-        /// the arguments go to the pre-processor.
+        /// Forces, NodeIDs and CSystems on this object are replaced, and the arguments go to the
+        /// pre-processor.
         /// </summary>
         public void UpdateLoad(List<int> nodeIDs, List<List<double[]>> forces, List<int> csystems)
         {
             Forces = forces;
+            NodeIDs = nodeIDs;
+            CSystems = csystems;
             var handler = Context.Get().FemApp<FemapApplication>();
             
             handler.DeleteFemLoad(Id);
@@ -191,6 +193,8 @@ namespace DALTEDOR.Model.FemLoads
         public void UpdateDisplacementLoad(List<int> nodeIDs, List<List<double[]>> forces, List<int> csystems)
         {
             Forces = forces;
+            NodeIDs = nodeIDs;
+            CSystems = csystems;
             var handler = Context.Get().FemApp<FemapApplication>();
 
             handler.DeleteFemLoad(Id);
