@@ -491,7 +491,7 @@ namespace DALTEDOR.Model.FemLoads
 
                     FemapApp.GetAllSummedForces(_elementUnderPressure.ToArray(), summaryBallastCog, out forceResultants);
 
-                    double zForce = forceResultants[(int)Profile.Vertical + 6];
+                    double zForce = forceResultants[(int)Profile.Vertical + 9];
                     int sumLoop = 0;
                     // A positive vertical resultant means the pressure pushes the wrong way. With
                     // automatic sides, every face is flipped and the load is rewritten. Without
@@ -1254,8 +1254,8 @@ namespace DALTEDOR.Model.FemLoads
         private double[] GetWaveParameters()
         {
             var wave = new double[4];
-            // Height is divided and length multiplied by the length factor. Angles go to radians.
-            wave[0] = Profile.WaveHeight / FactorLength[(int)Profile.ModelUnit];
+            // Height and length are multiplied by the length factor. Angles go to radians.
+            wave[0] = Profile.WaveHeight * FactorLength[(int)Profile.ModelUnit];
             wave[1] = Profile.WaveLength * FactorLength[(int)Profile.ModelUnit];
             wave[2] = Profile.WaveAngle * Math.PI / 180;
             wave[3] = Profile.WavePhase * Math.PI / 180;
