@@ -139,7 +139,7 @@ namespace DALTEDOR.Model.FemLoads
 
         private double ShallowWaterDepthVelosityU(double x, double y, double z, double time)
         {
-            return _omega * _h / (_g * _d) * Math.Sin(WavePhase(x, y, time));
+            return _omega * _h / (_k * _d) * Math.Sin(WavePhase(x, y, time));
         }
 
         private double ShallowWaterDepthVelosityW(double x, double y, double z, double time)
@@ -155,9 +155,9 @@ namespace DALTEDOR.Model.FemLoads
 
         private double ShallowWaterDepthAccelerationW(double x, double y, double z, double time)
         {
-            // Sin is odd, so sin(-phase) equals -sin(phase) and the sign combines with the leading
-            // minus.
-            return -_omega * _omega * _h * (1 + z / _d) * Math.Sin(-WavePhase(x, y, time));
+            // The leading minus comes from differentiating the cosine of the vertical velocity in
+            // time.
+            return -_omega * _omega * _h * (1 + z / _d) * Math.Sin(WavePhase(x, y, time));
         }
 
         private double ShallowWaterDepthHydrodynamicPressure(double x, double y, double z, double time, double ro)
@@ -204,7 +204,7 @@ namespace DALTEDOR.Model.FemLoads
 
         private double FiniteWaterDepthAccelerationW(double x, double y, double z, double time)
         {
-            double w1 = -_h * _omega * _omega * Math.Sin(-WavePhase(x, y, time));
+            double w1 = -_h * _omega * _omega * Math.Sin(WavePhase(x, y, time));
             double w2 = Math.Sinh(_k * (z + _d)) / Math.Sinh(_k * _d);
 
             return w1 * w2;
@@ -221,8 +221,8 @@ namespace DALTEDOR.Model.FemLoads
 
         private double DeepWaterWaves(double x, double y, double z, double time)
         {
-            // The exponent here is -k·z, while the velocity and acceleration methods use +k·z.
-            return _g * _h / _omega * Math.Exp(-_k * z) * Math.Cos(WavePhase(x, y, time));
+            // The exponent here is +k·z, as in the velocity and acceleration methods.
+            return _g * _h / _omega * Math.Exp(_k * z) * Math.Cos(WavePhase(x, y, time));
         }
 
         private double DeepWaterWavesVelosityU(double x, double y, double z, double time)
@@ -242,13 +242,13 @@ namespace DALTEDOR.Model.FemLoads
 
         private double DeepWaterWavesAccelerationW(double x, double y, double z, double time)
         {
-            return -_h * _omega * _omega * Math.Exp(_k * z) * Math.Sin(-WavePhase(x, y, time));
+            return -_h * _omega * _omega * Math.Exp(_k * z) * Math.Sin(WavePhase(x, y, time));
         }
 
         private double DeepWaterWavesHydrodynamicPressure(double x, double y, double z, double time, double ro)
         {
             double p1 = -ro * _g * z;
-            double p2 = _h * _g * ro * Math.Exp(-_k * z) * Math.Sin(WavePhase(x, y, time));
+            double p2 = _h * _g * ro * Math.Exp(_k * z) * Math.Sin(WavePhase(x, y, time));
 
             return p1 + p2;
         }
