@@ -20,6 +20,7 @@ using SharedResources.Properties;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime;
@@ -361,10 +362,11 @@ namespace DALTEDOR.Model.FemLoads
                 catch (Exception ex)
                 {
                     Logger.Log(ex);
+                    return false;
                 }
 
-                // The base call runs even after a logged exception, so the method reports success
-                // whenever a calculation existed.
+                // The base call runs only when no exception was thrown, so the method reports
+                // success only then.
                 base.CreateLoad(true);
                 return true;
             }
@@ -507,9 +509,8 @@ namespace DALTEDOR.Model.FemLoads
                 // infinite. NaN fails the comparison and is kept.
                 double lever = lever1 > (WaterDepth * lengthCoeff) ? (WaterDepth * lengthCoeff) * 0.8 : lever1;
 
-                // Both lever arms are computed from the positive sums, so leverA always equals
-                // lever.
-                double lever2 = sumMomentP / sumTotalForceP;
+                // The negative-side lever arm is computed from the negative sums.
+                double lever2 = sumMomentN / sumTotalForceN;
                 double leverA = lever2 > (WaterDepth * lengthCoeff) ? (WaterDepth * lengthCoeff) * 0.8 : lever2;
 
                 var morItem = new MorisonItem()
@@ -606,9 +607,9 @@ namespace DALTEDOR.Model.FemLoads
                     // unique. If node 0 coincides with the centre, this loop never ends.
                     while (elementsCenters.FirstOrDefault(x => (x[0] == elemCenter[0]) && (x[1] == elemCenter[1]) && (x[2] == elemCenter[2])) != null)
                     {
-                        elemCenter[0] = (nodes[0].X + centerX) / 2.0;
-                        elemCenter[1] = (nodes[0].Y + centerY) / 2.0;
-                        elemCenter[2] = (nodes[0].Z + centerZ) / 2.0;
+                        elemCenter[0] = (nodes[0].X + elemCenter[0]) / 2.0;
+                        elemCenter[1] = (nodes[0].Y + elemCenter[1]) / 2.0;
+                        elemCenter[2] = (nodes[0].Z + elemCenter[2]) / 2.0;
                     }
 
                     elementsCenters.Add(elemCenter);
@@ -2125,13 +2126,13 @@ namespace DALTEDOR.Model.FemLoads
                 var settXel = xElement.Element(_settingsXml);
                 if (settXel != null)
                 {
-                    var directionx = Convert.ToDouble(settXel.Element(_directionxXml)?.Value ?? "0");
-                    var directiony = Convert.ToDouble(settXel.Element(_directionyXml)?.Value ?? "0");
-                    var directionz = Convert.ToDouble(settXel.Element(_directionzXml)?.Value ?? "0");
+                    var directionx = Convert.ToDouble(settXel.Element(_directionxXml)?.Value ?? "0", CultureInfo.InvariantCulture);
+                    var directiony = Convert.ToDouble(settXel.Element(_directionyXml)?.Value ?? "0", CultureInfo.InvariantCulture);
+                    var directionz = Convert.ToDouble(settXel.Element(_directionzXml)?.Value ?? "0", CultureInfo.InvariantCulture);
 
-                    var seabedpointx = Convert.ToDouble(settXel.Element(_seabedpointxXml)?.Value ?? "0");
-                    var seabedpointy = Convert.ToDouble(settXel.Element(_seabedpointyXml)?.Value ?? "0");
-                    var seabedpointz = Convert.ToDouble(settXel.Element(_seabedpointzXml)?.Value ?? "0");
+                    var seabedpointx = Convert.ToDouble(settXel.Element(_seabedpointxXml)?.Value ?? "0", CultureInfo.InvariantCulture);
+                    var seabedpointy = Convert.ToDouble(settXel.Element(_seabedpointyXml)?.Value ?? "0", CultureInfo.InvariantCulture);
+                    var seabedpointz = Convert.ToDouble(settXel.Element(_seabedpointzXml)?.Value ?? "0", CultureInfo.InvariantCulture);
 
                     // A missing vertical axis defaults to 1 (Y).
                     var verticalaxis = Convert.ToInt32(settXel.Element(_verticalaxisXml)?.Value ?? "1");
@@ -2149,22 +2150,22 @@ namespace DALTEDOR.Model.FemLoads
                 var waveXel = xElement.Element(_wavesettingsXml);
                 if (waveXel != null)
                 {
-                    var waveheight = Convert.ToDouble(waveXel.Element(_waveheightXml)?.Value ?? "0");
-                    var period = Convert.ToDouble(waveXel.Element(_periodXml)?.Value ?? "0");
-                    var waterdepth = Convert.ToDouble(waveXel.Element(_waterdepthXml)?.Value ?? "0");
-                    var interfacedepth = Convert.ToDouble(waveXel.Element(_interfacedepthXml)?.Value ?? "0");
-                    var surfacevelocity = Convert.ToDouble(waveXel.Element(_surfacevelocityXml)?.Value ?? "0");
-                    var interfacevelocity = Convert.ToDouble(waveXel.Element(_interfacevelocityXml)?.Value ?? "0");
-                    var bottomvelocity = Convert.ToDouble(waveXel.Element(_bottomvelocityXml)?.Value ?? "0");
+                    var waveheight = Convert.ToDouble(waveXel.Element(_waveheightXml)?.Value ?? "0", CultureInfo.InvariantCulture);
+                    var period = Convert.ToDouble(waveXel.Element(_periodXml)?.Value ?? "0", CultureInfo.InvariantCulture);
+                    var waterdepth = Convert.ToDouble(waveXel.Element(_waterdepthXml)?.Value ?? "0", CultureInfo.InvariantCulture);
+                    var interfacedepth = Convert.ToDouble(waveXel.Element(_interfacedepthXml)?.Value ?? "0", CultureInfo.InvariantCulture);
+                    var surfacevelocity = Convert.ToDouble(waveXel.Element(_surfacevelocityXml)?.Value ?? "0", CultureInfo.InvariantCulture);
+                    var interfacevelocity = Convert.ToDouble(waveXel.Element(_interfacevelocityXml)?.Value ?? "0", CultureInfo.InvariantCulture);
+                    var bottomvelocity = Convert.ToDouble(waveXel.Element(_bottomvelocityXml)?.Value ?? "0", CultureInfo.InvariantCulture);
                     // Each missing element falls back to its own default. Existing values are
                     // replaced only when the whole group has been read.
                     var theoryorder = Convert.ToInt32(waveXel.Element(_theoryorderXml)?.Value ?? "5");
-                    var damp = Convert.ToDouble(waveXel.Element(_dampXml)?.Value ?? "0.3");
-                    var ro = Convert.ToDouble(waveXel.Element(_roXml)?.Value ?? "1024");
-                    var legpenetration = Convert.ToDouble(waveXel.Element(_legpenetrationXml)?.Value ?? "0");
+                    var damp = Convert.ToDouble(waveXel.Element(_dampXml)?.Value ?? "0.3", CultureInfo.InvariantCulture);
+                    var ro = Convert.ToDouble(waveXel.Element(_roXml)?.Value ?? "1024", CultureInfo.InvariantCulture);
+                    var legpenetration = Convert.ToDouble(waveXel.Element(_legpenetrationXml)?.Value ?? "0", CultureInfo.InvariantCulture);
                     var noofiterations = Convert.ToInt32(waveXel.Element(_noofiterationsXml)?.Value ?? "100");
                     var noofdivisions = Convert.ToInt32(waveXel.Element(_noofDivisionsXml)?.Value ?? "80");
-                    var gravity = Convert.ToDouble(waveXel.Element(_gravityXml)?.Value ?? "9.81");
+                    var gravity = Convert.ToDouble(waveXel.Element(_gravityXml)?.Value ?? "9.81", CultureInfo.InvariantCulture);
 
                     WaveHeight = waveheight;
                     Period = period;
