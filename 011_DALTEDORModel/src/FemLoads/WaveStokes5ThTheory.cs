@@ -72,12 +72,12 @@ namespace DALTEDOR.Model.FemLoads
         private double GetWaveLenght()
         {
             var func = new WaveNumberFunction(_lambda, _d, _omega, _g);
-            // Deep-water linear value, g/omega^2 times 2*pi. Example: period 10 s with g 9.81
-            // gives about 156.
-            var initialGuess = 2 * Math.PI * _g / (_omega * _omega);
+            // Deep-water linear wave number, omega^2/g. Example: period 10 s with g 9.81
+            // gives about 0.040.
+            var initialGuess = _omega * _omega / _g;
             
-            // Newton iteration with a tolerance of 1e-6.
-            return EqationMethodNewton.Solve(func, initialGuess, 1e-06);
+            // Newton iteration with a tolerance of 1e-6; the root is a wave number.
+            return 2 * Math.PI / EqationMethodNewton.Solve(func, initialGuess, 1e-06);
         }
 
         /// <summary>
@@ -359,12 +359,11 @@ namespace DALTEDOR.Model.FemLoads
         public double WavePotential(double x, double y, double z, double time = 0)
         {
             var value = 0.0;
-            // Every harmonic uses the same cosh and cos factors with no multiplier i, so the loop
-            // sums the five Phi amplitudes.
+            // Harmonic i uses i times the wave number in the depth factor and i times the phase.
             for (var i = 1; i <= 5; i++)
             {
-                value += Phi(i, _lambda, _k * _d) * Math.Cosh(_k * (z + _d)) *
-                         Math.Cos(WavePhase(x, y, time));
+                value += Phi(i, _lambda, _k * _d) * Math.Cosh(i * _k * (z + _d)) *
+                         Math.Cos(i * WavePhase(x, y, time));
             }
 
             return value;
@@ -377,8 +376,8 @@ namespace DALTEDOR.Model.FemLoads
             var value = 0.0;
             for (var i = 1; i <= 5; i++)
             {
-                value += Phi(i, _lambda, _k * _d) * i * _omega * _omega / _k * Math.Cosh(_k * (z + _d)) *
-                         Math.Cos(WavePhase(x, y, time));
+                value += Phi(i, _lambda, _k * _d) * i * i * _omega * _omega / _k * Math.Cosh(i * _k * (z + _d)) *
+                         Math.Cos(i * WavePhase(x, y, time));
             }
 
             return value;
@@ -394,7 +393,7 @@ namespace DALTEDOR.Model.FemLoads
             {
                 // The result is negated on return, so the sign comes out opposite to the sine
                 // term.
-                value += Phi(i, _lambda, _k * _d) * _omega * _omega / _k * Math.Sinh(_k * (z + _d)) * Math.Sin(WavePhase(x, y, time));
+                value += Phi(i, _lambda, _k * _d) * i * i * _omega * _omega / _k * Math.Sinh(i * _k * (z + _d)) * Math.Sin(i * WavePhase(x, y, time));
             }
 
             return -value;
@@ -408,7 +407,7 @@ namespace DALTEDOR.Model.FemLoads
             var value = 0.0;
             for (var i = 1; i <= 5; i++)
             {
-                value += Phi(i, _lambda, _k * _d) * i * _omega / _k * Math.Cosh(_k * (z + _d)) * Math.Sin(WavePhase(x, y, time));
+                value += Phi(i, _lambda, _k * _d) * i * _omega / _k * Math.Cosh(i * _k * (z + _d)) * Math.Sin(i * WavePhase(x, y, time));
             }
 
             return value;
@@ -422,7 +421,7 @@ namespace DALTEDOR.Model.FemLoads
             var value = 0.0;
             for (var i = 1; i <= 5; i++)
             {
-                value += Phi(i, _lambda, _k * _d) * _omega / _k * Math.Sinh(_k * (z + _d)) * Math.Cos(WavePhase(x, y, time));
+                value += Phi(i, _lambda, _k * _d) * i * _omega / _k * Math.Sinh(i * _k * (z + _d)) * Math.Cos(i * WavePhase(x, y, time));
             }
 
             return value;
@@ -437,14 +436,14 @@ namespace DALTEDOR.Model.FemLoads
 
             for (var i = 1; i <= 5; i++)
             {
-                unsteady += Phi(i, _lambda, _k * _d) * _omega * Math.Cosh(_k * (z + _d)) *
-                         Math.Cos(WavePhase(x, y, time));
+                unsteady += Phi(i, _lambda, _k * _d) * i * _omega * Math.Cosh(i * _k * (z + _d)) *
+                         Math.Sin(i * WavePhase(x, y, time));
             }
             // The depth coordinate z is negative below the still water level, so this term is
             // positive there.
             double hydrostatic = -ro * _g * z;
 
-            double secondOrderSteady = -ro * (-unsteady + (WaveVelosityU(x, y, z, time) + WaveVelosityW(x, y, z, time)) / 2);
+            double secondOrderSteady = -ro * (-unsteady + (Math.Pow(WaveVelosityU(x, y, z, time), 2) + Math.Pow(WaveVelosityW(x, y, z, time), 2)) / 2);
 
             return  hydrostatic + secondOrderSteady;
         }
