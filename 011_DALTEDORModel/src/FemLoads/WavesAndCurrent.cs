@@ -413,9 +413,10 @@ namespace DALTEDOR.Model.FemLoads
             double[] eta = _eta;
             double[] zeta = _zeta;
 
-            double[] psi1C = new double[Ic + 1];
-            double[] psi2C = new double[Ic + 1];
-            double[] difa = new double[Ic + 1];
+            int profileSize = Math.Max(Ic + 1, (int)((h + d + eta.Max()) / ((h + d) / _divisionsNumber)) + 4);
+            double[] psi1C = new double[profileSize];
+            double[] psi2C = new double[profileSize];
+            double[] difa = new double[profileSize];
 
             // Same count of unknowns as in FillX, so the lower-layer indices mp to mm match CFF.
             int ll = nn + (nn - 2) / 2 + 4;
@@ -654,9 +655,9 @@ namespace DALTEDOR.Model.FemLoads
                             return false;
                         }
                         _write.AppendLine(_msg110);
-                        // The restart's result is discarded and this loop keeps running
-                        // afterwards, so its iterations add to the same log and coefficients.
-                        Stream();
+                        // The restart's result is returned, and its own iterations replace the
+                        // rest of this loop.
+                        return Stream();
                     }
                 }
                 else

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using DALTEDOR.Model.FemLoads;
 using Xunit;
 
@@ -22,6 +23,18 @@ namespace DALTEDOR.Tests
             Assert.InRange(wave.WaveLength, linear * 0.99, linear * 1.01);
             Assert.Equal(wave.WaveZ.Length, wave.WaveVelocityU.Length);
             Assert.NotEmpty(wave.WavePressure);
+        }
+
+        [Fact]
+        public void FineDepthGridIsComputedToTheSurface()
+        {
+            // 150 divisions give more samples per column than the 101 profile slots.
+            var data = Sea(2);
+            data.NumberOfDivisions = 150;
+            var wave = new WavesAndCurrent(data);
+            Assert.True(wave.Run());
+            Assert.Equal(wave.WaveZ.Length, wave.WaveVelocityU.Length);
+            Assert.True(wave.WaveZ.Max() > 200);
         }
 
         [Fact]
