@@ -85,9 +85,9 @@ namespace DALTEDOR.Model.FemLoads
         }
 
         /// <summary>
-        /// Copies settings from another WindLoad. Pressures and Coordinates are appended with
-        /// AddRange, so the result depends on what the target lists already hold. Clone relies on a
-        /// freshly constructed, empty instance.
+        /// Copies settings from another WindLoad. Pressures and Coordinates are cleared and then
+        /// filled from the source, so the result replaces the existing profile. Clone relies on a
+        /// freshly constructed instance.
         /// </summary>
         public override void Edit(IEntityId newEntity)
         {
@@ -98,7 +98,9 @@ namespace DALTEDOR.Model.FemLoads
             Selection = entity.Selection.Clone();
             VerticalAxis = entity.VerticalAxis;
             Pressure = entity.Pressure;
+            Pressures.Clear();
             Pressures.AddRange(entity.Pressures);
+            Coordinates.Clear();
             Coordinates.AddRange(entity.Coordinates);
             AnsysAnalysisId = entity.AnsysAnalysisId;
             // A null step set stays null rather than becoming an empty set.
@@ -162,7 +164,8 @@ namespace DALTEDOR.Model.FemLoads
                     : 1;
                 // The Pressure property is overwritten for every element and face, so it holds
                 // only the last value computed here.
-                Pressure = GetPressureOnElement(element) * coefficientY;
+                var elementPressure = GetPressureOnElement(element) * coefficientY;
+                Pressure = elementPressure;
                 if (Pressure.IsZero()) continue;
                 AppliedElementIds.Add(element.Id);
                 for (var i = 1; i <= element.FaceCount; i++)
@@ -181,6 +184,7 @@ namespace DALTEDOR.Model.FemLoads
                     // comes from. For example, a normal at 180 degrees gives 0 rad and the full
                     // pressure, while a normal at 120 degrees gives 60 degrees.
                     var angleRad = (180.0 - angle) * Math.PI / 180.0;
+                    Pressure = elementPressure;
 
                     switch (ApplyApproach)
                     {

@@ -46,6 +46,21 @@ namespace DALTEDOR.Tests
         }
 
         [Fact]
+        public void EditTakesTheOtherProfile()
+        {
+            var tools = CallerModel.Open("Model", "box_and_plates.txt");
+            var model = tools.Fem;
+            var wind = Wind(tools);
+            var other = new WindLoad(model, null, wind.Id, "Wind X") { VerticalAxis = 2 };
+            other.Coordinates.AddRange(new[] { 0.0, 2000.0 });
+            other.Pressures.AddRange(new[] { 2e-3, 2e-3 });
+            other.Edit(tools.Elements(1, 2, 3, 4, 5, 6), new Vector(1, 0, 0));
+            wind.Edit(other);
+            Assert.Equal(new[] { 0.0, 2000.0 }, wind.Coordinates);
+            Assert.Equal(2e-3, wind.GetLinearPressure(model.Elements.GetById(4)), 9);
+        }
+
+        [Fact]
         public void WindLoadsTheWindwardFaceOnly()
         {
             var tools = CallerModel.Open("Model", "box_and_plates.txt");
