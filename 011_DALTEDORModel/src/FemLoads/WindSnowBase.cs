@@ -417,14 +417,13 @@ namespace DALTEDOR.Model.FemLoads
 
                                 // Identical centres would draw their load markers on top of each
                                 // other, so a repeated centre is moved halfway toward the first
-                                // corner node. Each pass recomputes the same point from cx, cy,
-                                // cz, so a second collision at the moved point makes the loop
-                                // repeat without end.
+                                // corner node. Each pass starts from the last moved point, so a
+                                // second collision moves it further toward that node.
                                 while (centers.FirstOrDefault(x => x[0] == elemCenter[0] && x[1] == elemCenter[1] && x[2] == elemCenter[2]) != null)
                                 {
-                                    elemCenter[0] = (nodes[0].X + cx) / 2.0;
-                                    elemCenter[1] = (nodes[0].Y + cy) / 2.0;
-                                    elemCenter[2] = (nodes[0].Z + cz) / 2.0;
+                                    elemCenter[0] = (nodes[0].X + elemCenter[0]) / 2.0;
+                                    elemCenter[1] = (nodes[0].Y + elemCenter[1]) / 2.0;
+                                    elemCenter[2] = (nodes[0].Z + elemCenter[2]) / 2.0;
                                 }
 
                                 centers.Add(elemCenter);
@@ -504,9 +503,9 @@ namespace DALTEDOR.Model.FemLoads
             catch (Exception e)
             {
                 Logger.Log(e);
+                return false;
             }
-            // The base CreateLoad runs, and true is returned, even after an exception has been
-            // logged.
+            // The base CreateLoad runs, and true is returned, only when no exception was thrown.
             base.CreateLoad();
             return true;
         }
