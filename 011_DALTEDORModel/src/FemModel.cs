@@ -336,6 +336,7 @@ namespace DALTEDOR.Model {
             catch (Exception e) {
                 Logger.Log(e);
                 Msg.Errors(Resources.Section_FailedToReadProps);
+                return false;
             }
 
             if (showMessage && !ApplicationSession.GetInstance().IsStandalone)
@@ -371,6 +372,7 @@ namespace DALTEDOR.Model {
             catch (Exception e) {
                 Logger.Log(e);
                 Msg.Errors(Resources.Femap_ReadNodesFailed);
+                return false;
             }
 
             if (!ApplicationSession.GetInstance().IsStandalone)
