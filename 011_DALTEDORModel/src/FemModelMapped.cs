@@ -215,8 +215,8 @@ namespace DALTEDOR.Model
 		}
 
 		/// <summary>
-		/// A node at a known location is remapped under its new id, so a renumbered node still
-		/// resolves. The addedNodes list is filled but not read afterwards.
+		/// A node at a known location is remapped from its old id to the new node, so a renumbered
+		/// node still resolves. The addedNodes list is filled but not read afterwards.
 		/// </summary>
 		private void SynchronizeNodes(IModel model)
 		{
@@ -225,8 +225,9 @@ namespace DALTEDOR.Model
 			{
 				if (NodeIdObjectMapXyz.ContainsKey(node.Location))
 				{
+					INode mappedNode = NodeIdObjectMapXyz[node.Location];
 					NodeIdObjectMapXyz[node.Location] = node;
-					NodeIdObjectMap[node.Id] = node;
+					NodeIdObjectMap[mappedNode.Id] = node;
 				}
 				else
 				{
@@ -1086,6 +1087,7 @@ namespace DALTEDOR.Model
 			}
 
 			int updatedMembersCount = 0;
+			Dictionary<int, int> matchedMembersId = new Dictionary<int, int>();
 			foreach (IBeamMember member in recognitionTools.BeamMemberFinder.BeamMembers)
 			{
 				int id = member.Id;
@@ -1105,6 +1107,7 @@ namespace DALTEDOR.Model
 						UpdateMemberEntities(member, newMember);
 					}
 					createdMembers.Remove(newMember);
+					matchedMembersId[newMember.Id] = id;
 					updatedMembersCount++;
 				}
 				else
@@ -1231,8 +1234,8 @@ namespace DALTEDOR.Model
                     	continue;
                     }
                     // Throws KeyNotFoundException when an external new member has no counterpart
-                    // among the added main members.
-                    newBeamMember.Id = addedMembersId[newBeamMember.Id];
+                    // among the added or matched main members.
+                    newBeamMember.Id = addedMembersId.TryGetValue(newBeamMember.Id, out int mainId) ? mainId : matchedMembersId[newBeamMember.Id];
                     recognitionTools.BeamMemberFinder.Finders[i].BeamMembers.Add(newBeamMember);
 				}
 			}
@@ -1417,20 +1420,24 @@ namespace DALTEDOR.Model
 		}
 
 		/// <summary>
-		/// Uses the indexer, so an id missing from the maps throws, and a null mapping throws on
-		/// .Id.
+		/// Element ids that are unknown or mapped to null are dropped; such node ids become 0.
 		/// </summary>
 		private void UpdateElementsAndNodesIds(IBeamMember currentMember)
 		{
-			currentMember.ElementsIds = currentMember.ElementsIds.Select(id => ElementIdObjectMap[id].Id).ToList();
-			currentMember.StartNodeId = NodeIdObjectMap[currentMember.StartNodeId].Id;
-			currentMember.EndNodeId = NodeIdObjectMap[currentMember.EndNodeId].Id;
+			currentMember.ElementsIds = GetElementIdsRecovered(currentMember.ElementsIds);
+			currentMember.StartNodeId = GetNodeIdRecovered(currentMember.StartNodeId);
+			currentMember.EndNodeId = GetNodeIdRecovered(currentMember.EndNodeId);
 			foreach (ISubMember subBeam in currentMember.SubMembers)
 			{
-				subBeam.ElementsIds = subBeam.ElementsIds.Select(id => ElementIdObjectMap[id].Id).ToList();
-				subBeam.StartNodeId = NodeIdObjectMap[subBeam.StartNodeId].Id;
-				subBeam.EndNodeId = NodeIdObjectMap[subBeam.EndNodeId].Id;
+				subBeam.ElementsIds = GetElementIdsRecovered(subBeam.ElementsIds);
+				subBeam.StartNodeId = GetNodeIdRecovered(subBeam.StartNodeId);
+				subBeam.EndNodeId = GetNodeIdRecovered(subBeam.EndNodeId);
 			}
+		}
+
+		private int GetNodeIdRecovered(int nodeId)
+		{
+			return NodeIdObjectMap.ContainsKey(nodeId) ? (NodeIdObjectMap[nodeId]?.Id ?? 0) : 0;
 		}
 
 		private ModelInterface.BeamSectionsFinder.IBeamSection GetBeamSectionByCoordinate(IEnumerable<ModelInterface.BeamSectionsFinder.IBeamSection> beamSections, 
