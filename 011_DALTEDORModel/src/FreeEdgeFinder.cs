@@ -140,7 +140,7 @@ namespace DALTEDOR.Model
 
 			// Create 3D "boxes"
 			var zonesDict = new Dictionary<ZoneIndex, HashSet<int>>();
-			var zonesIndices = new ZoneIndex[elementCount];
+			var zonesIndices = new List<ZoneIndex>[elementCount];
 
 			#region New Method of grouping elements into zones
 
@@ -149,6 +149,8 @@ namespace DALTEDOR.Model
 			{
 				IElement element = _model.Elements.GetById(elementIds[i]);
 				int cornerNodesCount = element.CornerNodesCount;
+				int xMin = int.MaxValue, yMin = int.MaxValue, zMin = int.MaxValue;
+				int xMax = int.MinValue, yMax = int.MinValue, zMax = int.MinValue;
 				for (int j = 0; j < cornerNodesCount; j++)
 				{
 					INode node = element.Nodes[j];
@@ -160,9 +162,11 @@ namespace DALTEDOR.Model
 					int zIndex = (int)Math.Abs((minPoint[2] - node.Z) / meanDiameter);
 					var zoneIndex = new ZoneIndex
 					{ X = xIndex, Y = yIndex, Z = zIndex };
-					// Only the zone of the last corner node is kept for the element, so its
-					// neighbour list comes from that single zone.
-					zonesIndices[i] = zoneIndex;
+					// The range of zones spanned by the corner nodes is kept for the element, so its
+					// neighbour list comes from every zone in that range.
+					xMin = Math.Min(xMin, xIndex); xMax = Math.Max(xMax, xIndex);
+					yMin = Math.Min(yMin, yIndex); yMax = Math.Max(yMax, yIndex);
+					zMin = Math.Min(zMin, zIndex); zMax = Math.Max(zMax, zIndex);
 
 					// Every element sharing this node goes into the zone, including elements
 					// outside the selection; those are dropped later by the selection check.
@@ -182,18 +186,32 @@ namespace DALTEDOR.Model
 						}
 					}
 				}
+
+				zonesIndices[i] = new List<ZoneIndex>();
+				for (int xi = xMin; xi <= xMax; xi++)
+					for (int yi = yMin; yi <= yMax; yi++)
+						for (int zi = zMin; zi <= zMax; zi++)
+							zonesIndices[i].Add(new ZoneIndex { X = xi, Y = yi, Z = zi });
 			}
 
 			// Defining elements which are in neighbouring zones
 			_zoneNeighbours = new List<IElement>[elementCount];
 			for (int i = 0; i < elementCount; i++)
 			{
-				ZoneIndex zoneIndex = zonesIndices[i];
+				List<ZoneIndex> elementZones = zonesIndices[i];
 				// An element with no corner nodes never gets a zone index and is given an empty
 				// neighbour list.
-				if (zoneIndex != null)
+				if (elementZones.Count > 0)
 				{
-					_zoneNeighbours[i] = _model.Elements.GetEntities(zonesDict[zoneIndex]);
+					var neighbourIds = new HashSet<int>();
+					foreach (ZoneIndex zoneIndex in elementZones)
+					{
+						if (zonesDict.TryGetValue(zoneIndex, out HashSet<int> cellIds))
+						{
+							neighbourIds.UnionWith(cellIds);
+						}
+					}
+					_zoneNeighbours[i] = _model.Elements.GetEntities(neighbourIds);
 				}
 				else
 				{
