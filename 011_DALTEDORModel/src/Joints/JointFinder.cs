@@ -1229,8 +1229,8 @@ namespace DALTEDOR.Model.Joints
             JointWereFound = temp.JointWereFound;
             _model = temp._model;
             // The selection is cloned so later changes to the source rule do not affect this
-            // finder; the cached element set is kept as it was.
-            _selection = temp.Selection.Clone();
+            // finder; the cached element set is dropped and rebuilt from it.
+            Selection = temp.Selection.Clone();
 
             Joints.Clear();
             foreach (var joint in temp.Joints)
@@ -1305,19 +1305,21 @@ namespace DALTEDOR.Model.Joints
                 }
 
                 // The joint type comes from the other model's node but elements are taken from
-                // this model's node with the same id; the element list and type list can differ in
-                // length when some elements are not shape elements.
+                // this model's node with the same id; only shape elements are kept, so ids and
+                // types stay aligned.
                 var elementsInNode = _model.ElementsInNode[node.Id];
                 List<ElementJointType> types = new List<ElementJointType>();
+                var elementsIds = new List<int>();
                 JointType jointType = node.JointType;
                 foreach (int elementId in elementsInNode)
                 {
                     if (_model.Elements.GetById(elementId) is not IShapeElement elem) continue;
                     ElementJointType elementJointType = GetElementJointType(_model, elem, node.Id, jointType);
                     types.Add(elementJointType);
+                    elementsIds.Add(elementId);
                 }
 
-                Joints.Add(node.Id, new ComplexJoint(node.Id, elementsInNode, types, false));
+                Joints.Add(node.Id, new ComplexJoint(node.Id, elementsIds, types, false));
             }
         }
 
