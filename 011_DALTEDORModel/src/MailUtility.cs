@@ -46,10 +46,10 @@ namespace DALTEDOR.Model
                     mailWriterType.GetConstructor(
                         BindingFlags.Instance | BindingFlags.NonPublic,
                         null,
-                        new[] { typeof(Stream) },
+                        new[] { typeof(Stream), typeof(bool) },
                         null);
 
-                var mailWriter = mailWriterContructor.Invoke(new object[] { file });
+                var mailWriter = mailWriterContructor.Invoke(new object[] { file, true });
                 var sendMethod = typeof(MailMessage).GetMethod("Send", BindingFlags.Instance | BindingFlags.NonPublic);
                 // The two flags are passed straight to the internal Send method.
                 sendMethod.Invoke(message, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { mailWriter, true, true }, null);
