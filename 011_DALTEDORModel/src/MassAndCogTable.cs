@@ -44,8 +44,8 @@ namespace DALTEDOR.Model
                 return null;
             }
 
-            // With no limiting selection the null check passes, but the limit list is then empty,
-            // so every row is computed from zero elements.
+            // With no limiting selection the null check passes, and every row is then computed
+            // from the whole of its selection.
             if (LimitingSelection?.Items().Length == 0)
             {
                 errMessage = Resources.LimitingSelectionContains0Entities;
@@ -80,14 +80,14 @@ namespace DALTEDOR.Model
             // Every selection is taken to belong to the model of the first one.
             var structuralModel = Selections[0].StructuralModel;
             var overallSelection = new SelectionRule(structuralModel, MeshType.Element);
-            var limitNodes = LimitingSelection?.Items() ?? new int[0];
+            var limitNodes = LimitingSelection?.Items();
             var sels = Selections.GetSelections(MeshType.Element).ToList();
             for (var i = 0; i < sels.Count; i++)
             {
                 var set = new HashSet<int>(sels[i].Items());
                 // Keeps only element ids that are in both the limiting selection and this
                 // selection, in the limiting selection's order.
-                var limitedSet = limitNodes.Where(set.Contains).ToArray();
+                var limitedSet = limitNodes?.Where(set.Contains).ToArray() ?? set.ToArray();
                 var massCog = Context.Get().FemApplication().CalculateMassAndCog(limitedSet);
                 tab.AddRow();
                 var newSel = new SelectionRule(structuralModel, MeshType.Element);
@@ -113,7 +113,7 @@ namespace DALTEDOR.Model
             if (sels.Count > 1)
             {
                 var set = new HashSet<int>(overallSelection.Items());
-                var limitedSet = limitNodes.Where(set.Contains).ToArray();
+                var limitedSet = limitNodes?.Where(set.Contains).ToArray() ?? set.ToArray();
                 var massCog = Context.Get().FemApplication().CalculateMassAndCog(limitedSet);
                 var i = tab.AddRow();
                 tab.SetCellValue(i, 0, Resources.Classification_Overall);

@@ -46,6 +46,21 @@ namespace DALTEDOR.Tests.Loads
         }
 
         [Fact]
+        public void WithoutLimitEachRowWeighsItsWholeSelection()
+        {
+            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
+            var table = new MassAndCogTable(1, "Decks");
+            table.Selections.Add(Rule(tools, Enumerable.Range(17, 4)));
+            table.Selections.Add(Rule(tools, Enumerable.Range(21, 4)));
+            var err = "";
+            var result = table.GetTable(ref err);
+            Assert.Equal("4/4", ((ICustomDataCell)result.Rows[0][1]).ValueString);
+            Assert.Equal(78.5, Value(result, 0, 5), 6);
+            Assert.Equal(157, Value(result, 2, 5), 6);
+            Assert.Equal(0.5, Value(result, 2, 4), 6);
+        }
+
+        [Fact]
         public void SelectionsOutsideTheLimitGiveZeroMassAtZeroCog()
         {
             var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
