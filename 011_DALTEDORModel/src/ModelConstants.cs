@@ -135,8 +135,7 @@ namespace DALTEDOR.Model
         /// <summary>
         /// Units per direction, positionally matched to ResultDirectionNames. Length differs from
         /// the name array for RoforcesPlane (8 vs 1), Stresslinenodal (7 vs 1), Traceforceplane (8
-        /// vs 1) and Traceforcemultiple (8 vs 1). Mass is present here but absent from
-        /// ResultDirectionResultGroupTypes.
+        /// vs 1) and Traceforcemultiple (8 vs 1).
         /// </summary>
         private static readonly Dictionary<CategoryResultType, UnitsType[]> ResultDirectionUnitTypes = new Dictionary<CategoryResultType, UnitsType[]>
         {
@@ -219,9 +218,7 @@ namespace DALTEDOR.Model
             }
         };
         /// <summary>
-        /// Result group per direction, positionally matched to ResultDirectionNames. Mass has no
-        /// entry in this table, so GetDirectionsResultGroupByCategory(Mass) throws
-        /// KeyNotFoundException when UseFemapTitles is off.
+        /// Result group per direction, positionally matched to ResultDirectionNames.
         /// </summary>
         private static readonly Dictionary<CategoryResultType, ResultGroup[]> ResultDirectionResultGroupTypes = new Dictionary<CategoryResultType, ResultGroup[]>
         {
@@ -306,6 +303,10 @@ namespace DALTEDOR.Model
             [CategoryResultType.Coordinates] = new[]
             {
                 ResultGroup.Coordinate,ResultGroup.Coordinate,ResultGroup.Coordinate
+            },
+            [CategoryResultType.Mass] = new[]
+            {
+                ResultGroup.Mass
             }
         };
         //FEMAP Titles
