@@ -457,7 +457,7 @@ namespace DALTEDOR.Model.PanelFinders
                                 // the shorter closed path is kept.
                                 if (borders[neighbors[i]].ContainsItem(firstNodeId))
                                 {
-                                    borderNodesOrdered = borderNodesOrdered_child;
+                                    borderNodesOrdered.Add(neighbors[i]);
                                     return true;
                                 }
                             }
