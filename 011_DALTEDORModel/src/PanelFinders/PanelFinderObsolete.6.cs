@@ -75,10 +75,9 @@ namespace DALTEDOR.Model.PanelFinders
                 {
                     // The section label is added only when at least one plate of the section lacks
                     // dimensions, so sections that are fully defined stay unlabelled.
-                    texts.Add(Resources.Report_Section + " " + SectionsX[x].Id);
-
                     if (!SectionsX[x].IsUserSelection)
                     {
+                        texts.Add(Resources.Report_Section + " " + SectionsX[x].Id);
                         // The section label is placed at the section's own coordinate in the first
                         // slot, with the second and third slots taken from the node average of the
                         // section's first plate, whether or not that plate was listed.
@@ -114,13 +113,12 @@ namespace DALTEDOR.Model.PanelFinders
                 }
                 if (count > 0)
                 {
-                    texts.Add(Resources.Report_Section + " " + SectionsY[y].Id);
-
                     if (!SectionsY[y].IsUserSelection)
                     {
+                        texts.Add(Resources.Report_Section + " " + SectionsY[y].Id);
                         double[] coord = model.GetNodesAverageCoordinate(SectionsY[y].Plates[0].ElementIDs, MeshType.Element);
+                        coodinates.Add(coord[0]);
                         coodinates.Add(SectionsY[y].Coordinate);
-                        coodinates.Add(coord[1]);
                         coodinates.Add(coord[2]);
                     }
                 }
@@ -151,13 +149,13 @@ namespace DALTEDOR.Model.PanelFinders
                 }
                 if (count > 0)
                 {
-                    texts.Add(Resources.Report_Section + " " + SectionsZ[z].Id);
                     if (!SectionsZ[z].IsUserSelection)
                     {
+                        texts.Add(Resources.Report_Section + " " + SectionsZ[z].Id);
                         double[] coord = model.GetNodesAverageCoordinate(SectionsZ[z].Plates[0].ElementIDs, MeshType.Element);
-                        coodinates.Add(SectionsZ[z].Coordinate);
+                        coodinates.Add(coord[0]);
                         coodinates.Add(coord[1]);
-                        coodinates.Add(coord[2]);
+                        coodinates.Add(SectionsZ[z].Coordinate);
                     }
                 }
             }
