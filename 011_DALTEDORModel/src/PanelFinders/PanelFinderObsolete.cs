@@ -587,6 +587,7 @@ namespace DALTEDOR.Model.PanelFinders
                         continue;
 
                     customSectionsGroupsIds.Add(joinedGroups2[i][j].Id);
+                    prevCountId = 0;
 
                     if (progress != null && progress.IsAborting)
                         return;
@@ -679,6 +680,7 @@ namespace DALTEDOR.Model.PanelFinders
                         continue;
 
                     currentGroup.Add(planesGroups[i][j].Id);
+                    prevCountId = 0;
 
                     // This is the same corner-node flood fill as in AnalyzeInclineGroups,
                     // restricted to the current plane group.
