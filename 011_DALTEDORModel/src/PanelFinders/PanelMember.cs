@@ -456,6 +456,7 @@ namespace DALTEDOR.Model.PanelFinders
             int matid = 0;
             int propid = 0;
             double t1 = 0;
+            bool hasReference = false;
             double mat = 0;
             for (int i = 0; i <= _iDs.Length - 1; i++)
             {
@@ -465,9 +466,10 @@ namespace DALTEDOR.Model.PanelFinders
                 IThickness t = el.Property as IThickness;
                 double thickness = t?.T1 ?? 0;
                 // The first element whose material is known sets the reference ids and the
-                // starting values. A skipped element at index 0 leaves the reference ids at 0.
-                if (i == 0)
+                // starting values. Elements skipped before it do not take part.
+                if (!hasReference)
                 {
+                    hasReference = true;
                     matid = el.Material.Id;
                     propid = el.Property.Id;
                     mat = el.Property.Material.YieldStress;
@@ -565,6 +567,7 @@ namespace DALTEDOR.Model.PanelFinders
             int matid = 0;
             int propid = 0;
             double thickness1 = 0;
+            bool hasReference = false;
             double mat = 0;
             for (int i = 0; i <= _iDs.Length - 1; i++)
             {
@@ -574,8 +577,9 @@ namespace DALTEDOR.Model.PanelFinders
                 IThickness t = el.Property as IThickness;
                 double thickness = t?.T1 ?? 0;
 
-                if (i == 0)
+                if (!hasReference)
                 {
+                    hasReference = true;
                     matid = el.Material.Id;
                     propid = el.Property.Id;
                     mat = el.Property.Material.YieldStress;
@@ -739,10 +743,15 @@ namespace DALTEDOR.Model.PanelFinders
             if (!dx2.IsZero()) xx = dx1 / dx2;
             else if (!dy2.IsZero()) xx = dy1 / dy2;
             else if (!dz2.IsZero()) xx = dz1 / dz2;
+            // The node must lie on the line: its distance from AB, taken from the unrounded
+            // coordinates, may be at most 1e-6 of AB's length.
+            double[] cross = Vector.CrossProductVector3D(new[] { nd.X - ndA.X, nd.Y - ndA.Y, nd.Z - ndA.Z }, new[] { ndB.X - ndA.X, ndB.Y - ndA.Y, ndB.Z - ndA.Z });
+            double lengthAB2 = dx2 * dx2 + dy2 * dy2 + dz2 * dz2;
+            if (cross[0] * cross[0] + cross[1] * cross[1] + cross[2] * cross[2] > Eps * Eps * lengthAB2 * lengthAB2)
+                return false;
             // Accepts only nodes strictly between the two ends, with a margin of 1e-6 on the
-            // ratio. The ratio comes from the first non-zero axis of the segment, so a node off
-            // the line but in range on that axis still counts. If both ends coincide the ratio
-            // stays 0 and the node is rejected.
+            // ratio. The ratio comes from the first non-zero axis of the segment. If both ends
+            // coincide the ratio stays 0 and the node is rejected.
             return !(xx < Eps | xx > 1 - Eps);
         }
 

@@ -1273,10 +1273,17 @@ namespace DALTEDOR.Model.PanelFindersNew
             var x2 = Math.Round(ndB.X - ndA.X, roundLng);
             var y2 = Math.Round(ndB.Y - ndA.Y, roundLng);
             var z2 = Math.Round(ndB.Z - ndA.Z, roundLng);
+            // The node must lie on the line: its distance from AB, taken from the unrounded
+            // coordinates, may be at most 1e-6 of AB's length.
+            var cross = Vector.CrossProductVector3D(new[] { nd.X - ndA.X, nd.Y - ndA.Y, nd.Z - ndA.Z }, new[] { ndB.X - ndA.X, ndB.Y - ndA.Y, ndB.Z - ndA.Z });
+            var lengthAB2 = x2 * x2 + y2 * y2 + z2 * z2;
+            if (cross[0] * cross[0] + cross[1] * cross[1] + cross[2] * cross[2] > dlt * dlt * lengthAB2 * lengthAB2)
+            {
+                return false;
+            }
             var koef = 0d;
-            // The ratio uses the first non-zero axis of AB and does not check that the node is
-            // collinear; a node counts when the ratio lies strictly between 1e-6 and 1 - 1e-6,
-            // which excludes the end nodes themselves.
+            // The ratio uses the first non-zero axis of AB; a node counts when the ratio lies
+            // strictly between 1e-6 and 1 - 1e-6, which excludes the end nodes themselves.
             if (!x2.IsZero())
             {
                 koef = x1 / x2;
