@@ -802,8 +802,8 @@ namespace DALTEDOR.Model.PanelFindersNew
       if (WidthUser.IsNotEqual(inputStiffener.WidthUser)) return false;
       if (LengthUser.IsNotEqual(inputStiffener.LengthUser)) return false;
 
-      if (!StartLocation.Equals(inputStiffener.StartLocation)) return false;
-      if (!EndLocation.Equals(inputStiffener.EndLocation)) return false;
+      if (!Equals(StartLocation, inputStiffener.StartLocation)) return false;
+      if (!Equals(EndLocation, inputStiffener.EndLocation)) return false;
 
       // Together with the count check above, this tests the element ids as a set, so order does
       // not matter. The related plates, girders and properties below are compared in order.

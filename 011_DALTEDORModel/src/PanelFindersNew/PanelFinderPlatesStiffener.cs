@@ -682,9 +682,9 @@ namespace DALTEDOR.Model.PanelFindersNew
             if (LtUser.IsNotEqual(inputStiffener.LtUser)) return false;
             if (WidthUser.IsNotEqual(inputStiffener.WidthUser)) return false;
             if (LengthUser.IsNotEqual(inputStiffener.LengthUser)) return false;
-            // Both locations must be non-null here, or the call throws.
-            if (!StartLocation.Equals(inputStiffener.StartLocation)) return false;
-            if (!EndLocation.Equals(inputStiffener.EndLocation)) return false;
+            // A missing location equals only a missing location.
+            if (!Equals(StartLocation, inputStiffener.StartLocation)) return false;
+            if (!Equals(EndLocation, inputStiffener.EndLocation)) return false;
             // The element counts are already equal, so if every own id is found in the other list,
             // the two sets match regardless of order.
             if (ElementsIds.IntersectWith(inputStiffener.ElementsIds).Count() != ElementsIds.Count) return false;
