@@ -573,6 +573,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             {
                 List<PanelEdge> panelEdges =
                     PanelFinderRecognitionMethods.GetAllEdges(model, new HashSet<int>(ElementsIds), angleTolarance);
+                Edges.Clear();
                 Edges.AddRange(panelEdges);
                 foreach (PanelEdge edge in Edges)
                 {
@@ -900,8 +901,8 @@ namespace DALTEDOR.Model.PanelFindersNew
                 var properties = model.GetPropertiesByElements(member).OfType<IShapedProperty>().ToArray();
                 if (properties.Length == 0)
                     Logger.Log("stiffener does not contain properties");
-                var maximumHeight = properties.Min(prop => prop.Height);
-                var maximumWidth = properties.Min(prop => prop.Width);
+                var maximumHeight = properties.Length != 0 ? properties.Min(prop => prop.Height) : 0;
+                var maximumWidth = properties.Length != 0 ? properties.Min(prop => prop.Width) : 0;
                 var maximumPropertyDimension = Math.Max(maximumHeight, maximumWidth);
                 bool isIntersected = false;
 
