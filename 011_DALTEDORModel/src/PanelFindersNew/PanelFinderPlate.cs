@@ -263,11 +263,12 @@ namespace DALTEDOR.Model.PanelFindersNew
                 var rightAngle = 0;
                 for (var i = 0; i <= CornerAngles.Count - 1; i++)
                 {
-                    if (CornerAngles[i] >= 89.99 & CornerAngles[i] <= 90.01)
+                    var angleDegrees = CornerAngles[i] * 180.0 / Math.PI;
+                    if (angleDegrees >= 89.99 & angleDegrees <= 90.01)
                     {
                         rightAngle++;
                     }
-                    if (CornerAngles[i] >= 269.99 & CornerAngles[i] <= 270.01)
+                    if (angleDegrees >= 269.99 & angleDegrees <= 270.01)
                     {
                         rightAngle++;
                     }
@@ -497,6 +498,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 
             UserDefinedThickness = obj.UserDefinedThickness;
             OriginalThickness = obj.OriginalThickness;
+            Yield = obj.Yield;
             IsUserDefined = obj.IsUserDefined;
             StiffenersAlongLength = obj.StiffenersAlongLength;
             StiffenersAlongWidth = obj.StiffenersAlongWidth;
