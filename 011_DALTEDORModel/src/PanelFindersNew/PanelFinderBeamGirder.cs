@@ -220,8 +220,7 @@ public class PanelFinderBeamGirder : EntityIdTitle, IPanelFinderGirder
     }
 
     /// <summary>
-    /// The source must be a PanelFinderBeamGirder or the cast throws. Related plates are appended,
-    /// not replaced.
+    /// The source must be a PanelFinderBeamGirder or the cast throws. Related plates are replaced.
     /// </summary>
     public override void Edit(IEntityId sourceEntity)
     {
@@ -231,6 +230,7 @@ public class PanelFinderBeamGirder : EntityIdTitle, IPanelFinderGirder
         EndNodeId = sourceGirder.EndNodeId;
         _userTitle = sourceGirder.UserTitle;
         IsUserDefined = sourceGirder.IsUserDefined;
+        _relatedPlates.Clear();
         foreach (var relatedPlate in sourceGirder.RelatedPlates)
         {
             _relatedPlates.Add(relatedPlate);

@@ -176,6 +176,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             if (startNode == null ||
                 endNode == null)
             {
+                if (startNode == null) StartNodeId = 0;
                 CalculateFirstLastNodeId(model);
             }
         }
@@ -229,12 +230,8 @@ namespace DALTEDOR.Model.PanelFindersNew
             this._userTitle = target._userTitle;
             this.IsUserDefined = target.IsUserDefined;
 
-            // Plates are appended, not replaced, so editing a girder that already has plates
-            // accumulates them.
-            foreach (var targetRelPlate in target.RelatedPlates)
-            {
-                _relatedPlates.Add(targetRelPlate);
-            }
+            // Plates are replaced by a copy of the source list.
+            _relatedPlates = new List<IPanelFinderPlate>(target.RelatedPlates);
         }
 
         public override IEntityId Clone()

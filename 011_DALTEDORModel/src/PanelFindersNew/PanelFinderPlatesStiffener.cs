@@ -452,13 +452,15 @@ namespace DALTEDOR.Model.PanelFindersNew
             StiffenerType = stiffener.StiffenerType;
             StiffenerOrGirderRecognized = stiffener.StiffenerOrGirderRecognized;
 
-            // Related plates and girders are appended to the current lists. Properties, below, are
-            // cleared first and then replaced. On a fresh clone the related lists start empty.
+            // Related plates and girders, like the properties below, are cleared first and then
+            // replaced.
+            _relatedPlates.Clear();
             foreach (IPanelFinderPlate plate in stiffener.RelatedPlates)
             {
                 _relatedPlates.Add(plate);
             }
 
+            _relatedGirders.Clear();
             foreach (IPanelFinderStiffener girder in stiffener.RelatedGirders)
             {
                 _relatedGirders.Add(girder);
