@@ -490,7 +490,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 					while (true)
 					{
 						var connectedNodes = RecognitionMethods.GetAttachedEntitiesCommonEdgeLineElement(model, currentLineIds, elementsFilter);
-						var groupConnectedNodeIds = new HashSet<int>(connectedNodes.Where(id => groupSet.Contains(id) && !nodesChecked.Contains(id)));
+						var groupConnectedNodeIds = new HashSet<int>(connectedNodes.Where(groupSet.Contains));
 						var availableNodeIds = groupConnectedNodeIds.Where(id => !nodesChecked.Contains(id)).ToArray();
 
 						if (availableNodeIds.Length == 0)
