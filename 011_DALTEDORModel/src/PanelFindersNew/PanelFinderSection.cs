@@ -174,7 +174,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                 {
                     var elementNormal = faceElement.GetNormal();
                     var angle = Vector.AngleBetweenVectorsInDegrees(elementNormal, normal);
-                    if (angle >= maxFlatSectionAngleTolerance && angle <= maxFlatSectionAngleTolerance)
+                    if (angle > maxFlatSectionAngleTolerance && angle < 180 - maxFlatSectionAngleTolerance)
                     {
                         continue;
                     }
