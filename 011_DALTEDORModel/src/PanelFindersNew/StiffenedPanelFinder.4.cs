@@ -192,10 +192,11 @@ namespace DALTEDOR.Model.PanelFindersNew
         if (callBack != null && callBack.IsAborting)
         {
           Msg.Errors(Resources.PF_SearchSectionsStopped, false);
+          return;
         }
         counter++;
         // Progress is a percentage of the custom sections processed. For example, with 4 sections
-        // it goes 25, 50, 75, 100. An abort is reported but does not stop the loop.
+        // it goes 25, 50, 75, 100. An abort is reported and stops the loop.
         callBack?.StepTo((int)(100d / customSections.Count * counter));
       }
     }
