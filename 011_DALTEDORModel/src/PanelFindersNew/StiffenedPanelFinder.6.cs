@@ -281,9 +281,9 @@ namespace DALTEDOR.Model.PanelFindersNew
 
                     //make recognition of nodes which belongs to group
                     List<int[]> firstGroupToAdd = new List<int[]>() { groupNodeIds };
-                    // The remaining groups whose first node is a dummy join this straight group.
-                    var toAdd = new List<int[]>(tempList.Except(new List<int[]>() { groupNodeIds })
-                        .Where(x=>model.Nodes.GetById(x[0]).DaltedorTopology==DaltedorNodeTopology.Dummy));
+                    // Dummy-only groups whose nodes all lie within this line's strip join this straight group.
+                    var toAdd = new List<int[]>(groupsOfDummyNodes
+                        .Where(x => x.All(n => IsNodeInSectionSegment(model.Nodes.GetById(n).Xyz, firstPoint.Xyz, secondPoint.Xyz, toleranceToLine, normalToLine))));
                     firstGroupToAdd.AddRange(toAdd);
                     nodeGroups.Add(firstGroupToAdd.CloneList());
                 
@@ -292,6 +292,7 @@ namespace DALTEDOR.Model.PanelFindersNew
                     while (firstGroupToAdd.Count > 0)
                     {
                         tempList.Remove(firstGroupToAdd[0]);
+                        groupsOfDummyNodes.Remove(firstGroupToAdd[0]);
                         firstGroupToAdd.RemoveAt(0);
                     }
                 }
