@@ -767,11 +767,11 @@ namespace DALTEDOR.Model.PanelFindersNew
                         }
 
                         // Same process: check if we already have a border type
-                        // Index doesn't matter, either it's -1, and we add a border node to a list of border types
+                        // Either index2 is -1, and we add a border node to a list of border types
                         var index2 = borders[nodeWhere].IndexOf(nodeFrom);
 
                         // We don't have border types yet
-                        if (index == -1)
+                        if (index2 == -1)
                         {
                             borders[nodeWhere].Add(nodeFrom);
                             borderTypes[nodeWhere].Add(PanelFinderBorderType.BeamBorder);
