@@ -364,6 +364,12 @@ namespace DALTEDOR.Model.Plotter
                         listTypeB.Add(iDictionaryValues.Value + 0.5);
                         break;
                     }
+                    else if (typeA == typeB && iDictionaryValues.Key.Item2 == typeA)
+                    {
+                        listTypeA.Add(iDictionaryValues.Value + 1.5);
+                        listTypeB.Add(iDictionaryValues.Value + 1.5);
+                        break;
+                    }
                 }
             }
             double[][] retValue = { listTypeA.ToArray(), listTypeB.ToArray() };
