@@ -39,7 +39,7 @@ namespace DALTEDOR.Model.Plotter
                     }
 
                     // One averaged point per selection, giving three coordinates for each text.
-                    list.AddRange(model.GetNodesAverageCoordinate(entities, MeshType.Node));
+                    list.AddRange(model.GetNodesAverageCoordinate(entities, chosenSelection.Type == MeshType.Element ? MeshType.Element : MeshType.Node));
                     // Text that does not parse leaves the value at 0, which is still plotted.
                     double.TryParse(texts[index], out double value);
                     ids.AddRange(entities);
