@@ -107,8 +107,8 @@ namespace DALTEDOR.Model.Recognition
             return finalElements;
         }
         /// <summary>
-        /// Only tests the ratio along the first nonzero axis of AB, and rounds differences to six
-        /// decimals. The tolerance, 1e-6, keeps points strictly inside the segment.
+        /// Takes the ratio along the first nonzero axis of AB after checking the node lies on AB, and
+        /// rounds differences to six decimals. The tolerance, 1e-6, keeps points strictly inside the segment.
         /// </summary>
         public static bool IsNodeOnLine(INode currentNode, INode lineStartNode, INode lineEndNode)
         {
@@ -132,6 +132,17 @@ namespace DALTEDOR.Model.Recognition
             else if (vec2_z != 0)
             {
                 multipleRatio = vec1_z / vec2_z;
+            }
+
+            // The node must lie on the line: its distance from AB, taken from the unrounded
+            // coordinates, may be at most the tolerance times AB's length.
+            var cross = Vector.CrossProductVector3D(
+                new[] { currentNode.X - lineStartNode.X, currentNode.Y - lineStartNode.Y, currentNode.Z - lineStartNode.Z },
+                new[] { lineEndNode.X - lineStartNode.X, lineEndNode.Y - lineStartNode.Y, lineEndNode.Z - lineStartNode.Z });
+            var lengthSquared = vec2_x * vec2_x + vec2_y * vec2_y + vec2_z * vec2_z;
+            if (cross[0] * cross[0] + cross[1] * cross[1] + cross[2] * cross[2] > tolerance * tolerance * lengthSquared * lengthSquared)
+            {
+                return false;
             }
 
             // The ratio stays 0 and the node is rejected when A and B coincide.

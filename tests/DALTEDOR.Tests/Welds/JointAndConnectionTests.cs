@@ -4,6 +4,7 @@ using DALTEDOR.ApplicationLevel;
 using DALTEDOR.Model.ConnectionFinders;
 using DALTEDOR.Model.ConnectionFinders.Connections;
 using DALTEDOR.Model.Joints;
+using DALTEDOR.Model.Recognition;
 using ModelInterface;
 using ModelInterface.ConnectionFinders.Connections;
 using Xunit;
@@ -37,6 +38,17 @@ namespace DALTEDOR.Tests.Welds
 
             Assert.True(back.IsEqual(joint));
             Assert.Equal("3[2Dy] 5[P3D] ", back.GetTypeOnElementsDescription(new[] { 3, 5 }.ToList()));
+        }
+
+        [Fact]
+        public void ChordElementsBetweenTwoNodesFollowASlantedLine()
+        {
+            var tools = CallerModel.Open("Welds", "slanted_chord.txt");
+
+            // The chord nodes lie on the line though their coordinates are not exact; the brace end
+            // node 5 lies off it, within the box of the chord ends.
+            var filter = new DALTEDOR.Entities.Items.EntitySet(new[] { 1, 2, 3, 4 });
+            Assert.Equal(new[] { 1, 2, 3 }, LineElementsRecognition.GetElementsBetween2Nodes(tools.Model, tools, 1, 4, filter));
         }
 
         [Fact]
