@@ -187,7 +187,12 @@ namespace DALTEDOR.Model.Recognition
                     var newNodes = GetConnectedNodesGroups(model, inputGroup, elementsFilter, false);
                     foreach (var array in newNodes)
                     {
+                        groups.Add(array);
                     }
+                }
+                else
+                {
+                    groups.Add(nodes);
                 }
 
             }
