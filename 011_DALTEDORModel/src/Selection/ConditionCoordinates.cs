@@ -45,8 +45,7 @@ namespace DALTEDOR.Model.Selection
 
         /// <summary>
         /// True when either slot holds Equal or NotEqual. The node test then looks only at the
-        /// second slot, so an Equal placed in the first slot is tested against the second slot's
-        /// operation and value.
+        /// slot holding the equality, preferring the first slot when both do.
         /// </summary>
         private bool HasEqualCondition(Axis axis)
         {
@@ -135,7 +134,8 @@ namespace DALTEDOR.Model.Selection
                     // matching kind decides the axis.
                     if (axisHasEqualCondition[axis])
                     {
-                        if (NodeSatisfyCondition(node, axis, Operations[(int)axis * 2 + 1], OperationValues[(int)axis * 2 + 1]))
+                        var slot = (int)axis * 2 + (Operations[(int)axis * 2] == ComparisonOperation.Equal || Operations[(int)axis * 2] == ComparisonOperation.NotEqual ? 0 : 1);
+                        if (NodeSatisfyCondition(node, axis, Operations[slot], OperationValues[slot]))
                             continue;
                         else
                         {

@@ -46,6 +46,14 @@ namespace DALTEDOR.Tests.Selection
             nodes.AddCondition(coordinates);
             Assert.Equal(new[] { 3, 6, 9, 10, 11, 12 }, nodes.Items().OrderBy(id => id).ToArray());
 
+            // An equality may stand in the first slot of an axis, with the second left empty.
+            var atWall = new ConditionCoordinates(tools.Model);
+            atWall.Operations[0] = ComparisonOperation.Equal;
+            atWall.OperationValues[0] = 1000;
+            var wallNodes = new SelectionRule(tools.Model, tools, MeshType.Node);
+            wallNodes.AddCondition(atWall);
+            Assert.Equal(new[] { 3, 6, 9, 10, 11, 12 }, wallNodes.Items().OrderBy(id => id).ToArray());
+
             var flat = tools.Elements();
             flat.AddCondition(new ConditionPlane(tools.Model) { Plane = CoordinatePlane.Xy, Tolerance = 1 });
             Assert.Equal(new[] { 1, 2, 3, 4, 7, 8, 10 }, Sorted(flat));
