@@ -106,9 +106,9 @@ namespace DALTEDOR.Model.Selection
                     }
                 }
 
-                // This assignment replaces the body-load list built above, so the single
-                // definition is searched only among the definitions returned here.
-                femLoadDefinitions = femapApp.GetFemLoadDefinitions(Model.FemapLoads.GetById(ParentFemLoad.Id), Model.CoordinateSystems);
+                // The definitions returned here are added to the body-load list built above, so the
+                // single definition is searched among both.
+                femLoadDefinitions.AddRange(femapApp.GetFemLoadDefinitions(Model.FemapLoads.GetById(ParentFemLoad.Id), Model.CoordinateSystems));
                 // Only the first definition is looked up, because this path is reached only when
                 // exactly one definition is selected.
                 var singleDefinition = femLoadDefinitions.FirstOrDefault(item => item.Id == Definitions[0].Id);
