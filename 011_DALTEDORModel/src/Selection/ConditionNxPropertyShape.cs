@@ -184,8 +184,8 @@ namespace DALTEDOR.Model.Selection
 
         private static string GetSingleItemDescription(int id)
         {
-            // Only ids below 21 index the title table. Any larger id gives an empty description.
-            if (id < 21)
+            // Only ids below 20 index the title table. Any larger id gives an empty description.
+            if (id < PropertyShapesTitles.Length)
             {
                 return Resources.Report_Shape + " '" + PropertyShapesTitles[id] + "'";
             }
