@@ -737,7 +737,7 @@ namespace DALTEDOR.Model.Selection
                 cloneItem.ObjectIDs[cnt] = ObjectIDs[cnt];
             }
             cloneItem._componentsObjects.AddRange(_componentsObjects);
-            RegisterComponentEvents();
+            cloneItem.RegisterComponentEvents();
             return cloneItem;
         }
         /// <summary>
