@@ -269,11 +269,11 @@ namespace DALTEDOR.Model.Selection
             if (other?.SelectAllPaltesWithNormals != SelectAllPaltesWithNormals)
                 return false;
 
-            if (other.ElementsIds.Length != ElementsIds.Length)
+            if ((other.ElementsIds?.Length ?? 0) != (ElementsIds?.Length ?? 0))
                 return false;
 
-            var set=new HashSet<int>(other.ElementsIds);
-            if (!ElementsIds.All(id => set.Contains(id)))
+            var set=new HashSet<int>(other.ElementsIds ?? new int[0]);
+            if (!(ElementsIds ?? new int[0]).All(id => set.Contains(id)))
                 return false;
 
             return true;
