@@ -384,8 +384,14 @@ namespace DALTEDOR.Model.Selection
             // so c is not null past this point.
             if ( WeldFinderType != c?.WeldFinderType ) return false;
 
-            // The count and angle settings are compared only for the WeldPartsCount type. For any
-            // other type, two conditions with different settings still count as equal.
+            // The count and angle settings are compared for the WeldPartsCount type, and the angle
+            // settings for the AngleBetweenParts type. For any other type, two conditions with
+            // different settings still count as equal.
+            if (WeldFinderType == ConditionWeldFinderType.AngleBetweenParts)
+            {
+                if (WeldPartsAngle.IsNotEqual(c.WeldPartsAngle)) return false;
+                if (ComparisonOperationAngle != c.ComparisonOperationAngle) return false;
+            }
             if (WeldFinderType == ConditionWeldFinderType.WeldPartsCount)
             {
                 if (WeldPartsCount != c.WeldPartsCount) return false;
