@@ -232,8 +232,8 @@ namespace DALTEDOR.Model.Selection
 
 
     /// <summary>
-    /// Copies the IDs of source into this selection, replacing the current ones; the stored type is
-    /// not changed.
+    /// Copies the IDs of source into this selection, replacing the current ones; the stored type
+    /// takes the type of source.
     /// </summary>
     public void Clone(Selection source)
     {
@@ -249,6 +249,7 @@ namespace DALTEDOR.Model.Selection
         {
           _entityIndexSelector = new NodeIndexSelector(Model);
         }
+        _meshType = source.Type;
       }
 
       _selection.AddRange(source._selection);
