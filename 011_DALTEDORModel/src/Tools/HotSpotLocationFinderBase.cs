@@ -191,11 +191,11 @@ namespace DALTEDOR.Model.Tools
         /// <param name="nearbyWeldNodeNodesList"></param>
         private List<IHotSpotLocation> DeleteAllDuplicates(List<IHotSpotLocation> nearbyWeldNodeNodesList)
         {
-            // The key is the weld node id plus the sum of the adjacent ids' hashes, so order does
-            // not matter. Example: adjacent {3,7} and {7,3} both give 10. Different sets with
-            // equal sums, such as {2,8}, also collapse into one entry, and the first one wins.
+            // The key is the weld node id plus the sorted adjacent ids, so order does
+            // not matter. Example: adjacent {3,7} and {7,3} both give "3,7". Different sets, such
+            // as {2,8}, stay separate entries; within a group the first one wins.
             var distinctHsls = nearbyWeldNodeNodesList
-                .GroupBy(x => new HslKey(x.WeldNodeId, x.AdjacentNodes.Select(t => t.Id.GetHashCode()).Sum()))
+                .GroupBy(x => Tuple.Create(x.WeldNodeId, string.Join(",", x.AdjacentNodes.Select(t => t.Id).OrderBy(t => t))))
                 .Select(y => y.First());
 
             return distinctHsls.ToList();
