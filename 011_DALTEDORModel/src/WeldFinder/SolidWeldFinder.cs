@@ -372,7 +372,7 @@ namespace DALTEDOR.Model.WeldFinder
                     if (duplicated.Item2?.Count > 1)
                     {
                         var dNode = Model.Nodes.GetById(nextNodeId);
-                        var predNode = Model.Nodes.GetById(duplicated.Item2[1]);
+                        var predNode = Model.Nodes.GetById(duplicated.Item2[duplicated.Item2.Count - 2]);
                         var vv1 = new Vector(predNode.Xyz[0] - dNode.Xyz[0],
                             predNode.Xyz[1] - dNode.Xyz[1],
                             predNode.Xyz[2] - dNode.Xyz[2],
