@@ -46,7 +46,7 @@ namespace DALTEDOR.Model.WeldFinder
 			double[] projectedOnLine = RecognitionMethods.ProjectPointOnLine(notConnectedNode.Xyz, p1, p2);
 			// This overwrites the line projection above; the distance below is measured to the
 			// plane through p1, p2, p3, not to the line p1-p2.
-			projectedOnLine = Vector.ProjectPointOnSurface(notConnectedNode.Xyz, p1, p2, p3);
+			projectedOnLine = Vector.ProjectPointOnSurface(p1, p2, p3, notConnectedNode.Xyz);
 			Location pointOfWeldLine = new Location(Vector.GetVectorOfTwoPoints(notConnectedNode.Xyz, projectedOnLine));
 			double[] toCenterVector = (notConnectedNode.Location - new Location(p1)).Xyz;
 			Vector.NormalizeVector(ref toCenterVector);
@@ -292,8 +292,9 @@ namespace DALTEDOR.Model.WeldFinder
 					for (int j = index + 1; j < mergedTupple.Count; j++)
 					{
 						Tuple<IWeld, SolidWeldElementWrapper[]> tn = mergedTupple[j];
-						double[] proj = ProjectPointOnPolygon(o, nodesPolygon);
-						double[] vector = Vector.GetVectorOfTwoPoints(proj, o);
+						double[] tnp = model.GetNodesAverageCoordinate(tn.Item1.NodeIDs);
+						double[] proj = ProjectPointOnPolygon(tnp, nodesPolygon);
+						double[] vector = Vector.GetVectorOfTwoPoints(proj, tnp);
 
 						double average = Vector.AngleBetweenVectorsInDegrees(elem, vector);
 						if (!average.IsValue())
@@ -305,7 +306,7 @@ namespace DALTEDOR.Model.WeldFinder
 							continue;
 						}
 
-						double maxDist = Vector.Length(o, proj);
+						double maxDist = Vector.Length(tnp, proj);
 						if (maxDist > maxCenterDist)
 						{
 							maxCenterDist = maxDist;
@@ -436,7 +437,7 @@ namespace DALTEDOR.Model.WeldFinder
 					}
 				}
 				
-				float minDist = float.MaxValue;
+				double minDist = double.MaxValue;
 				float maxDist = float.MinValue;
 				List<double[]> nodesPolygon = model.Nodes.GetEntities(t.Item1.NodeIDs).Select(n => n.Xyz).ToList();
 				foreach (Tuple<IWeld, SolidWeldElementWrapper[]> tn in same)
@@ -451,7 +452,7 @@ namespace DALTEDOR.Model.WeldFinder
 						continue;
 					}
 
-					minDist = (float)Math.Min(minDist, asd);
+					minDist = Math.Min(minDist, asd);
 					maxDist = (float)Math.Max(maxDist, asd);
 				}
 				var nextList = new List<Tuple<IWeld, SolidWeldElementWrapper[]>>();
@@ -462,7 +463,7 @@ namespace DALTEDOR.Model.WeldFinder
 					double[] tnp = model.GetNodesAverageCoordinate(tn.Item1.NodeIDs);
 					double[] proj = ProjectPointOnPolygon(tnp, nodesPolygon);
 					double countny = Vector.Length(tnp, proj);
-					// When every face in the group is coincident, minDist stays at float.MaxValue,
+					// When every face in the group is coincident, minDist stays at double.MaxValue,
 					// so all of them are kept.
 					if (countny > minDist)
 					{
