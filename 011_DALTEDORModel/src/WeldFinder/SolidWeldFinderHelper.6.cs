@@ -208,9 +208,9 @@ namespace DALTEDOR.Model.WeldFinder
         {
             var normalPoints = polygon.Select(p => new Location(p));
             var pointLocation = new Location(point);
-            // Sorted descending by distance, so the two vertices farthest from the point come
+            // Sorted ascending by distance, so the two vertices nearest to the point come
             // first; vertices at equal distance stay in one group in their original order.
-            var nearestPoints = normalPoints.GroupBy(p => Common.Vector.Length(p.Xyz, pointLocation.Xyz)).OrderByDescending(p => p.Key).SelectMany(p => p).ToArray();
+            var nearestPoints = normalPoints.GroupBy(p => Common.Vector.Length(p.Xyz, pointLocation.Xyz)).OrderBy(p => p.Key).SelectMany(p => p).ToArray();
             // With fewer than two vertices the point itself is returned, so its distance to the
             // result is zero.
             if (nearestPoints.Count() < 2)
@@ -230,7 +230,7 @@ namespace DALTEDOR.Model.WeldFinder
         {
             var normalPoints = polygon.Select(p => new Location(p));
             var pointLocation = new Location(point);
-            var nearestPoints = normalPoints.GroupBy(p => Common.Vector.Length(p.Xyz, pointLocation.Xyz)).OrderByDescending(p => p.Key).SelectMany(p => p).ToArray();
+            var nearestPoints = normalPoints.GroupBy(p => Common.Vector.Length(p.Xyz, pointLocation.Xyz)).OrderBy(p => p.Key).SelectMany(p => p).ToArray();
             if (nearestPoints.Count() < 2)
                 return nearestPoints.Any() ? Common.Vector.Length(nearestPoints[0].Xyz, point) : 0;
             else
