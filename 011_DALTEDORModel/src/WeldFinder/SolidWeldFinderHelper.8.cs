@@ -157,6 +157,7 @@ namespace DALTEDOR.Model.WeldFinder
                     // gets fewer nodes.
                     var newGroups = GetConnectedNodesGroupsFreeFaceV2(model, groupNodWithoutCorners, allWeldNodes,
                         elementsFilter, angleBetweenElementsInOneWeld);
+                    var resultCountBeforeSplit = resultGroupsList.Count;
                     foreach (var groupArray in newGroups) {
 
                         if (groupArray.Any().Equals(false)) continue;
@@ -265,7 +266,7 @@ namespace DALTEDOR.Model.WeldFinder
 
                     // When splitting leaves no groups at all, each free face whose only weld nodes
                     // are exactly two corners becomes its own two-node seam.
-                    if (resultGroupsList.Count == 0) {
+                    if (resultGroupsList.Count == resultCountBeforeSplit) {
                         var appropriateElements = model.Elements
                             .GetEntities(model.GetElementsByNodes(allCorners).Where(elementsFilter.Contains))
                             .OfType<IFaceElement>();
