@@ -404,9 +404,9 @@ namespace DALTEDOR.Model.WeldFinder
                         Dictionary<int, Tuple<List<List<int>>, double[]>> intersectionIndexes = new Dictionary<int, Tuple<List<List<int>>, double[]>>();
                         List<List<int>> nodesIntersectionList = new List<List<int>>();
                         
-                        // The outer index stops one short of the last group, so the last group is
-                        // never i. It can still be the j side of a comparison.
-                        for (int i = 0; i < mergedWeldParts.Count - 1; i++)
+                        // Every group is taken in turn as the i side and compared with every
+                        // other group as the j side.
+                        for (int i = 0; i < mergedWeldParts.Count; i++)
                         {
                             foreach (WeldPartSolid wPart in mergedWeldParts[i])
                             {
@@ -547,9 +547,9 @@ namespace DALTEDOR.Model.WeldFinder
                                         // On a degenerate box, the point lies between min and max
                                         // only when a + b equals c. For example, with a = 3, b = 2
                                         // and c = 5 the point is between the two ends and is used.
-                                        // A larger sum, or one within 0.01 percent of c, means
-                                        // outside or at an end, so the point is skipped.
-                                        if (a + b > c || c.IsEqualPercents(a + b, 0.01))
+                                        // A sum larger than c by more than 0.01 percent means
+                                        // outside, so the point is skipped.
+                                        if (a + b > c && !c.IsEqualPercents(a + b, 0.01))
                                         {
                                             continue;
                                         }
@@ -666,7 +666,7 @@ namespace DALTEDOR.Model.WeldFinder
                                 {
                                     finalWps.Add(groupWeldParts);
                                 }
-                                else
+                                else if (!finalWps.Contains(connectedSolidWeldParts))
                                 {
                                     // When no part reaches into a section, all connected parts of
                                     // the group are added as one fallback weld.
