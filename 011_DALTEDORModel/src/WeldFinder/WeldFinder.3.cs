@@ -155,7 +155,7 @@ namespace DALTEDOR.Model.WeldFinder
 
                     // With no nonzero distance, minDistance stays at float.MaxValue and every
                     // candidate is kept.
-                    if (distance > minDistance)
+                    if ((float)distance > minDistance)
                     {
                         continue;
                     }
