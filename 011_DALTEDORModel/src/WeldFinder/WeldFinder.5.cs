@@ -29,7 +29,7 @@ namespace DALTEDOR.Model.WeldFinder
 
             // Runs until every source element is in a group. A non-positive id or a non-face
             // element stops the loop, and groups found so far are returned.
-            while (checkedElements.Count != elementsWithFreeFaces.Count)
+            while (elementsWithFreeFaces.Any(id => !checkedElements.Contains(id)))
             {
                 int elementId = elementsWithFreeFaces.FirstOrDefault(nodeId => !checkedElements.Contains(nodeId));
                 if (elementId <= 0)
@@ -284,7 +284,7 @@ namespace DALTEDOR.Model.WeldFinder
                 {
                     // Wraps to index 0 past the last node, so a closed weld's final step measures
                     // back to the first node.
-                    int next = i + 1 > inputWeld.NodeIDs.Count - 1 ? 0 : i + 1;
+                    int next = i + 1 > inputWeld.NodeIDs.Count - 1 ? (inputWeld.GetIsWeldCircular(model) ? 0 : i) : i + 1;
                     var commonNode = model.Nodes.GetById(inputWeld.NodeIDs[i]);
                     var nextNode = model.Nodes.GetById(inputWeld.NodeIDs[next]);
 
