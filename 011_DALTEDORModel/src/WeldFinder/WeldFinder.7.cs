@@ -99,13 +99,13 @@ namespace DALTEDOR.Model.WeldFinder
                 }
             }
 
-            minAngle = -1;
+            minAngle = 361;
             if (commonWeldElement == null)
             {
                 // Fallback when no element shares an edge (two or more corner nodes) with the
                 // attached element: consider elements sharing at least one node. Since minAngle is
-                // reset to -1 just above, no angle passes the check below, so this pass never
-                // picks an element.
+                // reset to 361 just above, the element whose normal is closest in angle is
+                // picked.
                 foreach (IElement element in plane)
                 {
                     if (element.GetCornerNodesIds().Any(nodeId => attachedNodesSet.Contains(nodeId)))
