@@ -37,8 +37,9 @@ namespace DALTEDOR.Model.WeldFinder
                     for (int i = 0; i <= elementsByPlanes[0].Count - 1; i++)
                     {
                         bool isConnected = false;
-                        for (int j = i + 1; j < elementsByPlanes[0].Count; j++)
+                        for (int j = 0; j < elementsByPlanes[0].Count; j++)
                         {
+                            if (j == i) continue;
                             KeyValuePair<int, int> tmpPair1 = new KeyValuePair<int, int>(elementsByPlanes[0][i].Property.Id
                                 , elementsByPlanes[0][j].Property.Id);
                             KeyValuePair<int, int> tmpPair2 = new KeyValuePair<int, int>(elementsByPlanes[0][j].Property.Id
@@ -51,7 +52,7 @@ namespace DALTEDOR.Model.WeldFinder
                                 break;
                             }
                         }
-                        if (isConnected) break;
+                        if (isConnected) continue;
                         WeldExceptionElementIds.Add(elementsByPlanes[0][i].Id);
                         elementsToDelele.Add(elementsByPlanes[0][i].Id);
                     }
