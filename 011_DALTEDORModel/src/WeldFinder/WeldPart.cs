@@ -755,6 +755,8 @@ namespace DALTEDOR.Model.WeldFinder
 			}
 			for (int i = 0; i < CoordinateSystemVectors.Length; i++)
 			{
+				if ((CoordinateSystemVectors[i] is null) != (source.CoordinateSystemVectors[i] is null)) return false;
+				if (CoordinateSystemVectors[i] is null) continue;
 				if (!CoordinateSystemVectors[i].X.IsEqual(source.CoordinateSystemVectors[i].X)) return false;
 				if (!CoordinateSystemVectors[i].Y.IsEqual(source.CoordinateSystemVectors[i].Y)) return false;
 				if (!CoordinateSystemVectors[i].Z.IsEqual(source.CoordinateSystemVectors[i].Z)) return false;
