@@ -82,6 +82,8 @@ namespace DALTEDOR.Model.WeldFinder
                 var tempResult = SolidWeldFinder.GetFreeFacesSolids(model, solidElements);
                 foreach (var elementId0 in ElementIds)
                 {
+                    if (!tempResult.ContainsKey(elementId0))
+                        continue;
                     var item = tempResult[elementId0];
                     var solidElement = item.Item1;
                     var freeFacesIds = item.Item2;
