@@ -41,7 +41,7 @@ namespace DALTEDOR.Model.WeldFinder
 
         /// <summary>
         /// Returns { seam tangent, normal x tangent, face normal } for one element face, or null
-        /// when the face touches no seam node.
+        /// when the face touches no seam node or the seam has a single node.
         /// </summary>
         public Vector[] GetLocalCoordinateSystem(IModel model, IFaceElement element, int faceId)
         {
@@ -65,6 +65,8 @@ namespace DALTEDOR.Model.WeldFinder
                 int nodeId = weldNodes.First();
                 INode node = model.Nodes.GetById(nodeId);
                 int weldNodeIndex = NodeIDs.IndexOf(nodeId);
+                if (NodeIDs.Count < 2)
+                    return null;
                 if (weldNodeIndex == 0)
                 {
                     //first index
@@ -484,7 +486,10 @@ namespace DALTEDOR.Model.WeldFinder
                     if(faceElement != null)
                     {
                         var nodes = faceElement.Nodes.Where(n => nodesSet.Contains(n.Id)).ToArray();
-                        var direction = new Vector(GetWeldDirection(model, faceElement));
+                        var directionXyz = GetWeldDirection(model, faceElement);
+                        if (directionXyz.Length == 0)
+                            continue;
+                        var direction = new Vector(directionXyz);
                         var faces = GetFaces(model, elemId);
                         var normalVector = new Vector(faceElement.NormalToFace(faces.First()));
                         // The face normal is flipped to agree with the part's second frame axis,
