@@ -26,7 +26,7 @@ namespace ModelInterface.ConnectionFinders
             Selection = selection;
         }
         /// <summary>
-        /// Copies through Edit, so Selection must be non-null or Clone throws.
+        /// Copies through Edit; a null Selection is copied as null.
         /// </summary>
         public object Clone()
         {
@@ -37,7 +37,7 @@ namespace ModelInterface.ConnectionFinders
         public void Edit(ConnectionFinderSettings settings)
         {
             // The selection is cloned so the copy does not share the rule instance.
-            Selection = settings.Selection.Clone();
+            Selection = settings.Selection?.Clone();
             UseCircularCalculations = settings.UseCircularCalculations;
             MaximumChordCurvationAngle = settings.MaximumChordCurvationAngle;
             MaxNodesDistance = settings.MaxNodesDistance;
