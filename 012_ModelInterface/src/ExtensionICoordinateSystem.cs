@@ -19,9 +19,10 @@ namespace ModelInterface
         {
             if (newCoordinateSystem == null) throw new ArgumentNullException(nameof(newCoordinateSystem));
             if (oldCsys == null) throw new ArgumentNullException(nameof(oldCsys));
-            // The point array is changed in place by the origin shift below, so the caller's array
-            // no longer holds the input afterwards.
+            // The origin shift below works on a copy of the point array, so the caller's array
+            // still holds the input afterwards.
             if (point == null || point.Length != 3) throw new ArgumentException("Array length is not equal 3 or Array is null", nameof(point));
+            point = (double[])point.Clone();
 
             // Both origins go through the same rotation so that their difference is a shift
             // expressed in one frame.
