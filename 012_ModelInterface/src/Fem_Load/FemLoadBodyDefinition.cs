@@ -92,7 +92,7 @@ namespace ModelInterface.Fem_Load
         /// <summary>
         /// Copies values element by element into the existing arrays, so other holders of those
         /// arrays see the change. Both sides need arrays of length three. TempOn and TempValue are
-        /// not copied.
+        /// copied as well.
         /// </summary>
         public override void Edit(IEntityId newEntity)
         {
@@ -113,6 +113,8 @@ namespace ModelInterface.Fem_Load
                 CenterOfRotations[2] = newDefinition.CenterOfRotations[2];
                 VelocityOn = newDefinition.VelocityOn;
                 AccelerationOn = newDefinition.AccelerationOn;
+                TempOn = newDefinition.TempOn;
+                TempValue = newDefinition.TempValue;
                 Csys = newDefinition.Csys;
             }
         }
