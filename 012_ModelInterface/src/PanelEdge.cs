@@ -150,16 +150,8 @@ namespace ModelInterface
             var stringBuilder = new StringBuilder();
             stringBuilder.Append(Math.Min(StartNodeId, EndNodeId).ToString());
             stringBuilder.Append(Math.Max(StartNodeId, EndNodeId).ToString());
-            stringBuilder.Append(Length.ToString(CultureInfo.InvariantCulture));
+            stringBuilder.Append(Length.Round(4).ToString(CultureInfo.InvariantCulture));
             stringBuilder.Append(NodesIds.Count);
-            if (StartLocation != null)
-            {
-                stringBuilder.Append(1);
-            }
-            if (EndLocation != null)
-            {
-                stringBuilder.Append(1);
-            }
             return stringBuilder.ToString().GetHashCode();
         }
 
