@@ -64,9 +64,8 @@ namespace ModelInterface
 
             if (_dictionaryIndexes != null)
                 return ids.All(id=> _dictionaryIndexes.ContainsKey(id));
-            // Assumes every id is within the array; an id past its end throws instead of returning
-            // false.
-            return !ids.Any(id => _arrayIndexes[id] == -1);
+            // An id past the end of the array counts as absent.
+            return !ids.Any(id => id >= _arrayIndexes.Length || _arrayIndexes[id] == -1);
         }
 
         public bool IsAllIdsIncluded(int[] ids)
@@ -83,7 +82,7 @@ namespace ModelInterface
             {
                 return ids.All(id => _dictionaryIndexes.ContainsKey(id));
             }
-            return !ids.Any(id => _arrayIndexes[id] == -1);
+            return !ids.Any(id => id >= _arrayIndexes.Length || _arrayIndexes[id] == -1);
         }
 
         private ResultIndexManager() 
