@@ -22,8 +22,8 @@ namespace SharedResources
                 return value;
 
             bool[] boolValues = (bool[])value;
-            // The result array is one longer than the input, so its last element stays null.
-            string[] stringValues = new string[boolValues.Length + 1];
+            // The result array has the same length as the input.
+            string[] stringValues = new string[boolValues.Length];
 
             for (int index = 0; index <= boolValues.Length - 1; ++index)
             {
