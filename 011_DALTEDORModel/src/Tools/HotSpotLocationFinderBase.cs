@@ -6,7 +6,7 @@ using ModelInterface.HotSpotLocationFinder;
 using ModelInterface.Node;
 using ModelInterface.Weld_Finder;
 using System.Linq;
-using HslKey = System.Tuple<int, int>;
+using HslKey = System.Tuple<int, string>;
 
 namespace DALTEDOR.Model.Tools
 {
@@ -195,7 +195,7 @@ namespace DALTEDOR.Model.Tools
             // not matter. Example: adjacent {3,7} and {7,3} both give "3,7". Different sets, such
             // as {2,8}, stay separate entries; within a group the first one wins.
             var distinctHsls = nearbyWeldNodeNodesList
-                .GroupBy(x => Tuple.Create(x.WeldNodeId, string.Join(",", x.AdjacentNodes.Select(t => t.Id).OrderBy(t => t))))
+                .GroupBy(x => new HslKey(x.WeldNodeId, string.Join(",", x.AdjacentNodes.Select(t => t.Id).OrderBy(t => t))))
                 .Select(y => y.First());
 
             return distinctHsls.ToList();
