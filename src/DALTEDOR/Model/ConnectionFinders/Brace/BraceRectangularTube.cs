@@ -39,7 +39,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Brace
             if (shap?.ShapeA?.DaltedorSectionType == DaltedorShapeType.RectangularTube)
             {
                 var tube = (FemShapeRectangularTubeBase)shap.ShapeA;
-                Thickness = Math.Min(Math.Min(tube.ThicknessLeft, tube.ThicknessRight), Math.Min(tube.ThicknessTop, tube.ThicknessBottom));
+                Thickness = Math.Min(tube.VerticalThickness, tube.HorizotalThickness);
             }
         }
 

@@ -65,8 +65,7 @@ public class ChordRectangularTube : BaseChord, IChordRectangularTube, ISize
                 continue;
 
             // The thinnest of the four walls is used.
-            var t = Math.Round(Math.Min(Math.Min(shape.ThicknessLeft, shape.ThicknessRight),
-                Math.Min(shape.ThicknessTop, shape.ThicknessBottom)), 6);
+            var t = Math.Round(Math.Min(shape.VerticalThickness, shape.HorizotalThickness), 6);
             ts.Add(t);
             hs.Add(Math.Round(prop.Height, 6));
             ws.Add(Math.Round(prop.Width, 6));
