@@ -745,9 +745,7 @@ namespace DALTEDOR.Model.PanelFinders
             else if (!dz2.IsZero()) xx = dz1 / dz2;
             // The node must lie on the line: its distance from AB, taken from the unrounded
             // coordinates, may be at most 1e-6 of AB's length.
-            double[] cross = Vector.CrossProductVector3D(new[] { nd.X - ndA.X, nd.Y - ndA.Y, nd.Z - ndA.Z }, new[] { ndB.X - ndA.X, ndB.Y - ndA.Y, ndB.Z - ndA.Z });
-            double lengthAB2 = dx2 * dx2 + dy2 * dy2 + dz2 * dz2;
-            if (cross[0] * cross[0] + cross[1] * cross[1] + cross[2] * cross[2] > Eps * Eps * lengthAB2 * lengthAB2)
+            if (Recognition.RecognitionMethods.PointToLineDistance(ndA, ndB, nd) > Eps * Math.Sqrt(dx2 * dx2 + dy2 * dy2 + dz2 * dz2))
                 return false;
             // Accepts only nodes strictly between the two ends, with a margin of 1e-6 on the
             // ratio. The ratio comes from the first non-zero axis of the segment. If both ends

@@ -1277,9 +1277,7 @@ namespace DALTEDOR.Model.PanelFindersNew
             var z2 = Math.Round(ndB.Z - ndA.Z, roundLng);
             // The node must lie on the line: its distance from AB, taken from the unrounded
             // coordinates, may be at most 1e-6 of AB's length.
-            var cross = Vector.CrossProductVector3D(new[] { nd.X - ndA.X, nd.Y - ndA.Y, nd.Z - ndA.Z }, new[] { ndB.X - ndA.X, ndB.Y - ndA.Y, ndB.Z - ndA.Z });
-            var lengthAB2 = x2 * x2 + y2 * y2 + z2 * z2;
-            if (cross[0] * cross[0] + cross[1] * cross[1] + cross[2] * cross[2] > dlt * dlt * lengthAB2 * lengthAB2)
+            if (RecognitionMethods.PointToLineDistance(ndA, ndB, nd) > dlt * Math.Sqrt(x2 * x2 + y2 * y2 + z2 * z2))
             {
                 return false;
             }

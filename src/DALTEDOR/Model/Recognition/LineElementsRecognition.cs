@@ -136,11 +136,7 @@ namespace DALTEDOR.Model.Recognition
 
             // The node must lie on the line: its distance from AB, taken from the unrounded
             // coordinates, may be at most the tolerance times AB's length.
-            var cross = Vector.CrossProductVector3D(
-                new[] { currentNode.X - lineStartNode.X, currentNode.Y - lineStartNode.Y, currentNode.Z - lineStartNode.Z },
-                new[] { lineEndNode.X - lineStartNode.X, lineEndNode.Y - lineStartNode.Y, lineEndNode.Z - lineStartNode.Z });
-            var lengthSquared = vec2_x * vec2_x + vec2_y * vec2_y + vec2_z * vec2_z;
-            if (cross[0] * cross[0] + cross[1] * cross[1] + cross[2] * cross[2] > tolerance * tolerance * lengthSquared * lengthSquared)
+            if (RecognitionMethods.PointToLineDistance(lineStartNode, lineEndNode, currentNode) > tolerance * Math.Sqrt(vec2_x * vec2_x + vec2_y * vec2_y + vec2_z * vec2_z))
             {
                 return false;
             }
