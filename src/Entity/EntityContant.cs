@@ -51,10 +51,12 @@ namespace Entity
         };
 
         /// <summary>
-        /// Every listed entry is Material.
+        /// Every listed entry is Scientific.
         /// </summary>
         public static readonly ResultGroup[] MaterialPropertyGroups =
         {
+            ResultGroup.Scientific,
+            ResultGroup.Scientific,
             ResultGroup.Scientific,
             ResultGroup.Scientific,
             ResultGroup.Scientific,

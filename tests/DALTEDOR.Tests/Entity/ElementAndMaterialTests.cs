@@ -82,5 +82,16 @@ namespace DALTEDOR.Tests.EntityTests
             material.YieldStress = 235e6;
             Assert.Equal(235e6, material.AllowbaleStaticStress66Percents());
         }
+
+        [Fact]
+        public void Material_EveryPropertyNameHasAGroupAndAQuantity()
+        {
+            var material = new Material(1, "S355", new double[7]);
+            for (var i = 0; i < material.PropertyNames.Length; i++)
+            {
+                Assert.Equal(ResultGroup.Scientific, material.PropertyGroups[i]);
+                Assert.True(System.Enum.IsDefined(typeof(ModelInterface.Material.PhysicalQuantity), material.PropertyQuantities[i]));
+            }
+        }
     }
 }
