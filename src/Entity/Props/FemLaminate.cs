@@ -24,7 +24,7 @@ namespace Entity.Props
         };
 
         private static readonly UnitsType[] LaminateFieldsUnits =
-            {UnitsType.Length, UnitsType.Force, UnitsType.Dimensionless, UnitsType.Dimensionless, UnitsType.Dimensionless, UnitsType.Dimensionless};
+            {UnitsType.Length, UnitsType.NonstructuralMassArea, UnitsType.Dimensionless, UnitsType.Dimensionless, UnitsType.Dimensionless, UnitsType.Dimensionless};
 
         private static readonly string[] LaminateValuesNames =
         {

@@ -22,7 +22,7 @@ namespace Entity.Props
         /// </summary>
         private static readonly ResultGroup[] MembraneFieldsResultGroups =
         {
-            ResultGroup.Length, ResultGroup.Forces
+            ResultGroup.Length, ResultGroup.Mass
         };
 
         private static readonly string[] MembraneValuesNames =
@@ -32,7 +32,7 @@ namespace Entity.Props
         };
 
 
-        private static readonly UnitsType[] MembraneFieldsUnits = { UnitsType.Length, UnitsType.Force };
+        private static readonly UnitsType[] MembraneFieldsUnits = { UnitsType.Length, UnitsType.NonstructuralMassArea };
 
 
         public override string GetFieldName(int index)

@@ -454,7 +454,7 @@ namespace Entity.Props
         private static readonly UnitsType[] BendingFieldsUnits =
         {
             UnitsType.Length,
-            UnitsType.Density,
+            UnitsType.NonstructuralMassArea,
             UnitsType.Length,
             UnitsType.Length,
             UnitsType.Moment

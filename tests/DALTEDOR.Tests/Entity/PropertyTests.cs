@@ -35,6 +35,16 @@ namespace DALTEDOR.Tests.EntityTests
         }
 
         [Fact]
+        public void NonstructuralMassPerArea_IsReportedAsMassPerArea()
+        {
+            foreach (var prop in new FemProperty[] { new FemMembrane(1, "M", default), new FemLaminate(2, "L", default), new FemBending(3, "B", default) })
+            {
+                Assert.Equal(ResultGroup.Mass, prop.GetFieldResultGroup(1));
+                Assert.Equal(UnitsType.NonstructuralMassArea, prop.GetFieldUnitType(1));
+            }
+        }
+
+        [Fact]
         public void BarEntityType_FollowsItsShape()
         {
             var tube = FemShape.CreateWithoutProperties(ShapeType.CircularTubeSection, new double[] { 50, 5 });
