@@ -49,10 +49,9 @@ namespace Entity.Settings
         public static double[] Maximum { get; set; } = new double[CategoriesCount];
         public static LegendModeNew[] Modes { get; set; } = new LegendModeNew[CategoriesCount];
         /// <summary>
-        /// Maps a LegendModeNew index to a mode id. Only mode indices 0 to 4 are covered, so a
-        /// higher index throws IndexOutOfRangeException.
+        /// Maps a LegendModeNew index to a mode id; every LegendModeNew member has an entry.
         /// </summary>
-        private static readonly int[] LegendModeIds = { 0, 2, 3, 4, 5 };
+        private static readonly int[] LegendModeIds = { 0, 2, 3, 4, 5, 6, 1 };
         /// <summary>
         /// The entries start out null, so FillDefaultNumberFormats must run before any formatting
         /// call.

@@ -46,5 +46,15 @@ namespace DALTEDOR.Tests.EntityTests
             Assert.Equal("1234.57", 1234.5678.ConvertAndFixIfZero(ResultGroup.None));
             Assert.Equal(CategorySettings.CategoriesCount, CategorySettings.OrderedCategories.Length);
         }
+
+        [Fact]
+        public void CategorySettings_EveryLegendModeHasAnId()
+        {
+            CategorySettings.Modes[(int)ResultGroup.Stress] = LegendModeNew.MinThreshold;
+            Assert.Equal(6, CategorySettings.GetLegendModeId(Common.CategoryResultType.Stress));
+            CategorySettings.Modes[(int)ResultGroup.Stress] = LegendModeNew.VisibleMinMax;
+            Assert.Equal(1, CategorySettings.GetLegendModeId(Common.CategoryResultType.Stress));
+            CategorySettings.FillDefaultSettings(AppName.Steel);
+        }
     }
 }
