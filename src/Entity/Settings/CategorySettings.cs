@@ -66,9 +66,9 @@ namespace Entity.Settings
         public static ISettings ProjectSettings { get; set; }
 
 
-        public static int GetLegendModeId(CategoryResultType category)
+        public static int GetLegendModeId(ResultGroup category)
         {
-            // The CategoryResultType value is used as the index into Modes.
+            // The ResultGroup value is used as the index into Modes.
             var index = (int)Modes[(int)category];
             return LegendModeIds[index];
         }

@@ -51,9 +51,12 @@ namespace DALTEDOR.Tests.EntityTests
         public void CategorySettings_EveryLegendModeHasAnId()
         {
             CategorySettings.Modes[(int)ResultGroup.Stress] = LegendModeNew.MinThreshold;
-            Assert.Equal(6, CategorySettings.GetLegendModeId(Common.CategoryResultType.Stress));
+            Assert.Equal(6, CategorySettings.GetLegendModeId(ResultGroup.Stress));
             CategorySettings.Modes[(int)ResultGroup.Stress] = LegendModeNew.VisibleMinMax;
-            Assert.Equal(1, CategorySettings.GetLegendModeId(Common.CategoryResultType.Stress));
+            Assert.Equal(1, CategorySettings.GetLegendModeId(ResultGroup.Stress));
+            // Each group answers with its own mode, not with that of another group's number.
+            CategorySettings.Modes[(int)ResultGroup.Strain] = LegendModeNew.UserDefined;
+            Assert.Equal(3, CategorySettings.GetLegendModeId(ResultGroup.Strain));
             CategorySettings.FillDefaultSettings(AppName.Steel);
         }
     }
