@@ -109,6 +109,19 @@ namespace DALTEDOR.Tests.EntityTests
         }
 
         [Fact]
+        public void FieldList_ShowsEachShearAreaUnderItsOwnName()
+        {
+            var shape = (FemShape)FemShape.CreateWithoutProperties(ShapeType.CircularTubeSection, new double[] { 50, 5 });
+            shape.ShearAreaY = 1;
+            shape.ShearAreaZ = 2;
+            for (int i = 0; i < shape.FieldCount; i++)
+            {
+                if (shape.FieldName(i) == SharedResources.Properties.Resources.Prop_YShearArea) Assert.Equal(1, shape.FieldValue(i));
+                if (shape.FieldName(i) == SharedResources.Properties.Resources.Prop_ZShearArea) Assert.Equal(2, shape.FieldValue(i));
+            }
+        }
+
+        [Fact]
         public void UnknownFemapCode_GivesNotRecognized_AndWeldedCodesGiveNull()
         {
             Assert.IsType<FemShapeNotRecognized>(FromFemap(99, new double[80]));
