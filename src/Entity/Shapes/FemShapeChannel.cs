@@ -257,8 +257,8 @@ namespace Entity.Shapes
             }
             else if (Orientation == OrientDirection.Left)
 			{
-                dx += Math.Abs(NeutralAxisOffsetZ);
-                dy += Math.Abs(NeutralAxisOffsetY);
+                dx += Math.Abs(NeutralAxisOffsetY);
+                dy += Math.Abs(NeutralAxisOffsetZ);
             }
             else if (Orientation == OrientDirection.Up)
 			{

@@ -97,6 +97,18 @@ namespace DALTEDOR.Tests.EntityTests
         }
 
         [Fact]
+        public void ChannelTurnedLeft_ShiftsItsLinesAcrossByTheYOffset()
+        {
+            var plain = FemapArray(0, 0, 0, OrientDirection.Left, 200, 80, 80, 10, 10, 6);
+            var shifted = FemapArray(0, 0, 0, OrientDirection.Left, 200, 80, 80, 10, 10, 6);
+            shifted[16] = 3;
+            var a = ((FemShapeChannel)FromFemap(10, plain)).GetPointPairs()[0].Point1;
+            var b = ((FemShapeChannel)FromFemap(10, shifted)).GetPointPairs()[0].Point1;
+            Assert.Equal(3, b.X - a.X, 9);
+            Assert.Equal(0, b.Y - a.Y, 9);
+        }
+
+        [Fact]
         public void BoxWithUnequalSideWalls_IsNotDoubleSymmetric_AndSymmetricCopyEvensThem()
         {
             // BOX1: w 100, h 60, top 5, bottom 5, right 4, left 8.
