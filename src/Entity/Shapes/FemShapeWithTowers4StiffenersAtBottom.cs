@@ -631,8 +631,8 @@ namespace Entity.Shapes
 		public double Ttop { get; set; }
 		public double Tleft { get; set; }
 		public double Tright { get; set; }
-		public int TopStiffenerHeight { get; set; }
-		public int TopStiffenerWidth { get; set; }
-		public int TopStiffenerThickness { get; set; }
+		public double TopStiffenerHeight { get; set; }
+		public double TopStiffenerWidth { get; set; }
+		public double TopStiffenerThickness { get; set; }
 	}
 }
