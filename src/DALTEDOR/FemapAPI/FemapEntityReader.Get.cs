@@ -532,7 +532,7 @@ namespace DALTEDOR.FemapAPI
 
         /// <summary>
         /// Builds one ConstraintDefinition per definition in the set. Loose node BCs each get an
-        /// entry with id 0 titled "On Mesh". Set geometry BCs each get an entry with id 0 titled
+        /// entry with id 0 titled "On Mesh". Loose geometry BCs each get an entry with id 0 titled
         /// "On Geomerty".
         /// </summary>
         public List<ConstraintDefinition> GetConstraintDefinitions(int constraintSetId)
@@ -619,6 +619,10 @@ namespace DALTEDOR.FemapAPI
 
                 while (set.NextBC(out var obj) == zReturnCode.FE_OK)
                 {
+                    // A geometry BC with a positive BCDefinitionID was already reported under its
+                    // definition above.
+                    if (obj is BCGeom definedGeom && definedGeom.BCDefinitionID > 0)
+                        continue;
                     if (obj is BCGeom constraintGeom)
                     {
                         switch (constraintGeom.geomTYPE)

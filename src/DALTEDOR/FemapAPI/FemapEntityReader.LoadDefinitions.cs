@@ -8,8 +8,8 @@ namespace DALTEDOR.FemapAPI
     {
         /// <summary>
         /// Returns one entry per model-wide body load, one per load definition in the set, and one
-        /// per remaining load; on any exception the error is logged and an empty list is returned,
-        /// so callers cannot tell a failure from an empty set.
+        /// per load that belongs to no definition; on any exception the error is logged and an
+        /// empty list is returned, so callers cannot tell a failure from an empty set.
         /// </summary>
         public List<ModelInterface.Fem_Load.IFemLoadDefinition> GetFemLoadDefinitions(int femLoadSetId, DALTEDOR.Collections.Collections.ICollectionId<ModelInterface.ICoordinateSystem> coordinateSystems = null)
         {
@@ -138,8 +138,8 @@ namespace DALTEDOR.FemapAPI
                 }
 
                 // Restarts iteration over the individual loads in the set, from surface loads
-                // through body loads, so that loads read through the definition loop above can be
-                // listed again here.
+                // through body loads; loads that belong to a definition were listed by the
+                // definition loop above and are skipped here.
                 loadSet.ResetNextLoad
                     (Femap.zDataType.FT_SURF_LOAD,
                     true,
@@ -150,8 +150,8 @@ namespace DALTEDOR.FemapAPI
                 // loop, which groups IDs under one entry.
                 while (loadSet.NextLoad(out outObj) == Femap.zReturnCode.FE_OK)
                 {
-                    // Fixed titles and id 0 mark these entries as not tied to a named definition,
-                    // except bolts, which carry their definition ID.
+                    if (((dynamic)outObj).LoadDefinitionID > 0) continue;
+                    // Fixed titles and id 0 mark these entries as not tied to a named definition.
                     string title = "Other Loads";
                     int id = 0;
                     double[] value = new double[5];

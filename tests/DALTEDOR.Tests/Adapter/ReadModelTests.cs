@@ -73,9 +73,9 @@ namespace DALTEDOR.Tests.Adapter
 
             var load = Assert.Single(app.GetLoads());
             Assert.Equal("Service", load.Title);
-            // The definition comes first, with its loads' coordinate system, then each load again.
+            // The definition carries its loads' coordinate system; its loads are not listed again.
             var definitions = app.GetFemLoadDefinitions(load, CoordinateSystems(app));
-            Assert.Equal(new[] { "Tip force", "On Mesh", "On Mesh" }, definitions.Select(d => d.Title));
+            Assert.Equal(new[] { "Tip force" }, definitions.Select(d => d.Title));
             Assert.Equal(ModelInterface.Constraint.FemLoadType.Force, definitions[0].FemLoadType);
             Assert.Equal("Nodes: 3, 4", definitions[0].AppliedOn);
             Assert.Equal(0, definitions[0].Csys.Id);
