@@ -472,10 +472,10 @@ namespace DALTEDOR.FemapAPI
 
                 object vecOut;
 
-                // Only element lists with more than one entry are summed over the element and node
-                // sets. A single element, an empty list or null falls back to the sum over the whole
-                // model (the set flag is off).
-                if (elementIds != null && elementIds.Length > 1)
+                // Element lists with at least one entry are summed over the element and node sets.
+                // An empty list or null falls back to the sum over the whole model (the set flag is
+                // off).
+                if (elementIds != null && elementIds.Length > 0)
                 {
                     Set set = _femap.feSet;
                     set.AddArray(elementIds.Length, elementIds);

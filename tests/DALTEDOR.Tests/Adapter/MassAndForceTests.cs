@@ -31,6 +31,10 @@ namespace DALTEDOR.Tests.Adapter
             var sums = app.GetSumOfForcesAndMoments(1, 0, new[] { 1, 2 }, new[] { 3, 4 });
             Assert.Equal(new[] { 0, 0, -1500.0 }, sums.Force.Xyz);
             Assert.Equal(new[] { -1500, 1000, 0.0 }, sums.Moment.Xyz);
+
+            // The beam alone carries no load.
+            var beam = app.GetSumOfForcesAndMoments(1, 0, new[] { 2 }, new[] { 5 });
+            Assert.Equal(new[] { 0, 0, 0.0 }, beam.Force.Xyz);
         }
 
         [Fact]
