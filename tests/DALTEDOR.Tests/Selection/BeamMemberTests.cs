@@ -86,13 +86,18 @@ namespace DALTEDOR.Tests.Selection
             var tools = CallerModel.Open("Selection", "beam_frame.txt", settings);
             tools.JointFinder.FindAllJoints();
             tools.BeamMemberFinder.FindBeamMembers();
-            var drag = new FemDragCoefficients(tools, ElementCoefficientType.CwYWind, tools.Model, settings);
+            var drag = new FemDragCoefficients(tools, ElementCoefficientType.CwZWind, tools.Model, settings);
             drag.ApplyDragOnBeamMembers();
 
-            // One entry per member, or per sub-member where the brace's joint splits the box beam; the post has no shape.
+            // Z drag takes the Y lengths: one entry per member, or per sub-member where the brace's joint splits the box beam; the post has no shape.
             Assert.Equal(new[] { ("1,2", FemDragTableType.Rolled, 1.30), ("3", FemDragTableType.Rolled, 1.40),
                     ("4", FemDragTableType.RectangularUpTo, 1.05), ("5", FemDragTableType.RectangularUpTo, 1.05), ("6", FemDragTableType.Circular, 0.90) },
                 drag.Entries.Select(e => (string.Join(",", e.Elements.OrderBy(id => id)), e.DragType, e.Value)).OrderBy(e => e.Item1).ToArray());
+
+            // Y drag takes the Z lengths, where the brace does not split the box beam.
+            var dragY = new FemDragCoefficients(tools, ElementCoefficientType.CwYWind, tools.Model, settings);
+            dragY.ApplyDragOnBeamMembers();
+            Assert.Contains(("4,5", FemDragTableType.RectangularUpTo, 1.20), dragY.Entries.Select(e => (string.Join(",", e.Elements.OrderBy(id => id)), e.DragType, e.Value)));
         }
 
         [Fact]

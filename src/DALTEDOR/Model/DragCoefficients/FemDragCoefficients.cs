@@ -267,13 +267,13 @@ namespace DALTEDOR.Model.DragCoefficients
         {
             switch (_type)
             {
-                case ElementCoefficientType.CwYWind:
+                case ElementCoefficientType.CwZWind:
                 case ElementCoefficientType.ZVDsLowerThan6:
                 case ElementCoefficientType.ZRatioEqOrLessThan5:
                 case ElementCoefficientType.ZRatioBiggerThan5:
                     return _recognitionTools.BeamMemberFinder.LengthY;
 
-                case ElementCoefficientType.CwZWind:
+                case ElementCoefficientType.CwYWind:
                 case ElementCoefficientType.YVDsLowerThan6:
                 case ElementCoefficientType.YRatioEqOrLessThan5:
                 case ElementCoefficientType.YRatioBiggerThan5:
