@@ -63,7 +63,6 @@ namespace DALTEDOR.Model
 				case CategoryResultType.Basic:
 				case CategoryResultType.BasicResult:
 				case CategoryResultType.Stress:
-				case CategoryResultType.LinearizedStress:
 				case CategoryResultType.Stressnodal:
 				case CategoryResultType.PrincipalStress:
 				case CategoryResultType.MaximumShearStress:
@@ -77,6 +76,7 @@ namespace DALTEDOR.Model
 				case CategoryResultType.PredefinedFailure:
 					return ResultGroup.FailureCriteria;
 				case CategoryResultType.StressClassified:
+				case CategoryResultType.LinearizedStress:
 				case CategoryResultType.LinStressMembrane:
 				case CategoryResultType.LinStressBending:
 				case CategoryResultType.LinStressMembraneBending:

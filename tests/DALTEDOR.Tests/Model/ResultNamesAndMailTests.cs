@@ -16,6 +16,7 @@ namespace DALTEDOR.Tests
             Assert.Equal(ResultGroup.Strain, ResultCategoryConverter.GetResultGroup(CategoryResultType.Strain));
             Assert.Equal(ResultGroup.FailureCriteria, ResultCategoryConverter.GetResultGroup(CategoryResultType.SigmaAll));
             Assert.Equal(ResultGroup.StressLinearized, ResultCategoryConverter.GetResultGroup(CategoryResultType.LinStressMembrane));
+            Assert.Equal(ResultGroup.StressLinearized, ResultCategoryConverter.GetResultGroup(CategoryResultType.LinearizedStress));
             Assert.Equal(ResultGroup.Unknown, ResultCategoryConverter.GetResultGroup(CategoryResultType.Displacement));
         }
 
