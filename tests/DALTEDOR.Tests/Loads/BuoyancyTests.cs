@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using DALTEDOR.Model.Enums;
 using DALTEDOR.Model.FemLoads;
@@ -47,6 +48,26 @@ namespace DALTEDOR.Tests.Loads
             load.Profile.Gravity = -9.81;
             Assert.True(Create(load));
             Assert.Contains(string.Format(Resources.TankLoad_LevelIncresed, "0.1"), CallerModel.Messages);
+        }
+
+        [Fact]
+        public void SavedSourceLoadsLoadAsTheirOwnTypes()
+        {
+            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
+            var model = tools.Fem;
+            var load = new BuoyancyLoadNew(model, null, 1, "Buoyancy");
+            var cargo = new NodalForceLoad(model, null, 2, "Cargo");
+            cargo.Force[2] = -500;
+            load.SourceFemLoads.Add(cargo);
+            load.SourceFemLoadsGravityDep.Add(true);
+            var stream = new MemoryStream();
+            Assert.True(load.Save(new BinaryWriter(stream)));
+            stream.Position = 0;
+
+            var loaded = new BuoyancyLoadNew(model, null, 1, "Buoyancy");
+            Assert.True(loaded.LoadData(new BinaryReader(stream), model));
+            var source = Assert.IsType<NodalForceLoad>(Assert.Single(loaded.SourceFemLoads));
+            Assert.Equal(("Cargo", -500.0), (source.Title, source.Force[2]));
         }
 
         [Fact]

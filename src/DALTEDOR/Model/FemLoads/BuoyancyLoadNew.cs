@@ -2717,9 +2717,14 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
                 var id = binaryReader.ReadInt32();
                 var title = binaryReader.ReadString();
                 var desc = binaryReader.ReadString();
-                // Each nested load is rebuilt through this class's own LoadData. The stored type
-                // is read and passed over.
-                var newFemLoad = new BuoyancyLoadNew(model, Selection.RecognitionTools, id, title, desc);
+                // Each nested load is rebuilt as the type stored before it and reads its own data.
+                ComplexFemLoad newFemLoad = type switch
+                {
+                    DaltedorFemLoadType.NodeForce => new NodalForceLoad(model, Selection.RecognitionTools, id, title, desc),
+                    DaltedorFemLoadType.TankLoad => new TankBallastLoad(model, Selection.RecognitionTools, id, title, desc),
+                    DaltedorFemLoadType.MultiNodalForce => new MultiNodalForceLoad(model, Selection.RecognitionTools, id, title, desc),
+                    _ => new BuoyancyLoadNew(model, Selection.RecognitionTools, id, title, desc)
+                };
                 newFemLoad.LoadData(binaryReader, model);
                 SourceFemLoads.Add(newFemLoad);
             }
