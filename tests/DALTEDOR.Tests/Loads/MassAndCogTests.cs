@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Common;
+using DALTEDOR.ApplicationLevel;
 using DALTEDOR.Model;
+using DALTEDOR.Model.FemLoads;
 using DALTEDOR.Model.Selection;
 using DALTEDOR.Model.SelectionListCondition;
 using ModelInterface;
@@ -86,6 +89,27 @@ namespace DALTEDOR.Tests.Loads
             Assert.Equal("4", ((ICustomDataCell)table.Rows[0][1]).ValueString);
             Assert.Contains("78.5", ((ICustomDataCell)table.Rows[1][1]).ValueString);
             Assert.Equal(6, table.Rows.Count);
+        }
+
+        [Fact]
+        public void MassForceKeepsItsGravityThroughSaveAndLoad()
+        {
+            var stream = new MemoryStream();
+            Assert.True(new AnsysMassForce(1, "Mass", 2, 3.71).Save(new BinaryWriter(stream)));
+            stream.Position = 0;
+            var session = ApplicationSession.GetInstance();
+            var update = session.UpdateNumberInFile;
+            session.UpdateNumber = session.UpdateNumberWriteToFile;
+            var loaded = new AnsysMassForce(1, "Mass", 0);
+            try
+            {
+                Assert.True(loaded.LoadData(new BinaryReader(stream), null));
+            }
+            finally
+            {
+                session.UpdateNumber = update;
+            }
+            Assert.Equal(3.71, loaded.Gravity);
         }
     }
 }

@@ -287,7 +287,8 @@ namespace DALTEDOR.Model.FemLoads
 
         /// <summary>
         /// Reads fields in the same order Save writes them: analysis id, selection id, step count,
-        /// magnitudes, then direction and coordinate interleaved per axis. Gravity, title and
+        /// magnitudes, then direction and coordinate interleaved per axis, then gravity in files from
+        /// update 171 on; older files keep the gravity the load was made with. Title and
         /// description are not part of this record.
         /// </summary>
         public override bool LoadData(BinaryReader bReader, ModelInterface.IModel model)
@@ -306,6 +307,9 @@ namespace DALTEDOR.Model.FemLoads
                 VectorDirection[i] = bReader.ReadDouble();
                 Coordinate[i] = bReader.ReadDouble();
             }
+
+            if (ApplicationSession.GetInstance().UpdateNumberInFile >= 171)
+                Gravity = bReader.ReadDouble();
 
             return true;
         }
@@ -330,6 +334,7 @@ namespace DALTEDOR.Model.FemLoads
                 binaryWriter.Write(VectorDirection[i]);
                 binaryWriter.Write(Coordinate[i]);
             }
+            binaryWriter.Write(Gravity);
             return true;
         }
     }
