@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using DALTEDOR.Model.Entity;
 using DALTEDOR.Model.PanelFindersNew;
 using ModelInterface;
 using Xunit;
@@ -38,6 +40,38 @@ namespace DALTEDOR.Tests.Selection
             Assert.Same(plate, finder.GetPlatesByElementsIdsAnyInPlate(new[] { 7 }).Single());
             Assert.Same(stiffener, finder.GetStiffenersByElementsIdsAnyInPlate(new[] { 12 }).Single());
             Assert.Empty(finder.GetPlatesByElementsIdsAnyInPlate(new[] { 9 }));
+        }
+    
+        [Fact]
+        public void AssemblySearchesSectionsWithItsAngleTolerance()
+        {
+            var tools = CallerModel.Open("Femap", "plate_and_beams.txt");
+            var all = tools.Elements();
+            all.AddAll();
+            // At 90 degrees the square plate's corners count as straight, so its outline keeps fewer than four edges.
+            var assembly = new AssemblyDaltedor(1, "Deck", "", tools.Model, tools) { Selection = all, SectionsAngleTolerance = 90 };
+            assembly.AnalyzeAssembly(new Progress());
+
+            var panel = Assert.Single(Assert.Single(assembly.Sections).Panels);
+            Assert.Equal(2, panel.Edges.Count);
+        }
+
+        private sealed class Progress : IProgressPercentCallback
+        {
+            public bool IsAborting => false;
+            public void Begin() { }
+            public void Begin(string taskName = "") { }
+            public void End() { }
+            public void SetTaskName(string taskName) { }
+            public void Run() { }
+            public void RunInvoke(Action action) => action();
+            public void StepTo(int val) { }
+            public void SetEstimate(TimeSpan val) { }
+            public void SetGeneralNumberOfTask(int number) { }
+            public void SetEntityCountSuffix(string entityCountSuffix) { }
+            public void SetSubTaskName(string taskName) { }
+            public void ResetCurrentTaskNumber() { }
+            public void Reset() { }
         }
     }
 }

@@ -55,15 +55,15 @@ namespace DALTEDOR.Model.Entity
     }
 
     /// <summary>
-    /// Finds all sections, keeps the finder's collection, then sets the curvature angle tolerance
-    /// before analysing custom sections; the tolerance therefore affects only the custom step.
+    /// Finds all sections with SectionsAngleTolerance as the curvature angle tolerance, keeps the
+    /// finder's collection, then analyses custom sections with the same tolerance.
     /// </summary>
     public void AnalyzeAssembly(IProgressPercentCallback callBack)
     {
       callBack.Begin();
       callBack.SetTaskName("Initialization");
 
-      var finder = new StiffenedPanelFinder(_selection);
+      var finder = new StiffenedPanelFinder(_selection) { PanelFinderSettings = { MaximumPlateEdgeCurvationAngle = SectionsAngleTolerance } };
       finder.FindAllSections(_selection.Model, callBack, false);
       // Replaces the collection rather than copying it, so later finder changes to Sections show
       // up here.
