@@ -90,7 +90,8 @@ namespace DALTEDOR.Model.PanelFindersNew
 			}
 
 			// The selected plates are replaced by one user-defined plate built from the union of
-			// their elements.
+			// their elements, and stay when those elements cannot make a plate.
+			if (panel.GetPlateFromElements(model, PanelFinderSettings, combinedPlatesElements) == null) return false;
 			panel.Plates.RemoveRange(selectedPlates);
 
 			//make a new plate
@@ -163,14 +164,14 @@ namespace DALTEDOR.Model.PanelFindersNew
 				return false;
 			}
 
+			// The selected stiffeners stay when their combined elements cannot make a stiffener.
+			if (panel.GetStiffenerFromElements(model, combinedStiffenerElements, PanelFinderSettings.MaximumStiffenerStraightnessAngle) == null) return false;
 			panel.Stiffeners.RemoveRange(selectedStiffeners);
 
 			//make a new stiffener
 			IPanelFinderStiffener newStiffener =
 				panel.GetStiffenerFromElements(model, combinedStiffenerElements,
 					PanelFinderSettings.MaximumStiffenerStraightnessAngle);
-			// If no stiffener can be built from the combined elements, the selected ones have
-			// already been removed and nothing replaces them.
 			if (newStiffener != null)
 			{
 				newStiffener.IsUserDefined = true;
