@@ -78,6 +78,7 @@ namespace DALTEDOR.Tests
             BeamMemberFinder = new BeamMemberFinderMultiple(model, this);
             WeldFinder = new DALTEDOR.Model.WeldFinder.WeldFinder(1, "Welds", "", SelectionRule.GetAllEntitiesSelection(model, this, MeshType.Element));
             ConnectionFinder = new ConnectionFinder(this);
+            BeamSectionsFinder = new DALTEDOR.Model.GradeBeamFinder.BeamSectionsFinder(1, "Grade beams", "", SelectionRule.GetAllEntitiesSelection(model, this, MeshType.Element));
         }
 
         public FemModel Fem { get; }
@@ -89,7 +90,7 @@ namespace DALTEDOR.Tests
         public IStiffenedPanelFinder StiffenedPanelFinder { get; set; }
         public IPanelFinderObsolete PanelFinderObsoleteObsolete { get; set; }
         public ICollectionIdTitle<IBeamMemberFinderObsolete> ObsoleteBeamMemberFinders { get; } = new CollectionIdTitle<IBeamMemberFinderObsolete>();
-        public IBeamSectionsFinder BeamSectionsFinder => null;
+        public IBeamSectionsFinder BeamSectionsFinder { get; }
         public IConnectionFinder ConnectionFinder { get; }
 
         public void Update() { }

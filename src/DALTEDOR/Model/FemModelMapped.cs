@@ -1662,7 +1662,15 @@ namespace DALTEDOR.Model
 					oldSection.Panels.ReplaceEntityAt(oldSection.Panels.IndexOf(oldPanel.Id), clonedNewPanel);
 					newNotUsedPanels.Remove(newPanel);
 					
-					RecoverPanel(oldPanel, clonedNewPanel, recognitionTools);
+					// The panel now in the section takes the old plates and stiffeners, so that they are
+					// recovered there against the new panel's ones.
+					clonedNewPanel.Plates.ClearEntities();
+					clonedNewPanel.Plates.AddRange(oldPanel.Plates.ToArray());
+					clonedNewPanel.PlatesRemoved.AddRange(oldPanel.PlatesRemoved);
+					clonedNewPanel.Stiffeners.ClearEntities();
+					clonedNewPanel.Stiffeners.AddRange(oldPanel.Stiffeners.ToArray());
+					clonedNewPanel.StiffenersRemoved.AddRange(oldPanel.StiffenersRemoved);
+					RecoverPanel(clonedNewPanel, newPanel, recognitionTools);
 				}
 				else
 				{

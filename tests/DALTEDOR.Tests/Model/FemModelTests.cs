@@ -1,5 +1,6 @@
 using System.Linq;
 using DALTEDOR.Model;
+using DALTEDOR.Model.PanelFindersNew;
 using ModelInterface;
 using ModelInterface.Elements;
 using Xunit;
@@ -68,6 +69,29 @@ namespace DALTEDOR.Tests
             again.LoadModelData(data);
             Assert.True(again.IsModelChanged(model));
             Assert.False(new FemModelMapped().LoadModelData(""));
+        }
+
+        [Fact]
+        public void RecoveryKeepsTheUsersPlateInItsSection()
+        {
+            var tools = CallerModel.Open("Selection", "stiffened_deck.txt");
+            var deck = tools.Elements(1, 2, 3, 4, 5, 6, 7, 8, 11, 12, 13, 14);
+            var finder = new StiffenedPanelFinder(deck) { PanelFinderSettings = { UseSelection = true } };
+            tools.StiffenedPanelFinder = finder;
+            finder.FindAllSections(tools.Model, null, false);
+            finder.AnalyzeAllSections(tools.Model, null);
+            var plate = finder.GetAllPlates().Single();
+            plate.IsUserDefined = true;
+            plate.UserDefinedThickness = 15;
+
+            var snapshot = new FemModelMapped();
+            snapshot.LoadModelData(tools.Model);
+            snapshot.IsModelChanged(tools.Model);
+            snapshot.RecognitionRecovery(tools);
+
+            plate = finder.GetAllPlates().Single();
+            Assert.Equal((true, 15f), (plate.IsUserDefined, plate.UserDefinedThickness));
+            Assert.Same(finder.GetAllSections().Single().Panels.Single(), plate.OwnerPanel);
         }
     }
 }
