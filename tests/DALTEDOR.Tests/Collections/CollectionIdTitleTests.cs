@@ -138,6 +138,15 @@ namespace DALTEDOR.Tests
         }
 
         [Fact]
+        public void CloneDirectTypeCopiesDefaultTitleEntity()
+        {
+            var e = new EntityIdTitleDefault(4) { UserTitle = "Deck", DefaultTitle = "Plate", Description = "d" };
+            var copy = e.CloneDirectType();
+            Assert.NotSame(e, copy);
+            Assert.Equal(new object[] { 4, "Deck", "Plate", "d" }, new object[] { copy.Id, copy.UserTitle, copy.DefaultTitle, copy.Description });
+        }
+
+        [Fact]
         public void FixedCollectionTakesIdsUpToItsMaximum()
         {
             var c = new FixedCollectionId<EntityId>(3);

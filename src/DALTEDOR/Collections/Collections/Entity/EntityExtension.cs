@@ -15,9 +15,7 @@ namespace DALTEDOR.Collections.Collections.Entity
         /// <returns>Clone value</returns>
         public static T CloneDirectType<T>(this T value) where T : class, IEntityId
         {
-            // Yields null when Clone returns another type: EntityIdTitleDefault inherits
-            // EntityIdTitle.Clone, which builds an EntityIdTitle, so the cast for T =
-            // EntityIdTitleDefault gives null.
+            // Yields null when Clone returns an object that is not a T.
             return value.Clone() as T;
         }
 

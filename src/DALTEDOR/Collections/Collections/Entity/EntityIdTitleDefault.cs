@@ -112,6 +112,12 @@ namespace DALTEDOR.Collections.Collections.Entity
         }
 
         /// <inheritdoc />
+        public override IEntityId Clone()
+        {
+            return new EntityIdTitleDefault(Id) { UserTitle = UserTitle, DefaultTitle = DefaultTitle, Description = Description };
+        }
+
+        /// <inheritdoc />
         public virtual void OnDefaultTitleChanged()
         {
             DefaultTitleChanged?.Invoke();
