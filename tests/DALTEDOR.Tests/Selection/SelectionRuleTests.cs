@@ -100,6 +100,10 @@ namespace DALTEDOR.Tests.Selection
             var beamsAndTubes = tools.Elements();
             beamsAndTubes.AddPropertyShapes(ModelInterface.Shape.ShapeFamily.Ibeam | ModelInterface.Shape.ShapeFamily.CircularTube);
             Assert.Equal(new[] { 1, 3, 4, 6 }, Sorted(beamsAndTubes));
+
+            var ansys = tools.Elements();
+            ansys.AddCondition(new ConditionAnsysPropertyShape(tools.Model, ConditionOperation.Add, ModelInterface.Shape.ShapeFamily.Ibeam | ModelInterface.Shape.ShapeFamily.Channel));
+            Assert.Equal(new[] { 1, 2, 4, 5 }, Sorted(ansys));
         }
 
         [Fact]

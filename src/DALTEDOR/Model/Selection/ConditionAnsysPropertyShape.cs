@@ -85,19 +85,18 @@ namespace DALTEDOR.Model.Selection
         /// <param name="shapeFamily">Shape on which condition is build</param>
         public ConditionAnsysPropertyShape(IModel model, ConditionOperation operation, ShapeFamily shapeFamily):base(model)
     {
-        // Ids added below are used as stored ids, not as indexes, so 2 maps to CircularTube and 7
-        // to TBeam in PropertyIdType.
+        // Ids added below are stored ids, the PropertyIdType keys, so 1 is Circle and 6 is I.
         SetOperation(operation);
         var shapesIds = new List<int>();
         
-        if (shapeFamily.HasFlag(ShapeFamily.CircularBar)) shapesIds.Add(2);
-        if (shapeFamily.HasFlag(ShapeFamily.CircularTube)) shapesIds.Add(4);
-        if (shapeFamily.HasFlag(ShapeFamily.RectangularBar)) shapesIds.Add(6);
-        if (shapeFamily.HasFlag(ShapeFamily.RectangularTube)) shapesIds.Add(5);
-        if (shapeFamily.HasFlag(ShapeFamily.Channel)) shapesIds.Add(8);
-        if (shapeFamily.HasFlag(ShapeFamily.Ibeam)) shapesIds.Add(7);
-        if (shapeFamily.HasFlag(ShapeFamily.TeeShape)) shapesIds.AddRange(new[] { 1 });
-        if (shapeFamily.HasFlag(ShapeFamily.Angle)) shapesIds.AddRange(new[] { 3 });
+        if (shapeFamily.HasFlag(ShapeFamily.CircularBar)) shapesIds.Add(1);
+        if (shapeFamily.HasFlag(ShapeFamily.CircularTube)) shapesIds.Add(2);
+        if (shapeFamily.HasFlag(ShapeFamily.RectangularBar)) shapesIds.Add(3);
+        if (shapeFamily.HasFlag(ShapeFamily.RectangularTube)) shapesIds.Add(4);
+        if (shapeFamily.HasFlag(ShapeFamily.Channel)) shapesIds.Add(5);
+        if (shapeFamily.HasFlag(ShapeFamily.Ibeam)) shapesIds.Add(6);
+        if (shapeFamily.HasFlag(ShapeFamily.TeeShape)) shapesIds.AddRange(new[] { 7 });
+        if (shapeFamily.HasFlag(ShapeFamily.Angle)) shapesIds.AddRange(new[] { 8 });
 
         _objectIDs = shapesIds.ToArray();
     }
