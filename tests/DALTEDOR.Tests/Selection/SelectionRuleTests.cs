@@ -104,6 +104,10 @@ namespace DALTEDOR.Tests.Selection
             var ansys = tools.Elements();
             ansys.AddCondition(new ConditionAnsysPropertyShape(tools.Model, ConditionOperation.Add, ModelInterface.Shape.ShapeFamily.Ibeam | ModelInterface.Shape.ShapeFamily.Channel));
             Assert.Equal(new[] { 1, 2, 4, 5 }, Sorted(ansys));
+
+            // Nx ticks Rod, I, H and I1 for round bars and I-beams.
+            var nx = new ConditionNxPropertyShape(tools.Model, ConditionOperation.Add, ModelInterface.Shape.ShapeFamily.CircularBar | ModelInterface.Shape.ShapeFamily.Ibeam);
+            Assert.Equal(new[] { 0, 3, 9, 11 }, nx.GetCheckedItems().Select((ticked, i) => ticked ? i : -1).Where(i => i >= 0));
         }
 
         [Fact]

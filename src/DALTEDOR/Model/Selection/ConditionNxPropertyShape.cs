@@ -12,7 +12,7 @@ namespace DALTEDOR.Model.Selection
 {
     /// <summary>
     /// Selects elements whose property's primary shape matches one of the chosen shape ids. The ids
-    /// are one-based positions in PropertyShapesTitles.
+    /// are zero-based positions in PropertyShapesTitles.
     /// </summary>
     public class ConditionNxPropertyShape : ConditionBase, IConditionPropertyShape
     {
@@ -45,30 +45,30 @@ namespace DALTEDOR.Model.Selection
         }
 
         /// <summary>
-        /// Builds the id set from shape-type codes for each flagged family. A code c is stored as c
-        /// - 16 + 1, so Rod's 16 becomes 1 and Box's 17 becomes 2. Several families can be
-        /// combined, and no flags gives an empty set.
+        /// Builds the id set from shape-type codes less one for each flagged family. A value v is
+        /// stored as v - 16 + 1, so Rod's 15 becomes 0 and Tube's 16 becomes 1. Several families can
+        /// be combined, and no flags gives an empty set.
         /// </summary>
         public ConditionNxPropertyShape(IModel model, ConditionOperation operation, ShapeFamily shapeFamily) : base(model)
         {
             SetOperation(operation);
             var objectIDs = new List<int>();
             if (shapeFamily.HasFlag(ShapeFamily.CircularBar))
-                objectIDs.Add(NastranShapeShift);
+                objectIDs.Add(15);
             if (shapeFamily.HasFlag(ShapeFamily.CircularTube))
-                objectIDs.AddRange(new[] { 21, 31 });
+                objectIDs.AddRange(new[] { 16 });
             if (shapeFamily.HasFlag(ShapeFamily.Ibeam))
                 objectIDs.AddRange(new[] { 18, 24, 26 });
             if (shapeFamily.HasFlag(ShapeFamily.TeeShape))
-                objectIDs.AddRange(new[] { 19, 27, 29 });
-            if (shapeFamily.HasFlag(ShapeFamily.RectangularTube))
-                objectIDs.Add(17);
-            if (shapeFamily.HasFlag(ShapeFamily.Angle))
                 objectIDs.AddRange(new[] { 20, 25, 30 });
+            if (shapeFamily.HasFlag(ShapeFamily.RectangularTube))
+                objectIDs.AddRange(new[] { 21, 31 });
+            if (shapeFamily.HasFlag(ShapeFamily.Angle))
+                objectIDs.Add(17);
             if (shapeFamily.HasFlag(ShapeFamily.RectangularBar))
-                objectIDs.AddRange(new[] { 15 });
-            if (shapeFamily.HasFlag(ShapeFamily.Channel))
                 objectIDs.AddRange(new[] { 22 });
+            if (shapeFamily.HasFlag(ShapeFamily.Channel))
+                objectIDs.AddRange(new[] { 19, 27, 29 });
             _objectIDs = objectIDs.Count > 0 ? objectIDs.Select(val => val - NastranShapeShift + 1).ToArray() : new int[] { };
         }
 
