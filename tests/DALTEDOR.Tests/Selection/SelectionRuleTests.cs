@@ -111,6 +111,20 @@ namespace DALTEDOR.Tests.Selection
         }
 
         [Fact]
+        public void SelectsBetweenSectionsGivenInEitherOrder()
+        {
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
+            var finder = new DALTEDOR.Model.PanelFindersNew.StiffenedPanelFinder(tools.Elements());
+            finder.Sections.Add(new DALTEDOR.Model.PanelFindersNew.PanelFinderSection(1, "A", 1000, null, true, SectionType.Frame));
+            finder.Sections.Add(new DALTEDOR.Model.PanelFindersNew.PanelFinderSection(2, "B", 500, null, true, SectionType.Frame));
+            tools.StiffenedPanelFinder = finder;
+            // Section A's elements are kept and section B's left out, with A the higher of the two.
+            var between = tools.Elements();
+            between.AddCondition(new ConditionBetweenSections(tools.Model) { EndASectionId = 1, EndBSectionId = 2 });
+            Assert.Equal(new[] { 2, 4, 5, 6, 8 }, Sorted(between));
+        }
+
+        [Fact]
         public void AddsAttachedRemovesAndInverts()
         {
             var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
