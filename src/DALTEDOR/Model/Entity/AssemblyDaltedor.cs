@@ -63,12 +63,12 @@ namespace DALTEDOR.Model.Entity
       callBack.Begin();
       callBack.SetTaskName("Initialization");
 
-      var finder = new StiffenedPanelFinder(_selection) { PanelFinderSettings = { MaximumPlateEdgeCurvationAngle = SectionsAngleTolerance } };
+      var finder = new StiffenedPanelFinder(_selection);
+      finder.PanelFinderSettings.MaximumPlateEdgeCurvationAngle = SectionsAngleTolerance;
       finder.FindAllSections(_selection.Model, callBack, false);
       // Replaces the collection rather than copying it, so later finder changes to Sections show
       // up here.
       _sections = finder.Sections;
-      finder.PanelFinderSettings.MaximumPlateEdgeCurvationAngle = SectionsAngleTolerance;
       
       finder.AnalyzeCustomSections(_selection.Model, callBack);
       callBack.End();
