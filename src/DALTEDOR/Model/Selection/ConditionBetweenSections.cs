@@ -71,12 +71,14 @@ namespace DALTEDOR.Model.Selection
             // Only section A's type picks the axis, and B is assumed to be parallel. Whichever of A
             // and B has the lower coordinate is the lower bound; each keeps its own inclusion flag.
             var axis = GetAxis(endASection.Type);
-            var aIsLower = endASection.Coordinate <= endBSection.Coordinate;
-            // Inclusive bounds widen the range by Tolerance and exclusive bounds narrow it. With A
-            // at 10 as the lower bound and inclusion on, a centre at 9.9999995 still passes.
-            var firstComparison = IncludeEndASectionElements ? (aIsLower ? ComparisonOperation.MoreEqual : ComparisonOperation.LessEqual) : (aIsLower ? ComparisonOperation.More : ComparisonOperation.Less);
-            var secondComparison = IncludeEndBSectionElements ? (aIsLower ? ComparisonOperation.LessEqual : ComparisonOperation.MoreEqual) : (aIsLower ? ComparisonOperation.Less : ComparisonOperation.More);
-            return Model.Elements.Where(x => NodeSatisfyCondition(x.GetCenterArray, axis, firstComparison, endASection.Coordinate) && NodeSatisfyCondition(x.GetCenterArray, axis, secondComparison, endBSection.Coordinate)).Select(x => x.Id).ToArray();
+            var (lower, includeLower, upper, includeUpper) = endASection.Coordinate <= endBSection.Coordinate
+                ? (endASection, IncludeEndASectionElements, endBSection, IncludeEndBSectionElements)
+                : (endBSection, IncludeEndBSectionElements, endASection, IncludeEndASectionElements);
+            // Inclusive bounds widen the range by Tolerance and exclusive bounds narrow it. With the
+            // lower section at 10 and inclusion on, a centre at 9.9999995 still passes.
+            var firstComparison = includeLower ? ComparisonOperation.MoreEqual : ComparisonOperation.More;
+            var secondComparison = includeUpper ? ComparisonOperation.LessEqual : ComparisonOperation.Less;
+            return Model.Elements.Where(x => NodeSatisfyCondition(x.GetCenterArray, axis, firstComparison, lower.Coordinate) && NodeSatisfyCondition(x.GetCenterArray, axis, secondComparison, upper.Coordinate)).Select(x => x.Id).ToArray();
         }
 
         private Axis GetAxis(SectionType sectionType)
