@@ -87,6 +87,11 @@ namespace DALTEDOR.Tests.Selection
             var aluminium = tools.Elements();
             aluminium.AddMaterials(new[] { 2 });
             Assert.Equal(new[] { 7, 8, 9, 10 }, Sorted(aluminium));
+
+            // Every family's types have titles, grounded springs and solid laminates among them.
+            var all = new ConditionPropertyType(tools.Model, ConditionOperation.Add, PropertyFamilyType.All);
+            Assert.Equal(28, all.GetCheckedItems().Count(ticked => ticked));
+            Assert.Contains("Solid Laminate", new ConditionPropertyType(tools.Model, ConditionOperation.Add, new[] { 27 }).GetDescription(true, tools));
         }
 
         [Fact]

@@ -31,7 +31,8 @@ namespace DALTEDOR.Model.Selection
 	        "6..Tube", "7..Laminate", "8..Mass", "9..Membrane", "10..Plane Strain",
 	        "11..Shear", "12..Bending", "13..Rigid", "14..Curved Tube", "15..Curved Beam", "16..Spring_Damper",
 	        "17..DOF Spring", "18..GAP", "19..Line Plot Only", "20..Axisymmetric", "21..Axisymmetric Shell", "22..Mass Matrix",
-	        "23..Plane Plot Only", "24..Slide Line", "25..Weld Fastener", "26..Stiffeness Matrix", "27..Link"
+	        "23..Plane Plot Only", "24..Slide Line", "25..Weld Fastener", "26..Stiffeness Matrix", "27..Link",
+	        "28..Solid Laminate", "29..Spring_Damper to Ground", "30..DOF Spring to Ground"
         };
 
         private static readonly string[] NxPropertyTypeTitles =
