@@ -30,6 +30,19 @@ namespace DALTEDOR.Tests.Selection
         }
 
         [Fact]
+        public void TypedComponentConditionTellsWhenItsComponentGoes()
+        {
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
+            var component = DALTEDOR.Model.Entity.Component.Create(tools.Model, tools, "Deck", 1, MeshType.Element, new[] { 1, 2 });
+            tools.Model.Components.Add(component);
+            var typed = new ConditionByText(tools.Model, ConditionOperation.Add, "1", ConditionObjectType.Component);
+            var changes = 0;
+            typed.ComponentsChanged += () => changes++;
+            tools.Model.Components.Remove(component);
+            Assert.Equal(1, changes);
+        }
+
+        [Fact]
         public void SelectsByCoordinatesAndPlanes()
         {
             var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");

@@ -77,6 +77,7 @@ namespace DALTEDOR.Model.Selection
                 var rangeFromString = GetIds(StringIds, collectionIds);
                 _componentsObjects.Clear();
                 _componentsObjects.AddRange(Model.Components.GetEntities(rangeFromString));
+                RegisterComponentEvents();
             }
         }
 
