@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using DALTEDOR.Model.Selection;
@@ -140,6 +142,22 @@ namespace DALTEDOR.Tests.Selection
             var between = tools.Elements();
             between.AddCondition(new ConditionBetweenSections(tools.Model) { EndASectionId = 1, EndBSectionId = 2 });
             Assert.Equal(new[] { 2, 4, 5, 6, 8 }, Sorted(between));
+        }
+
+        [Fact]
+        public void TypedObsoleteSectionsTurnIntoTheirPanelSections()
+        {
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
+            var finder = new DALTEDOR.Model.PanelFindersNew.StiffenedPanelFinder(tools.Elements());
+            finder.Sections.Add(new DALTEDOR.Model.PanelFindersNew.PanelFinderSection(1, "A", 1000, null, true, SectionType.Frame));
+            finder.Sections.Add(new DALTEDOR.Model.PanelFindersNew.PanelFinderSection(2, "B", 500, null, true, SectionType.Frame));
+            finder.OldToNewSectionIds = new Dictionary<Tuple<int, SectionType>, int> { { Tuple.Create(7, SectionType.Frame), 2 } };
+            tools.StiffenedPanelFinder = finder;
+            var typed = new ConditionByText(tools.Model, ConditionOperation.Add, "7", ConditionObjectType.SectionXObsolete);
+            typed.ConvertSections(tools);
+            var sectionB = new ConditionByText(tools.Model, ConditionOperation.Add, "2", ConditionObjectType.Sections);
+            Assert.Contains("B", sectionB.GetDescription(true, tools));
+            Assert.Equal(sectionB, typed);
         }
 
         [Fact]

@@ -1139,8 +1139,8 @@ namespace DALTEDOR.Model.Selection
 
         /// <summary>
         /// Maps old axis or custom section IDs to panel section IDs through the finder's (old ID,
-        /// section type) table. IDs without an entry are dropped. The object type becomes
-        /// PanelSection only when the table exists.
+        /// section type) table and writes them back as the text. IDs without an entry are dropped.
+        /// The object type becomes PanelSection only when the table exists.
         /// </summary>
         public void ConvertSections(IRecognitionTools recognitionTools)
         {
@@ -1154,6 +1154,10 @@ namespace DALTEDOR.Model.Selection
                 if (recognitionTools.StiffenedPanelFinder.OldToNewSectionIds != null)
                 {
                     var sectionType = GetSectionTypeByObjectType();
+                    // The obsolete types have no collection of their own, so the typed old IDs
+                    // are read against the table's old IDs of this section type.
+                    ids = GetIds(StringIds, recognitionTools.StiffenedPanelFinder.OldToNewSectionIds.Keys
+                        .Where(key => key.Item2 == sectionType).Select(key => key.Item1).ToArray()).ToArray();
                     var newIds = new List<int>();
                     foreach (var id in ids)
                     {
@@ -1165,6 +1169,7 @@ namespace DALTEDOR.Model.Selection
                     }
 
                     ids = newIds.ToArray();
+                    StringIds = string.Join(",", ids);
                     ObjectType = ConditionObjectType.Sections;
                 }
             }
