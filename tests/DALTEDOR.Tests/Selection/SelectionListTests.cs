@@ -27,6 +27,8 @@ namespace DALTEDOR.Tests.Selection
             deck.AddElements(new[] { 1, 2, 5 });
             var byProperty = new SelectionListConditionAllProperties(tools, new List<ModelInterface.Property.IProperty>(), deck);
             Assert.Equal(new[] { new[] { 1, 2, 3, 4 }, new[] { 5, 6 } }, Items(byProperty.GetSelections(MeshType.Element)));
+            // Asked for nodes, each property's rule gives the nodes of its elements.
+            Assert.Equal(new[] { new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9 }, new[] { 3, 6, 9, 10, 11, 12 } }, Items(byProperty.GetSelections(MeshType.Node)));
 
             // An excluded material gives no rule of its own.
             var all = tools.Elements();

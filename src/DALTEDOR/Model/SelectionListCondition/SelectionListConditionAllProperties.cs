@@ -59,8 +59,7 @@ namespace DALTEDOR.Model.SelectionListCondition
 			IEnumerable<IProperty> entities = GetEntitiesIncluded();
 			foreach (IProperty entity in entities)
 			{
-				// The rule is always built as Solid whatever meshType is passed in.
-				SelectionRule newSelection = new SelectionRule(StructuralModel, MeshType.Element);
+				SelectionRule newSelection = new SelectionRule(StructuralModel, meshType);
 				newSelection.AddProperties(entity.Id.GetArray());
 				selections.Add(newSelection);
 			}
