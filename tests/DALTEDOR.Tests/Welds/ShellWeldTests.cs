@@ -26,6 +26,18 @@ namespace DALTEDOR.Tests.Welds
         }
 
         [Fact]
+        public void DisposeReleasesTheFoundWelds()
+        {
+            var tools = CallerModel.Open("Welds", "tee.txt");
+            tools.FindWelds();
+            var finder = (DALTEDOR.Model.WeldFinder.WeldFinder)tools.WeldFinder;
+
+            finder.Dispose();
+
+            Assert.Null(finder.Welds);
+        }
+
+        [Fact]
         public void DemoLicenceStopsAfterSixSeams()
         {
             Assert.True(DALTEDOR.ApplicationLevel.ApplicationSession.GetInstance().IsDemoLicence);

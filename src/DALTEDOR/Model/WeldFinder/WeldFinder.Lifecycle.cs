@@ -240,7 +240,9 @@ namespace DALTEDOR.Model.WeldFinder
 
             if (Welds != null)
             {
-                // Unsubscribing first keeps Clear from raising the collection-changed handler.
+                // ClearAll reads the welds, so it runs while they are still set. Unsubscribing
+                // first keeps Clear from raising the collection-changed handler.
+                ClearAll();
                 Welds.CollectionChanged -= WeldsCollectionChanged;
                 Welds.Clear();
                 Welds = null;
@@ -251,7 +253,6 @@ namespace DALTEDOR.Model.WeldFinder
                 WeldsRemoved.Clear();
                 WeldsRemoved = null;
             }
-            ClearAll();
         }
 
         public override Dictionary<string, string> GetAttributes()
