@@ -1028,8 +1028,11 @@ namespace Entity.Shapes
         public IShape Clone()
         {
             // Clones are always built for end A. Name, dimensions and properties then come from
-            // this shape through Edit.
-            var clone = CreateWithoutProperties(Type, FemDimensions, true);
+            // this shape through Edit. A general shape is built as one, since its type alone
+            // gives a not-recognized shape.
+            var clone = this is FemShapeGeneral && Type == ShapeType.SectionUnknown
+                ? new FemShapeGeneral(Name, new double[80], new double[0], true)
+                : CreateWithoutProperties(Type, FemDimensions, true);
             ((IEditable)clone).Edit(this);
             return clone;
         }

@@ -141,6 +141,16 @@ namespace DALTEDOR.Tests.EntityTests
         }
 
         [Fact]
+        public void GeneralShapeClone_KeepsItsOutline()
+        {
+            // A 10 x 20 outline as (Y, Z, point type) triples.
+            var shape = FemShape.Create("G", new double[80], new[] { 0, 15 }, new double[] { 0, 0, 2, 10, 0, 1, 10, 20, 1, 0, 20, 3 }, true);
+            var clone = shape.Clone();
+            Assert.IsType<FemShapeGeneral>(clone);
+            Assert.Equal((10.0, 20.0, "G"), (clone.Width, clone.Height, clone.Name));
+        }
+
+        [Fact]
         public void ConvertToNastranShape_KeepsDimensions()
         {
             var angle = (FemShapeAngle)FemShape.CreateWithoutProperties(ShapeType.AngleSection, new double[] { 100, 80, 10, 8 });
