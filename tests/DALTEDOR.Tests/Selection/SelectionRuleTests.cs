@@ -32,16 +32,18 @@ namespace DALTEDOR.Tests.Selection
         }
 
         [Fact]
-        public void TypedComponentConditionTellsWhenItsComponentGoes()
+        public void ComponentConditionsTellWhenTheirComponentGoes()
         {
             var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
             var component = DALTEDOR.Model.Entity.Component.Create(tools.Model, tools, "Deck", 1, MeshType.Element, new[] { 1, 2 });
             tools.Model.Components.Add(component);
             var typed = new ConditionByText(tools.Model, ConditionOperation.Add, "1", ConditionObjectType.Component);
+            var listed = new ConditionObject(tools.Model, ConditionOperation.Add, new[] { 1 }, ConditionObjectType.Component);
             var changes = 0;
             typed.ComponentsChanged += () => changes++;
+            listed.ComponentsChanged += () => changes += 10;
             tools.Model.Components.Remove(component);
-            Assert.Equal(1, changes);
+            Assert.Equal(11, changes);
         }
 
         [Fact]

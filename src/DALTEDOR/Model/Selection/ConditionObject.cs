@@ -168,9 +168,8 @@ namespace DALTEDOR.Model.Selection
             if (objectType == ConditionObjectType.Component)
             {
                 _componentsObjects.Clear();
-                // Component events are not hooked up by this constructor; the list is filled, but
-                // no handlers are attached until Edit, LoadData or Update runs.
                 _componentsObjects.AddRange(Model.Components.GetEntities(objectIDs));
+                RegisterComponentEvents();
             }
         }
         private void SetOperation(ConditionOperation operation)
