@@ -8,6 +8,15 @@ namespace DALTEDOR.Tests.Selection
     public class PanelFinderObsoleteTests
     {
         [Fact]
+        public void SettingTheGeneratedTitleAsUserTitleShowsTheGeneratedTitle()
+        {
+            var section = new PanelBuckling(1, "Frame 1", 0, null, false, SectionType.Frame) { UserTitle = "Custom" };
+            section.UserTitle = "Frame 1";
+            Assert.Equal("", section.UserTitle);
+            Assert.Equal("Frame 1", section.Title);
+        }
+
+        [Fact]
         public void FindsSectionsAndTheirPlates()
         {
             var tools = CallerModel.Open("Selection", "stiffened_deck.txt");

@@ -24,11 +24,10 @@ namespace DALTEDOR.Model.PanelFinders
             }
             set
             {
-                // Setting the user title to the same text as the generated title leaves the old
-                // user title in place, so Title keeps following TitleOriginal and the title is not
-                // pinned by it.
+                // Setting the user title to the same text as the generated title clears it, so
+                // Title follows TitleOriginal again and the title is not pinned by it.
                 if (string.Equals(value, this.TitleOriginal))
-                    return;
+                    value = "";
                 _userTitle = value;
             }
         }
