@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.Model.Entity;
 using DALTEDOR.Model.PanelFindersNew;
 using ModelInterface;
@@ -40,6 +41,30 @@ namespace DALTEDOR.Tests.Selection
             Assert.Same(plate, finder.GetPlatesByElementsIdsAnyInPlate(new[] { 7 }).Single());
             Assert.Same(stiffener, finder.GetStiffenersByElementsIdsAnyInPlate(new[] { 12 }).Single());
             Assert.Empty(finder.GetPlatesByElementsIdsAnyInPlate(new[] { 9 }));
+        }
+
+        [Fact]
+        public void SectionGirderPlotShowsOnlyTheGirders()
+        {
+            var tools = CallerModel.Open("Selection", "stiffened_deck.txt");
+            var deck = tools.Elements();
+            deck.AddElements(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 11, 12, 13, 14 });
+            var finder = new StiffenedPanelFinder(deck);
+            finder.PanelFinderSettings.UseSelection = true;
+            tools.StiffenedPanelFinder = finder;
+            finder.FindAllSections(tools.Model, null, false);
+            finder.AnalyzeAllSections(tools.Model, null);
+            var section = Assert.Single(finder.GetAllSections());
+            var app = (DALTEDOR.FemapAPI.FemapApplication)DALTEDOR.FEM.Context.Get().FemApplication();
+            Func<int[]> shown = () => app.GetEntitiesFromGroup(new EntityIdTitle(CallerModel.ActiveView().Group, "shown"), MeshType.Element);
+
+            section.PlotByType(SectionItemsPlotType.Plates, tools.Model);
+            // The only stiffener is an ordinary one, so the girder plot leaves the plates shown.
+            section.PlotByType(SectionItemsPlotType.Girders, tools.Model);
+            Assert.Equal(Enumerable.Range(1, 8), shown());
+            Assert.Single(finder.GetAllStiffeners()).StiffenerOrGirderRecognized = PanelFinderStiffenerOrGirder.Girder;
+            section.PlotByType(SectionItemsPlotType.Girders, tools.Model);
+            Assert.Equal(new[] { 11, 12, 13, 14 }, shown());
         }
     
         [Fact]

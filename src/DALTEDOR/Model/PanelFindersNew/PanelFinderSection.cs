@@ -378,7 +378,7 @@ namespace DALTEDOR.Model.PanelFindersNew
         {
             var ids = new List<int>();
             var colors = new List<double>();
-            var allStiffeners = GetAllStiffeners();
+            var allStiffeners = GetAllStiffeners().Where(t => t.StiffenerOrGirderRecognized == PanelFinderStiffenerOrGirder.Girder).ToList();
             for (int j = 0; j < allStiffeners.Count; j++)
             {
                 var elementsIds = allStiffeners[j].ElementsIds;
