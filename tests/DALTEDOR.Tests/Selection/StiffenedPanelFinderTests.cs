@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using DALTEDOR.Collections.Collections.Entity;
 using DALTEDOR.Model.Entity;
@@ -41,6 +42,23 @@ namespace DALTEDOR.Tests.Selection
             Assert.Same(plate, finder.GetPlatesByElementsIdsAnyInPlate(new[] { 7 }).Single());
             Assert.Same(stiffener, finder.GetStiffenersByElementsIdsAnyInPlate(new[] { 12 }).Single());
             Assert.Empty(finder.GetPlatesByElementsIdsAnyInPlate(new[] { 9 }));
+        }
+
+        [Fact]
+        public void SplittingAStiffenerUsesOnlyThePickedElementsOfIt()
+        {
+            var tools = CallerModel.Open("Selection", "stiffened_deck.txt");
+            var deck = tools.Elements();
+            deck.AddElements(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 11, 12, 13, 14 });
+            var finder = new StiffenedPanelFinder(deck);
+            finder.PanelFinderSettings.UseSelection = true;
+            tools.StiffenedPanelFinder = finder;
+            finder.FindAllSections(tools.Model, null, false);
+            finder.AnalyzeAllSections(tools.Model, null);
+
+            // The plates 1 and 2 join the picked beams 11 and 13 but are no part of the stiffener.
+            Assert.True(finder.SplitStiffenerByElements(tools.Model, finder.GetAllStiffeners().Single(), new List<int> { 11, 1, 2, 13 }));
+            Assert.Equal(new[] { "11", "12", "13", "14" }, finder.GetAllStiffeners().Select(s => string.Join(",", s.ElementsIds.OrderBy(id => id))).OrderBy(ids => ids));
         }
 
         [Fact]

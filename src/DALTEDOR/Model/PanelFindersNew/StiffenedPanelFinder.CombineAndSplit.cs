@@ -553,12 +553,12 @@ namespace DALTEDOR.Model.PanelFindersNew
 				var elementsFiltered = new HashSet<int>(elements.Where(stiffenerElementsSet.Contains).ToArray());
 				if (elementsFiltered.Count == 0) return false;
 
-				// The picked elements and the remaining ones are each divided into connected
-				// groups. Every group becomes a separate stiffener.
+				// The picked elements of the stiffener and the remaining ones are each divided into
+				// connected groups. Every group becomes a separate stiffener.
 				var newElementsGroup = RecognitionMethods.GetConnectedElementGroups(
 					model,
-					elements,
-					new HashSet<int>(elements)
+					elementsFiltered,
+					new HashSet<int>(elementsFiltered)
 				);
 				var leftElementGroups = RecognitionMethods.GetConnectedElementGroups(
 					model,
