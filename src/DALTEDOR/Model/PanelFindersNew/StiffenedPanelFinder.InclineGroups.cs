@@ -94,9 +94,9 @@ namespace DALTEDOR.Model.PanelFindersNew
                     // section and do not use an id.
                     if (currentGroup.Count > 0 && !(currentGroup.Count < PanelFinderSettings.MinimumSectionElementsCount))
                     {
-                        // The section gets every element of the merged group and not only this
-                        // component, plus each stiffener or girder line lying on two of its nodes.
-                        int[] famousConnectedEntities = currentIterationTemptElements.Select(e => e.Id).ToArray();
+                        // The section gets the elements of this component, plus each stiffener or
+                        // girder line lying on two of its nodes.
+                        int[] famousConnectedEntities = currentGroup.ToArray();
                         HashSet<int> startGroupNodes = model.GetCornerNodesByElementsHashSet(famousConnectedEntities);
                         var filteredPlates = platesIds.Where(lineElement => lineElement.GetCornerNodesIds().Count(startGroupNodes.Contains) == 2)
                                             .Select(elem => elem.Id);
