@@ -297,6 +297,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 				return null;
 
 			double[] lineDirection = Vector.GetVectorOfTwoPoints(startNode, endNode);
+			Vector.NormalizeVector(ref lineDirection);
 
 			var lineDirectionDouble = new Location(lineDirection);
 
