@@ -62,6 +62,24 @@ namespace DALTEDOR.Tests.Selection
         }
 
         [Fact]
+        public void SplittingAPlateUsesOnlyThePickedElementsOfIt()
+        {
+            var tools = CallerModel.Open("Selection", "stiffened_deck.txt");
+            var deck = tools.Elements();
+            deck.AddElements(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 11, 12, 13, 14 });
+            var finder = new StiffenedPanelFinder(deck);
+            finder.PanelFinderSettings.UseSelection = true;
+            tools.StiffenedPanelFinder = finder;
+            finder.FindAllSections(tools.Model, null, false);
+            finder.AnalyzeAllSections(tools.Model, null);
+
+            // The wall element 9 is no part of the deck plate.
+            femap.FemapSession.PickIds = new[] { 1, 9 };
+            finder.SplitSelectedPlatesByElements(tools.Model, finder.GetAllPlates());
+            Assert.Equal(new[] { "1", "2,3,4,5,6,7,8" }, finder.GetAllPlates().Select(p => string.Join(",", p.ElementsIds.OrderBy(id => id))).OrderBy(ids => ids));
+        }
+
+        [Fact]
         public void SectionGirderPlotShowsOnlyTheGirders()
         {
             var tools = CallerModel.Open("Selection", "stiffened_deck.txt");

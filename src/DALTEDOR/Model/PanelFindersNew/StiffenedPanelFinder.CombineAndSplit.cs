@@ -231,7 +231,7 @@ namespace DALTEDOR.Model.PanelFindersNew
 						continue; //nothing can be done, skip the plate
 					}
 
-					SplitPlateByElements(model, selectedPlate, pickedElementIds.ToList());
+					SplitPlateByElements(model, selectedPlate, pickedElementIds.Intersect(selectedPlate.ElementsIds).ToList());
 
 					remainingPlateElements.Add(selectedPlate.Id);
 				}
