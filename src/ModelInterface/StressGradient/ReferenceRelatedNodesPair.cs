@@ -19,16 +19,16 @@ namespace ModelInterface.StressGradient
         }
 
         /// <summary>
-        /// Ids not found through model.Elements are reset to 0. This is a struct, so calling it on
+        /// Ids not found through model.Nodes are reset to 0. This is a struct, so calling it on
         /// a copy leaves the original unchanged.
         /// </summary>
         public void Update(IModel model)
         {
-            if (model.Elements.GetById(ReferenceNodeId) == null)
+            if (model.Nodes.GetById(ReferenceNodeId) == null)
             {
                 ReferenceNodeId = 0;
             }
-            if (model.Elements.GetById(RelatedNodeId) == null)
+            if (model.Nodes.GetById(RelatedNodeId) == null)
             {
                 RelatedNodeId = 0;
             }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using ModelInterface;
 using ModelInterface.Node;
+using ModelInterface.StressGradient;
 using Xunit;
 
 namespace DALTEDOR.Tests
@@ -37,6 +38,16 @@ namespace DALTEDOR.Tests
             Assert.Equal(edge, loaded);
             Assert.Equal(new Location(1, 2, 3), loaded.StartLocation);
             Assert.Equal(new Location(), loaded.EndLocation);
+        }
+
+        [Fact]
+        public void NodePairKeepsNodesOfTheModelOnUpdate()
+        {
+            // Node 5 of this model is no element id; 7 is no node of it.
+            var pair = new ReferenceRelatedNodesPair(5, 7);
+            pair.Update(CallerModel.Open("Welds", "zones.txt").Model);
+            Assert.Equal(5, pair.ReferenceNodeId);
+            Assert.Equal(0, pair.RelatedNodeId);
         }
 
         [Fact]
