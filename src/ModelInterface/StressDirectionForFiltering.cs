@@ -3,9 +3,7 @@ using System.ComponentModel;
 namespace ModelInterface
 {
 	/// <summary>
-	/// Values are not one-to-one: Y and Z are both 3 and Xy and Yz are both 4, so they compare
-	/// equal and ToString returns only one of each pair. Numbers also differ from StressDirection
-	/// by one.
+	/// After None and All, each direction is numbered two above its StressDirection value.
 	/// </summary>
 	public enum StressDirectionForFiltering
 	{		
@@ -18,16 +16,16 @@ namespace ModelInterface
 		[Description("Y")]
 		Y=3,
 		[Description("Z")]
-		Z=3,
+		Z=4,
 		[Description("XY")]
-		Xy=4,
+		Xy=5,
 		[Description("YZ")]
-		Yz=4,
+		Yz=6,
 		[Description("ZX")]
-		Zx=5,
+		Zx=7,
 		[Description("Equivalent")]
-		Equivalent=6,
+		Equivalent=8,
 		[Description("Overall")]
-		EquivalentWeld=7
+		EquivalentWeld=9
 	}
 }

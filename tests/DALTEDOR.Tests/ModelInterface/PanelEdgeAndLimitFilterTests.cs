@@ -66,6 +66,13 @@ namespace DALTEDOR.Tests
         }
 
         [Fact]
+        public void StressDirectionsToFilterOnAreDistinct()
+        {
+            var directions = (StressDirectionForFiltering[])System.Enum.GetValues(typeof(StressDirectionForFiltering));
+            Assert.Equal(directions.Length, new HashSet<StressDirectionForFiltering>(directions).Count);
+        }
+
+        [Fact]
         public void FilterCopiesAndCompares()
         {
             var filter = new LimitFilter(PlotLimit.Between, 1, 5, true);
