@@ -116,7 +116,7 @@ namespace Common
 
         /// <summary>
         /// Overwrites the elements of the caller's array. Callers that pass an array they still
-        /// need (see AngleBetweenVectors(double[]) and GetProjection) see it normalised afterwards.
+        /// need (see GetProjection) see it normalised afterwards.
         /// </summary>
         public static void NormalizeVector(ref double[] x)
         {
@@ -215,11 +215,13 @@ namespace Common
         }
 
         /// <summary>
-        /// The float arrays are normalised in place, so the caller's arrays are changed.
+        /// The float arrays are normalised as copies, so the caller's arrays stay as they are.
         /// </summary>
         public static double AngleBetweenVectors(float[] v1, float[] v2)
         {
             if (v1 == null || v2 == null) return 0;
+            v1 = (float[])v1.Clone();
+            v2 = (float[])v2.Clone();
             NormalizeVector(ref v1);
             NormalizeVector(ref v2);
             var cos = (v1[0] * v2[0] + v1[1] * v2[1] + v1[2] * v2[2]) / (Math.Sqrt(v1[0] * v1[0] + v1[1] * v1[1] + v1[2] * v1[2]) * Math.Sqrt(v2[0] * v2[0] + v2[1] * v2[1] + v2[2] * v2[2]));
@@ -257,12 +259,14 @@ namespace Common
         }
 
         /// <summary>
-        /// Both input arrays are normalised in place before the angle is taken, so the caller's
-        /// arrays are modified.
+        /// Copies of both input arrays are normalised before the angle is taken, so the caller's
+        /// arrays stay as they are.
         /// </summary>
         public static double AngleBetweenVectors(double[] v1, double[] v2)
         {
             if (v1 == null || v2 == null) return 0;
+            v1 = (double[])v1.Clone();
+            v2 = (double[])v2.Clone();
             NormalizeVector(ref v1);
             NormalizeVector(ref v2);
             var cos = GetDotProduct3D(v1,v2) / (Math.Sqrt(v1[0] * v1[0] + v1[1] * v1[1] + v1[2] * v1[2]) * Math.Sqrt(v2[0] * v2[0] + v2[1] * v2[1] + v2[2] * v2[2]));

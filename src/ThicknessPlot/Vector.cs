@@ -206,7 +206,9 @@ namespace ThicknessPlot
             if (v1 == null || v2 == null)
                 return 0;
 
-            // Normalization divides the caller's arrays in place, so the arguments change.
+            // Normalization works on copies, so the caller's arrays stay as they are.
+            v1 = (float[])v1.Clone();
+            v2 = (float[])v2.Clone();
             NormalizeVector(ref v1);
             NormalizeVector(ref v2);
 
@@ -221,6 +223,8 @@ namespace ThicknessPlot
             if (v1 == null || v2 == null)
                 return 0;
 
+            v1 = (double[])v1.Clone();
+            v2 = (double[])v2.Clone();
             NormalizeVector(ref v1);
             NormalizeVector(ref v2);
 

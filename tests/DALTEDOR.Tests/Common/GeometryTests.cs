@@ -21,6 +21,18 @@ namespace DALTEDOR.Tests
         }
 
         [Fact]
+        public void VectorAngleLeavesTheCallersArraysAsTheyAre()
+        {
+            double[] a = { 3, 0, 0 }, b = { 0, 0, 2 };
+            float[] f = { 0, 4, 0 };
+            Assert.Equal(Math.PI / 2, global::ThicknessPlot.Vector.AngleBetweenVectors(a, b), 9);
+            Assert.Equal(Math.PI / 2, global::ThicknessPlot.Vector.AngleBetweenVectors(f, new float[] { 5, 0, 0 }), 9);
+            Assert.Equal(Math.PI / 2, Vector.AngleBetweenVectors(a, b), 9);
+            Assert.Equal(Math.PI / 2, Vector.AngleBetweenVectors(f, new float[] { 5, 0, 0 }), 9);
+            Assert.Equal(new[] { 3d, 0, 0, 0, 0, 2, 0, 4, 0 }, new[] { a[0], a[1], a[2], b[0], b[1], b[2], f[0], f[1], f[2] });
+        }
+
+        [Fact]
         public void VectorRotationTurnsForcesAndBack()
         {
             double[] x = { 0, 1, 0 }, y = { -1, 0, 0 }, z = { 0, 0, 1 };
