@@ -1062,7 +1062,7 @@ public bool GetGridPointForces(int outputSetId, ref int[] ids, ref double[][,] v
     int[] allIds = default;
     double[] allValues = default;
 
-    if (!GetResultsFromOutput(outputSetId, GridPointForcesVectorIds[0, 0], out allValues, out allIds, MeshType.Element))
+    if (!GetResultsFromOutput(outputSetId, GridPointForcesVectorIds[0, 0], out allValues, out allIds, MeshType.Element) || allIds.Length == 0)
         return false;
 
     ids = allIds;

@@ -1231,7 +1231,7 @@ namespace DALTEDOR.FemapAPI
             double[] tempValues = null;
 
             //if first vector doesn't contain data, return false - data doesn't exist
-            if (!GetResultsFromOutput(outputSetId, Constants.GridPointForcesVectorsIds[0, 0], out tempValues, out tempIds))
+            if (!GetResultsFromOutput(outputSetId, Constants.GridPointForcesVectorsIds[0, 0], out tempValues, out tempIds) || tempIds.Length == 0)
                 return false;
 
             ids = tempIds;

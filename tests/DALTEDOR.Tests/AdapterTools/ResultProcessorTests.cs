@@ -79,5 +79,18 @@ namespace DALTEDOR.Tests.AdapterTools
             Assert.False(app.GetRodElemForces(1, ref ids, ref values));
             Assert.Null(values);
         }
+
+        [Fact]
+        public void GridPointForcesFailWhenTheFirstVectorIsEmpty()
+        {
+            var app = OpenResults();
+            var setId = 1;
+            int[] ids = null;
+            double[][,] values = null;
+            app.SetOutputVector(ref setId, "Nastran", 85000, "Grid Point Force", new int[0], new double[0], true);
+
+            Assert.False(app.GetGridPointForces(1, ref ids, ref values));
+            Assert.False(new FemapAPI2020.FemapResultProcessorV20().GetGridPointForces(1, ref ids, ref values));
+        }
     }
 }
