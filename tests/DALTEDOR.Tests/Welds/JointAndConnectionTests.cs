@@ -83,6 +83,17 @@ namespace DALTEDOR.Tests.Welds
         }
 
         [Fact]
+        public void BraceSplitPastItsSecondNodeEndsAtItsFarEnd()
+        {
+            var tools = CallerModel.Open("Welds", "ktube_split_brace.txt");
+
+            tools.ConnectionFinder.FindConnections();
+
+            var connection = (BaseConnection)Assert.Single(tools.ConnectionFinder.Connections);
+            Assert.Equal(new[] { 6, 8 }, connection.GetBraces().Select(b => b.EndNodeId).OrderBy(n => n));
+        }
+
+        [Fact]
         public void RhsKJointTakesTheTallestMembersAsChord()
         {
             var tools = CallerModel.Open("Welds", "krhs.txt");

@@ -1028,8 +1028,8 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                             double angle2 = Vector.AngleBetweenVectorsInDegrees(elFirst.GetXAxisWithOffset(), el3.GetXAxisWithOffset());
                             if (angle2 <= 3.0)
                             {
+                                var oldNodes = model.GetCornerNodesByElements(filteredEl).ToArray();
                                 filteredEl.Add(nextElIds[0]);
-                                var oldNodes = model.GetCornerNodesByElements(filteredEl);
                                 var difference = model.GetCornerNodesByElements(nextElIds).Except(oldNodes).ToArray();
                                 if (difference.Length == 1)
                                 {
