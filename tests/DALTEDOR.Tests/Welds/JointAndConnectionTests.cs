@@ -94,6 +94,21 @@ namespace DALTEDOR.Tests.Welds
         }
 
         [Fact]
+        public void BracesWithoutAnElementAreLeftOutOfThePlanes()
+        {
+            // In ktube.txt no brace stands near upright; in ktube_split_brace.txt brace 5 does.
+            foreach (var file in new[] { "ktube.txt", "ktube_split_brace.txt" })
+            {
+                var tools = CallerModel.Open("Welds", file);
+                tools.ConnectionFinder.FindConnections();
+                var connection = (BaseConnection)Assert.Single(tools.ConnectionFinder.Connections);
+                connection.GetBraces().Single(b => b.ElementId == 4).Element = null;
+
+                Assert.Equal(new[] { 5 }, Assert.Single(connection.GetBracesByPlanes(tools.Model, 5, 10)));
+            }
+        }
+
+        [Fact]
         public void RhsKJointTakesTheTallestMembersAsChord()
         {
             var tools = CallerModel.Open("Welds", "krhs.txt");

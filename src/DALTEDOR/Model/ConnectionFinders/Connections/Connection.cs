@@ -235,10 +235,10 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                 double[] n1 = GetPlaneNormal(model, bracePerp);
                 foreach (var braceP in braces)
                 {
-                    if (!filtered.Contains(braceP.Element.Id))
+                    var el = braceP.Element;
+                    if (el == null) continue;
+                    if (!filtered.Contains(el.Id))
                     {
-                        var el = braceP.Element;
-                        if (el == null) continue;
                         double[] n2 = GetPlaneNormal(model, el);
                         double radn = Vector.AngleBetweenVectors(n1, n2);
                         double angn = System.Math.Round(radn * 180.0 / System.Math.PI, 6);
@@ -271,6 +271,7 @@ namespace DALTEDOR.Model.ConnectionFinders.Connections
                 double[] first = GetPlaneNormal(model, bracePerp);
                 foreach (var braceP in braces)
                 {
+                    if (braceP.Element == null) continue;
                     if (!filtered.Contains(braceP.Element.Id))
                     {
                         // This second pass compares the brace direction with the seed plane
