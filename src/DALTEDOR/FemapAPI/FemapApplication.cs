@@ -2024,12 +2024,18 @@ namespace DALTEDOR.FemapAPI
         public void StopAnalysis()
         {
             var processList = Process.GetProcesses();
-            // Any process whose name contains one of these substrings is killed, which is not
-            // limited to processes this adapter started.
-            var procForFind = processList.Where(proc => proc.ProcessName.Contains("analysis") || proc.ProcessName.Contains("VisQc")||proc.ProcessName.Contains("DALTEDOR.VisQ")).ToList();
+            // Only processes named exactly as the solver or the VisQ programs are killed; one that
+            // has exited meanwhile is passed over.
+            var procForFind = processList.Where(proc => proc.ProcessName == "analysis" || proc.ProcessName == "VisQc" || proc.ProcessName == "DALTEDOR.VisQ").ToList();
             foreach (var proc in procForFind)
             {
-                proc.Kill();
+                try
+                {
+                    proc.Kill();
+                }
+                catch (InvalidOperationException)
+                {
+                }
             }
         }
 

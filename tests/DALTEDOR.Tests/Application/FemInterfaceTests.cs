@@ -1,4 +1,6 @@
+using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using Common;
 using DALTEDOR.ApplicationLevel;
 using DALTEDOR.FEMInterface;
@@ -17,6 +19,20 @@ namespace DALTEDOR.Tests
             Assert.Equal("Composite", ResultCategoryManager.GetName(CategoryResultType.Composite));
             Assert.Equal("", ResultCategoryManager.GetName(CategoryResultType.None));
             Assert.Equal("", ResultCategoryManager.GetName(CategoryResultType.Temperature));
+        }
+
+        [Fact]
+        public void StoppingTheAnalysisLeavesAProgramThatOnlyContainsItsName()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            File.Copy("/bin/sleep", Path.Combine(folder, "dataanalysis"));
+            var program = Process.Start(Path.Combine(folder, "dataanalysis"), "30");
+            program.WaitForExit(300);
+
+            DALTEDOR.FEM.Context.Get().FemApplication().StopAnalysis();
+            Assert.False(program.HasExited);
+            program.Kill();
         }
 
         private static int DarkPixels(Bitmap image)
