@@ -132,14 +132,21 @@ namespace DALTEDOR.Tests.Selection
             Assert.Equal(new[] { 0, 3, 9, 11 }, nx.GetCheckedItems().Select((ticked, i) => ticked ? i : -1).Where(i => i >= 0));
         }
 
-        [Fact]
-        public void SelectsBetweenSectionsGivenInEitherOrder()
+        // Two frame sections, A at 1000 and B at 500, as the model's panel finder.
+        private static DALTEDOR.Model.PanelFindersNew.StiffenedPanelFinder FramesAAt1000AndBAt500(CallerModel tools)
         {
-            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
             var finder = new DALTEDOR.Model.PanelFindersNew.StiffenedPanelFinder(tools.Elements());
             finder.Sections.Add(new DALTEDOR.Model.PanelFindersNew.PanelFinderSection(1, "A", 1000, null, true, SectionType.Frame));
             finder.Sections.Add(new DALTEDOR.Model.PanelFindersNew.PanelFinderSection(2, "B", 500, null, true, SectionType.Frame));
             tools.StiffenedPanelFinder = finder;
+            return finder;
+        }
+
+        [Fact]
+        public void SelectsBetweenSectionsGivenInEitherOrder()
+        {
+            var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
+            FramesAAt1000AndBAt500(tools);
             // Section A's elements are kept and section B's left out, with A the higher of the two.
             var between = tools.Elements();
             between.AddCondition(new ConditionBetweenSections(tools.Model) { EndASectionId = 1, EndBSectionId = 2 });
@@ -150,11 +157,8 @@ namespace DALTEDOR.Tests.Selection
         public void TypedObsoleteSectionsTurnIntoTheirPanelSections()
         {
             var tools = CallerModel.Open("Selection", "deck_wall_tubes.txt");
-            var finder = new DALTEDOR.Model.PanelFindersNew.StiffenedPanelFinder(tools.Elements());
-            finder.Sections.Add(new DALTEDOR.Model.PanelFindersNew.PanelFinderSection(1, "A", 1000, null, true, SectionType.Frame));
-            finder.Sections.Add(new DALTEDOR.Model.PanelFindersNew.PanelFinderSection(2, "B", 500, null, true, SectionType.Frame));
+            var finder = FramesAAt1000AndBAt500(tools);
             finder.OldToNewSectionIds = new Dictionary<Tuple<int, SectionType>, int> { { Tuple.Create(7, SectionType.Frame), 2 } };
-            tools.StiffenedPanelFinder = finder;
             var typed = new ConditionByText(tools.Model, ConditionOperation.Add, "7", ConditionObjectType.SectionXObsolete);
             typed.ConvertSections(tools);
             var sectionB = new ConditionByText(tools.Model, ConditionOperation.Add, "2", ConditionObjectType.Sections);

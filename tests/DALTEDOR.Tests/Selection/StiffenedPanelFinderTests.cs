@@ -15,14 +15,7 @@ namespace DALTEDOR.Tests.Selection
         public void FindsTheDeckSectionItsPanelPlateAndStiffener()
         {
             var tools = CallerModel.Open("Selection", "stiffened_deck.txt");
-            var deck = tools.Elements();
-            deck.AddElements(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 11, 12, 13, 14 });
-            var finder = new StiffenedPanelFinder(deck);
-            finder.PanelFinderSettings.UseSelection = true;
-            tools.StiffenedPanelFinder = finder;
-
-            Assert.True(finder.FindAllSections(tools.Model, null, false));
-            finder.AnalyzeAllSections(tools.Model, null);
+            var finder = AnalyzedDeck(tools);
 
             var section = Assert.Single(finder.GetAllSections());
             Assert.Equal((SectionType.Deck, 0d), (section.Type, section.Coordinate));
@@ -44,17 +37,24 @@ namespace DALTEDOR.Tests.Selection
             Assert.Empty(finder.GetPlatesByElementsIdsAnyInPlate(new[] { 9 }));
         }
 
-        [Fact]
-        public void SplittingAStiffenerUsesOnlyThePickedElementsOfIt()
+        // The deck's plates and beams, searched and analysed as the user's selection.
+        private static StiffenedPanelFinder AnalyzedDeck(CallerModel tools)
         {
-            var tools = CallerModel.Open("Selection", "stiffened_deck.txt");
             var deck = tools.Elements();
             deck.AddElements(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 11, 12, 13, 14 });
             var finder = new StiffenedPanelFinder(deck);
             finder.PanelFinderSettings.UseSelection = true;
             tools.StiffenedPanelFinder = finder;
-            finder.FindAllSections(tools.Model, null, false);
+            Assert.True(finder.FindAllSections(tools.Model, null, false));
             finder.AnalyzeAllSections(tools.Model, null);
+            return finder;
+        }
+
+        [Fact]
+        public void SplittingAStiffenerUsesOnlyThePickedElementsOfIt()
+        {
+            var tools = CallerModel.Open("Selection", "stiffened_deck.txt");
+            var finder = AnalyzedDeck(tools);
 
             // The plates 1 and 2 join the picked beams 11 and 13 but are no part of the stiffener.
             Assert.True(finder.SplitStiffenerByElements(tools.Model, finder.GetAllStiffeners().Single(), new List<int> { 11, 1, 2, 13 }));
@@ -65,13 +65,7 @@ namespace DALTEDOR.Tests.Selection
         public void SplittingAPlateUsesOnlyThePickedElementsOfIt()
         {
             var tools = CallerModel.Open("Selection", "stiffened_deck.txt");
-            var deck = tools.Elements();
-            deck.AddElements(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 11, 12, 13, 14 });
-            var finder = new StiffenedPanelFinder(deck);
-            finder.PanelFinderSettings.UseSelection = true;
-            tools.StiffenedPanelFinder = finder;
-            finder.FindAllSections(tools.Model, null, false);
-            finder.AnalyzeAllSections(tools.Model, null);
+            var finder = AnalyzedDeck(tools);
 
             // The wall element 9 is no part of the deck plate.
             femap.FemapSession.PickIds = new[] { 1, 9 };
@@ -83,13 +77,7 @@ namespace DALTEDOR.Tests.Selection
         public void SectionGirderPlotShowsOnlyTheGirders()
         {
             var tools = CallerModel.Open("Selection", "stiffened_deck.txt");
-            var deck = tools.Elements();
-            deck.AddElements(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 11, 12, 13, 14 });
-            var finder = new StiffenedPanelFinder(deck);
-            finder.PanelFinderSettings.UseSelection = true;
-            tools.StiffenedPanelFinder = finder;
-            finder.FindAllSections(tools.Model, null, false);
-            finder.AnalyzeAllSections(tools.Model, null);
+            var finder = AnalyzedDeck(tools);
             var section = Assert.Single(finder.GetAllSections());
             var app = (DALTEDOR.FemapAPI.FemapApplication)DALTEDOR.FEM.Context.Get().FemApplication();
             Func<int[]> shown = () => app.GetEntitiesFromGroup(new EntityIdTitle(CallerModel.ActiveView().Group, "shown"), MeshType.Element);
