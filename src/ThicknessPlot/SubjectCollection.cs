@@ -351,9 +351,8 @@ namespace ThicknessPlot
         public event System.Collections.Specialized.NotifyCollectionChangedEventHandler CollectionChanged;
 
         /// <summary>
-        /// If an item with the same ID already exists, it is replaced in the list only. The lookup
-        /// slot stays with the old item, the handlers move to the new one, and the old item is not
-        /// disposed.
+        /// If an item with the same ID already exists, it is replaced in the list and in the lookup
+        /// slot, the handlers move to the new one, and the old item is not disposed.
         /// </summary>
         public virtual T Add(T value)
         {
@@ -364,6 +363,7 @@ namespace ThicknessPlot
                 T replaced = Subjects[index];
                 RemoveMessageHandlers(ref replaced);
                 Subjects[index] = value;
+                SubjectIDs[value.ID] = value;
                 AddMessageHandlers(value);
                 OnSubjectUpdated(Convert.ToInt32(value.ID), index);
                 return value;

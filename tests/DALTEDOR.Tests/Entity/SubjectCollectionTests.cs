@@ -55,6 +55,7 @@ namespace DALTEDOR.Tests.EntityTests
 
             Assert.Equal(1, collection.Count);
             Assert.Equal("New", collection[0].Title);
+            Assert.Equal("New", collection.GetById(3).Title);
             Assert.Equal(new[] { 3 }, updated);
         }
 
