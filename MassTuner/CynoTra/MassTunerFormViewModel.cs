@@ -378,9 +378,8 @@ namespace CynoTra
         private void CalculateNewDensity(double newMass, int rowIndex)
         {
             // Density scales in proportion to mass, since the volume stays the same. For example,
-            // mass 100 and density 7850 with a new mass of 110 give 110 * 7850 / 100 = 8635. The
-            // distribute paths skip zero-mass materials before calling this, because Mass is the
-            // divisor.
+            // mass 100 and density 7850 with a new mass of 110 give 110 * 7850 / 100 = 8635. Every
+            // caller skips zero-mass materials before calling this, because Mass is the divisor.
             var density = newMass* _updater.Materials[rowIndex].MassDensity/ _updater.Materials[rowIndex].Mass;
             _newDensity[rowIndex] = density;
             // The unrounded value is stored here while the row shows the rounded one. The totals
@@ -468,7 +467,9 @@ namespace CynoTra
             // The row is located by material ID rather than by reference, so its position indexes
             // the parallel arrays.
             int? index = Data.Select((item, index) => new { item, index }).FirstOrDefault(x => x.item.Id == dataRow.Id)?.index;
-            if (!index.HasValue)
+            // A zero-mass material keeps its values, as on the distribute paths, since its mass
+            // is the divisor in CalculateNewDensity.
+            if (!index.HasValue || _updater.Materials[index.Value].Mass == 0)
                 return;
 
             // Editing a new mass updates that row's density and change, then refreshes the totals.
