@@ -41,5 +41,18 @@ namespace DALTEDOR.Tests.Selection
             Assert.All(finder.GetAllPlates(), p => Assert.Equal(4, p.CornerNodes.Count));
             Assert.Equal("Plate 1 (X = 1000; Y = 250)", deck.Plates.First().Title);
         }
+
+        [Fact]
+        public void DeckAtZeroKeepsOnlyThePlatesLyingInIt()
+        {
+            var tools = CallerModel.Open("Selection", "stiffened_deck.txt");
+            var all = tools.Elements();
+            all.AddAll();
+            // The tolerance takes the wall (z 0 to 500) into the window; its normal leaves it out.
+            tools.PanelFinderObsoleteObsolete = new PanelFinderObsolete(all) { CoordinateTolerance = 500 };
+            var deck = new PanelBuckling(1, "Deck", 0, null, false, SectionType.Deck);
+            var plates = new DALTEDOR.Entities.Items.EntitySet(Enumerable.Range(1, 10));
+            Assert.Equal(Enumerable.Range(1, 8), deck.GetSectionIDs(tools.Model, tools, plates).OrderBy(id => id));
+        }
     }
 }

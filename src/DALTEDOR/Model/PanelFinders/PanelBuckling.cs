@@ -155,13 +155,13 @@ namespace DALTEDOR.Model.PanelFinders
                 // returned without the orientation filter.
                 if (this.Type == SectionType.Custom)
                     return elementsSecondSelectionNominated;
-                // Only the direction of this vector matters for the angle test; with Coordinate
-                // equal to zero it becomes a zero vector and the angle has no defined direction.
-                double[] findingNormalToThisVector = { this.Coordinate, 0, 0 };
+                // Only the direction of this vector matters for the angle test, so the unit axis
+                // vector serves whatever the coordinate, zero included.
+                double[] findingNormalToThisVector = { 1, 0, 0 };
                 if (this.Type == SectionType.Longitudinal)
-                    findingNormalToThisVector = new double[] { 0, this.Coordinate, 0 };
+                    findingNormalToThisVector = new double[] { 0, 1, 0 };
                 if (this.Type == SectionType.Deck)
-                    findingNormalToThisVector = new double[] { 0, 0, this.Coordinate };
+                    findingNormalToThisVector = new double[] { 0, 0, 1 };
                 List<int> validIds = new List<int>();
                 foreach (int elementId in elementsSecondSelectionNominated)
                 {
