@@ -79,11 +79,11 @@ namespace Entity.Shapes
         #region ShapeParameters
         public double CalculateSx()
         {
-            return ShapePropertiesCalculator.CalculateSxForRectangularTube(Height, Width, ThicknessLeft, ThicknessLeft);
+            return ShapePropertiesCalculator.CalculateSxForRectangularTube(Height, Width, HorizotalThickness, VerticalThickness);
         }
         public double CalculateSy()
         {
-            return ShapePropertiesCalculator.CalculateSyForRectangularTube(Height, Width, ThicknessLeft);
+            return ShapePropertiesCalculator.CalculateSxForRectangularTube(Width, Height, VerticalThickness, HorizotalThickness);
         }
         public double CalculateZx()
         {

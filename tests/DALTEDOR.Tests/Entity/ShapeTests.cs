@@ -115,6 +115,9 @@ namespace DALTEDOR.Tests.EntityTests
             var box = (FemShapeNastranBox1)FromFemap(32, FemapArray(0, 0, 0, OrientDirection.Up, 100, 60, 5, 5, 4, 8));
             Assert.True(box.IsSingleSymmetric());
             Assert.False(box.IsDoubleSymmetric());
+            // The elastic moduli take the thinner wall of each pair: 5 across the top and bottom, 4 at the sides.
+            Assert.Equal((100 * Math.Pow(60, 3) - 92 * Math.Pow(50, 3)) / 12 / 30, box.CalculateSx(), 6);
+            Assert.Equal((60 * Math.Pow(100, 3) - 50 * Math.Pow(92, 3)) / 12 / 50, box.CalculateSy(), 6);
             var symmetric = (FemShapeNastranBox1)box.GetSymmetric();
             Assert.Equal(4, symmetric.ThicknessLeft, 9);
             Assert.Equal(4, symmetric.ThicknessRight, 9);
