@@ -24,6 +24,9 @@ namespace DALTEDOR.Tests.Selection
             var typed = tools.Elements();
             typed.AddCondition(new ConditionByText(tools.Model, ConditionOperation.Add, "1-3, 7", ConditionObjectType.Elements));
             Assert.Equal(new[] { 1, 2, 3, 7 }, Sorted(typed));
+            // An all-welds type never covers the whole model, so excluding it keeps the selection.
+            typed.AddCondition(new ConditionByText(tools.Model, ConditionOperation.Exclude, "", ConditionObjectType.AllWeldsTips));
+            Assert.Equal(new[] { 1, 2, 3, 7 }, Sorted(typed));
 
             // "a:b" takes every existing id outside the range.
             var outside = tools.Elements();

@@ -606,6 +606,13 @@ namespace DALTEDOR.Model.Selection
                 case ConditionObjectType.Sections:
                 case ConditionObjectType.BeamSections:
                 case ConditionObjectType.SelectedConnections:
+                case ConditionObjectType.AllWelds:
+                case ConditionObjectType.AllWeldsintersection:
+                case ConditionObjectType.AllWeldsWithoutIntersection:
+                case ConditionObjectType.AllWeldsTips:
+                case ConditionObjectType.AllWeldsExceptionsAndFreeEdges:
+                case ConditionObjectType.AllWeldsExceptions:
+                case ConditionObjectType.AllWeldsFreeEdges:
                     return false;
 
                 // An object type missing from both lists throws. Any new ConditionObjectType has
