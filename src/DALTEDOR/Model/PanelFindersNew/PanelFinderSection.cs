@@ -140,17 +140,17 @@ namespace DALTEDOR.Model.PanelFindersNew
                 return classicSelection;
             }
 
-            // The normal is the section axis scaled by Coordinate. Only its direction matters to
-            // the angle computed below.
-            var normal = new double[] { this.Coordinate, 0, 0 };
+            // The normal is the unit section axis, whatever the coordinate, zero included. Only
+            // its direction matters to the angle computed below.
+            var normal = new double[] { 1, 0, 0 };
             if (this.Type == SectionType.Longitudinal)
             {
-                normal = new double[] { 0, this.Coordinate, 0 };
+                normal = new double[] { 0, 1, 0 };
             }
 
             if (this.Type == SectionType.Deck)
             {
-                normal = new double[] { 0, 0, this.Coordinate };
+                normal = new double[] { 0, 0, 1 };
             }
 
             var result = new List<int>();
