@@ -26,6 +26,7 @@ namespace DALTEDOR.Tests.Selection
             Assert.Equal(new[] { 1, 2, 3, 7 }, Sorted(typed));
             // An all-welds type never covers the whole model, so excluding it keeps the selection.
             typed.AddCondition(new ConditionByText(tools.Model, ConditionOperation.Exclude, "", ConditionObjectType.AllWeldsTips));
+            typed.AddCondition(new ConditionObject(tools.Model, ConditionOperation.Exclude, new int[0], ConditionObjectType.AllWeldsTips));
             Assert.Equal(new[] { 1, 2, 3, 7 }, Sorted(typed));
 
             // "a:b" takes every existing id outside the range.

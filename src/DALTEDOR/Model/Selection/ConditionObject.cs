@@ -497,6 +497,13 @@ namespace DALTEDOR.Model.Selection
                 case ConditionObjectType.Sections:
                 case ConditionObjectType.BeamSections:
                 case ConditionObjectType.SelectedConnections:
+                case ConditionObjectType.AllWelds:
+                case ConditionObjectType.AllWeldsintersection:
+                case ConditionObjectType.AllWeldsWithoutIntersection:
+                case ConditionObjectType.AllWeldsTips:
+                case ConditionObjectType.AllWeldsExceptionsAndFreeEdges:
+                case ConditionObjectType.AllWeldsExceptions:
+                case ConditionObjectType.AllWeldsFreeEdges:
                     return false;
                 default: throw new ArgumentOutOfRangeException();
             }
