@@ -389,7 +389,7 @@ public override Dictionary<int, OutputVector> AllOutputVectors { get; } = new Di
     { 177, new OutputVector(177, "R2 Applied GPMoment", CategoryResultType.AppliedGPForce, OutputVectorGroup.NodalForceBalance)},
     { 178, new OutputVector(178, "R3 Applied GPMoment", CategoryResultType.AppliedGPForce, OutputVectorGroup.NodalForceBalance)},
 
-    { 181, new OutputVector(181, "Total Constraint GPForce", CategoryResultType.AppliedGPForce, OutputVectorGroup.NodalForceBalance)},
+    { 181, new OutputVector(181, "Total Constraint GPForce", CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance)},
     { 182, new OutputVector(182, "T1 Constraint GPForce", CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance)},
     { 183, new OutputVector(183, "T2 Constraint GPForce", CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance)},
     { 184, new OutputVector(184, "T3 Constraint GPForce", CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance)},

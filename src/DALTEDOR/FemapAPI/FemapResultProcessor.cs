@@ -225,7 +225,7 @@ namespace DALTEDOR.FemapAPI
                 CategoryResultType.Applied, OutputVectorGroup.NodalForceBalance),
 
             [181] = new OutputVector(181, "Total Constraint GPForce",
-                CategoryResultType.Applied, OutputVectorGroup.NodalForceBalance),
+                CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance),
             [182] = new OutputVector(182, "T1 Constraint GPForce",
                 CategoryResultType.ReactionGPForce, OutputVectorGroup.NodalForceBalance),
             [183] = new OutputVector(183, "T2 Constraint GPForce",

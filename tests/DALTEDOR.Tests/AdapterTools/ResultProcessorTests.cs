@@ -1,5 +1,7 @@
+using System;
 using Common;
 using DALTEDOR.FemapAPI;
+using FemapAPI2020;
 using Jobs.Enums;
 using ModelInterface;
 using Xunit;
@@ -9,6 +11,10 @@ namespace DALTEDOR.Tests.AdapterTools
     public class ResultProcessorTests
     {
         private static FemapApplication OpenResults() => CallerModel.OpenFile("AdapterTools", "element_results.txt");
+
+        // The processor the adapter builds for Femap before 2020 (the stand-in is 2021, which gets the V20 one).
+        private static IFemapResultProcessor OlderProcessor() =>
+            (IFemapResultProcessor)Activator.CreateInstance(typeof(FemapApplication).Assembly.GetType("DALTEDOR.FemapAPI.FemapResultProcessor"), true);
 
         [Fact]
         public void BeamForcesComeByEndAndComponent()
@@ -91,6 +97,15 @@ namespace DALTEDOR.Tests.AdapterTools
 
             Assert.False(app.GetGridPointForces(1, ref ids, ref values));
             Assert.False(new FemapAPI2020.FemapResultProcessorV20().GetGridPointForces(1, ref ids, ref values));
+        }
+
+        [Fact]
+        public void TotalConstraintGridPointForceIsAReaction()
+        {
+            var app = OpenResults();
+
+            Assert.Equal(CategoryResultType.ReactionGPForce, app.GetAllOutputVectors()[181].Category);
+            Assert.Equal(CategoryResultType.ReactionGPForce, OlderProcessor().AllOutputVectors[181].Category);
         }
     }
 }
