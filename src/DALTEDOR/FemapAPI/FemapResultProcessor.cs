@@ -1500,10 +1500,7 @@ namespace DALTEDOR.FemapAPI
                 oOutputSet.ID = outputSetId;
 
                 femap.Set oSet = _femap.feSet;
-                // Adds the output set id to the helper set, which then serves as the target of
-                // OutputVectors below.
-                oSet.AddSet(oOutputSet.ID);
-
+                // The new, empty helper set serves as the target of OutputVectors below.
                 oOutputSet.OutputVectors(oSet.ID);
 
                 int anz;

@@ -107,5 +107,21 @@ namespace DALTEDOR.Tests.AdapterTools
             Assert.Equal(CategoryResultType.ReactionGPForce, app.GetAllOutputVectors()[181].Category);
             Assert.Equal(CategoryResultType.ReactionGPForce, OlderProcessor().AllOutputVectors[181].Category);
         }
+
+        [Fact]
+        public void OutputSetVectorsLeaveOutTheIdsOfAnotherSet()
+        {
+            OpenResults();
+            femap.model femap = new femap.modelClass();
+            // A set of the session that holds an id, and an output set with the same id.
+            var other = femap.feSet;
+            other.Add(777);
+            var outputSet = femap.feOutputSet;
+            outputSet.title = "Checks";
+            outputSet.Put(other.ID);
+
+            Assert.DoesNotContain(777, OlderProcessor().GetOutputSetInfo(other.ID).OutputVectorIds);
+            GC.KeepAlive(other);
+        }
     }
 }
