@@ -81,5 +81,21 @@ namespace DALTEDOR.Tests.Loads
             Assert.True(Create(load));
             Assert.Equal(Draught, load.WaterLine, 3);
         }
+
+        [Fact]
+        public void RecomputingACopyLeavesTheOriginalPressures()
+        {
+            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
+            var model = tools.Fem;
+            var load = new BuoyancyLoad(model, null, model.FemapLoads.FollowingId, "Buoyancy") { Density = 1025 };
+            load.SetSelection(tools.Elements(Enumerable.Range(1, 24).ToArray()));
+            load.Profile.Gravity = -9.81;
+            Assert.True(Create(load));
+            var copy = (BuoyancyLoad)load.Clone();
+            copy.Profile.Gravity = -2 * 9.81;
+            Assert.True(Create(copy));
+            Assert.Equal(2 * 1025 * 9.81 * Draught, copy.Pressures[17].Pressure, 0);
+            Assert.Equal(1025 * 9.81 * Draught, load.Pressures[17].Pressure, 0);
+        }
     }
 }

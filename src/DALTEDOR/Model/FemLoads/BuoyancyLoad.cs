@@ -135,8 +135,8 @@ namespace DALTEDOR.Model.FemLoads
         public BuoyancyLoad(BuoyancyLoad source)
             : base(source.Model, source.Id, source.Title, source.Description)
         {            
-            // The copy constructor copies the pressure entries by reference, so the copy and the
-            // source share ElementPressure objects.
+            // The copy constructor clones the pressure entries, so the copy and the source do not
+            // share ElementPressure objects.
             Selection = (SelectionRule)source.Selection.Clone();
             Profile = (BuoyancyProfile)source.Profile.Clone();
             _waterLine = source.WaterLine;
@@ -152,7 +152,7 @@ namespace DALTEDOR.Model.FemLoads
             _pressures.Clear();
             foreach (var elementPressure in source._pressures)
             {
-                _pressures.Add(elementPressure.Key, elementPressure.Value); 
+                _pressures.Add(elementPressure.Key, (ElementPressure)elementPressure.Value.Clone()); 
             }
             _forceX = source._forceX;
             _forceY = source._forceY;
@@ -170,7 +170,7 @@ namespace DALTEDOR.Model.FemLoads
             base.Edit(newEntity);
 
             if (!(newEntity is BuoyancyLoad criteria)) return;
-            // Edit copies the pressure entries by reference, just like the copy constructor.
+            // Edit clones the pressure entries, just like the copy constructor.
             this.Selection = criteria.Selection.Clone();
             Profile.CopyValues(criteria.Profile);
             _waterLine = criteria.WaterLine;
@@ -186,7 +186,7 @@ namespace DALTEDOR.Model.FemLoads
             _pressures.Clear();
             foreach (var elementPressure in criteria._pressures)
             {
-                _pressures.Add(elementPressure.Key, elementPressure.Value);
+                _pressures.Add(elementPressure.Key, (ElementPressure)elementPressure.Value.Clone());
             }
             _forceX = criteria._forceX;
             _forceY = criteria._forceY;

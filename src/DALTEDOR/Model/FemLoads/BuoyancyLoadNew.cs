@@ -209,7 +209,7 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
         _pressures.Clear();
         foreach (var item in source._pressures)
         {
-            _pressures.Add(item.Key, item.Value);
+            _pressures.Add(item.Key, (ElementPressure)item.Value.Clone());
         }
 
         // The lists are filled with the same IFemLoad instances, so the copy and the source share
@@ -267,7 +267,7 @@ public class BuoyancyLoadNew : ComplexFemLoad, IPressureLoad
         _pressures.Clear();
         foreach (var item in entity._pressures)
         {
-            _pressures.Add(item.Key, item.Value);
+            _pressures.Add(item.Key, (ElementPressure)item.Value.Clone());
         }
 
         if (SourceFemLoads == null) SourceFemLoads = new List<IFemLoad>();

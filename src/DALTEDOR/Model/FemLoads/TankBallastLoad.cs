@@ -143,7 +143,7 @@ namespace DALTEDOR.Model.FemLoads
             _pressures.Clear();
             foreach (var kvp in source._pressures)
             {
-                _pressures.Add(kvp.Key, kvp.Value);
+                _pressures.Add(kvp.Key, (ElementPressure)kvp.Value.Clone());
             }
 
             _forceX = source._forceX;
@@ -189,7 +189,7 @@ namespace DALTEDOR.Model.FemLoads
             _pressures.Clear();
             foreach (var kvp in tankBallastLoad._pressures)
             {
-                _pressures.Add(kvp.Key, kvp.Value);
+                _pressures.Add(kvp.Key, (ElementPressure)kvp.Value.Clone());
             }
 
             IsConnectedPart = tankBallastLoad.IsConnectedPart;
