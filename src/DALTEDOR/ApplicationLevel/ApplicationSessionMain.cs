@@ -309,7 +309,7 @@ namespace DALTEDOR.ApplicationLevel
 		/// <summary>
 		/// A fixed number, independent of the UpdateNumber value set on the session.
 		/// </summary>
-		public int UpdateNumberWriteToFile => 171;
+		public int UpdateNumberWriteToFile => 172;
 
 		#endregion
 

@@ -54,5 +54,30 @@ namespace DALTEDOR.Tests.Loads
             Assert.Equal(1, read.Direction.X);
             Assert.False(read.LoadXml(file + ".missing"));
         }
+
+        [Fact]
+        public void NumberOfDivisionsSurvivesSaveAndLoad()
+        {
+            var tools = CallerModel.Open("Loads", "leg.txt", new SiProjectSettings());
+            var wave = Wave(tools);
+            wave.NoOfDivisions = 40;
+            var stream = new MemoryStream();
+            Assert.True(wave.Save(new BinaryWriter(stream)));
+            stream.Position = 0;
+            var session = DALTEDOR.ApplicationLevel.ApplicationSession.GetInstance();
+            var update = session.UpdateNumberInFile;
+            session.UpdateNumber = session.UpdateNumberWriteToFile;
+            var read = new WaveLoad(tools.Fem, null, 9, "Read");
+            try
+            {
+                Assert.True(read.LoadData(new BinaryReader(stream), tools.Fem));
+            }
+            finally
+            {
+                session.UpdateNumber = update;
+            }
+            Assert.Equal(40, read.NoOfDivisions);
+            Assert.Equal(stream.Length, stream.Position);
+        }
     }
 }

@@ -2028,6 +2028,9 @@ namespace DALTEDOR.Model.FemLoads
             if (bReader.BaseStream.Position < bReader.BaseStream.Length)
                 Gravity = bReader.ReadDouble();
 
+            if (ApplicationSession.GetInstance().UpdateNumberInFile >= 172)
+                NoOfDivisions = bReader.ReadInt32();
+
             // The Ansys block is read only for file versions 136 and later. It must stay the last
             // block, because Save always writes it at the end.
             if (ApplicationSession.GetInstance().UpdateNumberInFile >= 136)
@@ -2063,6 +2066,7 @@ namespace DALTEDOR.Model.FemLoads
             binaryWriter.Write(Ro);
             binaryWriter.Write(LegPenetration);
             binaryWriter.Write(Gravity);
+            binaryWriter.Write(NoOfDivisions);
 
             SaveAnsysPart(binaryWriter);
             return true;
