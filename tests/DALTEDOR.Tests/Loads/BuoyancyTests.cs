@@ -70,8 +70,8 @@ namespace DALTEDOR.Tests.Loads
             Assert.Equal(("Cargo", -500.0), (source.Title, source.Force[2]));
         }
 
-        [Fact]
-        public void FirstBuoyancyLoadFindsTheSameDraught()
+        // The first buoyancy load on the whole box, created.
+        private BuoyancyLoad FloatedBox()
         {
             var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
             var model = tools.Fem;
@@ -79,18 +79,20 @@ namespace DALTEDOR.Tests.Loads
             load.SetSelection(tools.Elements(Enumerable.Range(1, 24).ToArray()));
             load.Profile.Gravity = -9.81;
             Assert.True(Create(load));
+            return load;
+        }
+
+        [Fact]
+        public void FirstBuoyancyLoadFindsTheSameDraught()
+        {
+            var load = FloatedBox();
             Assert.Equal(Draught, load.WaterLine, 3);
         }
 
         [Fact]
         public void RecomputingACopyLeavesTheOriginalPressures()
         {
-            var tools = CallerModel.Open("Loads", "pontoon.txt", new SiProjectSettings());
-            var model = tools.Fem;
-            var load = new BuoyancyLoad(model, null, model.FemapLoads.FollowingId, "Buoyancy") { Density = 1025 };
-            load.SetSelection(tools.Elements(Enumerable.Range(1, 24).ToArray()));
-            load.Profile.Gravity = -9.81;
-            Assert.True(Create(load));
+            var load = FloatedBox();
             var copy = (BuoyancyLoad)load.Clone();
             copy.Profile.Gravity = -2 * 9.81;
             Assert.True(Create(copy));

@@ -53,6 +53,7 @@ namespace DALTEDOR.Tests.Selection
             var deck = new PanelBuckling(1, "Deck", 0, null, false, SectionType.Deck);
             var plates = new DALTEDOR.Entities.Items.EntitySet(Enumerable.Range(1, 10));
             Assert.Equal(Enumerable.Range(1, 8), deck.GetSectionIDs(tools.Model, tools, plates).OrderBy(id => id));
+            // The newer section keeps the deck's stiffener beams (11-14) too, as it tests no angle on line elements.
             var section = new DALTEDOR.Model.PanelFindersNew.PanelFinderSection(1, "Deck", 0, null, false, SectionType.Deck);
             Assert.Equal(Enumerable.Range(1, 8).Concat(Enumerable.Range(11, 4)), section.GetSectionElementIds(tools.Model, tools, 500, 1, new System.Collections.Generic.HashSet<int>()).OrderBy(id => id));
         }
